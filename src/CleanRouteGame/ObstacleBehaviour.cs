@@ -1,0 +1,55 @@
+using gs=UnityEngine;
+using GameBasics;
+
+namespace CleanRouteGame
+{
+	public class ObstacleBehaviour : gs.MonoBehaviour 
+	{
+		public bool hasBeenHit;
+		private bool hasRaisedScore;
+		private gs.Collider2D cachedCollider;
+		public gs.Collider2D characterColliderToPassForScore;
+
+		void OnEnable()
+		{
+			hasBeenHit = false;
+			hasRaisedScore = false;
+		}
+
+		void Awake()
+		{
+			cachedCollider = GetComponent<gs.Collider2D>();
+		}
+
+		void Update()
+		{
+			// Scores once per activation; OnEnable clears both flags when the object is reused
+			// from the pool.
+			if (!hasRaisedScore && !hasBeenHit)
+			{
+				if (HasGonePastCharacter())
+				{
+					hasRaisedScore = true;
+					CleanRouteGameManager.instance.IncrementScore();
+				}
+			}
+
+		}
+
+		bool HasGonePastCharacter()
+		{
+			gs.Bounds b = cachedCollider.bounds;
+			gs.Vector3 controllerMax = b.max;
+
+			// Passed means this collider's right edge is fully left of the character's left edge.
+			if (controllerMax.x < characterColliderToPassForScore.bounds.min.x)
+			{
+				return true;
+			}
+			return false;
+		}
+
+
+
+	}
+}

@@ -1,0 +1,55 @@
+using gs=UnityEngine;
+using GameBasics;
+
+namespace ColorMatchGame
+{
+	public class ColorPicker : gs.MonoBehaviour 
+	{
+		public gs.Sprite selectedSprite;
+		private gs.SpriteRenderer selectedRenderer;
+
+		/// <summary>
+		/// Builds a hidden child with the selection sprite at the picker's position and scale; it
+		/// is shown while the picker is selected.
+		/// </summary>
+		void Start () 
+		{
+			gs.GameObject selected = new gs.GameObject("select");
+			selected.transform.parent = transform;
+			selected.transform.localScale = new gs.Vector3(1, 1, 1);
+			selected.transform.localPosition = new gs.Vector3(0, 0, 0);
+			selectedRenderer = selected.AddComponent<gs.SpriteRenderer>();
+			selectedRenderer.sprite = selectedSprite;
+			selectedRenderer.enabled = false;
+		}
+
+		public void Deselect()
+		{
+			selectedRenderer.enabled = false;
+		}
+
+		void Select()
+		{
+			ColorMatchGameManager.instance.currentlySelected = this;
+			selectedRenderer.enabled = true;
+		}
+
+		void Update () 
+		{
+			
+		}
+
+		/// <summary>
+		/// Selecting a new colour deselects the previous one, so at most one highlight shows.
+		/// </summary>
+		void OnMouseDown()
+		{
+			ColorMatchGameManager instance = ColorMatchGameManager.instance;
+			if (instance.currentlySelected != null)
+			{
+				instance.currentlySelected.Deselect();
+			}
+			Select();
+		}
+	}
+}

@@ -1,0 +1,16 @@
+using UnityEngine;
+
+/// <summary>
+/// Component with no behavior. It can serve as a marker on scene objects.
+/// </summary>
+public class EndZone : MonoBehaviour {
+    void Start ()
+    {
+
+    }
+
+    void Update ()
+    {
+
+    }
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class IOSAOTBypass : MonoBehaviour {
+
+  void Awake() {
+  }
+}

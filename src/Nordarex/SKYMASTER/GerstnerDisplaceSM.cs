@@ -1,0 +1,10 @@
+using UnityEngine;
+
+namespace Nordarex.SKYMASTER {
+
+
+	[ExecuteInEditMode]
+	[RequireComponent(typeof(WaterBaseSM))]
+
+	public class GerstnerDisplaceSM : Displace { }
+}

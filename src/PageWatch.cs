@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class PageWatch : MonoBehaviour {
+	void Start () {
+	}
+}

@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class StoreTransfer : MonoBehaviour {
+    
+    void Start () 
+    {		
+	}
+	
+    void Update () 
+    {        
+	}
+}

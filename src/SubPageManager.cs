@@ -1,0 +1,12 @@
+using UnityEngine;
+using UniRx;
+
+public class SubPageManager : MonoBehaviour {
+
+	
+
+	public void GoToSubPage () {
+	
+	}
+
+}

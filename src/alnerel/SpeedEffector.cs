@@ -1,0 +1,62 @@
+using System;
+using UnityEngine;
+using UniRx;
+using GameBasics;
+
+namespace alnerel{
+    public class SpeedEffector : MonoBehaviour{
+        
+        /// <summary>
+        /// This class is used to apply a speed effect to the play lower the player speed for a short duration when activated
+        /// </summary>
+        
+        #region Properties
+        public PickupInventory inventory; //the inventory object that acts as a singleton in the scene
+        public AILocamotion locamotion; //the locamotion class of the player
+        float prevSpeed; 
+        #endregion
+        #region Methods
+        /// <summary>
+        /// The handler subscribes before the particle field is used inside it, so particle must be
+        /// assigned for both.
+        /// </summary>
+        void OnEnable()
+        {
+            inventory.reduceSpeedAmmount.Subscribe((float am) =>
+            {
+                // Stores the current force each time; a second slow inside 15 seconds stores the
+                // already reduced value, so Resume returns to that value.
+                prevSpeed = locamotion.motionForce;
+                locamotion.motionForce *= am;
+                // The slowdown lasts 15 seconds.
+                Invoke("Resume", 15);
+                particle.gameObject.SetActive(true);//play a particle effect
+            });//subscribe to the reactive player,us speed variable to speed the speed event received
+
+            particle.gameObject.SetActive(false);//hide the particle
+
+            // Restores speed at once and drops the pending timed restore.
+            PickupInventory.resetLvl.Subscribe(_ =>
+            {
+                Resume();
+                CancelInvoke("Resume");
+            });
+        }
+
+        void Resume()//resume the player speed to its original  value
+        {
+            // Zero means no slowdown has been recorded yet, so there is nothing to restore.
+            if (prevSpeed == 0) return;
+            locamotion.motionForce = prevSpeed;
+            particle.Stop();
+            Invoke("DisParticle", 1f);
+        }
+        public ParticleSystem particle;
+
+        void DisParticle()
+        {
+            particle.gameObject.SetActive(false);
+        }
+        #endregion
+    }
+}

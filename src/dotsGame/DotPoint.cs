@@ -1,0 +1,16 @@
+using System;
+using gs=UnityEngine;
+using GameBasics;
+namespace dotsGame
+{
+	/// <summary>
+	/// Serializable so a list of points can be edited in the inspector.
+	/// </summary>
+	[Serializable]
+	public class DotPoint
+	{
+		public int pointNum;
+		public gs.GameObject geo;
+		public ParticlePlayer player;
+	}
+}

@@ -1,0 +1,13 @@
+using UnityEngine;
+
+namespace guitar
+{
+
+    /// <summary>
+    /// Holds no data.
+    /// </summary>
+    public class SongDataLoader : ScriptableObject
+    {
+    }
+
+}

@@ -1,0 +1,60 @@
+using System;
+using System.Collections.Generic;
+using UniRx;
+using UnityEngine;
+
+namespace king
+{
+    public static class JsonPersistance
+    {
+        public const string _promoList = "https://promo-server.example/get_promo_list/";
+        public const string _promoImgs = "https://promo-server.example/img/";
+        public const string _downAtLeastOnce = "download atleast once";
+        public const string _rawJson = "rawJsonFromServer";
+
+        public static void BeginJsonDownload(Action<List<TaleData>> cb)
+        {
+            IObservable<string> www = ObservableWWW.Get(_promoList)
+                .Select(plist =>
+                    {
+                        return plist;
+                    });
+
+            // No error handler; a failed request leaves the previously saved JSON in place.
+            www.Subscribe(x => RecivedJson(x, cb));
+        }
+
+        static void RecivedJson(string rawJson, Action<List<TaleData>> cb)
+        {
+            var decoded = MiniJSON.Json.Deserialize(rawJson) as List<object>;
+            // The raw text is saved before parsing, so a malformed response replaces the cache.
+            PlayerPrefs.SetString(_rawJson, rawJson);
+            List<TaleData> tales = new List<TaleData>();
+            // Assumes a top-level JSON array of objects; a non-array response makes decoded null
+            // and this loop throws.
+            foreach (Dictionary<string, object> aData in decoded)
+            {
+                tales.Add(JsonToTaleData.Convert(aData));
+            }
+            cb(tales);
+        }
+
+        public static List<TaleData> RetreiveSavedJson()
+        {
+            var returnedTales = new List<TaleData>();
+
+            var rawJson = PlayerPrefs.GetString(_rawJson);
+            Debug.Log(rawJson);
+            // Nothing saved yet yields an empty list rather than null.
+            if (string.IsNullOrEmpty(rawJson))
+                return returnedTales;
+
+            var decoded = MiniJSON.Json.Deserialize(rawJson) as List<object>;
+            foreach (Dictionary<string, object> aData in decoded)
+            {
+                returnedTales.Add(JsonToTaleData.Convert(aData));
+            }
+            return returnedTales;
+        }
+    }
+}
