@@ -1,0 +1,104 @@
+// Stand-in for UnityEngine.UI (Unity UI): Button, Slider, Toggle and ToggleGroup with their events.
+using System.Collections.Generic;
+using UnityEngine.Events;
+using UnityEngine.EventSystems;
+
+namespace UnityEngine.UI
+{
+    /// <summary>A click is onClick.Invoke(), as the event system does it.</summary>
+    public class Button : UIBehaviour
+    {
+        public class ButtonClickedEvent : UnityEvent { }
+
+        public bool interactable { get; set; } = true;
+        public ButtonClickedEvent onClick { get; set; } = new ButtonClickedEvent();
+    }
+
+    /// <summary>value is clamped to [minValue, maxValue]; a change of it invokes onValueChanged.</summary>
+    public class Slider : UIBehaviour
+    {
+        public class SliderEvent : UnityEvent<float> { }
+
+        float _value;
+
+        public float minValue { get; set; } = 0f;
+        public float maxValue { get; set; } = 1f;
+        public SliderEvent onValueChanged { get; set; } = new SliderEvent();
+
+        public float value
+        {
+            get { return _value; }
+            set
+            {
+                float v = Mathf.Clamp(value, minValue, maxValue);
+                if (v == _value) return;
+                _value = v;
+                onValueChanged.Invoke(v);
+            }
+        }
+    }
+
+    /// <summary>A change of isOn tells its group (which turns the others off) and invokes onValueChanged.</summary>
+    public class Toggle : UIBehaviour
+    {
+        public class ToggleEvent : UnityEvent<bool> { }
+
+        bool _isOn;
+        ToggleGroup _group;
+
+        public ToggleEvent onValueChanged { get; set; } = new ToggleEvent();
+
+        public ToggleGroup group
+        {
+            get { return _group; }
+            set
+            {
+                if (_group != null) _group.UnregisterToggle(this);
+                _group = value;
+                if (_group != null)
+                {
+                    _group.RegisterToggle(this);
+                    if (_isOn) _group.NotifyToggleOn(this);
+                }
+            }
+        }
+
+        public bool isOn
+        {
+            get { return _isOn; }
+            set
+            {
+                if (_isOn == value) return;
+                _isOn = value;
+                if (value && _group != null) _group.NotifyToggleOn(this);
+                onValueChanged.Invoke(value);
+            }
+        }
+
+        public void Select()
+        {
+            if (EventSystem.current != null) EventSystem.current.SetSelectedGameObject(gameObject);
+        }
+    }
+
+    public class ToggleGroup : UIBehaviour
+    {
+        readonly List<Toggle> _toggles = new List<Toggle>();
+
+        public void RegisterToggle(Toggle toggle)
+        {
+            if (!_toggles.Contains(toggle)) _toggles.Add(toggle);
+        }
+
+        public void UnregisterToggle(Toggle toggle)
+        {
+            _toggles.Remove(toggle);
+        }
+
+        public void NotifyToggleOn(Toggle toggle)
+        {
+            foreach (var other in _toggles.ToArray())
+                if (other != toggle) other.isOn = false;
+        }
+    }
+}

@@ -1,0 +1,17 @@
+// Stand-in for UnityEngine.UI (Unity UI): layout groups, which keep their settings and lay nothing out.
+using UnityEngine.EventSystems;
+
+namespace UnityEngine.UI
+{
+    public class HorizontalLayoutGroup : UIBehaviour
+    {
+        public float spacing { get; set; }
+    }
+
+    public class GridLayoutGroup : UIBehaviour
+    {
+        public Vector2 cellSize { get; set; } = new Vector2(100f, 100f);
+        public Vector2 spacing { get; set; }
+        public int constraintCount { get; set; } = 2;
+    }
+}
