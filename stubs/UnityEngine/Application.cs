@@ -1,0 +1,134 @@
+// Stand-in for the Unity engine (UnityEngine): Application, Screen, Debug and PlayerPrefs, as src/ calls them.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Text.Json;
+
+namespace UnityEngine
+{
+	public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13, LinuxEditor = 16, WebGLPlayer = 17 }
+	public enum SystemLanguage { Chinese = 6, English = 10, Russian = 30, ChineseSimplified = 40, ChineseTraditional = 41, Unknown = 42 }
+	public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
+	public enum ScreenOrientation { Unknown, Portrait, PortraitUpsideDown, LandscapeLeft, LandscapeRight, AutoRotation }
+
+	public static class Application
+	{
+		internal static string persistentPath;
+		internal static void Reset()
+		{
+			persistentPath = Path.Combine(Path.GetTempPath(), "unity-host-" + Guid.NewGuid().ToString("N").Substring(0, 8));
+			Directory.CreateDirectory(persistentPath);
+			systemLanguage = SystemLanguage.English;
+			platform = RuntimePlatform.LinuxPlayer;
+			internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+			targetFrameRate = -1;
+		}
+		static Application() { Reset(); }
+
+		public static bool isPlaying { get { return !EngineHost.EditMode; } }
+		public static bool isEditor { get { return false; } }
+		public static bool isMobilePlatform { get { return platform == RuntimePlatform.Android || platform == RuntimePlatform.IPhonePlayer; } }
+		public static RuntimePlatform platform { get; set; }
+		public static SystemLanguage systemLanguage { get; set; }
+		public static NetworkReachability internetReachability { get; set; }
+		public static string persistentDataPath { get { return persistentPath; } }
+		public static string dataPath { get { return AppContext.BaseDirectory; } }
+		public static string streamingAssetsPath { get { return Path.Combine(AppContext.BaseDirectory, "StreamingAssets"); } }
+		public static string temporaryCachePath { get { return Path.Combine(persistentPath, "cache"); } }
+		public static string version { get { return "1.0"; } }
+		public static string productName { get { return "Book"; } }
+		public static int targetFrameRate { get; set; }
+		public static bool runInBackground { get; set; }
+		public static void OpenURL(string url) { EngineHost.OpenedUrls.Add(url); Debug.Log("OpenURL " + url); }
+		public static void Quit() { Debug.Log("Application.Quit"); }
+	}
+
+	public static class Screen
+	{
+		public static int width { get; set; }
+		public static int height { get; set; }
+		public static float dpi { get { return 96f; } }
+		public static ScreenOrientation orientation { get; set; }
+		public static bool fullScreen { get; set; }
+		public static int sleepTimeout { get; set; }
+		public static bool autorotateToPortrait { get; set; }
+		public static bool autorotateToPortraitUpsideDown { get; set; }
+		public static bool autorotateToLandscapeLeft { get; set; }
+		public static bool autorotateToLandscapeRight { get; set; }
+		public static void SetResolution(int w, int h, bool full) { width = w; height = h; fullScreen = full; }
+		internal static void Reset() { width = 1024; height = 768; orientation = ScreenOrientation.LandscapeLeft; }
+		static Screen() { Reset(); }
+	}
+
+	public static class Debug
+	{
+		public static bool isDebugBuild { get { return true; } }
+		static void Write(string kind, object message)
+		{
+			string line = kind + ": " + (message == null ? "Null" : message.ToString());
+			EngineHost.Log.Add(line);
+			if (EngineHost.EchoLog) Console.WriteLine(line);
+		}
+		public static void Log(object message) { Write("Log", message); }
+		public static void Log(object message, Object context) { Write("Log", message); }
+		public static void LogFormat(string format, params object[] args) { Write("Log", string.Format(format, args)); }
+		public static void LogWarning(object message) { Write("Warning", message); }
+		public static void LogWarning(object message, Object context) { Write("Warning", message); }
+		public static void LogWarningFormat(string format, params object[] args) { Write("Warning", string.Format(format, args)); }
+		public static void LogError(object message) { Write("Error", message); }
+		public static void LogError(object message, Object context) { Write("Error", message); }
+		public static void LogErrorFormat(string format, params object[] args) { Write("Error", string.Format(format, args)); }
+		public static void LogException(Exception e) { Write("Exception", e); }
+		public static void LogException(Exception e, Object context) { Write("Exception", e); }
+		public static void DrawLine(Vector3 a, Vector3 b) { }
+		public static void DrawLine(Vector3 a, Vector3 b, Color c) { }
+		public static void DrawLine(Vector3 a, Vector3 b, Color c, float d) { }
+		public static void DrawRay(Vector3 a, Vector3 d) { }
+		public static void DrawRay(Vector3 a, Vector3 d, Color c) { }
+		public static void Break() { }
+	}
+
+	// A real store, saved as JSON to a file in the persistent data folder.
+	public static class PlayerPrefs
+	{
+		static Dictionary<string, object> prefs;
+		static string loadedFrom;
+		static string FilePath { get { return Path.Combine(Application.persistentDataPath, "playerprefs.json"); } }
+		internal static void Reset() { prefs = null; loadedFrom = null; }
+		static Dictionary<string, object> Store
+		{
+			get
+			{
+				if (prefs != null && loadedFrom == FilePath) return prefs;
+				prefs = new Dictionary<string, object>();
+				loadedFrom = FilePath;
+				if (File.Exists(FilePath))
+					foreach (var kv in JsonSerializer.Deserialize<Dictionary<string, JsonElement>>(File.ReadAllText(FilePath)))
+					{
+						JsonElement e = kv.Value;
+						if (e.ValueKind == JsonValueKind.String) prefs[kv.Key] = e.GetString();
+						else if (e.TryGetInt32(out int i) && !e.GetRawText().Contains(".")) prefs[kv.Key] = i;
+						else prefs[kv.Key] = (float)e.GetDouble();
+					}
+				return prefs;
+			}
+		}
+		public static void SetInt(string key, int value) { Store[key] = value; }
+		public static void SetFloat(string key, float value) { Store[key] = value; }
+		public static void SetString(string key, string value) { Store[key] = value ?? ""; }
+		public static int GetInt(string key) { return GetInt(key, 0); }
+		public static int GetInt(string key, int defaultValue) { object v; return Store.TryGetValue(key, out v) && v is int ? (int)v : defaultValue; }
+		public static float GetFloat(string key) { return GetFloat(key, 0f); }
+		public static float GetFloat(string key, float defaultValue) { object v; return Store.TryGetValue(key, out v) && v is float ? (float)v : defaultValue; }
+		public static string GetString(string key) { return GetString(key, ""); }
+		public static string GetString(string key, string defaultValue) { object v; return Store.TryGetValue(key, out v) && v is string ? (string)v : defaultValue; }
+		public static bool HasKey(string key) { return Store.ContainsKey(key); }
+		public static void DeleteKey(string key) { Store.Remove(key); }
+		public static void DeleteAll() { Store.Clear(); }
+		public static void Save()
+		{
+			var copy = new Dictionary<string, object>(Store);
+			File.WriteAllText(FilePath, JsonSerializer.Serialize(copy));
+		}
+	}
+}

@@ -1,0 +1,74 @@
+// Stand-in for the Unity engine (UnityEngine): Resources, loading the assets the host registered and the data
+// files of src/Resources (copied next to the assemblies). Art that isn't there is a blank placeholder.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+
+namespace UnityEngine
+{
+	public class ResourceRequest : AsyncOperation
+	{
+		public Object asset { get; internal set; }
+	}
+
+	public static class Resources
+	{
+		static readonly string[] textExtensions = { ".txt", ".csv", ".json", ".bytes", ".xml", ".html", ".htm" };
+		internal static string Folder { get { return Path.Combine(AppContext.BaseDirectory, "Resources"); } }
+
+		public static Object Load(string path) { return Load(path, typeof(Object)); }
+		public static T Load<T>(string path) where T : Object { return (T)Load(path, typeof(T)); }
+		public static Object Load(string path, Type type)
+		{
+			Object registered = EngineHost.FindAsset(path);
+			if (registered != null)
+			{
+				if (type.IsInstanceOfType(registered)) return registered;
+				if (registered is GameObject && typeof(Component).IsAssignableFrom(type)) return ((GameObject)registered).GetComponent(type);
+				if (registered is Texture2D && type == typeof(Sprite)) { Texture2D t = (Texture2D)registered; return Sprite.Create(t, new Rect(0, 0, t.width, t.height), new Vector2(0.5f, 0.5f)); }
+				return null;
+			}
+			if (type == typeof(Object) || type == typeof(TextAsset))
+			{
+				foreach (string ext in textExtensions)
+				{
+					string file = Path.Combine(Folder, path + ext);
+					if (File.Exists(file)) return TextAsset.FromBytes(Path.GetFileName(path), File.ReadAllBytes(file));
+				}
+			}
+			string name = Path.GetFileName(path);
+			if (type == typeof(Sprite)) return Sprite.Blank(name);
+			if (type == typeof(Texture2D) || type == typeof(Texture)) return new Texture2D(100, 100) { name = name };
+			Func<string, Object> blank;
+			if (Placeholders.TryGetValue(type, out blank)) return blank(name);
+			return null;
+		}
+		/// <summary>Blank placeholders by type, for art kinds that later parts of the engine add (audio clips).</summary>
+		internal static readonly Dictionary<Type, Func<string, Object>> Placeholders = new Dictionary<Type, Func<string, Object>>();
+
+		public static T[] LoadAll<T>(string path) where T : Object { return LoadAll(path, typeof(T)).Cast<T>().ToArray(); }
+		public static Object[] LoadAll(string path) { return LoadAll(path, typeof(Object)); }
+		public static Object[] LoadAll(string path, Type type)
+		{
+			string prefix = path.TrimEnd('/') + "/";
+			var found = EngineHost.Assets.Where(kv => (kv.Key == path || kv.Key.StartsWith(prefix, StringComparison.OrdinalIgnoreCase)) && type.IsInstanceOfType(kv.Value)).Select(kv => kv.Value).ToList();
+			string dir = Path.Combine(Folder, path);
+			if (Directory.Exists(dir) && (type == typeof(Object) || type == typeof(TextAsset)))
+				foreach (string f in Directory.GetFiles(dir).Where(f => textExtensions.Contains(Path.GetExtension(f).ToLowerInvariant())).OrderBy(f => f))
+					found.Add(TextAsset.FromBytes(Path.GetFileNameWithoutExtension(f), File.ReadAllBytes(f)));
+			return found.ToArray();
+		}
+
+		public static ResourceRequest LoadAsync(string path) { return LoadAsync(path, typeof(Object)); }
+		public static ResourceRequest LoadAsync<T>(string path) where T : Object { return LoadAsync(path, typeof(T)); }
+		public static ResourceRequest LoadAsync(string path, Type type)
+		{
+			ResourceRequest r = new ResourceRequest { asset = Load(path, type) };
+			r.Complete();
+			return r;
+		}
+		public static AsyncOperation UnloadUnusedAssets() { AsyncOperation op = new AsyncOperation(); op.Complete(); return op; }
+		public static void UnloadAsset(Object o) { }
+	}
+}

@@ -1,0 +1,54 @@
+using UnityEngine;
+using Xunit;
+
+public class ToysTests : EngineTest
+{
+	[Fact]
+	public void DragRigidWithMouseBodyFollowsTheDragAndLetsGoOnRelease()
+	{
+		MainCamera();
+		GameObject box = new GameObject("box");
+		box.AddComponent<BoxCollider2D>();
+		box.AddComponent<Rigidbody2D>().gravityScale = 0f;
+		DragRigidWithMouse drag = box.AddComponent<DragRigidWithMouse>();
+		EngineHost.Step();
+
+		EngineHost.MouseDown(Screen(Vector3.zero));
+		EngineHost.Step();
+		Assert.Same(box, ClickOnManager.currentItem);
+		EngineHost.SetMousePosition(Screen(new Vector3(3, 0, 0)));
+		EngineHost.RunFor(0.5f);
+		Assert.True(box.transform.position.x > 0.5f);
+		Assert.InRange(box.transform.position.y, -0.01f, 0.01f);
+
+		EngineHost.MouseUp();
+		EngineHost.Step();
+		Assert.True(drag.justReleased);
+		Assert.Null(ClickOnManager.currentItem);
+	}
+
+	[Fact]
+	public void TriggerTogglesPushForwardAndInsideOfOnEnterAndExit()
+	{
+		GameObject zone = new GameObject("zone");
+		zone.AddComponent<BoxCollider2D>().isTrigger = true;
+		PushForwardOnTrigger push = zone.AddComponent<PushForwardOnTrigger>();
+		push.zPush = 2f;
+		InsideOf inside = zone.AddComponent<InsideOf>();
+
+		GameObject ball = new GameObject("ball");
+		ball.transform.position = new Vector3(-3, 0, 0);
+		ball.AddComponent<CircleCollider2D>();
+		Rigidbody2D rb = ball.AddComponent<Rigidbody2D>();
+		rb.gravityScale = 0f;
+		rb.velocity = new Vector2(6, 0);
+
+		EngineHost.RunFor(0.5f);
+		Assert.True(inside.Contains(ball));
+		Assert.Equal(2f, zone.transform.position.z, 3);
+
+		EngineHost.RunFor(0.5f);
+		Assert.False(inside.Contains(ball));
+		Assert.Equal(0f, zone.transform.position.z, 3);
+	}
+}
