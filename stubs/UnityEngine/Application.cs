@@ -17,7 +17,6 @@ namespace UnityEngine
 		internal static void Reset()
 		{
 			persistentPath = Path.Combine(Path.GetTempPath(), "unity-host-" + Guid.NewGuid().ToString("N").Substring(0, 8));
-			Directory.CreateDirectory(persistentPath);
 			systemLanguage = SystemLanguage.English;
 			platform = RuntimePlatform.LinuxPlayer;
 			internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
@@ -31,7 +30,7 @@ namespace UnityEngine
 		public static RuntimePlatform platform { get; set; }
 		public static SystemLanguage systemLanguage { get; set; }
 		public static NetworkReachability internetReachability { get; set; }
-		public static string persistentDataPath { get { return persistentPath; } }
+		public static string persistentDataPath { get { Directory.CreateDirectory(persistentPath); return persistentPath; } }
 		public static string dataPath { get { return AppContext.BaseDirectory; } }
 		public static string streamingAssetsPath { get { return Path.Combine(AppContext.BaseDirectory, "StreamingAssets"); } }
 		public static string temporaryCachePath { get { return Path.Combine(persistentPath, "cache"); } }
