@@ -156,6 +156,7 @@ namespace UnityEngine
 			Component c = (Component)Activator.CreateInstance(type, true);
 			c.gameObjectRef = this;
 			c.name = name;
+			if (c is RectTransform) { ((RectTransform)c).TakePlaceOf(transformRef); return c; }
 			components.Add(c);
 			EngineHost.ComponentAdded(c);
 			return c;

@@ -62,6 +62,11 @@ namespace uFrame.Kernel
         readonly List<Action> _whenLoaded = new List<Action>();
         readonly List<KeyValuePair<Controller, ViewModel>> _pendingInitialize = new List<KeyValuePair<Controller, ViewModel>>();
 
+        static uFrameKernel()
+        {
+            EngineHost.OnReset += () => { _instance = null; _waitingForAnyKernel.Clear(); };
+        }
+
         public static uFrameKernel Instance { get { return _instance; } }
 
         public static bool IsKernelLoaded { get { return _instance != null && _instance._loaded; } }

@@ -64,5 +64,20 @@ namespace UnityEngine
         {
             get { return new Rect(-sizeDelta.x * pivot.x, -sizeDelta.y * pivot.y, sizeDelta.x, sizeDelta.y); }
         }
+
+        /// <summary>As in Unity, adding a RectTransform turns the object's Transform into it, in place.</summary>
+        internal void TakePlaceOf(Transform old)
+        {
+            var go = old.gameObjectRef;
+            parentRef = old.parentRef;
+            if (parentRef != null) parentRef.children[parentRef.children.IndexOf(old)] = this;
+            children = old.children;
+            foreach (var child in children) child.parentRef = this;
+            localPos = old.localPos;
+            localRot = old.localRot;
+            localScl = old.localScl;
+            go.components[go.components.IndexOf(old)] = this;
+            go.transformRef = this;
+        }
     }
 }
