@@ -22,6 +22,8 @@ public class LensedValue<T> {
 
 	public BehaviorSubject<T> lenseChanged;
 	
+	public LensedValue() : this(Activator.CreateInstance<T>()) { }
+
 	public LensedValue(T initialValue) {
 		value = initialValue;
 		lenses = new List<Lens<T>>();

@@ -15,6 +15,26 @@ public static class GameObjectExtensions
             return t.AddComponent<T>();
     }
 
+    public static T EnsureComponent<T>(this GameObject t) where T : Component
+    {
+        return t.EnsureComponentB<T>();
+    }
+
+    /// <summary>
+    /// The T of each direct child that has one; the object itself and grandchildren are left out.
+    /// </summary>
+    public static T[] GetComponentsInDirectChildren<T>(this Transform t) where T : Component
+    {
+        List<T> found = new List<T>();
+        foreach (Transform child in t)
+        {
+            T c = child.GetComponent<T>();
+            if (c != null)
+                found.Add(c);
+        }
+        return found.ToArray();
+    }
+
     public static void EnsureRemoveComponentB<T>(this GameObject t) where T : Component
     {
         T component = t.GetComponent<T>();

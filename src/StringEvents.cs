@@ -63,7 +63,7 @@ public class StringEvents
 	/// <summary>
 	/// The translator hook is called before ordinary listeners, for every key.
 	/// </summary>
-	public void Raise( string str, object args )
+	public void Raise( string str, object args = null )
 	{
 		InvokeTranslatorEvent( str, args ); 
 		RaiseWithoutTranslation( str, args ); 
