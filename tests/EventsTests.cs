@@ -1,0 +1,41 @@
+using System.Collections.Generic;
+using GameBasics;
+using UnityEngine;
+using Xunit;
+
+public class EventsTests : EngineTest
+{
+	[Fact]
+	public void StringRaisedThroughTranslatorRuleReachesTheTranslatedKey()
+	{
+		GameObject go = new GameObject("translator");
+		EventTranslator translator = go.AddComponent<EventTranslator>();
+		translator.eventSets.Add(new TranslationSet("Door knocked", "Open door", "from rule"));
+		List<object> opened = new List<object>();
+		SubscriptionPack pack = new SubscriptionPack();
+		pack.Add("Open door", args => opened.Add(args));
+		EngineHost.Step();
+
+		StringEvents.instance.Raise("Door knocked", "from raise");
+		Assert.Equal(new object[] { "from rule" }, opened);
+
+		pack.Clear();
+		go.SetActive(false);
+	}
+
+	[Fact]
+	public void TimeCounterActionFiresAfterItsDelayAsFramesPass()
+	{
+		new GameObject("pulse").AddComponent<TimePulse>();
+		TimeCounter counter = new TimeCounter();
+		int fired = 0;
+		counter.AddActionReletive(0.5f, () => fired++);
+
+		EngineHost.RunFor(0.45f, 0.05f);
+		Assert.Equal(0, fired);
+		EngineHost.RunFor(0.1f, 0.05f);
+		Assert.Equal(1, fired);
+		EngineHost.RunFor(1f, 0.05f);
+		Assert.Equal(1, fired);
+	}
+}
