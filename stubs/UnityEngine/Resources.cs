@@ -29,6 +29,8 @@ namespace UnityEngine
 				if (registered is Texture2D && type == typeof(Sprite)) { Texture2D t = (Texture2D)registered; return Sprite.Create(t, new Rect(0, 0, t.width, t.height), new Vector2(0.5f, 0.5f)); }
 				return null;
 			}
+			Object settings = ScriptableAssets.Load(path, type);
+			if (settings != null) return settings;
 			if (type == typeof(Object) || type == typeof(TextAsset))
 			{
 				foreach (string ext in textExtensions)
