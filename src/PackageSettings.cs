@@ -15,6 +15,11 @@
         /// download starts.
         /// </summary>
         public int spaceNeeded = 512 * 1024 * 1000;
+        /// <summary>
+        /// The bundle server and the address whose answer means the device is online.
+        /// </summary>
+        public string bundleServerUrl = "https://bundles.example/";
+        public string connectionCheckUrl = "http://www.google.com";
 
         const string settingsPath = "BuildScripts/Resources";
         const string settingsAssetName = "PackageSettings";

@@ -278,7 +278,7 @@ namespace assetControl
             try
             {
                 client = new WebClient();
-                stream = client.OpenRead("http://www.google.com");
+                stream = client.OpenRead(PackageSettings.Instance.connectionCheckUrl);
                 return client.ResponseHeaders != null &&  client.ResponseHeaders.Count > 0;
             }
             catch

@@ -14,7 +14,7 @@ namespace assetControl
         public static AssetBundleManagerSingle GetABM( GameObject geo )
         {
             AssetBundleManagerSingle abm = new AssetBundleManagerSingle ();
-            abm.SetSourceAssetBundleURL("https://bundles.example/" + PackageSettings.Instance.urlExtention +"/");
+            abm.SetSourceAssetBundleURL(PackageSettings.Instance.bundleServerUrl + PackageSettings.Instance.urlExtention +"/");
 
             // AddTo ties the per-frame Update subscription to the GameObject, so destroying it
             // stops the ticking.
