@@ -1,5 +1,6 @@
 using Invert.StateMachine;
 using Invert.uFrame.MVVM;
+using uFrame.MVVM;
 using System.Collections.Generic;
 namespace boots {
 	/// <summary>
