@@ -22,7 +22,15 @@ public static class Program
 		crate.AddComponent<Rigidbody2D>().gravityScale = 0f;
 		crate.AddComponent<DragRigidWithMouse>();
 
+		// The uFrame kernel boots with MenuGraphLoader; the menu views bind once it has loaded.
+		Menu.Build();
+
 		EngineHost.RunFor(1f);
+		// The player opens the sound screen from the menu button, moves the music slider and closes the menu.
+		Menu.OpenSound.onClick.Invoke();
+		Menu.MusicSlider.value = 0.4f;
+		Menu.CloseMenu.onClick.Invoke();
+		EngineHost.Step();
 		EngineHost.MouseDown(Camera.main.WorldToScreenPoint(crate.transform.position));
 		EngineHost.Step();
 		EngineHost.SetMousePosition(Camera.main.WorldToScreenPoint(new Vector3(2, 1, 0)));
