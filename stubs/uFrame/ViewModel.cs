@@ -101,10 +101,6 @@ namespace uFrame.MVVM
         T _value;
         readonly ObserverList<T> _observers = new ObserverList<T>();
 
-        public P() { }
-
-        public P(T value) { _value = value; }
-
         public P(ViewModel owner, string propertyName)
         {
             Owner = owner;
@@ -113,7 +109,6 @@ namespace uFrame.MVVM
 
         public ViewModel Owner { get; set; }
         public string PropertyName { get; set; }
-        public T LastValue { get; private set; }
 
         public T Value
         {
@@ -121,7 +116,6 @@ namespace uFrame.MVVM
             set
             {
                 if (EqualityComparer<T>.Default.Equals(_value, value)) return;
-                LastValue = _value;
                 _value = value;
                 _observers.Notify(value);
             }
@@ -192,8 +186,6 @@ namespace uFrame.MVVM
     /// <summary>A list property of a view model; dependents hear every change of its contents.</summary>
     public class ModelCollection<T> : ObservableCollection<T>, IObservableProperty
     {
-        public ModelCollection() { }
-
         public ModelCollection(ViewModel owner, string propertyName)
         {
             Owner = owner;
@@ -248,8 +240,6 @@ namespace uFrame.MVVM
     {
         bool DeserializeBool(string name);
         void SerializeBool(string name, bool value);
-        int DeserializeInt(string name);
-        void SerializeInt(string name, int value);
         float DeserializeFloat(string name);
         void SerializeFloat(string name, float value);
         string DeserializeString(string name);
