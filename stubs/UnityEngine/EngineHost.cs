@@ -185,7 +185,8 @@ namespace UnityEngine
 					if (mb != null && !mb.destroyed && mb.enabledFlag && mb.awoken && RunsNow(mb)) list.Add(mb);
 				}
 			}
-			return list;
+			// Checked again as the frame goes, so a script disabled earlier in the frame gets no more messages.
+			return list.Where(mb => mb.isActiveAndEnabled);
 		}
 
 		static void RunStarts()

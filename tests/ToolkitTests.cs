@@ -1,0 +1,166 @@
+using System.Collections.Generic;
+using GameBasics;
+using UnityEngine;
+using Xunit;
+
+public class ToolkitTests : EngineTest
+{
+	/// <summary>Unloads the scene: deactivating the roots runs OnDisable, so the string bus (never reset) loses their listeners.</summary>
+	public override void Dispose()
+	{
+		foreach (Transform t in Object.FindObjectsOfType<Transform>())
+			if (t.parent == null) t.gameObject.SetActive(false);
+		base.Dispose();
+	}
+
+	static List<string> Listen(params string[] keys)
+	{
+		List<string> heard = new List<string>();
+		GameObject go = new GameObject("listener");
+		SubscriptionPack pack = new SubscriptionPack();
+		foreach (string key in keys) { string k = key; pack.Add(k, args => heard.Add(k)); }
+		go.AddComponent<PackHolder>().pack = pack;
+		return heard;
+	}
+
+	/// <summary>Holds a test's subscriptions for the scene's lifetime; clears them when the scene unloads.</summary>
+	class PackHolder : MonoBehaviour
+	{
+		public SubscriptionPack pack;
+		void OnDisable() { pack.Clear(); }
+	}
+
+	static GameObject Box(string name, Vector3 position)
+	{
+		GameObject go = new GameObject(name);
+		go.transform.position = position;
+		go.AddComponent<BoxCollider2D>();
+		return go;
+	}
+
+	[Fact]
+	public void K1_ClickOnArmedButtonReactsAndOnDisarmedOneMisses()
+	{
+		MainCamera();
+		GameObject reactorObject = new GameObject("reactor");
+		ButtonReactor reactor = reactorObject.AddComponent<ButtonReactor>();
+		reactorObject.AddComponent<RaiseStringOnButtonReact>();
+		int reacted = 0;
+		reactor.reactedEvent += () => reacted++;
+		GameObject buttonObject = Box("button", new Vector3(1, 1, 0));
+		GameBasics.Button button = buttonObject.AddComponent<GameBasics.Button>();
+		buttonObject.AddComponent<RaiseStringOnButtonMiss>();
+		button.reactor = reactor;
+		List<string> heard = Listen("OnButtonReact", "OnButtonMissed");
+		EngineHost.Step();
+
+		EngineHost.ClickWorld(new Vector3(1, 1, 0));
+		Assert.Equal(1, reacted);
+		Assert.Equal(new[] { "OnButtonReact" }, heard);
+		Assert.False(reactor.availableToPress);
+
+		EngineHost.ClickWorld(new Vector3(1, 1, 0));
+		Assert.Equal(1, reacted);
+		Assert.Equal(new[] { "OnButtonReact", "OnButtonMissed" }, heard);
+	}
+
+	[Fact]
+	public void K4_SpawnTimerTakesPooledObjectsAtIntervalsAndResetGameDisablesThem()
+	{
+		GameObject poolObject = new GameObject("pool");
+		poolObject.SetActive(false);
+		GameObjectPool pool = poolObject.AddComponent<GameObjectPool>();
+		pool.disableAllOnAwake = true;
+		for (int i = 0; i < 3; i++)
+		{
+			GameObject item = new GameObject("item" + i);
+			item.transform.SetParent(poolObject.transform);
+			item.transform.localPosition = new Vector3(i, 5, 0);
+			pool.objects.Add(item);
+		}
+		SpawnIntervalTimer timer = poolObject.AddComponent<SpawnIntervalTimer>();
+		timer.objectPool = pool;
+		timer.minIntervalTime = timer.maxIntervalTime = 0.5f;
+		timer.randomObject = false;
+		poolObject.SetActive(true);
+		System.Func<int> active = () => pool.objects.FindAll(o => o.activeSelf).Count;
+		Assert.Equal(0, active());
+		Assert.Equal(Vector3.zero, pool.objects[2].transform.localPosition);
+
+		EngineHost.RunFor(0.45f);
+		Assert.Equal(0, active());
+		EngineHost.RunFor(0.1f);
+		Assert.Equal(1, active());
+		EngineHost.RunFor(0.5f);
+		Assert.Equal(2, active());
+		EngineHost.RunFor(1f);
+		Assert.Equal(3, active());
+
+		StringEvents.instance.Raise("ResetGame");
+		Assert.Equal(0, active());
+	}
+
+	[Fact]
+	public void K6_DraggedOntoSpotSnapsAndDroppedElsewhereReturnsToStart()
+	{
+		MainCamera();
+		GameObject spot = new GameObject("spot");
+		spot.transform.position = new Vector3(3, 2, 0);
+		GameObject piece = Box("piece", new Vector3(-3, -2, 0));
+		piece.AddComponent<GameBasics.Selectable>();
+		piece.AddComponent<DragWithMouse>();
+		SnapToSpot snap = piece.AddComponent<SnapToSpot>();
+		snap.spot = spot.transform;
+		snap.maxDistance = 1f;
+		piece.AddComponent<DisableDragWithMouseOnSnap>();
+		List<Transform> snapped = new List<Transform>();
+		int failed = 0;
+		snap.snappedToSpotEvent += s => snapped.Add(s);
+		snap.failedToSnapEvent += () => failed++;
+		EngineHost.Step();
+
+		// Dropped short of the spot: no snap, and the piece glides back to where it started.
+		EngineHost.MouseDown(Screen(new Vector3(-3, -2, 0)));
+		EngineHost.Step();
+		EngineHost.SetMousePosition(Screen(new Vector3(0, 0, 0)));
+		EngineHost.Frames(20);
+		Assert.True(Vector3.Distance(piece.transform.position, Vector3.zero) < 0.01f);
+		EngineHost.MouseUp();
+		EngineHost.Step();
+		Assert.Equal(1, failed);
+		EngineHost.RunFor(3f);
+		Assert.Equal(new Vector3(-3, -2, 0), piece.transform.position);
+
+		// Dragged near the spot: it snaps onto it and stays.
+		EngineHost.MouseDown(Screen(new Vector3(-3, -2, 0)));
+		EngineHost.Step();
+		EngineHost.SetMousePosition(Screen(new Vector3(2.6f, 2.2f, 0)));
+		EngineHost.Frames(20);
+		EngineHost.MouseUp();
+		EngineHost.Step();
+		Assert.Equal(new[] { spot.transform }, snapped);
+		EngineHost.RunFor(2f);
+		Assert.Equal(spot.transform.position, piece.transform.position);
+	}
+
+	[Fact]
+	public void K9_FourWayControllerMovesWithTheJoystickAxes()
+	{
+		MainCamera();
+		GameObject walker = new GameObject("walker");
+		walker.AddComponent<CustomJoystick.FourWayController>();
+		EngineHost.Step();
+
+		EngineHost.SetAxis("Horizontal", 0.9f);
+		EngineHost.SetAxis("Vertical", 0.3f);
+		EngineHost.RunFor(1f);
+		Assert.Equal(1f, walker.transform.position.x, 1);
+		Assert.Equal(0f, walker.transform.position.z, 3);
+
+		EngineHost.SetAxis("Horizontal", 0f);
+		EngineHost.SetAxis("Vertical", -1f);
+		EngineHost.RunFor(0.5f);
+		Assert.Equal(1f, walker.transform.position.x, 1);
+		Assert.Equal(-0.5f, walker.transform.position.z, 1);
+	}
+}
