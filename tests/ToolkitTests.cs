@@ -101,6 +101,41 @@ public class ToolkitTests : EngineTest
 	}
 
 	[Fact]
+	public void K5_BodyLeavingItsBoundaryRunsItsWhenOutsideReactions()
+	{
+		Boundary boundary = new GameObject("play area").AddComponent<Boundary>();
+		boundary.rect = new Rect(-5, -5, 10, 10);
+		GameObject start = new GameObject("start");
+		start.transform.position = new Vector3(-2, 0, 0);
+
+		GameObject runner = new GameObject("runner");
+		runner.transform.position = start.transform.position;
+		Rigidbody2D body = runner.AddComponent<Rigidbody2D>();
+		body.gravityScale = 0f;
+		body.velocity = new Vector2(4f, 0f);
+		WhenOutside runnerOutside = runner.AddComponent<WhenOutside>();
+		runnerOutside.useBoundary = boundary;
+		int wentOut = 0;
+		runnerOutside.wentOutsideEvent += () => wentOut++;
+		runner.AddComponent<MoveToPositionWhenOutside>().transformToSampleForPosition = start.transform;
+
+		GameObject faller = new GameObject("faller");
+		faller.AddComponent<Rigidbody2D>();
+		faller.AddComponent<WhenOutside>().useBoundary = boundary;
+		faller.AddComponent<DisableWhenOutside>();
+
+		EngineHost.RunFor(0.8f);
+		Assert.Equal(0, wentOut);
+		Assert.True(faller.activeSelf);
+
+		// The runner crosses x = 5 after 1.75 s and is put back at its start; the faller drops below y = -5 after about 1 s.
+		EngineHost.RunFor(1.2f);
+		Assert.Equal(1, wentOut);
+		Assert.InRange(runner.transform.position.x, -2f, 0f);
+		Assert.False(faller.activeSelf);
+	}
+
+	[Fact]
 	public void K6_DraggedOntoSpotSnapsAndDroppedElsewhereReturnsToStart()
 	{
 		MainCamera();
