@@ -169,7 +169,7 @@ public class Sequence : MonoBehaviour
 		if(addAudioClip != null)
 		{
 			var child = SoundAdder.MakeSoundElementWithName(GetBaseName(),addAudioClip, this.transform.GetLastParent().tMakeChildIfDoesntExist("Sounds"));
-			child.GetComponent<SoundElement>().soundType = SoundType.SFX;
+			child.GetComponent<SoundElement>().soundType = SoundType.Sfx;
 			sequenceEvents.Add(new SequenceEvent(child.GetComponent<SoundElement>(),0));
 			addAudioClip = null;
 		}

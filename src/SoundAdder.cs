@@ -54,7 +54,7 @@ public class SoundAdder : MonoBehaviour
 			sound.GetComponent<AudioSource>().playOnAwake = false;
 			sound.GetComponent<AudioSource>().loop = true;
 			sound.GetComponent<AudioSource>().volume = 0.57f;
-			sound.GetComponent<SoundElement>().soundType = SoundType.SFX;
+			sound.GetComponent<SoundElement>().soundType = SoundType.Sfx;
 			sound.gameObject.AddComponent<PlayElementOnPageStart>();
 			// Keeps the first four characters of the generated name; a name shorter than four
 			// characters would throw here.
@@ -77,7 +77,7 @@ public class SoundAdder : MonoBehaviour
 		if(addNormalSound != null )
 		{
 			Transform sound = MakeSoundElementWithName(addNormalSound, this.transform);
-			sound.GetComponent<SoundElement>().soundType = SoundType.SFX;
+			sound.GetComponent<SoundElement>().soundType = SoundType.Sfx;
 			addNormalSound = null;
 		}
 	}
