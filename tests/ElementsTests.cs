@@ -1,0 +1,54 @@
+using UnityEngine;
+using Xunit;
+
+public class ElementsTests : EngineTest
+{
+	/// <summary>An After Effects animation of 60 frames (25 a second) with an element for frames from..to.</summary>
+	static AfterEffectElement Section(string name, int from, int to)
+	{
+		GameObject go = new GameObject(name);
+		go.AddComponent<AfterEffectAnimation>().totalFrames = 60;
+		AfterEffectElement element = go.AddComponent<AfterEffectElement>();
+		element.SetToPlayOnlySectionAndClampOnEnd();
+		element.sectionStartFrame = from;
+		element.sectionEndFrame = to;
+		return element;
+	}
+
+	[Fact]
+	public void AfterEffectElementPlaysItsSectionAndStopsAtItsEnd()
+	{
+		AfterEffectElement element = Section("door", 10, 20);
+		EngineHost.Step();
+		Assert.False(element.afterAffectAnim.isPlaying);
+
+		element.Play();
+		EngineHost.RunFor(0.2f);
+		Assert.True(element.isPlaying);
+		Assert.InRange(element.afterAffectAnim.currentFrame, 14, 16);
+
+		EngineHost.RunFor(0.5f);
+		Assert.False(element.isPlaying);
+		Assert.False(element.afterAffectAnim.isPlaying);
+		Assert.Equal(20, element.afterAffectAnim.currentFrame);
+	}
+
+	[Fact]
+	public void ElementChainedToAnotherStartsItWhenItStops()
+	{
+		AfterEffectElement first = Section("first", 0, 5);
+		AfterEffectElement second = Section("second", 30, 40);
+		first.ChainTo(second);
+		EngineHost.Step();
+
+		first.Play();
+		EngineHost.RunFor(0.1f);
+		Assert.True(first.isPlaying);
+		Assert.False(second.isPlaying);
+
+		EngineHost.RunFor(0.3f);
+		Assert.False(first.isPlaying);
+		Assert.True(second.isPlaying);
+		Assert.InRange(second.afterAffectAnim.currentFrame, 30, 40);
+	}
+}
