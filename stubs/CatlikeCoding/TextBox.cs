@@ -63,6 +63,21 @@ namespace CatlikeCoding.TextBox
 		public string text = string.Empty;
 	}
 
+	/// <summary>The mesh of a laid-out TextBox: its bounds are the text's rectangle, hanging down from the box's origin.</summary>
+	public class TextBoxMesh : MeshRenderer
+	{
+		public Vector2 size;
+
+		public override Bounds bounds
+		{
+			get
+			{
+				Vector3 s = transform.lossyScale;
+				return new Bounds(transform.TransformPoint(new Vector3(size.x / 2f, -size.y / 2f, 0f)), new Vector3(size.x * s.x, size.y * s.y, 0f));
+			}
+		}
+	}
+
 	/// <summary>Lays text out in lines of at most width, indented by leftContour, scaled by textScale.</summary>
 	public class TextBox : MonoBehaviour
 	{
@@ -72,22 +87,21 @@ namespace CatlikeCoding.TextBox
 		public Vector2[] leftContour;
 
 		/// <summary>Read back by tests: the text as set, the laid-out lines (tags removed), their size.</summary>
-		public string text { get; private set; }
-		public readonly List<string> lines = new List<string>();
+		[SerializeField] string source = string.Empty;
+		public string text { get { return source; } }
+		public List<string> lines = new List<string>();
 		public Vector2 size;
 
-		readonly List<TextRenderer> renderers = new List<TextRenderer>();
+		[SerializeField] List<TextRenderer> renderers = new List<TextRenderer>();
 
 		void Awake()
 		{
-			if (text == null)
-				text = string.Empty;
 			Ensure();
 		}
 
 		public void SetText(string value)
 		{
-			text = value ?? string.Empty;
+			source = value ?? string.Empty;
 		}
 
 		public int TextRendererCount { get { Ensure(); return renderers.Count; } }
@@ -102,13 +116,13 @@ namespace CatlikeCoding.TextBox
 		{
 			if (styleCollection == null)
 				styleCollection = ScriptableObject.CreateInstance<TextStyleCollection>();
-			if (GetComponent<Renderer>() == null)
-				gameObject.AddComponent<MeshRenderer>();
+			if (GetComponent<TextBoxMesh>() == null)
+				gameObject.AddComponent<TextBoxMesh>();
 			while (renderers.Count < Math.Max(1, styleCollection.styles.Length))
 			{
 				var go = new GameObject("TextRenderer " + renderers.Count);
 				go.transform.SetParent(transform, false);
-				go.AddComponent<MeshRenderer>().material = new Material(Shader.Find("TextBox/Outline"));
+				go.AddComponent<MeshRenderer>().sharedMaterial = new Material(Shader.Find("TextBox/Outline"));
 				var r = go.AddComponent<TextRenderer>();
 				r.styleIndex = renderers.Count;
 				renderers.Add(r);
@@ -126,7 +140,7 @@ namespace CatlikeCoding.TextBox
 			var stack = new Stack<int>();
 			stack.Push(0);
 			var chars = new List<KeyValuePair<char, int>>();
-			string src = text ?? string.Empty;
+			string src = source ?? string.Empty;
 			for (int i = 0; i < src.Length; i++)
 			{
 				int close = src[i] == '<' ? src.IndexOf('>', i) : -1;
@@ -181,9 +195,7 @@ namespace CatlikeCoding.TextBox
 			for (int i = 0; i < renderers.Count; i++)
 				renderers[i].text = perStyle[i].ToString();
 			size = new Vector2(widest, lines.Count * lineHeight);
-			Vector3 scale = transform.lossyScale;
-			var worldSize = new Vector3(size.x * scale.x, size.y * scale.y, 0f);
-			GetComponent<Renderer>().bounds = new Bounds(transform.TransformPoint(new Vector3(size.x / 2f, -size.y / 2f, 0f)), worldSize);
+			GetComponent<TextBoxMesh>().size = size;
 		}
 
 		float Advance(KeyValuePair<char, int> c)

@@ -53,6 +53,7 @@ namespace UnityEngine
 				Object copy = (Object)original.MemberwiseClone();
 				copy.instanceId = nextId++;
 				copy.name = original.name + "(Clone)";
+				if (copy is ScriptableObject) Cloner.CopyFields(original, copy, new Dictionary<object, object>(ReferenceEqualityComparer.Instance));
 				return copy;
 			}
 			Object result = Cloner.CloneHierarchy(srcGo, original, parent, worldStays, position, rotation);
