@@ -23,6 +23,7 @@ namespace localizationtable
 
         private int englishInt = 0;
         private int russianInt = 0;
+        private int chineseInt = 0;
         private bool inited = false;
         public bool instanceNull;
 
@@ -60,11 +61,11 @@ namespace localizationtable
             printLangData = false;
             foreach (var kvp in oldmapping)
             {
-                print(kvp.Key + ": " + kvp.Value.Item1);
+                print(kvp.Key + ": " + kvp.Value[0]);
             }
         }
 
-        private Dictionary<string, Tuple<string, string>> oldmapping = new Dictionary<string, Tuple<string, string>>();
+        private Dictionary<string, List<string>> oldmapping = new Dictionary<string, List<string>>();
 
         /// <summary>
         /// Without the main csv nothing loads, not even uiCsv. Keys already present are never
@@ -94,22 +95,36 @@ namespace localizationtable
                     for (int i = 1; i < array.GetUpperBound(0); i++)
                     {
                         values.Add(array[i, j]);
-                        // The English and Russian indices come from whichever header row names
-                        // them. Only indices 1 and 2 map to the stored tuple.
+                        // The English, Russian and Chinese indices come from whichever header row
+                        // names them; every column is kept.
                         if (array[i, 0] == "Russian")
                             russianInt = i;
                         else if (array[i, 0] == "English")
                             englishInt = i;
+                        else if (array[i, 0] == "Chinese")
+                            chineseInt = i;
                     }
 
                    
                     // The first file loaded wins when a key appears twice.
                     if (!oldmapping.ContainsKey(currentCol))
-                        oldmapping.Add(currentCol, new Tuple<string, string>(values[0], values[1]));
+                        oldmapping.Add(currentCol, values);
                 }
             }
         }
         
+        /// <summary>
+        /// Chinese reads its own column when the table has one, and English otherwise.
+        /// </summary>
+        private int SelectedColumn(Lang lang)
+        {
+            if (lang == Lang.Russian)
+                return russianInt;
+            if (lang == Lang.Chinese && chineseInt > 0)
+                return chineseInt;
+            return englishInt;
+        }
+
         /// <summary>
         /// A missing key triggers one reload and retry. If it is still missing, the retry throws.
         /// </summary>
@@ -118,12 +133,10 @@ namespace localizationtable
             try
             {
                 var rticd = string.Empty;
-                int selectedLang = lang == Lang.Russian ? russianInt : englishInt;
+                int selectedLang = SelectedColumn(lang);
 
-                if (selectedLang == 1)
-                    rticd = oldmapping[key].Item1;
-                else if (selectedLang == 2)
-                    rticd = oldmapping[key].Item2;
+                if (selectedLang > 0)
+                    rticd = oldmapping[key][selectedLang - 1];
 
                 return rticd;
             }
@@ -132,12 +145,10 @@ namespace localizationtable
                 Reload();
                 print(key);
                 var rticd = string.Empty;
-                int selectedLang = lang == Lang.Russian ? russianInt : englishInt;
+                int selectedLang = SelectedColumn(lang);
 
-                if (selectedLang == 1)
-                    rticd = oldmapping[key].Item1;
-                else if (selectedLang == 2)
-                    rticd = oldmapping[key].Item2;
+                if (selectedLang > 0)
+                    rticd = oldmapping[key][selectedLang - 1];
 
                 return rticd;
                 
