@@ -101,7 +101,11 @@ public class TextBoxController : MonoBehaviour
 			textBoxes.AddRange(GetComponentsInChildren<TextBox>());
 		ownStyles = new List<TextStyleCollection>();
 		foreach (TextBox box in textBoxes)
-			ownStyles.Add(box.styleCollection ? Instantiate(box.styleCollection) : null);
+		{
+			if (box.styleCollection)
+				box.styleCollection = Instantiate(box.styleCollection);
+			ownStyles.Add(box.styleCollection);
+		}
 		if (chineseStyles)
 			chineseStyles = Instantiate(chineseStyles);
 	}
