@@ -178,6 +178,54 @@ public class ToolkitTests : EngineTest
 		Assert.Equal(spot.transform.position, piece.transform.position);
 	}
 
+	/// <summary>The enemy's mind in the K7 scene: keeps what its body passes on.</summary>
+	class RecordingMind : AIMind
+	{
+		public List<AISense.SenseResponse> heard = new List<AISense.SenseResponse>();
+		public override void AnalyzeSenseResponse(AISense.SenseResponse response) { heard.Add(response); }
+	}
+
+	[Fact]
+	public void K7_EnemySeesThePlayerOnItsLineOfSightAndTriggerReportsTheRunner()
+	{
+		new GameObject("clock").AddComponent<TimePulse>();
+		GameObject player = Box("player", new Vector3(3, 0, 0));
+		player.tag = "Player";
+		GameObject enemy = new GameObject("enemy");
+		enemy.SetActive(false);
+		AIBody body = enemy.AddComponent<AIBody>();
+		body.pollSenses = 0.25f;
+		RecordingMind mind = enemy.AddComponent<RecordingMind>();
+		GameObject eyes = new GameObject("eyes");
+		eyes.transform.SetParent(enemy.transform);
+		SenseLineOfSight sight = eyes.AddComponent<SenseLineOfSight>();
+		sight.startPos = eyes.transform;
+		sight.endPos = new GameObject("sight end").transform;
+		sight.endPos.position = new Vector3(5, 0, 0);
+		enemy.SetActive(true);
+
+		EngineHost.RunFor(0.6f);
+		Assert.Equal(2, mind.heard.Count);
+		Assert.Equal(entityType.player, mind.heard[0].responseType);
+		Assert.Same(body, mind.owner);
+
+		player.transform.position = new Vector3(3, 3, 0);
+		EngineHost.RunFor(0.5f);
+		Assert.Equal(2, mind.heard.Count);
+
+		// The runner's path crosses an obstacle's trigger.
+		GameObject obstacle = Box("obstacle", new Vector3(0, -3, 0));
+		obstacle.GetComponent<BoxCollider2D>().isTrigger = true;
+		List<Collider2D> hits = new List<Collider2D>();
+		obstacle.AddComponent<EventColliderTrigger>().collidedEvent += c => hits.Add(c);
+		GameObject runner = Box("runner", new Vector3(-3, -3, 0));
+		Rigidbody2D rb = runner.AddComponent<Rigidbody2D>();
+		rb.gravityScale = 0f;
+		rb.velocity = new Vector2(4f, 0f);
+		EngineHost.RunFor(1f);
+		Assert.Equal(new[] { runner.GetComponent<Collider2D>() }, hits);
+	}
+
 	[Fact]
 	public void K9_FourWayControllerMovesWithTheJoystickAxes()
 	{
