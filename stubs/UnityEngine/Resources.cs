@@ -41,6 +41,7 @@ namespace UnityEngine
 			if (type == typeof(Sprite)) return Sprite.Blank(name);
 			if (type == typeof(Texture2D) || type == typeof(Texture)) return new Texture2D(100, 100) { name = name };
 			Func<string, Object> blank;
+			System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(type.TypeHandle); // lets the type register its placeholder
 			if (Placeholders.TryGetValue(type, out blank)) return blank(name);
 			return null;
 		}
