@@ -34,7 +34,6 @@ public class SoundElement : Element
     // Play only after seconds have passed
     public bool playOnlyIfSecondsHavePassed;
     public float secondsToWait = 3f;
-    float startedAtTime;
     float startedPlayingAtTime;
 
     bool transFromMenu = false;
@@ -383,7 +382,7 @@ public class SoundElement : Element
         }
 
         if (playOnlyIfSecondsHavePassed &&
-            (Time.time - startedAtTime) < secondsToWait)
+            (Time.time - startedPlayingAtTime) < secondsToWait)
         {
             return;
         }
