@@ -39,6 +39,10 @@ namespace UnityEngine
 		public static int targetFrameRate { get; set; }
 		public static bool runInBackground { get; set; }
 		public static void OpenURL(string url) { EngineHost.OpenedUrls.Add(url); Debug.Log("OpenURL " + url); }
+		public static void ExternalCall(string functionName, params object[] args)
+		{
+			EngineHost.ExternalCalls.Add(args.Length == 0 ? functionName : functionName + "(" + string.Join(", ", args) + ")");
+		}
 		public static void Quit() { Debug.Log("Application.Quit"); }
 	}
 

@@ -28,6 +28,12 @@ namespace UnityEngine
 		public static bool ThrowExceptions;
 		/// <summary>Every URL that Application.OpenURL was asked to open.</summary>
 		public static readonly List<string> OpenedUrls = new List<string>();
+		/// <summary>Every Application.ExternalCall, as "name(arg, ...)" ("name" when it has no arguments).</summary>
+		public static readonly List<string> ExternalCalls = new List<string>();
+		/// <summary>What the last OnGUI pass drew, in order: "Label: text" or "Button: text".</summary>
+		public static IList<string> GUIDrawn { get { return GUI.drawn; } }
+		/// <summary>Presses the GUI button with this label: it answers true in the next frame's OnGUI pass.</summary>
+		public static void PressGUIButton(string label) { GUI.Press(label); }
 		/// <summary>Raised by Reset, so that other stand-ins clear their own state.</summary>
 		public static event Action OnReset;
 		/// <summary>Raised once per frame after LateUpdate: frame-driven stand-ins hook here.</summary>
@@ -43,7 +49,7 @@ namespace UnityEngine
 		{
 			foreach (GameObject go in objects) { go.destroyed = true; foreach (Component c in go.components) c.destroyed = true; }
 			objects.Clear(); coroutines.Clear(); invokes.Clear(); pendingDestroys.Clear();
-			assets.Clear(); scenes.Clear(); Log.Clear(); OpenedUrls.Clear();
+			assets.Clear(); scenes.Clear(); Log.Clear(); OpenedUrls.Clear(); ExternalCalls.Clear(); GUI.Reset();
 			editMode = false; pressed = null; ThrowExceptions = false;
 			ActiveSceneName = "Main";
 			Time.Reset(); Input.Reset(); Screen.Reset(); Physics2D.Reset(); Camera.Reset();
@@ -74,6 +80,7 @@ namespace UnityEngine
 			ResumeCoroutines(0);
 			RunInvokes();
 			foreach (MonoBehaviour mb in Live()) if (mb.started) Messages.Call(mb, "LateUpdate", null);
+			GUI.Pass(Live());
 			if (OnFrameEnd != null) OnFrameEnd();
 			ResumeCoroutines(2);
 			RunDestroys();
