@@ -1,5 +1,4 @@
 using UnityEngine;
-using MadLevelManager;
 
 [System.Serializable]
 public class ProjectSettings : ScriptableObject 
