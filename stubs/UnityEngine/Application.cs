@@ -11,7 +11,7 @@ namespace UnityEngine
 	public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
 	public enum ScreenOrientation { Unknown, Portrait, PortraitUpsideDown, LandscapeLeft, LandscapeRight, AutoRotation }
 
-	public static class Application
+	public static partial class Application
 	{
 		internal static string persistentPath;
 		internal static void Reset()
