@@ -10,7 +10,7 @@ using UnityEngine.UI;
 // The menu part of the first scene: the uFrame kernel with its system loader, and the menu overlay's views.
 public static class Menu
 {
-	public static UIRootViewBase Root;
+	public static UIRootView Root;
 	public static MenuScreenView MainButtons;
 	public static Button OpenSound, CloseMenu;
 	public static Slider MusicSlider;
@@ -32,14 +32,14 @@ public static class Menu
 		GameObject canvas = new GameObject("MenuCanvas");
 		canvas.AddComponent<Canvas>();
 		canvas.AddComponent<EventSystem>();
-		Root = canvas.AddComponent<UIRootViewBase>();
+		Root = canvas.AddComponent<UIRootView>();
 		MainButtons = Screen<MenuScreenView>(canvas, "MainButtons");
 		OpenSound = Child<Button>(canvas, "MenuButton");
 		OpenSound.onClick.AddListener(() => Root.ExecuteClickShowMenu("SoundScreen"));
 		CloseMenu = Child<Button>(MainButtons.gameObject, "CloseButton");
 		CloseMenu.onClick.AddListener(MainButtons.ExecuteDoHideMenu);
 		Screen<MenuScreenView>(canvas, "LanguageScreen");
-		SoundScreenViewBase sound = Screen<SoundScreenViewBase>(canvas, "SoundScreen");
+		SoundScreenView sound = Screen<SoundScreenView>(canvas, "SoundScreen");
 		MusicSlider = Child<Slider>(sound.gameObject, "MusicSlider");
 		typeof(SoundScreenViewBase).GetField("_VolumeMusicSlider", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(sound, MusicSlider);
 		SliderToSoundEvent toSound = MusicSlider.gameObject.AddComponent<SliderToSoundEvent>();
