@@ -24,8 +24,16 @@ public static class Program
 
 		// The uFrame kernel boots with MenuGraphLoader; the menu views bind once it has loaded.
 		Menu.Build();
+		// Once the kernel is ready, the book opens on the last seen page, or on Title when there is none.
+		Book.Build(Menu.Root.gameObject);
 
-		EngineHost.RunFor(1f);
+		EngineHost.RunFor(3f);
+		Console.WriteLine("The book opened on " + Book.Select.SceneSelectScreen.ViewingPage + ".");
+		if (PopUpManager.instance.transparencyPopUp.alpha == 1f)
+		{
+			Console.WriteLine("The transparency notice shows; the player presses okay.");
+			Book.TransparencyOkay.onClick.Invoke();
+		}
 		// The player opens the sound screen from the menu button, moves the music slider and closes the menu.
 		Menu.OpenSound.onClick.Invoke();
 		Menu.MusicSlider.value = 0.4f;
@@ -39,6 +47,13 @@ public static class Program
 		EngineHost.Step();
 
 		Console.WriteLine("Dial turned to " + dial.transform.eulerAngles.y.ToString("F0") + " degrees; crate dragged to " + crate.transform.position + ".");
+
+		// The player turns a page forward, then taps the tile of a paid page.
+		Book.Select.ExecuteForward();
+		EngineHost.RunFor(3f);
+		Book.Select.tileList.viewList[3].GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+		EngineHost.RunFor(3f);
+		Console.WriteLine("Showing " + Book.Select.SceneSelectScreen.ViewingPage + "; last seen page saved: " + PlayerPrefs.GetString("SceneSelect-LastSeen") + ".");
 		Console.WriteLine("Frames run: " + Time.frameCount);
 	}
 }
