@@ -48,6 +48,8 @@ public static class Book
 			tile.AddComponent<TransitionTilesView>()._IsForPurchase = page == "Page3";
 		}
 		tiles.FindTiles();
+		// The code's own fallback, shown when a page can't be had yet.
+		EngineHost.RegisterAsset("Pages/LoadingInfoPage", new GameObject("LoadingInfoPage"));
 		Select = Child<SceneSelectScreen>(canvas, "SceneSelectScreen");
 		Select._Identifier = Select._Name = "SceneSelectScreen";
 		Select._PrefabFolderName = "Pages/";
