@@ -6,6 +6,22 @@ using Xunit;
 public class EventsTests : EngineTest
 {
 	[Fact]
+	public void EventsListenerGetsItsOwnTypeOnlyAndStopsAfterRemoveListener()
+	{
+		List<GameEventType> heard = new List<GameEventType>();
+		Events.EventDelegate<GenericGameEvent> listener = e => heard.Add(e.type);
+		Events.instance.AddListener(listener);
+
+		Events.instance.Raise(new GenericGameEvent { type = GameEventType.OtherA });
+		Events.instance.Raise(new PageStartEvent());
+		Assert.Equal(new[] { GameEventType.OtherA }, heard);
+
+		Events.instance.RemoveListener(listener);
+		Events.instance.Raise(new GenericGameEvent { type = GameEventType.Disappear });
+		Assert.Equal(new[] { GameEventType.OtherA }, heard);
+	}
+
+	[Fact]
 	public void StringRaisedThroughTranslatorRuleReachesTheTranslatedKey()
 	{
 		GameObject go = new GameObject("translator");
