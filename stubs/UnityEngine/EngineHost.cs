@@ -47,6 +47,9 @@ namespace UnityEngine
 		/// <summary>Clears the engine between tests: objects, time, input, prefs, assets and scenes.</summary>
 		public static void Reset()
 		{
+			// Unloads the scene as Unity does: OnDisable and OnDestroy on every object, then nothing is left.
+			ThrowExceptions = false;
+			foreach (GameObject go in objects.ToArray()) if (!go.destroyed && go.transform.parentRef == null) DestroyNow(go);
 			foreach (GameObject go in objects) { go.destroyed = true; foreach (Component c in go.components) c.destroyed = true; }
 			objects.Clear(); coroutines.Clear(); invokes.Clear(); pendingDestroys.Clear();
 			assets.Clear(); scenes.Clear(); Log.Clear(); OpenedUrls.Clear(); ExternalCalls.Clear(); GUI.Reset();
