@@ -1,6 +1,8 @@
 using boots;
+using CatlikeCoding.TextBox;
 using localizationtable;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 public class TextTests : EngineTest
@@ -29,5 +31,72 @@ public class TextTests : EngineTest
 		Assert.Equal("Bye, then", table.GetLocalizedText(Lang.English, "bye"));
 		Assert.Equal("Пока", table.GetLocalizedText(Lang.Russian, "bye"));
 		Assert.Equal("再见", table.GetLocalizedText(Lang.Chinese, "bye"));
+	}
+
+	/// <summary>A text object as the pages have it: a TextBox with its colour override.</summary>
+	static OverrideTextBoxColor TextObject(string name)
+	{
+		GameObject go = new GameObject(name);
+		go.AddComponent<TextBox>();
+		return go.AddComponent<OverrideTextBoxColor>();
+	}
+
+	[Fact]
+	public void TextsFollowTheChosenLanguage()
+	{
+		Table();
+		LanguageEvents.instance.usingLang.OnNext(Lang.English);
+		CSVSimpleTextSwitch simple = TextObject("title").gameObject.AddComponent<CSVSimpleTextSwitch>();
+		simple.Key = "hello";
+		GameObject label = new GameObject("label");
+		Text text = label.AddComponent<Text>();
+		label.AddComponent<LangTextUI>().key = "bye";
+		EngineHost.Step();
+		TextBox box = simple.GetComponent<TextBox>();
+		Assert.Equal("Hello", box.text);
+		Assert.Equal("Bye, then", text.text);
+
+		LanguageEvents.instance.usingLang.OnNext(Lang.Russian);
+		Assert.Equal("Привет", box.text);
+		Assert.Equal(new[] { "Привет" }, box.lines);
+		Assert.Equal("Пока", text.text);
+	}
+
+	[Fact]
+	public void StoryTextSplitsOffItsDropCap()
+	{
+		Table();
+		LanguageEvents.instance.usingLang.OnNext(Lang.English);
+		GameObject story = new GameObject("story");
+		CSVStoryTextSwitch storySwitch = story.AddComponent<CSVStoryTextSwitch>();
+		storySwitch.Key = "hello";
+		storySwitch.stylizeFirstCharacter = false;
+		storySwitch.firstCharTextObj = TextObject("drop cap");
+		storySwitch.mainTextObj = TextObject("main");
+		storySwitch.mainTextOutlineObj = TextObject("outline");
+		storySwitch.firstCharTextObj.textBox.styleCollection.styles[0].font.defaultAdvance = 2f;
+		EngineHost.Step();
+
+		Assert.Equal("H", storySwitch.firstCharTextObj.textBox.text);
+		Assert.Equal("ello", storySwitch.mainTextObj.textBox.text);
+		Assert.Equal("ello", storySwitch.mainTextOutlineObj.textBox.text);
+		// The main text's first lines make room for the drop cap: ten of its advances.
+		Assert.Equal(20f, storySwitch.mainTextObj.textBox.leftContour[0].x);
+		Assert.Equal(24f, storySwitch.mainTextObj.textBox.size.x);
+	}
+
+	[Fact]
+	public void ScrollingTextRisesAsFramesPass()
+	{
+		MainCamera();
+		LanguageEvents.instance.usingLang.OnNext(Lang.English);
+		GameObject text = new GameObject("scroll");
+		ScrollingText scrolling = text.AddComponent<ScrollingText>();
+		EngineHost.Step();
+		Events.instance.Raise(new PageStartEvent());
+		EngineHost.RunFor(1f);
+		Assert.InRange(text.transform.position.y, 3.3f, 3.7f);
+		EngineHost.RunFor(100f);
+		Assert.Equal(150f, text.transform.localPosition.y, 3);
 	}
 }
