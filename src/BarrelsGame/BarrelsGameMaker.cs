@@ -107,6 +107,8 @@ namespace BarrelsGame
 			show.parent = barrelTransform;
 
 			barrelSet.showSequence = show.GetComponent<Sequence>();
+			if(!barrelSet.hideSequence)
+				barrelSet.hideSequence = barrelSet.showSequence;
 
 			// Only the target set gets a victory sequence, so victorySequence stays empty on all
 			// other sets.

@@ -1,0 +1,133 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using BarrelsGame;
+using UniRx;
+using UnityEngine;
+using Xunit;
+
+public class Games1Tests : EngineTest
+{
+	static Sequence Seq(string name, int frames, Transform parent = null)
+	{
+		Sequence seq = Sequence.CreateNew(name);
+		seq.durationInFrames = frames;
+		if (parent != null) seq.transform.parent = parent;
+		return seq;
+	}
+
+	/// <summary>Runs a maker's [ExecuteInEditMode] init in edit mode, then enters play mode.</summary>
+	static void Build(Action tick)
+	{
+		EngineHost.ThrowExceptions = true;
+		EngineHost.EditMode = true;
+		tick();
+		EngineHost.Step();
+		EngineHost.EditMode = false;
+	}
+
+	static void RunUntil(Func<bool> done, float maxSeconds)
+	{
+		float end = Time.time + maxSeconds;
+		while (!done() && Time.time < end) EngineHost.Step();
+		Assert.True(done());
+	}
+
+	// ---- Barrels ----
+
+	class BarrelsScene { public BarrelsGameManager manager; public GameObject resetButton; public Barrel[] barrels; public List<string> wins = new List<string>(); }
+
+	/// <summary>Four barrels at different heights, built by BarrelsGameMaker; the fourth appears on level 1.
+	/// The reset button plays its spin Sequence on click, which raises the GenericGameEvent at frame 0.</summary>
+	static BarrelsScene Barrels()
+	{
+		MainCamera();
+		var scene = new BarrelsScene();
+		var maker = new GameObject("BarrelsGame").AddComponent<BarrelsGameMaker>();
+		maker.BarrelUpStartFrameToInit = 0; maker.BarrelUpEndFrameToInit = 4;
+		maker.BarrelDownStartFrameToInit = 4; maker.BarrelDownEndFrameToInit = 8;
+		for (int i = 0; i < 4; i++)
+		{
+			GameObject barrel = new GameObject("barrel" + i);
+			barrel.transform.position = new Vector3(-3 + 2 * i, -1 + 0.5f * i, 0);
+			AfterEffectAnimation anim = barrel.AddComponent<AfterEffectAnimation>();
+			anim.totalFrames = 10; anim.PlayOnStart = false;
+			var set = new BarrelSetToInit { name = "set" + i, BarrelObj = barrel, BarrelAnimation = anim, ObjectIsTarget = i == 1 };
+			set.objectSequence = Seq("object" + i, 4);
+			if (set.ObjectIsTarget) set.objectVictorySequence = Seq("objectVictory", 4);
+			maker.barrelSetsToInit.Add(set);
+		}
+		Build(() => maker.init = true);
+
+		scene.manager = maker.GetComponent<BarrelsGameManager>();
+		scene.manager.barrelSets[3].levelAppearsOn = 1;
+		scene.resetButton = new GameObject("ResetButton");
+		scene.resetButton.transform.position = new Vector3(0, 3.5f, 0);
+		scene.resetButton.AddComponent<BoxCollider2D>();
+		Sequence spin = scene.resetButton.AddComponent<Sequence>();
+		spin.durationInFrames = 3;
+		spin.playOnClick = true;
+		spin.AddElement(scene.resetButton.AddComponent<RaiseGenericGameEventElement>(), 0);
+		scene.manager.resetButtonAnimSequence = spin;
+		scene.manager.resetButtonToDisable = scene.resetButton;
+		for (int i = 0; i < 3; i++)
+		{
+			scene.manager.progressCount.Add(new GameObject("progress" + i).AddComponent<Element>());
+			scene.manager.progressReduce.Add(new GameObject("reduce" + i).AddComponent<Element>());
+		}
+		scene.barrels = scene.manager.barrelSets.Select(s => s.barrel).ToArray();
+		AnalyticsEvents.instance.gameWin.Subscribe(d => scene.wins.Add((string)d["page name"])).AddTo(scene.manager.gameObject);
+		EngineHost.Step();
+		return scene;
+	}
+
+	/// <summary>Waits for the reset button, clicks it, and waits through the hiding and the mix until a choice is awaited.</summary>
+	static void PlayRound(BarrelsScene scene)
+	{
+		RunUntil(() => scene.manager.state.State is WaitingForNextRoundState, 20);
+		Assert.True(scene.resetButton.activeSelf);
+		EngineHost.ClickWorld(scene.resetButton.transform.position);
+		RunUntil(() => scene.manager.state.State is IndicateAndHideTargetState, 5);
+		Assert.False(scene.resetButton.activeSelf);
+		RunUntil(() => scene.manager.state.State is WaitingForUserChoiceState, 20);
+		RunUntil(() => scene.barrels.All(b => !b.moving), 5);
+	}
+
+	[Fact]
+	public void BarrelsRightBarrelWinsRaisesDifficultyAndUnlocksTheLastBarrel()
+	{
+		BarrelsScene scene = Barrels();
+		Assert.IsType<InitialRevealState>(scene.manager.state.State);
+		Assert.True(scene.manager.targetSet.showSequence.IsPlaying);
+		Assert.False(scene.barrels[3].gameObject.activeSelf);
+
+		PlayRound(scene);
+		EngineHost.ClickWorld(scene.manager.targetSet.barrel.transform.position);
+		Assert.IsType<RevealVictoryState>(scene.manager.state.State);
+		Assert.Equal(1, scene.manager.difficultyLevel);
+		Assert.True(scene.manager.targetSet.victorySequence.IsPlaying);
+		Assert.Empty(scene.wins);
+
+		RunUntil(() => scene.manager.state.State is WaitingForNextRoundState, 20);
+		Assert.True(scene.barrels[3].gameObject.activeSelf);
+		Assert.Equal(new[] { "BarrelsGame" }, scene.wins);
+	}
+
+	[Fact]
+	public void BarrelsWrongBarrelIsALossAndRevealsTheTarget()
+	{
+		BarrelsScene scene = Barrels();
+		PlayRound(scene);
+		BarrelSet wrong = scene.manager.barrelSets.First(s => !s.ObjectIsTarget);
+		EngineHost.ClickWorld(wrong.barrel.transform.position);
+		Assert.IsType<RevealLossState>(scene.manager.state.State);
+		Assert.Same(wrong, scene.manager.wrongSet);
+		Assert.True(wrong.showSequence.IsPlaying);
+		Assert.Equal(0, scene.manager.difficultyLevel);
+
+		RunUntil(() => scene.manager.targetSet.showSequence.IsPlaying, 5);
+		RunUntil(() => scene.manager.state.State is WaitingForNextRoundState, 20);
+		Assert.False(scene.barrels[3].gameObject.activeSelf);
+		Assert.Empty(scene.wins);
+	}
+}
