@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using BarrelsGame;
+using FaceFearsGame;
 using UniRx;
 using UnityEngine;
 using Xunit;
@@ -24,6 +25,38 @@ public class Games1Tests : EngineTest
 		tick();
 		EngineHost.Step();
 		EngineHost.EditMode = false;
+	}
+
+	readonly List<KeyValuePair<string, StringEventDelegate>> listeners = new List<KeyValuePair<string, StringEventDelegate>>();
+
+	/// <summary>Records the given string events as they are raised (the string bus is never reset, so Dispose unhooks).</summary>
+	List<string> Listen(params string[] keys)
+	{
+		var heard = new List<string>();
+		foreach (string key in keys)
+		{
+			string k = key;
+			StringEventDelegate d = args => heard.Add(k);
+			StringEvents.instance.AddListener(k, d);
+			listeners.Add(new KeyValuePair<string, StringEventDelegate>(k, d));
+		}
+		return heard;
+	}
+
+	public override void Dispose()
+	{
+		foreach (var l in listeners) StringEvents.instance.RemoveListener(l.Key, l.Value);
+		base.Dispose();
+	}
+
+	/// <summary>The clip that GameBasics.ButtonExpand loads from Resources, as the project holds it.</summary>
+	static void ButtonExpandClip() { EngineHost.RegisterAsset("ButtonExpand", new AnimationClip()); }
+
+	static TextBoxController ScoreLabel()
+	{
+		GameObject label = new GameObject("score label");
+		label.AddComponent<CatlikeCoding.TextBox.TextBox>();
+		return label.AddComponent<TextBoxController>();
 	}
 
 	static void RunUntil(Func<bool> done, float maxSeconds)
@@ -129,5 +162,97 @@ public class Games1Tests : EngineTest
 		RunUntil(() => scene.manager.state.State is WaitingForNextRoundState, 20);
 		Assert.False(scene.barrels[3].gameObject.activeSelf);
 		Assert.Empty(scene.wins);
+	}
+
+	// ---- Face fears ----
+
+	/// <summary>Two monsters from FaceFearsTemplate (one second character sequences, 20 points to win at 10
+	/// a kill, a spawn every second); the designer then spreads the buttons out.</summary>
+	static FaceFearsTemplate FaceFears()
+	{
+		MainCamera();
+		ButtonExpandClip();
+		var t = new GameObject("FaceFears").AddComponent<FaceFearsTemplate>();
+		t.charIntroSequence = Seq("charIntro", 6);
+		t.charScaredSequence = Seq("charScared", 6);
+		t.charWaitingSequence = Seq("charWaiting", 6);
+		t.charWrongSequence = Seq("charWrong", 6);
+		t.charVictorySequence = Seq("charVictory", 6);
+		t.charMinorVictorySequence = Seq("charMinorVictory", 6);
+		t.scoreTextBox = ScoreLabel();
+		t.scoreToWin = 20;
+		t.timeToDelayReward = 1;
+		t.difficultyLevels.Add(new DifficultyLevelToInit { scoreToReach = 0, newMinSpawnTime = 1, newMaxSpawnTime = 1 });
+		foreach (string name in new[] { "Ghost", "Spider" })
+		{
+			GameObject anim = new GameObject(name + "Anim");
+			anim.AddComponent<AfterEffectAnimation>().PlayOnStart = false;
+			t.monsterMatches.Add(new MonsterMatchToInit
+			{
+				name = name, monsterAEAnim = anim,
+				introMonsterSequence = Seq(name + "Intro", 3), idleMonsterSequence = Seq(name + "Idle", 6),
+				victoryMonsterSequence = Seq(name + "Victory", 3), deathMonsterSequence = Seq(name + "Death", 3)
+			});
+		}
+		Build(() => t.init = true);
+		t.transform.Find("Buttons/GhostButton").position = new Vector3(-3, -3, -1);
+		t.transform.Find("Buttons/SpiderButton").position = new Vector3(3, -3, -1);
+		return t;
+	}
+
+	static Monster[] Monsters(FaceFearsTemplate t)
+	{
+		Transform pool = t.transform.Find("Monsters");
+		Assert.NotNull(pool);
+		return pool.GetComponent<GameBasics.GameObjectPool>().objects.Select(o => o.GetComponent<Monster>()).ToArray();
+	}
+
+	[Fact]
+	public void FaceFearsPressingTheMonstersButtonsKillsThemUntilTheScoreWins()
+	{
+		FaceFearsTemplate t = FaceFears();
+		List<string> heard = Listen("MonsterDied", "MonsterWon", "GameFinished");
+		GameObject buttons = t.transform.Find("Buttons").gameObject;
+		Monster[] monsters = Monsters(t);
+		EngineHost.Step();
+		Assert.True(t.charIntroSequence.IsPlaying);
+		Assert.False(buttons.activeSelf);
+
+		RunUntil(() => t.charWaitingSequence.IsPlaying && buttons.activeSelf, 3);
+		for (int kill = 1; kill <= 2; kill++)
+		{
+			RunUntil(() => monsters.Any(m => m.gameObject.activeSelf && m.state.State is IdleState), 5);
+			Monster monster = monsters.First(m => m.gameObject.activeSelf);
+			EngineHost.ClickWorld(monster.button.transform.position);
+			Assert.IsType<DeathState>(monster.state.State);
+			Assert.Equal(kill, heard.Count(h => h == "MonsterDied"));
+			RunUntil(() => !monster.gameObject.activeSelf, 2);
+			Assert.True(monster.deathBubble.activeSelf);
+		}
+		RunUntil(() => heard.Contains("GameFinished"), 3);
+		Assert.Equal(20, t.GetComponentInChildren<GameBasics.ScoreKeeper>().score);
+		RunUntil(() => t.charVictorySequence.IsPlaying, 3);
+		Assert.DoesNotContain("MonsterWon", heard);
+	}
+
+	[Fact]
+	public void FaceFearsAWrongPressMakesTheCharacterWrongThenWaitAgain()
+	{
+		FaceFearsTemplate t = FaceFears();
+		List<string> heard = Listen("MonsterDied", "OnButtonMissed", "WrongEnded");
+		GameObject buttons = t.transform.Find("Buttons").gameObject;
+		Monster[] monsters = Monsters(t);
+		RunUntil(() => monsters.Any(m => m.gameObject.activeSelf), 5);
+		Monster absent = monsters.First(m => !m.gameObject.activeSelf);
+
+		EngineHost.ClickWorld(absent.button.transform.position);
+		Assert.Equal(new[] { "OnButtonMissed" }, heard);
+		Assert.True(t.charWrongSequence.IsPlaying);
+		Assert.False(buttons.activeSelf);
+
+		RunUntil(() => heard.Contains("WrongEnded"), 2);
+		Assert.True(t.charWaitingSequence.IsPlaying);
+		Assert.True(buttons.activeSelf);
+		Assert.DoesNotContain("MonsterDied", heard);
 	}
 }

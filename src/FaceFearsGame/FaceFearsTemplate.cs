@@ -72,10 +72,10 @@ namespace FaceFearsGame
             // character
             GameBasics.CharacterBetaStateMachine character = transform.tMakeChildIfDoesntExist("Character").gameObject.EnsureComponentB < GameBasics.CharacterBetaStateMachine >();
 
-            character.Ensure("Intro").Fill(charIntroSequence);
+            character.Ensure("Intro").Fill(charIntroSequence, true);
             character.Ensure("Intro").EnsureReaction("Waiting");
 
-            character.Ensure("Scared").Fill(charScaredSequence);
+            character.Ensure("Scared").Fill(charScaredSequence, true);
             
             character.Ensure("Scared").EnsureReaction("Waiting");
             character.Ensure("Scared").EnsureReaction("Victory");
@@ -86,7 +86,7 @@ namespace FaceFearsGame
             character.Ensure("Waiting").EnsureReaction("VictoryIntro");
             character.Ensure("Waiting").EnsureReaction("MinorVictory");
             
-            character.Ensure("Wrong").Fill(charWrongSequence);
+            character.Ensure("Wrong").Fill(charWrongSequence, true);
             character.Ensure("Wrong").EnsureReaction("Waiting");
             character.Ensure("Wrong").EnsureReaction("Scared");
             character.Ensure("Wrong").EnsureReaction("Victory");

@@ -31,8 +31,7 @@ namespace GameBasics {
 
         public static GameObjectPool InitObjectPool(string name, Transform tparent)
         {
-            // The child is always named "Reactors", so the name argument has no effect here.
-            var pool = tparent.tMakeChildIfDoesntExist("Reactors").gameObject.EnsureComponentB<GameObjectPool>();
+            var pool = tparent.tMakeChildIfDoesntExist(name).gameObject.EnsureComponentB<GameObjectPool>();
             var spawner = pool.gameObject.EnsureComponentB<SpawnObjectOnString>();
             // Clears any existing objects on every call, so the caller fills the pool afterwards.
             pool.objects.Clear();
