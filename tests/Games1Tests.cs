@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using BarrelsGame;
 using FaceFearsGame;
+using TreasureChestGame;
 using UniRx;
 using UnityEngine;
 using Xunit;
@@ -254,5 +255,65 @@ public class Games1Tests : EngineTest
 		Assert.True(t.charWaitingSequence.IsPlaying);
 		Assert.True(buttons.activeSelf);
 		Assert.DoesNotContain("MonsterDied", heard);
+	}
+
+	// ---- Treasure chests ----
+
+	/// <summary>A key pickup as a page holds it: a collider, the sequence it plays and the sprite fade.</summary>
+	static KeyButton KeyPickup(string keyID, float x)
+	{
+		GameObject go = new GameObject("key " + keyID);
+		go.transform.position = new Vector3(x, 0, 0);
+		go.AddComponent<BoxCollider2D>();
+		KeyButton key = go.AddComponent<KeyButton>();
+		key.keyID = keyID;
+		key.SequenceToPlay = Seq(keyID + "SEQ", 6);
+		var fade = go.AddComponent<FadeInSpriteElement>();
+		fade.spriteRenderers = new[] { go.AddComponent<SpriteRenderer>() };
+		fade.fadeOut = true;
+		key.fadeOutElement = fade;
+		return key;
+	}
+
+	[Fact]
+	public void TreasureChestOpensWithTheKeysPickedUpOnEarlierPages()
+	{
+		MainCamera();
+		KeyButton[] pickups = { KeyPickup("Bronze1", -2), KeyPickup("Bronze2", 2) };
+		EngineHost.Step();
+		foreach (KeyButton pickup in pickups) EngineHost.ClickWorld(pickup.transform.position);
+		Assert.Equal(1, PlayerPrefs.GetInt("KeyBronze1"));
+		Assert.Equal(1, PlayerPrefs.GetInt("KeyBronze2"));
+		EngineHost.RunFor(1.6f);
+		Assert.All(pickups, p => Assert.True(p.SequenceToPlay.IsPlaying));
+		Assert.All(pickups, p => Assert.False(p.GetComponent<Collider2D>().enabled));
+
+		// The chest page: the template builds the chests, the scene adds the buttons they enable.
+		var template = new GameObject("Chests").AddComponent<TreasureChestTemplate>();
+		template.openChestsOnStart = true;
+		var bronzeLocks = new List<Sequence> { Seq("bronzeLock1", 6), Seq("bronzeLock2", 6) };
+		template.treasureSets.Add(new TreasureSetToInit { name = "BronzeChest", lockOpenSequences = bronzeLocks,
+			keys = { new KeySetToInit { keyID = "Bronze1" }, new KeySetToInit { keyID = "Bronze2" } } });
+		template.treasureSets.Add(new TreasureSetToInit { name = "GoldChest", lockOpenSequences = { Seq("goldLock", 6) },
+			keys = { new KeySetToInit { keyID = "Gold1" } } });
+		Build(() => template.init = true);
+		Assert.All(pickups, p => Assert.False(p.gameObject.activeSelf));
+		TreasureChest bronze = template.transform.Find("BronzeChest").GetComponent<TreasureChest>();
+		TreasureChest gold = template.transform.Find("GoldChest").GetComponent<TreasureChest>();
+		foreach (TreasureChest chest in new[] { bronze, gold })
+		{
+			chest.buttonToEnableOnOpen = new GameObject(chest.name + "Button");
+			chest.buttonToEnableOnOpen.SetActive(false);
+			foreach (Key key in chest.keys) key.spriteObject.SetActive(false);
+		}
+
+		EngineHost.Step();
+		Assert.False(bronzeLocks[0].IsPlaying);
+		Assert.True(bronzeLocks[1].IsPlaying);
+		Assert.True(bronze.buttonToEnableOnOpen.activeSelf);
+		Assert.All(bronze.keys, k => Assert.True(k.keyFound && k.spriteObject.activeSelf));
+		Assert.False(gold.lockOpenSequences[0].IsPlaying);
+		Assert.False(gold.buttonToEnableOnOpen.activeSelf);
+		Assert.False(gold.keys[0].spriteObject.activeSelf);
 	}
 }
