@@ -18,13 +18,15 @@ public class Games1Tests : EngineTest
 		return seq;
 	}
 
-	/// <summary>Runs a maker's [ExecuteInEditMode] init in edit mode, then enters play mode.</summary>
-	static void Build(Action tick)
+	/// <summary>Runs a maker's [ExecuteInEditMode] init in edit mode, lets the designer touch up what it
+	/// built (still in edit mode), then enters play mode.</summary>
+	static void Build(Action tick, Action designer = null)
 	{
 		EngineHost.ThrowExceptions = true;
 		EngineHost.EditMode = true;
 		tick();
 		EngineHost.Step();
+		if (designer != null) designer();
 		EngineHost.EditMode = false;
 	}
 
@@ -195,9 +197,11 @@ public class Games1Tests : EngineTest
 				victoryMonsterSequence = Seq(name + "Victory", 3), deathMonsterSequence = Seq(name + "Death", 3)
 			});
 		}
-		Build(() => t.init = true);
-		t.transform.Find("Buttons/GhostButton").position = new Vector3(-3, -3, -1);
-		t.transform.Find("Buttons/SpiderButton").position = new Vector3(3, -3, -1);
+		Build(() => t.init = true, () =>
+		{
+			t.transform.Find("Buttons/GhostButton").position = new Vector3(-3, -3, -1);
+			t.transform.Find("Buttons/SpiderButton").position = new Vector3(3, -3, -1);
+		});
 		return t;
 	}
 
@@ -315,5 +319,63 @@ public class Games1Tests : EngineTest
 		Assert.False(gold.lockOpenSequences[0].IsPlaying);
 		Assert.False(gold.buttonToEnableOnOpen.activeSelf);
 		Assert.False(gold.keys[0].spriteObject.activeSelf);
+	}
+
+	// ---- Guess voice ----
+
+	[Fact]
+	public void GuessVoicePressingEachAnimalWhoseVoicePlaysWinsTheGame()
+	{
+		MainCamera();
+		ButtonExpandClip();
+		var t = new GameObject("GuessVoice").AddComponent<GuessVoiceTemplate>();
+		foreach (string name in new[] { "Cow", "Dog" })
+			t.animalMatches.Add(new AnimalMatchToInit { name = name, animalSequence = Seq(name + "SEQ", 6) });
+		t.sillhouetteSequence = Seq("sillhouette", 6);
+		t.sillhouetteFadeSequence = Seq("sillhouetteFade", 6);
+		t.CharIntroSequence = Seq("charIntro", 6);
+		t.CharWaitingSequence = Seq("charWaiting", 6);
+		t.CharWrongChoiceSequence = Seq("charWrong", 6);
+		t.CharIdleSequence = Seq("charIdle", 6);
+		t.CharMinorVictorySequence = Seq("charMinorVictory", 6);
+		t.CharVictorySequence = Seq("charVictory", 6);
+		t.scoreTextBox = ScoreLabel();
+		t.spinnerObjectToEnableOnWin = new GameObject("spinner");
+		t.spinnerObjectToEnableOnWin.SetActive(false);
+		t.sceneDecorParents.Add(new GameObject("decor A"));
+		t.sceneDecorParents.Add(new GameObject("decor B"));
+		// The designer spreads the buttons out and has the reactor pool start with every animal hidden.
+		Build(() => t.init = true, () =>
+		{
+			t.transform.Find("Buttons/Cow").position = new Vector3(-3, -3, -1);
+			t.transform.Find("Buttons/Dog").position = new Vector3(3, -3, -1);
+			t.transform.Find("Reactors").GetComponent<GameBasics.GameObjectPool>().disableAllOnAwake = true;
+			// A saved scene holds an unset string field as "", not null.
+			t.transform.Find("SpinnerEnabler").GetComponent<EnableObjectOnString>().disableString = "";
+		});
+		List<string> heard = Listen("OnButtonReact", "OnButtonMissed", "AnimalFinished", "GameFinished");
+		GameObject buttons = t.transform.Find("Buttons").gameObject;
+		var reactors = t.transform.Find("Reactors").GetComponent<GameBasics.GameObjectPool>().objects;
+		EngineHost.Step();
+		Assert.True(t.CharIntroSequence.IsPlaying);
+		Assert.All(reactors, r => Assert.False(r.activeSelf));
+
+		for (int round = 1; round <= 2; round++)
+		{
+			RunUntil(() => buttons.activeSelf, 5);
+			GameObject voice = reactors.Single(r => r.activeSelf && r.GetComponent<GameBasics.ButtonReactor>().availableToPress);
+			Assert.True(voice.transform.Find("shadowSequence").GetComponent<Sequence>().IsPlaying);
+			string animal = voice.name.Replace("React", "");
+			EngineHost.ClickWorld(t.transform.Find("Buttons/" + animal).position);
+			Assert.Equal(round, heard.Count(h => h == "OnButtonReact"));
+			Assert.True(t.CharIdleSequence.IsPlaying);
+			Assert.False(buttons.activeSelf);
+			Assert.True(t.animalMatches.Single(a => a.name == animal).animalSequence.IsPlaying);
+			RunUntil(() => heard.Count(h => h == "AnimalFinished") == round, 3);
+		}
+		Assert.Equal(new[] { "GameFinished" }, heard.Where(h => h == "GameFinished"));
+		Assert.True(t.CharVictorySequence.IsPlaying);
+		Assert.True(t.spinnerObjectToEnableOnWin.activeSelf);
+		Assert.DoesNotContain("OnButtonMissed", heard);
 	}
 }
