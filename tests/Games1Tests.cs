@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using BarrelsGame;
+using ColorMatchGame;
 using FaceFearsGame;
 using TreasureChestGame;
 using UniRx;
@@ -377,5 +378,49 @@ public class Games1Tests : EngineTest
 		Assert.True(t.CharVictorySequence.IsPlaying);
 		Assert.True(t.spinnerObjectToEnableOnWin.activeSelf);
 		Assert.DoesNotContain("OnButtonMissed", heard);
+	}
+
+	// ---- Colour match ----
+
+	static T Clickable<T>(string name, float x, float y) where T : MonoBehaviour
+	{
+		GameObject go = new GameObject(name);
+		go.transform.position = new Vector3(x, y, 0);
+		go.AddComponent<SpriteRenderer>();
+		go.AddComponent<BoxCollider2D>();
+		return go.AddComponent<T>();
+	}
+
+	[Fact]
+	public void ColourMatchPaintingEverySpotWithItsColourWins()
+	{
+		MainCamera();
+		var manager = new GameObject("ColorMatch").AddComponent<ColorMatchGameManager>();
+		manager.matchSequence = Seq("match", 6);
+		manager.mismatchSequence = Seq("mismatch", 6);
+		manager.victorySequence = Seq("victory", 6);
+		ColorPicker red = Clickable<ColorPicker>("red", -3, -3), blue = Clickable<ColorPicker>("blue", 3, -3);
+		ColorSpot roof = Clickable<ColorSpot>("roof", -3, 2), door = Clickable<ColorSpot>("door", 0, 2), sky = Clickable<ColorSpot>("sky", 3, 2);
+		manager.colors.Add(new ColorSet { color = red, spotsUsing = { roof, door } });
+		manager.colors.Add(new ColorSet { color = blue, spotsUsing = { sky } });
+		EngineHost.Step();
+
+		EngineHost.ClickWorld(red.transform.position);
+		Assert.Same(red, manager.currentlySelected);
+		EngineHost.ClickWorld(sky.transform.position);
+		Assert.True(manager.mismatchSequence.IsPlaying);
+		Assert.False(sky.GetComponent<SpriteRenderer>().enabled);
+
+		EngineHost.ClickWorld(roof.transform.position);
+		Assert.True(manager.matchSequence.IsPlaying);
+		Assert.True(roof.GetComponent<SpriteRenderer>().enabled);
+		EngineHost.ClickWorld(door.transform.position);
+		EngineHost.ClickWorld(blue.transform.position);
+		Assert.Same(blue, manager.currentlySelected);
+		Assert.False(red.GetComponentsInChildren<SpriteRenderer>().Last().enabled);
+		Assert.False(manager.victorySequence.IsPlaying);
+		EngineHost.ClickWorld(sky.transform.position);
+		Assert.True(manager.victorySequence.IsPlaying);
+		Assert.True(sky.GetComponent<SpriteRenderer>().enabled);
 	}
 }
