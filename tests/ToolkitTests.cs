@@ -178,6 +178,100 @@ public class ToolkitTests : EngineTest
 		Assert.Equal(spot.transform.position, piece.transform.position);
 	}
 
+	[Fact]
+	public void K6_FlungScrollStripWrapsItsItemsAroundItsEnds()
+	{
+		MainCamera();
+		GameObject strip = new GameObject("strip");
+		strip.SetActive(false);
+		ScrollBar bar = strip.AddComponent<ScrollBar>();
+		bar.minBarLength = 8f;
+		for (int i = 0; i < 4; i++)
+		{
+			GameObject item = Box("item" + i, Vector3.zero);
+			item.transform.SetParent(strip.transform);
+			item.AddComponent<GameBasics.Selectable>();
+			item.AddComponent<SnapToSpot>();
+			bar.scrollItems.Add(item.AddComponent<ScrollItem>());
+		}
+		List<ScrollItem> original = new List<ScrollItem>(bar.scrollItems);
+		strip.SetActive(true);
+		EngineHost.Step();
+		// Four items fill the 8-unit bar two apart, centred on the strip.
+		Assert.Equal(new[] { -4f, -2f, 0f, 2f }, original.ConvertAll(it => it.transform.localPosition.x));
+
+		// A quick sideways drag on an item flings the strip to the right.
+		EngineHost.MouseDown(Screen(new Vector3(0, 0, 0)));
+		EngineHost.Step();
+		for (int i = 1; i <= 6; i++) { EngineHost.SetMousePosition(Screen(new Vector3(0.5f * i, 0, 0))); EngineHost.Step(); }
+		EngineHost.MouseUp();
+		bool wrapped = false;
+		for (int f = 0; f < 240; f++)
+		{
+			EngineHost.Step();
+			wrapped |= bar.scrollItems[0] != original[0];
+			foreach (ScrollItem item in bar.scrollItems)
+				Assert.InRange(item.offsetScrollBarPosition, -4f, 4f);
+		}
+		Assert.True(wrapped);
+		Assert.Equal(0f, bar.targetVelocity);
+		// Items leave one end and come back at the other, so the strip keeps its cyclic order and even spacing.
+		int shift = original.IndexOf(bar.scrollItems[0]);
+		for (int i = 0; i < 4; i++)
+			Assert.Same(original[(shift + i) % 4], bar.scrollItems[i]);
+		for (int i = 1; i < 4; i++)
+			Assert.Equal(2f, bar.scrollItems[i].transform.localPosition.x - bar.scrollItems[i - 1].transform.localPosition.x, 3);
+	}
+
+	[Fact]
+	public void K8_WalkingIntoATransitionTakesTheCameraAlongItsPathAndCracksTheGlass()
+	{
+		GameObject cam = MainCamera().gameObject;
+		GameObject hall = new GameObject("hall node");
+		hall.transform.position = new Vector3(0, 0, -10);
+		GameObject cave = new GameObject("cave node");
+		cave.transform.position = new Vector3(12, 0, -10);
+		cam.SetActive(false);
+		CameraFilterPack_TV_BrokenGlass glass = cam.AddComponent<CameraFilterPack_TV_BrokenGlass>();
+		cam.AddComponent<camEffect.CameraEffectControl>().glassEffect = glass;
+		CameraEffectBrokenGlassElement crack = cam.AddComponent<CameraEffectBrokenGlassElement>();
+		crack.Broken_Small = 40f;
+		crack.Broken_Big = 100f;
+		camera.CameraPath path = cam.AddComponent<camera.CameraPath>();
+		path.path.Add(new camera.CameraNode { id = "hall", pos = hall.transform });
+		path.path.Add(new camera.CameraNode { id = "cave", pos = cave.transform });
+		path.transition = crack;
+		cam.SetActive(true);
+		cam.transform.position = new Vector3(0, 0, -10);
+
+		// The doorway to the cave, and the way back that shows once it is used.
+		GameObject toCave = Box("cave", new Vector3(3, 0, 0));
+		toCave.GetComponent<BoxCollider2D>().isTrigger = true;
+		camera.CameraTransition door = toCave.AddComponent<camera.CameraTransition>();
+		GameObject toHall = Box("hall", new Vector3(1, 0, 0));
+		toHall.GetComponent<BoxCollider2D>().isTrigger = true;
+		door.path = path;
+		door.returnObj = toHall.AddComponent<camera.CameraTransition>();
+		door.returnObj.path = path;
+		door.returnObj.returnObj = door;
+		toHall.SetActive(false);
+
+		GameObject player = Box("player", new Vector3(-1, 0, 0));
+		Rigidbody2D body = player.AddComponent<Rigidbody2D>();
+		body.gravityScale = 0f;
+		body.velocity = new Vector2(8f, 0f);
+		EngineHost.RunFor(0.5f);
+		Assert.Equal("cave", path.currentNode);
+		Assert.False(toCave.activeSelf);
+		Assert.True(toHall.activeSelf);
+		Assert.Equal(40f, glass.Broken_Small);
+		Assert.Equal(100f, glass.Broken_Big);
+		Assert.InRange(cam.transform.position.x, 0.01f, 11.99f);
+
+		EngineHost.RunFor(2f);
+		Assert.Equal(new Vector3(12, 0, -10), cam.transform.position);
+	}
+
 	/// <summary>The enemy's mind in the K7 scene: keeps what its body passes on.</summary>
 	class RecordingMind : AIMind
 	{
