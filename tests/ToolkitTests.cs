@@ -5,14 +5,6 @@ using Xunit;
 
 public class ToolkitTests : EngineTest
 {
-	/// <summary>Unloads the scene: deactivating the roots runs OnDisable, so the string bus (never reset) loses their listeners.</summary>
-	public override void Dispose()
-	{
-		foreach (Transform t in Object.FindObjectsOfType<Transform>())
-			if (t.parent == null) t.gameObject.SetActive(false);
-		base.Dispose();
-	}
-
 	static List<string> Listen(params string[] keys)
 	{
 		List<string> heard = new List<string>();
