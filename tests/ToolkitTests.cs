@@ -57,6 +57,27 @@ public class ToolkitTests : EngineTest
 	}
 
 	[Fact]
+	public void K3_ScoreKeeperFinishesOnceAtScoreToWinAndShowsTheScore()
+	{
+		GameObject label = new GameObject("score label");
+		label.AddComponent<CatlikeCoding.TextBox.TextBox>();
+		GameObject keeperObject = new GameObject("score");
+		keeperObject.SetActive(false);
+		ScoreKeeper keeper = keeperObject.AddComponent<ScoreKeeper>();
+		keeper.scoreTextBox = label.AddComponent<TextBoxController>();
+		keeper.scoreToWin = 3;
+		keeperObject.SetActive(true);
+		List<string> heard = Listen("GameFinished", "InertScore");
+		EngineHost.Step();
+		Assert.Equal("0", label.GetComponent<CatlikeCoding.TextBox.TextBox>().text);
+
+		for (int i = 0; i < 4; i++)
+			StringEvents.instance.Raise("IncrementScore");
+		Assert.Equal(new[] { "InertScore", "InertScore", "GameFinished" }, heard);
+		Assert.Equal("4", label.GetComponent<CatlikeCoding.TextBox.TextBox>().text);
+	}
+
+	[Fact]
 	public void K4_SpawnTimerTakesPooledObjectsAtIntervalsAndResetGameDisablesThem()
 	{
 		GameObject poolObject = new GameObject("pool");
