@@ -11,11 +11,10 @@ using Xunit;
 
 public class Games1Tests : EngineTest
 {
-	static Sequence Seq(string name, int frames, Transform parent = null)
+	static Sequence Seq(string name, int frames)
 	{
 		Sequence seq = Sequence.CreateNew(name);
 		seq.durationInFrames = frames;
-		if (parent != null) seq.transform.parent = parent;
 		return seq;
 	}
 
@@ -94,24 +93,26 @@ public class Games1Tests : EngineTest
 			if (set.ObjectIsTarget) set.objectVictorySequence = Seq("objectVictory", 4);
 			maker.barrelSetsToInit.Add(set);
 		}
-		Build(() => maker.init = true);
-
-		scene.manager = maker.GetComponent<BarrelsGameManager>();
-		scene.manager.barrelSets[3].levelAppearsOn = 1;
-		scene.resetButton = new GameObject("ResetButton");
-		scene.resetButton.transform.position = new Vector3(0, 3.5f, 0);
-		scene.resetButton.AddComponent<BoxCollider2D>();
-		Sequence spin = scene.resetButton.AddComponent<Sequence>();
-		spin.durationInFrames = 3;
-		spin.playOnClick = true;
-		spin.AddElement(scene.resetButton.AddComponent<RaiseGenericGameEventElement>(), 0);
-		scene.manager.resetButtonAnimSequence = spin;
-		scene.manager.resetButtonToDisable = scene.resetButton;
-		for (int i = 0; i < 3; i++)
+		// The designer sets the last barrel's level and wires the reset button and the progress marks.
+		Build(() => maker.init = true, () =>
 		{
-			scene.manager.progressCount.Add(new GameObject("progress" + i).AddComponent<Element>());
-			scene.manager.progressReduce.Add(new GameObject("reduce" + i).AddComponent<Element>());
-		}
+			scene.manager = maker.GetComponent<BarrelsGameManager>();
+			scene.manager.barrelSets[3].levelAppearsOn = 1;
+			scene.resetButton = new GameObject("ResetButton");
+			scene.resetButton.transform.position = new Vector3(0, 3.5f, 0);
+			scene.resetButton.AddComponent<BoxCollider2D>();
+			Sequence spin = scene.resetButton.AddComponent<Sequence>();
+			spin.durationInFrames = 3;
+			spin.playOnClick = true;
+			spin.AddElement(scene.resetButton.AddComponent<RaiseGenericGameEventElement>(), 0);
+			scene.manager.resetButtonAnimSequence = spin;
+			scene.manager.resetButtonToDisable = scene.resetButton;
+			for (int i = 0; i < 3; i++)
+			{
+				scene.manager.progressCount.Add(new GameObject("progress" + i).AddComponent<Element>());
+				scene.manager.progressReduce.Add(new GameObject("reduce" + i).AddComponent<Element>());
+			}
+		});
 		scene.barrels = scene.manager.barrelSets.Select(s => s.barrel).ToArray();
 		AnalyticsEvents.instance.gameWin.Subscribe(d => scene.wins.Add((string)d["page name"])).AddTo(scene.manager.gameObject);
 		EngineHost.Step();
