@@ -57,6 +57,36 @@ public class ToolkitTests : EngineTest
 	}
 
 	[Fact]
+	public void K2_StateMachineEntersTheStateAGoToNamesAndEndsItWithItsSequence()
+	{
+		Sequence wave = Sequence.CreateNew("wave");
+		wave.durationInFrames = 6;
+		wave.gameObject.AddComponent<RaiseStringOnSequenceEnded>().str = "WaveDone";
+		GameObject character = new GameObject("character");
+		character.SetActive(false);
+		CharacterBetaStateMachine machine = character.AddComponent<CharacterBetaStateMachine>();
+		machine.Ensure("Wave").Fill(wave, true);
+		machine.Ensure("Rest").Fill(null, false, true, 0.5f);
+		character.SetActive(true);
+		List<string> heard = Listen("OnWave", "WaveEnded", "WaveDone", "WaveClosed", "OnRest", "RestEnded");
+		EngineHost.Step();
+
+		StringEvents.instance.Raise("GoTo", "Wave");
+		Assert.Equal(new[] { "OnWave" }, heard);
+		Assert.True(wave.IsPlaying);
+		// Six frames at six a second: the sequence ends once its seventh frame begins.
+		EngineHost.RunFor(1.1f);
+		Assert.Equal(new[] { "OnWave" }, heard);
+		EngineHost.RunFor(0.2f);
+		Assert.Equal(new[] { "OnWave", "WaveDone", "WaveEnded" }, heard);
+		Assert.False(wave.IsPlaying);
+
+		StringEvents.instance.Raise("GoTo", "Rest");
+		EngineHost.RunFor(0.6f);
+		Assert.Equal(new[] { "OnWave", "WaveDone", "WaveEnded", "WaveClosed", "OnRest", "RestEnded" }, heard);
+	}
+
+	[Fact]
 	public void K3_ScoreKeeperFinishesOnceAtScoreToWinAndShowsTheScore()
 	{
 		GameObject label = new GameObject("score label");
@@ -75,6 +105,38 @@ public class ToolkitTests : EngineTest
 			StringEvents.instance.Raise("IncrementScore");
 		Assert.Equal(new[] { "InertScore", "InertScore", "GameFinished" }, heard);
 		Assert.Equal("4", label.GetComponent<CatlikeCoding.TextBox.TextBox>().text);
+	}
+
+	[Fact]
+	public void K3_DifficultyLevelerRaisesLevelAchievedAtItsThresholdAndSpeedsTheSpawner()
+	{
+		GameObject game = new GameObject("game");
+		game.SetActive(false);
+		ScoreKeeper keeper = game.AddComponent<ScoreKeeper>();
+		keeper.scoreTextBox = game.AddComponent<TextBoxController>();
+		keeper.scoreToWin = 10;
+		SpawnIntervalTimer spawner = game.AddComponent<SpawnIntervalTimer>();
+		spawner.objectPool = game.AddComponent<GameObjectPool>();
+		DifficultyLeveler leveler = game.AddComponent<DifficultyLeveler>();
+		leveler.scoreKeeper = keeper;
+		leveler.spawnTimer = spawner;
+		leveler.difficultyLevels.Add(new DifficultyLevel(0, 2f, 3f, null));
+		leveler.difficultyLevels.Add(new DifficultyLevel(3, 1f, 1.5f, null));
+		game.SetActive(true);
+		List<string> heard = Listen("LevelAchieved");
+		EngineHost.Step();
+		Assert.Equal(2f, spawner.minIntervalTime);
+
+		StringEvents.instance.Raise("IncrementScore");
+		StringEvents.instance.Raise("IncrementScore");
+		EngineHost.Frames(3);
+		Assert.Empty(heard);
+		StringEvents.instance.Raise("IncrementScore");
+		EngineHost.Frames(3);
+		Assert.Equal(new[] { "LevelAchieved" }, heard);
+		Assert.Equal(1, leveler.currentLevel);
+		Assert.Equal(1f, spawner.minIntervalTime);
+		Assert.Equal(1.5f, spawner.maxIntervalTime);
 	}
 
 	[Fact]
