@@ -78,7 +78,11 @@ namespace UnityEngine
 					if (f.IsNotSerialized || f.IsInitOnly && !engine) continue;
 					if (!engine && !f.IsPublic && f.GetCustomAttributes(typeof(SerializeField), true).Length == 0) continue;
 					if (!engine && !Serializable(f.FieldType)) continue;
-					f.SetValue(dst, CopyValue(f.GetValue(src), map, 0));
+					object v = CopyValue(f.GetValue(src), map, 0);
+					// Serialization leaves no null string, array or list behind.
+					if (v == null && !engine && (f.FieldType == typeof(string) || f.FieldType.IsArray || f.FieldType.IsGenericType && f.FieldType.GetGenericTypeDefinition() == typeof(List<>)))
+						v = f.FieldType == typeof(string) ? "" : f.FieldType.IsArray ? Array.CreateInstance(f.FieldType.GetElementType(), 0) : Activator.CreateInstance(f.FieldType);
+					f.SetValue(dst, v);
 				}
 			}
 		}

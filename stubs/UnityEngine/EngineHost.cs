@@ -111,7 +111,12 @@ namespace UnityEngine
 					foreach (GameObject go in objects.ToArray())
 					{
 						go.wasActive = false;
-						foreach (MonoBehaviour mb in go.components.OfType<MonoBehaviour>()) { mb.awoken = mb.started = mb.enabledCalled = false; }
+						// Entering play mode reloads the scene from what was saved: its fields pass through serialization.
+						foreach (MonoBehaviour mb in go.components.OfType<MonoBehaviour>())
+						{
+							mb.awoken = mb.started = mb.enabledCalled = false;
+							Cloner.CopyFields(mb, mb, new Dictionary<object, object>(ReferenceEqualityComparer.Instance));
+						}
 					}
 					foreach (GameObject go in objects.ToArray()) if (go.transform.parentRef == null) RefreshActive(go);
 				}
