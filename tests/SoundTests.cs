@@ -39,6 +39,17 @@ public class SoundTests : EngineTest
 		return narration;
 	}
 
+	SoundElement Sound(SoundType type, float volume)
+	{
+		GameObject go = new GameObject("Sound");
+		SoundElement sound = go.AddComponent<SoundElement>();
+		sound.soundType = type;
+		sound.audioSource.clip = Clip("loop", 10f);
+		sound.audioSource.loop = true;
+		sound.audioSource.volume = volume;
+		return sound;
+	}
+
 	[Fact]
 	public void PageStartPlaysTheChosenLanguageReportsItsLengthAndEndsNarrationWhenTheClipIsOver()
 	{
@@ -85,5 +96,54 @@ public class SoundTests : EngineTest
 		EngineHost.RunFor(1.6f);
 		Assert.False(source.isPlaying);
 		Assert.Equal(NarrationState.Stopped, states[states.Count - 1]);
+	}
+
+	[Fact]
+	public void SoundElementVolumeFollowsItsTypeVolumeAndMusicDucksWhileNarrationPlays()
+	{
+		LanguageEvents.instance.usingLang.OnNext(Lang.English);
+		PlaySoundOnPageStart narration = Narration();
+		SoundElement sfx = Sound(SoundType.Sfx, 0.8f);
+		SoundElement music = Sound(SoundType.Music, 1f);
+		music.lowerVolumeDuringNarration = true;
+		EngineHost.Step();
+		sfx.Play();
+		music.Play();
+
+		SoundEvents.instance.volSfx.OnNext(0.5f);
+		EngineHost.RunFor(1.1f);
+		Assert.Equal(0.4f, sfx.audioSource.volume, 3);
+
+		Events.instance.Raise(new PageStartEvent());
+		EngineHost.Step();
+		Assert.Equal(0.4f, music.audioSource.volume, 3);
+
+		EngineHost.RunFor(3.2f);
+		Assert.Equal(NarrationState.Stopped, states[states.Count - 1]);
+		Assert.Equal(1f, music.audioSource.volume, 3);
+		Assert.True(music.audioSource.isPlaying);
+
+		NarrationEvents.instance.narrationState.OnNext(NarrationState.Playing);
+		EngineHost.Step();
+		Assert.Equal(0.4f, music.audioSource.volume, 3);
+	}
+
+	[Fact]
+	public void FadeOutSoundElementBringsTheVolumeDownToZeroOverItsTime()
+	{
+		SoundElement sound = Sound(SoundType.Sfx, 1f);
+		FadeOutSoundElement fade = sound.gameObject.AddComponent<FadeOutSoundElement>();
+		fade.soundElementToFadeOut = sound;
+		EngineHost.Step();
+		sound.Play();
+		EngineHost.RunFor(1.1f);
+		Assert.Equal(1f, sound.audioSource.volume, 3);
+
+		fade.Play();
+		EngineHost.RunFor(0.45f);
+		Assert.InRange(sound.audioSource.volume, 0.4f, 0.6f);
+		EngineHost.RunFor(0.5f);
+		Assert.Equal(0f, sound.audioSource.volume);
+		Assert.True(sound.audioSource.isPlaying);
 	}
 }
