@@ -1,10 +1,17 @@
 using UnityEngine;
 
 /// <summary>
-/// A popup that PopUpManager keeps in its managedPopups list. Nothing in the project adds to that
-/// list or reads a member of it yet, so the entry only names its popup's CanvasGroup.
+/// A popup that PopUpManager keeps in its managedPopups list for as long as the popup is enabled.
 /// </summary>
-public class ManagedPopup
-{
-	public CanvasGroup popup;
+public class ManagedPopup : MonoBehaviour {
+
+	void OnEnable()
+	{
+		PopUpManager.managedPopups.Add(this);
+	}
+
+	void OnDisable()
+	{
+		PopUpManager.managedPopups.Remove(this);
+	}
 }

@@ -5,14 +5,6 @@ using Xunit;
 
 public class ToolkitTests : EngineTest
 {
-	/// <summary>Unloads the scene: deactivating the roots runs OnDisable, so the string bus (never reset) loses their listeners.</summary>
-	public override void Dispose()
-	{
-		foreach (Transform t in Object.FindObjectsOfType<Transform>())
-			if (t.parent == null) t.gameObject.SetActive(false);
-		base.Dispose();
-	}
-
 	static List<string> Listen(params string[] keys)
 	{
 		List<string> heard = new List<string>();
@@ -62,6 +54,89 @@ public class ToolkitTests : EngineTest
 		EngineHost.ClickWorld(new Vector3(1, 1, 0));
 		Assert.Equal(1, reacted);
 		Assert.Equal(new[] { "OnButtonReact", "OnButtonMissed" }, heard);
+	}
+
+	[Fact]
+	public void K2_StateMachineEntersTheStateAGoToNamesAndEndsItWithItsSequence()
+	{
+		Sequence wave = Sequence.CreateNew("wave");
+		wave.durationInFrames = 6;
+		wave.gameObject.AddComponent<RaiseStringOnSequenceEnded>().str = "WaveDone";
+		GameObject character = new GameObject("character");
+		character.SetActive(false);
+		CharacterBetaStateMachine machine = character.AddComponent<CharacterBetaStateMachine>();
+		machine.Ensure("Wave").Fill(wave, true);
+		machine.Ensure("Rest").Fill(null, false, true, 0.5f);
+		character.SetActive(true);
+		List<string> heard = Listen("OnWave", "WaveEnded", "WaveDone", "WaveClosed", "OnRest", "RestEnded");
+		EngineHost.Step();
+
+		StringEvents.instance.Raise("GoTo", "Wave");
+		Assert.Equal(new[] { "OnWave" }, heard);
+		Assert.True(wave.IsPlaying);
+		// Six frames at six a second: the sequence ends once its seventh frame begins.
+		EngineHost.RunFor(1.1f);
+		Assert.Equal(new[] { "OnWave" }, heard);
+		EngineHost.RunFor(0.2f);
+		Assert.Equal(new[] { "OnWave", "WaveDone", "WaveEnded" }, heard);
+		Assert.False(wave.IsPlaying);
+
+		StringEvents.instance.Raise("GoTo", "Rest");
+		EngineHost.RunFor(0.6f);
+		Assert.Equal(new[] { "OnWave", "WaveDone", "WaveEnded", "WaveClosed", "OnRest", "RestEnded" }, heard);
+	}
+
+	[Fact]
+	public void K3_ScoreKeeperFinishesOnceAtScoreToWinAndShowsTheScore()
+	{
+		GameObject label = new GameObject("score label");
+		label.AddComponent<CatlikeCoding.TextBox.TextBox>();
+		GameObject keeperObject = new GameObject("score");
+		keeperObject.SetActive(false);
+		ScoreKeeper keeper = keeperObject.AddComponent<ScoreKeeper>();
+		keeper.scoreTextBox = label.AddComponent<TextBoxController>();
+		keeper.scoreToWin = 3;
+		keeperObject.SetActive(true);
+		List<string> heard = Listen("GameFinished", "InertScore");
+		EngineHost.Step();
+		Assert.Equal("0", label.GetComponent<CatlikeCoding.TextBox.TextBox>().text);
+
+		for (int i = 0; i < 4; i++)
+			StringEvents.instance.Raise("IncrementScore");
+		Assert.Equal(new[] { "InertScore", "InertScore", "GameFinished" }, heard);
+		Assert.Equal("4", label.GetComponent<CatlikeCoding.TextBox.TextBox>().text);
+	}
+
+	[Fact]
+	public void K3_DifficultyLevelerRaisesLevelAchievedAtItsThresholdAndSpeedsTheSpawner()
+	{
+		GameObject game = new GameObject("game");
+		game.SetActive(false);
+		ScoreKeeper keeper = game.AddComponent<ScoreKeeper>();
+		keeper.scoreTextBox = game.AddComponent<TextBoxController>();
+		keeper.scoreToWin = 10;
+		SpawnIntervalTimer spawner = game.AddComponent<SpawnIntervalTimer>();
+		spawner.objectPool = game.AddComponent<GameObjectPool>();
+		DifficultyLeveler leveler = game.AddComponent<DifficultyLeveler>();
+		leveler.scoreKeeper = keeper;
+		leveler.spawnTimer = spawner;
+		leveler.difficultyLevels.Add(new DifficultyLevel(0, 2f, 3f, null));
+		leveler.difficultyLevels.Add(new DifficultyLevel(3, 1f, 1.5f, null));
+		game.SetActive(true);
+		List<string> heard = Listen("LevelAchieved");
+		EngineHost.Step();
+		Assert.Equal(2f, spawner.minIntervalTime);
+
+		StringEvents.instance.Raise("IncrementScore");
+		StringEvents.instance.Raise("IncrementScore");
+		EngineHost.Frames(3);
+		Assert.Empty(heard);
+		StringEvents.instance.Raise("IncrementScore");
+		EngineHost.Frames(3);
+		Assert.Equal(new[] { "LevelAchieved" }, heard);
+		Assert.Equal(1, leveler.currentLevel);
+		Assert.Equal(1f, spawner.minIntervalTime);
+		Assert.Equal(1.5f, spawner.maxIntervalTime);
 	}
 
 	[Fact]
@@ -176,6 +251,100 @@ public class ToolkitTests : EngineTest
 		Assert.Equal(new[] { spot.transform }, snapped);
 		EngineHost.RunFor(2f);
 		Assert.Equal(spot.transform.position, piece.transform.position);
+	}
+
+	[Fact]
+	public void K6_FlungScrollStripWrapsItsItemsAroundItsEnds()
+	{
+		MainCamera();
+		GameObject strip = new GameObject("strip");
+		strip.SetActive(false);
+		ScrollBar bar = strip.AddComponent<ScrollBar>();
+		bar.minBarLength = 8f;
+		for (int i = 0; i < 4; i++)
+		{
+			GameObject item = Box("item" + i, Vector3.zero);
+			item.transform.SetParent(strip.transform);
+			item.AddComponent<GameBasics.Selectable>();
+			item.AddComponent<SnapToSpot>();
+			bar.scrollItems.Add(item.AddComponent<ScrollItem>());
+		}
+		List<ScrollItem> original = new List<ScrollItem>(bar.scrollItems);
+		strip.SetActive(true);
+		EngineHost.Step();
+		// Four items fill the 8-unit bar two apart, centred on the strip.
+		Assert.Equal(new[] { -4f, -2f, 0f, 2f }, original.ConvertAll(it => it.transform.localPosition.x));
+
+		// A quick sideways drag on an item flings the strip to the right.
+		EngineHost.MouseDown(Screen(new Vector3(0, 0, 0)));
+		EngineHost.Step();
+		for (int i = 1; i <= 6; i++) { EngineHost.SetMousePosition(Screen(new Vector3(0.5f * i, 0, 0))); EngineHost.Step(); }
+		EngineHost.MouseUp();
+		bool wrapped = false;
+		for (int f = 0; f < 240; f++)
+		{
+			EngineHost.Step();
+			wrapped |= bar.scrollItems[0] != original[0];
+			foreach (ScrollItem item in bar.scrollItems)
+				Assert.InRange(item.offsetScrollBarPosition, -4f, 4f);
+		}
+		Assert.True(wrapped);
+		Assert.Equal(0f, bar.targetVelocity);
+		// Items leave one end and come back at the other, so the strip keeps its cyclic order and even spacing.
+		int shift = original.IndexOf(bar.scrollItems[0]);
+		for (int i = 0; i < 4; i++)
+			Assert.Same(original[(shift + i) % 4], bar.scrollItems[i]);
+		for (int i = 1; i < 4; i++)
+			Assert.Equal(2f, bar.scrollItems[i].transform.localPosition.x - bar.scrollItems[i - 1].transform.localPosition.x, 3);
+	}
+
+	[Fact]
+	public void K8_WalkingIntoATransitionTakesTheCameraAlongItsPathAndCracksTheGlass()
+	{
+		GameObject cam = MainCamera().gameObject;
+		GameObject hall = new GameObject("hall node");
+		hall.transform.position = new Vector3(0, 0, -10);
+		GameObject cave = new GameObject("cave node");
+		cave.transform.position = new Vector3(12, 0, -10);
+		cam.SetActive(false);
+		CameraFilterPack_TV_BrokenGlass glass = cam.AddComponent<CameraFilterPack_TV_BrokenGlass>();
+		cam.AddComponent<camEffect.CameraEffectControl>().glassEffect = glass;
+		CameraEffectBrokenGlassElement crack = cam.AddComponent<CameraEffectBrokenGlassElement>();
+		crack.Broken_Small = 40f;
+		crack.Broken_Big = 100f;
+		camera.CameraPath path = cam.AddComponent<camera.CameraPath>();
+		path.path.Add(new camera.CameraNode { id = "hall", pos = hall.transform });
+		path.path.Add(new camera.CameraNode { id = "cave", pos = cave.transform });
+		path.transition = crack;
+		cam.SetActive(true);
+		cam.transform.position = new Vector3(0, 0, -10);
+
+		// The doorway to the cave, and the way back that shows once it is used.
+		GameObject toCave = Box("cave", new Vector3(3, 0, 0));
+		toCave.GetComponent<BoxCollider2D>().isTrigger = true;
+		camera.CameraTransition door = toCave.AddComponent<camera.CameraTransition>();
+		GameObject toHall = Box("hall", new Vector3(1, 0, 0));
+		toHall.GetComponent<BoxCollider2D>().isTrigger = true;
+		door.path = path;
+		door.returnObj = toHall.AddComponent<camera.CameraTransition>();
+		door.returnObj.path = path;
+		door.returnObj.returnObj = door;
+		toHall.SetActive(false);
+
+		GameObject player = Box("player", new Vector3(-1, 0, 0));
+		Rigidbody2D body = player.AddComponent<Rigidbody2D>();
+		body.gravityScale = 0f;
+		body.velocity = new Vector2(8f, 0f);
+		EngineHost.RunFor(0.5f);
+		Assert.Equal("cave", path.currentNode);
+		Assert.False(toCave.activeSelf);
+		Assert.True(toHall.activeSelf);
+		Assert.Equal(40f, glass.Broken_Small);
+		Assert.Equal(100f, glass.Broken_Big);
+		Assert.InRange(cam.transform.position.x, 0.01f, 11.99f);
+
+		EngineHost.RunFor(2f);
+		Assert.Equal(new Vector3(12, 0, -10), cam.transform.position);
 	}
 
 	/// <summary>The enemy's mind in the K7 scene: keeps what its body passes on.</summary>

@@ -47,6 +47,9 @@ namespace UnityEngine
 		/// <summary>Clears the engine between tests: objects, time, input, prefs, assets and scenes.</summary>
 		public static void Reset()
 		{
+			// Unloads the scene as Unity does: OnDisable and OnDestroy on every object, then nothing is left.
+			ThrowExceptions = false;
+			foreach (GameObject go in objects.ToArray()) if (!go.destroyed && go.transform.parentRef == null) DestroyNow(go);
 			foreach (GameObject go in objects) { go.destroyed = true; foreach (Component c in go.components) c.destroyed = true; }
 			objects.Clear(); coroutines.Clear(); invokes.Clear(); pendingDestroys.Clear();
 			assets.Clear(); scenes.Clear(); Log.Clear(); OpenedUrls.Clear(); ExternalCalls.Clear(); GUI.Reset();
@@ -108,7 +111,12 @@ namespace UnityEngine
 					foreach (GameObject go in objects.ToArray())
 					{
 						go.wasActive = false;
-						foreach (MonoBehaviour mb in go.components.OfType<MonoBehaviour>()) { mb.awoken = mb.started = mb.enabledCalled = false; }
+						// Entering play mode reloads the scene from what was saved: its fields pass through serialization.
+						foreach (MonoBehaviour mb in go.components.OfType<MonoBehaviour>())
+						{
+							mb.awoken = mb.started = mb.enabledCalled = false;
+							Cloner.CopyFields(mb, mb, new Dictionary<object, object>(ReferenceEqualityComparer.Instance));
+						}
 					}
 					foreach (GameObject go in objects.ToArray()) if (go.transform.parentRef == null) RefreshActive(go);
 				}
