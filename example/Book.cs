@@ -72,10 +72,9 @@ public static class Book
 		popups.continueScreen = Popup(canvas, "ContinueScreen");
 		popups.mainMenu = canvas.GetComponent<GraphicRaycaster>();
 		popups.popUpMenuBlocker = new GameObject("PopUpMenuBlocker");
-		// The notice's okay button closes it and starts the page, as TransparencyOkayButton does.
+		// The notice's okay button closes it and starts the page.
 		TransparencyOkay = Child<Button>(popups.transparencyPopUp.gameObject, "OkayButton");
-		TransparencyOkay.onClick.AddListener(popups.HideTransparencyPopUp);
-		TransparencyOkay.onClick.AddListener(popups.PageStartEvents);
+		TransparencyOkay.onClick.AddListener(TransparencyOkay.gameObject.AddComponent<TransparencyOkayButton>().OnButtonPress);
 		book.SetActive(true);
 
 		PageEvents.instance.pageStart.Subscribe(_ => Debug.Log("Book: page " + Select.SceneSelectScreen.ViewingPage + " started"));

@@ -52,11 +52,18 @@ public class PagesTests : EngineTest
 		return go.AddComponent<CanvasGroup>();
 	}
 
-	/// <summary>A page prefab under Resources "Pages/name".</summary>
+	/// <summary>A page prefab under Resources "Pages/name", with its art and its narration (3 s in English).</summary>
 	static void PagePrefab(string name)
 	{
 		GameObject page = new GameObject(name);
+		page.SetActive(false);
 		new GameObject("Art").transform.SetParent(page.transform);
+		GameObject narration = new GameObject("Narration");
+		narration.transform.SetParent(page.transform);
+		narration.AddComponent<AudioSource>();
+		PlaySoundOnPageStart sound = narration.AddComponent<PlaySoundOnPageStart>();
+		sound.soundType = SoundType.Narration;
+		sound.EnglishClip = AudioClip.Create(name + "-en", 3 * 44100, 1, 44100, false);
 		EngineHost.RegisterAsset("Pages/" + name, page);
 	}
 
@@ -64,6 +71,7 @@ public class PagesTests : EngineTest
 	Book BuildBook(bool autoPlay, params string[] tiles)
 	{
 		PackageSettings.Instance.bundleServerUrl = "http://127.0.0.1:9/";
+		LanguageEvents.instance.usingLang.OnNext(Lang.English);
 		var b = new Book();
 		GameObject kernel = new GameObject("uFrameKernel");
 		kernel.AddComponent<uFrameKernel>();
@@ -198,10 +206,12 @@ public class PagesTests : EngineTest
 	public void AutoPlayTurnsAfterNarrationPlusFourAndAHalfSecondsButNotOnGamePages()
 	{
 		PlayerPrefs.SetInt("HasShownTrans", 1);
+		LanguageEvents.instance.narrationLength.OnNext(0f);
 		Book b = BuildBook(true, "Title", "Game:g", "Page2");
-		// The page's narration reports its length as it starts, as PlaySoundOnPageStart does.
-		PageEvents.instance.pageStart.Subscribe(_ => LanguageEvents.instance.narrationLength.OnNext(3f)).AddTo(watches);
+		float length = 0f;
+		LanguageEvents.instance.narrationLength.Subscribe(l => length = l).AddTo(watches);
 		EngineHost.RunFor(2.5f);
+		Assert.Equal(3f, length);
 		Assert.Equal(new[] { "Title" }, b.Started);
 
 		EngineHost.RunFor(b.StartedAt + 7.3f - Time.time);
