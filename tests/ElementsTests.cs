@@ -51,4 +51,57 @@ public class ElementsTests : EngineTest
 		Assert.True(second.isPlaying);
 		Assert.InRange(second.afterAffectAnim.currentFrame, 30, 40);
 	}
+
+	/// <summary>An element that switches on a hidden object when it plays.</summary>
+	static SetObjectStateOnPlayElement Shows(GameObject target)
+	{
+		target.SetActive(false);
+		SetObjectStateOnPlayElement element = new GameObject("show " + target.name).AddComponent<SetObjectStateOnPlayElement>();
+		element.objectToChange = target;
+		element.activeStateToSetTo = true;
+		return element;
+	}
+
+	[Fact]
+	public void SequencePlaysEachElementAtItsFrameAndSignalsItsEnd()
+	{
+		GameObject early = new GameObject("early"), late = new GameObject("late");
+		Sequence sequence = Sequence.CreateNew("seq");
+		sequence.durationInFrames = 12;
+		sequence.AddElement(Shows(early), 2);
+		sequence.AddElement(Shows(late), 8);
+		bool ended = false;
+		sequence.OnSequenceEnded += () => ended = true;
+		EngineHost.Step();
+
+		sequence.Play();
+		EngineHost.RunFor(0.5f);
+		Assert.True(early.activeSelf);
+		Assert.False(late.activeSelf);
+
+		EngineHost.RunFor(1.1f);
+		Assert.True(late.activeSelf);
+		Assert.False(ended);
+
+		EngineHost.RunFor(0.9f);
+		Assert.True(ended);
+		Assert.False(sequence.IsPlaying);
+	}
+
+	[Fact]
+	public void MouseClickOnPlayElementOnClickPlaysItsElement()
+	{
+		MainCamera();
+		GameObject door = new GameObject("door");
+		GameObject button = new GameObject("button");
+		button.transform.position = new Vector3(2, 1, 0);
+		button.AddComponent<BoxCollider2D>();
+		button.AddComponent<PlayElementOnClick>().element = Shows(door);
+		EngineHost.Step();
+
+		EngineHost.ClickWorld(new Vector3(0, 1, 0));
+		Assert.False(door.activeSelf);
+		EngineHost.ClickWorld(new Vector3(2, 1, 0));
+		Assert.True(door.activeSelf);
+	}
 }
