@@ -20,3 +20,8 @@ public enum NarrationState { Playing, Stopped, Finished, Paused }
 /// Scenes set it in the inspector; no script names a member.
 /// </summary>
 public enum GameType { None }
+
+/// <summary>
+/// Which card of a MatchPair a MatchItem is.
+/// </summary>
+public enum MatchItemType { TypeA, TypeB }

@@ -44,6 +44,36 @@ namespace UnityEngine
 			EngineHost.ExternalCalls.Add(args.Length == 0 ? functionName : functionName + "(" + string.Join(", ", args) + ")");
 		}
 		public static void Quit() { Debug.Log("Application.Quit"); }
+		// Nothing is drawn, so the shot is a blank PNG of the screen's size, written under the persistent data folder.
+		public static void CaptureScreenshot(string filename) { CaptureScreenshot(filename, 1); }
+		public static void CaptureScreenshot(string filename, int superSize)
+		{
+			int k = Math.Max(1, superSize), w = Screen.width * k, h = Screen.height * k;
+			var raw = new MemoryStream();
+			for (int y = 0; y < h; y++) { raw.WriteByte(0); raw.Write(new byte[w * 3], 0, w * 3); }
+			var png = new MemoryStream();
+			png.Write(new byte[] { 137, 80, 78, 71, 13, 10, 26, 10 }, 0, 8);
+			PngChunk(png, "IHDR", new byte[] { (byte)(w >> 24), (byte)(w >> 16), (byte)(w >> 8), (byte)w, (byte)(h >> 24), (byte)(h >> 16), (byte)(h >> 8), (byte)h, 8, 2, 0, 0, 0 });
+			var z = new MemoryStream();
+			using (var zs = new System.IO.Compression.ZLibStream(z, System.IO.Compression.CompressionLevel.Fastest, true)) raw.WriteTo(zs);
+			PngChunk(png, "IDAT", z.ToArray());
+			PngChunk(png, "IEND", new byte[0]);
+			string path = Path.Combine(persistentDataPath, filename);
+			File.WriteAllBytes(path, png.ToArray());
+			Debug.Log("Screenshot written to " + path);
+		}
+		static void PngChunk(Stream s, string type, byte[] data)
+		{
+			byte[] head = { (byte)(data.Length >> 24), (byte)(data.Length >> 16), (byte)(data.Length >> 8), (byte)data.Length };
+			byte[] body = new byte[4 + data.Length];
+			System.Text.Encoding.ASCII.GetBytes(type).CopyTo(body, 0);
+			data.CopyTo(body, 4);
+			uint crc = 0xFFFFFFFF;
+			foreach (byte b in body) { crc ^= b; for (int i = 0; i < 8; i++) crc = (crc >> 1) ^ (0xEDB88320 & (uint)-(int)(crc & 1)); }
+			crc = ~crc;
+			s.Write(head, 0, 4); s.Write(body, 0, body.Length);
+			s.Write(new[] { (byte)(crc >> 24), (byte)(crc >> 16), (byte)(crc >> 8), (byte)crc }, 0, 4);
+		}
 	}
 
 	public static class Screen
