@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using GameBasics;
+using UniRx;
 using UnityEngine;
 using Xunit;
 
@@ -176,5 +177,113 @@ public class MiscTests : EngineTest
 		Assert.Empty(manager.bottleList);
 		EngineHost.RunFor(2.2f);
 		Assert.Equal(2, points.Count);
+	}
+
+	// ---- Memory cards ----
+
+	/// <summary>A face-down card: its face sprite hidden, its back flips away to show the face animation.</summary>
+	static MatchItem Card(string name, Vector3 position, bool faceWaits)
+	{
+		GameObject card = new GameObject(name);
+		card.transform.position = position;
+		card.SetActive(false);
+		card.AddComponent<BoxCollider2D>();
+		card.AddComponent<SpriteRenderer>().enabled = false;
+		MatchItem item = card.AddComponent<MatchItem>();
+		item.successSequence = Seq(name + " success", 6);
+		GameObject face = new GameObject(name + " face");
+		face.transform.SetParent(card.transform, false);
+		ScaleOnSelect flip = card.AddComponent<ScaleOnSelect>();
+		flip.animation = face;
+		flip.animTime = 0.2f;
+		if (faceWaits)
+			card.AddComponent<EnableSpriteRendererWhenSelected>().timeToWaitOnSuccess = 0.5f;
+		else
+			card.AddComponent<DisableGameObjectOnSuccess>();
+		return item;
+	}
+
+	[Fact]
+	public void MemoryCards_PickingBothCardsOfEachPairClearsThemAndTheLastPairWins()
+	{
+		EngineHost.ThrowExceptions = true;
+		MainCamera();
+		// Pictures (type A) in the top row, words (type B) below; the first pair shows its face a while after a match.
+		MatchItem[] pictures = { Card("sun", new Vector3(-3, 2, 0), true), Card("moon", new Vector3(3, 2, 0), false) };
+		MatchItem[] words = { Card("SUN", new Vector3(-3, -2, 0), true), Card("MOON", new Vector3(3, -2, 0), false) };
+		GameObject managerObject = new GameObject("matching");
+		managerObject.SetActive(false);
+		MatchingGameManager manager = managerObject.AddComponent<MatchingGameManager>();
+		manager.useItemTypes = true;
+		manager.deselectOnMistMatch = true;
+		manager.animDelay = 0.5f;
+		manager.sucessDelay = 0.3f;
+		manager.totalPointsNeeded = 2;
+		manager.waitingTimeAfterLastPoint = 1f;
+		manager.majorVictorySequence = Seq("victory", 6);
+		manager.selectSnd = Section("select", 0, 5);
+		manager.mismatchSnd = Section("mismatch", 0, 5);
+		manager.matchSnd = Section("match", 0, 5);
+		for (int i = 0; i < 2; i++)
+		{
+			manager.matchPairs.Add(new MatchPair { itemA = pictures[i], itemB = words[i] });
+			manager.cardTransforms.Add(words[i].transform);
+		}
+		foreach (MatchItem card in pictures.Concat(words)) card.gameObject.SetActive(true);
+		managerObject.SetActive(true);
+		List<string> wins = new List<string>();
+		AnalyticsEvents.instance.gameWin.Subscribe(d => wins.Add((string)d["page name"])).AddTo(managerObject);
+		EngineHost.Step();
+		// The words swapped places or not, but still fill the bottom row.
+		Assert.Equal(new[] { -3f, 3f }, words.Select(w => w.transform.position.x).OrderBy(x => x));
+		System.Func<MatchItem, bool> faceShown = c => c.GetComponent<SpriteRenderer>().enabled;
+		System.Func<MatchItem, float> faceWidth = c => c.transform.GetChild(0).localScale.x;
+
+		// A picture flips over; picking the other picture changes the choice.
+		EngineHost.ClickWorld(pictures[0].transform.position);
+		Assert.True(faceShown(pictures[0]));
+		Assert.True(manager.selectSnd.isPlaying);
+		EngineHost.RunFor(0.5f);
+		Assert.Equal(0f, pictures[0].transform.localScale.x);
+		Assert.Equal(1f, faceWidth(pictures[0]));
+		EngineHost.ClickWorld(pictures[1].transform.position);
+		EngineHost.RunFor(0.5f);
+		Assert.Equal(0f, pictures[1].transform.localScale.x);
+
+		// The wrong word: both show a while, further clicks wait, then both turn back face down.
+		EngineHost.ClickWorld(words[0].transform.position);
+		Assert.True(manager.mismatchSnd.isPlaying);
+		Assert.True(manager.animatingSuccess);
+		EngineHost.ClickWorld(words[1].transform.position);
+		Assert.False(faceShown(words[1]));
+		EngineHost.RunFor(0.5f);
+		Assert.False(manager.animatingSuccess);
+		EngineHost.RunFor(1.2f);
+		Assert.False(faceShown(words[0]));
+		Assert.Equal(1f, words[0].transform.localScale.x);
+		Assert.Equal(0f, faceWidth(words[0]));
+
+		// The right pair: the word first this time. Both cards are matched and leave the table.
+		EngineHost.ClickWorld(words[0].transform.position);
+		EngineHost.ClickWorld(pictures[0].transform.position);
+		Assert.True(manager.matchSnd.isPlaying);
+		Assert.False(pictures[0].GetComponent<Collider2D>().enabled);
+		EngineHost.RunFor(0.4f);
+		Assert.True(pictures[0].successSequence.IsPlaying);
+		Assert.True(words[0].gameObject.activeSelf);
+		EngineHost.RunFor(0.3f);
+		Assert.False(words[0].gameObject.activeSelf);
+		Assert.Empty(wins);
+
+		// The last pair: those cards go at once, and a second later the game is won.
+		EngineHost.ClickWorld(pictures[1].transform.position);
+		EngineHost.ClickWorld(words[1].transform.position);
+		Assert.False(pictures[1].gameObject.activeSelf);
+		Assert.False(words[1].gameObject.activeSelf);
+		EngineHost.RunFor(0.9f);
+		Assert.Empty(wins);
+		EngineHost.RunFor(0.2f);
+		Assert.Equal(new[] { "005a" }, wins);
+		Assert.True(manager.majorVictorySequence.IsPlaying);
 	}
 }
