@@ -286,4 +286,71 @@ public class MiscTests : EngineTest
 		Assert.Equal(new[] { "005a" }, wins);
 		Assert.True(manager.majorVictorySequence.IsPlaying);
 	}
+
+	// ---- Pearls ----
+
+	[Fact]
+	public void Pearls_EachPearlDroppedOnTheStringSlidesToTheFarthestFreeSpotAndAFullStringFinishes()
+	{
+		EngineHost.ThrowExceptions = true;
+		MainCamera();
+		GameObject stringObject = new GameObject("string");
+		stringObject.SetActive(false);
+		PearlArray pearlArray = stringObject.AddComponent<PearlArray>();
+		pearlArray.pearlSpots = new List<Transform>();
+		for (int i = 0; i < 3; i++)
+		{
+			Transform spot = new GameObject("spot" + i).transform;
+			spot.position = new Vector3(-3 + 3 * i, 2, 0);
+			pearlArray.pearlSpots.Add(spot);
+		}
+		stringObject.SetActive(true);
+		GameFinish finish = new GameObject("finish").AddComponent<GameFinish>();
+		finish.piecesNeededToFinish = 3;
+		finish.pageName = "pearls";
+		List<GameFinishedEvent> finished = Hear<GameFinishedEvent>();
+		List<PiecePlacedEvent> placed = Hear<PiecePlacedEvent>();
+		Pearl[] pearls = new Pearl[4];
+		for (int i = 0; i < 4; i++)
+		{
+			GameObject pearl = new GameObject("pearl" + i);
+			pearl.transform.position = new Vector3(-4.5f + 3 * i, -3, 0);
+			pearl.SetActive(false);
+			pearl.AddComponent<BoxCollider2D>();
+			pearl.AddComponent<GameBasics.Selectable>();
+			pearl.AddComponent<DragWithMouse>();
+			SnapToSpot snap = pearl.AddComponent<SnapToSpot>();
+			snap.spot = pearlArray.pearlSpots[0];
+			snap.maxDistance = 1.5f;
+			pearls[i] = pearl.AddComponent<Pearl>();
+			pearl.AddComponent<AttachPearlOnSnap>().pearlArray = pearlArray;
+			pearl.AddComponent<DisableDragWithMouseOnSnap>();
+			pearl.SetActive(true);
+		}
+		EngineHost.Step();
+
+		// Dropped short of the string's end, a pearl goes back.
+		Drag(pearls[0].transform.position, new Vector3(-1, 0, 0));
+		EngineHost.RunFor(2f);
+		Assert.Equal(new Vector3(-4.5f, -3, 0), pearls[0].transform.position);
+		Assert.Empty(placed);
+
+		// Pearls threaded at the string's end slide along it, each stopping before the last one threaded.
+		for (int i = 0; i < 3; i++)
+		{
+			Drag(pearls[i].transform.position, new Vector3(-2.5f, 2.5f, 0));
+			EngineHost.RunFor(1f);
+			Assert.Equal(pearlArray.pearlSpots[2 - i].position, pearls[i].transform.position);
+			Assert.Same(pearls[i].gameObject, pearlArray.GetPearlPlaced(2 - i));
+			Assert.Equal(i + 1, placed.Count);
+		}
+		Assert.Single(finished);
+
+		// The string is full: a fourth pearl stays at its end and counts for nothing.
+		Drag(pearls[3].transform.position, new Vector3(-3, 2, 0));
+		EngineHost.RunFor(1f);
+		Assert.Equal(pearlArray.pearlSpots[0].position, pearls[3].transform.position);
+		Assert.Equal(3, placed.Count);
+		Assert.Single(finished);
+	}
 }
