@@ -353,4 +353,86 @@ public class MiscTests : EngineTest
 		Assert.Equal(3, placed.Count);
 		Assert.Single(finished);
 	}
+
+	// ---- Water drop ----
+
+	static void RunUntil(System.Func<bool> done, float maxSeconds)
+	{
+		float end = Time.time + maxSeconds;
+		while (!done() && Time.time < end) EngineHost.Step();
+		Assert.True(done());
+	}
+
+	[Fact]
+	public void WaterDrop_TheKingPoursADropAndTappingTheCatcherInTimeCatchesItTillTheGameFinishes()
+	{
+		EngineHost.ThrowExceptions = true;
+		MainCamera();
+		// The drop: its fall is judged at frame 10, against the catcher's frames 5 to 12.
+		GameObject dropObject = new GameObject("drop");
+		dropObject.SetActive(false);
+		WaterDrop drop = dropObject.AddComponent<WaterDrop>();
+		drop.waterElement = Section("falling water", 0, 20);
+		drop.waterElement.gameObject.SetActive(false);
+		drop.testFrame = 10;
+		drop.frameStart = 5;
+		drop.frameEnd = 12;
+		drop.onLoseElement = Section("disappointed", 20, 30);
+		drop.catcherElement = Section("catcher", 0, 15);
+		GameObject catcherObject = drop.catcherElement.gameObject;
+		catcherObject.transform.position = new Vector3(0, -3, 0);
+		catcherObject.AddComponent<BoxCollider2D>();
+		catcherObject.AddComponent<PlayElementOnClick>().element = drop.catcherElement;
+		dropObject.SetActive(true);
+
+		// The king tips his jug in two ways; each pours the drop at its frame.
+		GameObject kingObject = new GameObject("king");
+		kingObject.SetActive(false);
+		PourWaterOnFrame pour = kingObject.AddComponent<PourWaterOnFrame>();
+		pour.kingElementA = Section("king A", 0, 20);
+		pour.kingElementB = Section("king B", 30, 50);
+		pour.frameToPourA = 2;
+		pour.frameToPourB = 40;
+		pour.waterDropA = Seq("pour A", 6);
+		pour.waterDropB = Seq("pour B", 6);
+		foreach (Sequence s in new[] { pour.waterDropA, pour.waterDropB })
+		{
+			SendMessageElement message = s.gameObject.AddComponent<SendMessageElement>();
+			message.messageTarget = dropObject;
+			message.functionToCall = "Play";
+			s.AddElement(message, 0);
+		}
+		kingObject.SetActive(true);
+		GameFinish finish = new GameObject("finish").AddComponent<GameFinish>();
+		finish.piecesNeededToFinish = 2;
+		List<GameFinishedEvent> finished = Hear<GameFinishedEvent>();
+		List<PiecePlacedEvent> caught = Hear<PiecePlacedEvent>();
+		EngineHost.Step();
+
+		// Nobody taps: the drop falls past the catcher, who is disappointed.
+		pour.kingElementA.Play();
+		RunUntil(() => drop.waterElement.isPlaying, 0.5f);
+		Assert.True(pour.waterDropA.IsPlaying);
+		EngineHost.RunFor(0.5f);
+		Assert.True(drop.onLoseElement.isPlaying);
+		Assert.Empty(caught);
+		EngineHost.RunFor(0.5f);
+		Assert.False(drop.waterElement.gameObject.activeSelf);
+
+		// Each pour judged once: tapping the catcher soon after the drop starts catches it.
+		Element[] kings = { pour.kingElementB, pour.kingElementA };
+		for (int round = 0; round < 2; round++)
+		{
+			kings[round].Play();
+			RunUntil(() => drop.waterElement.isPlaying, 2f);
+			EngineHost.RunFor(0.1f);
+			EngineHost.ClickWorld(catcherObject.transform.position);
+			Assert.True(drop.catcherElement.isPlaying);
+			EngineHost.RunFor(0.4f);
+			Assert.Equal(round + 1, caught.Count);
+			Assert.False(drop.waterElement.gameObject.activeSelf);
+			EngineHost.RunFor(1f);
+		}
+		Assert.Single(finished);
+	}
 }
