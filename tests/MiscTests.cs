@@ -435,4 +435,79 @@ public class MiscTests : EngineTest
 		}
 		Assert.Single(finished);
 	}
+
+	// ---- Place in bucket ----
+
+	static BoxCollider2D Volume(string name, Vector3 centre, Vector2 size, bool trigger)
+	{
+		GameObject go = new GameObject(name);
+		go.transform.position = centre;
+		BoxCollider2D box = go.AddComponent<BoxCollider2D>();
+		box.size = size;
+		box.isTrigger = trigger;
+		return box;
+	}
+
+	/// <summary>Holds the mouse on a world point, moves it to another over half a second, and waits there.</summary>
+	static void Hold(Vector3 from, Vector3 to, float wait)
+	{
+		EngineHost.MouseDown(Screen(from));
+		EngineHost.Step();
+		for (int i = 1; i <= 30; i++) { EngineHost.SetMousePosition(Screen(Vector3.Lerp(from, to, i / 30f))); EngineHost.Step(); }
+		EngineHost.RunFor(wait);
+	}
+
+	[Fact]
+	public void PlaceInBucket_AToyDroppedIntoTheBucketGoesInAndTakenOutComesBack()
+	{
+		EngineHost.ThrowExceptions = true;
+		MainCamera();
+		Volume("floor", new Vector3(0, -5, 0), new Vector2(20, 1), false);
+		BoxCollider2D mouth = Volume("bucket mouth", new Vector3(3, -2, 0), new Vector2(2, 0.5f), true);
+		BoxCollider2D inside = Volume("bucket", new Vector3(3, -2.5f, 0), new Vector2(3, 4), true);
+		PlaceInBucket[] toys = new PlaceInBucket[2];
+		for (int i = 0; i < 2; i++)
+		{
+			GameObject toy = new GameObject("toy" + i);
+			toy.transform.position = new Vector3(-4 + 2 * i, -4, 0);
+			toy.SetActive(false);
+			toy.AddComponent<BoxCollider2D>();
+			toy.AddComponent<SpriteRenderer>();
+			toy.AddComponent<Rigidbody2D>().drag = 4;
+			toy.AddComponent<GameBasics.Selectable>();
+			toy.AddComponent<DragRigidWithMouse>().followForce = 20;
+			toys[i] = toy.AddComponent<PlaceInBucket>();
+			toys[i].bucketEnterVolume = mouth;
+			toys[i].bucketExitVolume = inside;
+			toy.SetActive(true);
+		}
+		EngineHost.RunFor(0.5f);
+		System.Func<PlaceInBucket, bool> inBucket = t => t.gameObject.layer == 9 && t.transform.position.z == -5.6f;
+		System.Func<PlaceInBucket, bool> outside = t => t.gameObject.layer == 0 && t.transform.position.z == 0f;
+
+		// Lifted over the bucket and let go: the toy falls in through the mouth and is drawn inside it.
+		Hold(toys[0].transform.position, new Vector3(3, 1.5f, 0), 1f);
+		Assert.True(outside(toys[0]));
+		EngineHost.MouseUp();
+		EngineHost.RunFor(3f);
+		Assert.True(inBucket(toys[0]));
+		Assert.InRange(toys[0].transform.position.x, 2f, 4f);
+		Assert.InRange(toys[0].transform.position.y, -4.2f, -3.8f);
+
+		// Carried down through the mouth and away without letting go: it never counts as in.
+		Hold(toys[1].transform.position, new Vector3(3, -2, 0), 1f);
+		Assert.True(outside(toys[1]));
+		Hold(new Vector3(3, -2, 0), new Vector3(-3, 1.5f, 0), 1f);
+		EngineHost.MouseUp();
+		EngineHost.RunFor(3f);
+		Assert.True(outside(toys[1]));
+		Assert.InRange(toys[1].transform.position.x, -4f, -2f);
+
+		// The first toy lifted out of the bucket is drawn in front of it no more.
+		Hold(toys[0].transform.position, new Vector3(0, 1.5f, 0), 1f);
+		Assert.True(outside(toys[0]));
+		EngineHost.MouseUp();
+		EngineHost.RunFor(3f);
+		Assert.True(outside(toys[0]));
+	}
 }
