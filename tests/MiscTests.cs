@@ -510,4 +510,72 @@ public class MiscTests : EngineTest
 		EngineHost.RunFor(3f);
 		Assert.True(outside(toys[0]));
 	}
+
+	// ---- Walk to mouse ----
+
+	[Fact]
+	public void WalkToMouse_TheCharacterWalksToEachTapFacingItStopsAtAWallAndWinsAtTheGoal()
+	{
+		EngineHost.ThrowExceptions = true;
+		MainCamera();
+		Volume("wall", new Vector3(2, -2, 0), new Vector2(0.5f, 4), false);
+		Volume("goal", new Vector3(1, 2, 0), new Vector2(1, 1), true);
+		Transform victorySpot = new GameObject("victory spot").transform;
+		victorySpot.position = new Vector3(1, 2.5f, 0);
+		GameObject walkerObject = new GameObject("walker");
+		walkerObject.transform.position = new Vector3(-5, -2, 0);
+		walkerObject.SetActive(false);
+		walkerObject.AddComponent<BoxCollider2D>();
+		Rigidbody2D body = walkerObject.AddComponent<Rigidbody2D>();
+		body.gravityScale = 0;
+		body.freezeRotation = true;
+		Transform sprite = new GameObject("sprite").transform;
+		sprite.SetParent(walkerObject.transform, false);
+		sprite.localPosition = new Vector3(0, 0.5f, 0);
+		WalkToMouse walker = walkerObject.AddComponent<WalkToMouse>();
+		walker.walkAnimSequence = Seq("walk", 12);
+		walker.walkAnimSequence.loop = true;
+		walker.victoryElement = Section("cheer", 0, 59);
+		walker.onVictoryMatchPosition = victorySpot;
+		walker.invertScaleTransform = sprite;
+		walker.invertScalePositionOffset = new Vector3(0.2f, 0, 0);
+		walkerObject.SetActive(true);
+		EngineHost.Step();
+		Transform t = walkerObject.transform;
+
+		// A tap to the right: the character walks there facing right (a step each physics step), and stops.
+		EngineHost.ClickWorld(new Vector3(0, -2, 0));
+		EngineHost.RunFor(0.5f);
+		Assert.True(walker.walkAnimSequence.IsPlaying);
+		Assert.InRange(t.position.x, -3.5f, -2.9f);
+		Assert.Equal(1f, sprite.localScale.x);
+		EngineHost.RunFor(1f);
+		Assert.InRange(t.position.x, -0.1f, 0f);
+		Assert.False(walker.walkAnimSequence.IsPlaying);
+
+		// A tap to the left: the sprite turns round, shifted by the offset.
+		EngineHost.ClickWorld(new Vector3(-3, -2, 0));
+		EngineHost.RunFor(0.2f);
+		Assert.Equal(-1f, sprite.localScale.x);
+		Assert.Equal(new Vector3(0.2f, 0.5f, 0), sprite.localPosition);
+		EngineHost.RunFor(1f);
+		Assert.InRange(t.position.x, -3f, -2.9f);
+
+		// A tap past the wall: it walks up to the wall and stays there.
+		EngineHost.ClickWorld(new Vector3(6, -2, 0));
+		EngineHost.RunFor(3f);
+		Assert.Equal(1f, sprite.localScale.x);
+		Assert.Equal(new Vector3(0, 0.5f, 0), sprite.localPosition);
+		Assert.InRange(t.position.x, 1.1f, 1.3f);
+		Assert.False(walker.victoryElement.isPlaying);
+
+		// A tap on the goal: reaching it wins, the character takes its victory place and taps no longer move it.
+		EngineHost.ClickWorld(new Vector3(1, 2, 0));
+		EngineHost.RunFor(1.5f);
+		Assert.True(walker.victoryElement.isPlaying);
+		Assert.Equal(victorySpot.position, t.position);
+		EngineHost.ClickWorld(new Vector3(-4, -3, 0));
+		EngineHost.RunFor(1f);
+		Assert.Equal(victorySpot.position, t.position);
+	}
 }
