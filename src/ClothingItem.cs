@@ -95,3 +95,5 @@ public class ClothingItem : MonoBehaviour
         Events.instance.Raise(e);
     }
 }
+
+public enum ClothingType { Hat, Top, Bottom, Shoes }

@@ -13,26 +13,4 @@ namespace CookingGame
         public Sprite dishSprite;
         public List<Sprite> ingredientSprites = new List<Sprite>();
     }
-
-    [Serializable]
-    public class Ingredient
-    {
-        public string name;
-        /// <summary>
-        /// Set once this ingredient has been placed in the dish.
-        /// </summary>
-        public bool alreadyAdded = false;
-        public Sprite sprite;
-        /// <summary>
-        /// A scale multiplier for this ingredient's sprite; 1 leaves it unchanged.
-        /// </summary>
-        public float scaleOverride = 1f;
-    }
-
-    [Serializable]
-    public class Dish
-    {
-        public Sprite sprite;
-        public List<Ingredient> ingredients = new List<Ingredient>();
-    }
 }

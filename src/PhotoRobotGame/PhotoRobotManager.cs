@@ -4,6 +4,8 @@ using GameBasics;
 
 namespace PhotoRobotGame
 {
+    public enum CardType { Eyes, Nose, Mouth, Hair }
+
     [System.Serializable]
     public class CardPair
     {

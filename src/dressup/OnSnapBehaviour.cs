@@ -1,3 +1,4 @@
+using System;
 using UnityEngine;
 using GameBasics;
 using UniRx;
@@ -75,4 +76,7 @@ namespace dressup
             Events.instance.Raise(e);
         }
     }
+
+    public enum ClothType { Hat, Top, Bottom, Shoes }
+    public enum Gender { Boy, Girl }
 }
