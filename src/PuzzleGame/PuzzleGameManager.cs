@@ -175,7 +175,7 @@ namespace PuzzleGame
 					itemToSnap.gameObject.AddComponent<Selectable> ();
 					itemToSnap.gameObject.AddComponent<Jiggle> ();
 					itemToSnap.gameObject.AddComponent<SnapToSpot> ();
-					itemToSnap.gameObject.AddComponent<OnSnapBehaviour> ();
+					itemToSnap.gameObject.AddComponent<OnSnapBehaviour> ().source = this;
 
 					var render = itemToSnap.gameObject.AddComponent<SpriteRenderer> ();
 					render.sprite = sprite;
