@@ -133,4 +133,104 @@ public class Games3Tests : EngineTest
 		Assert.True(manager.finalVictory.IsPlaying);
 		Events.instance.RemoveListener(onFinished);
 	}
+
+	// ---- Silhouette ----
+
+	/// <summary>A silhouette game of (piece, shape) pairs built by its maker: pieces in a row 2.5 above
+	/// the game, the shapes they fill 2.5 below.</summary>
+	static SilhouetteGame.SilhouetteGameManager Silhouette(bool replaceSprite, params string[] pieces)
+	{
+		var game = new GameObject("SilhouetteGame").AddComponent<SilhouetteGame.SilhouetteGameManager>();
+		game.transform.position = new Vector3(-4, 2.5f, 0);
+		game.replaceSprite = replaceSprite;
+		foreach (string piece in pieces)
+			game.spritePairsToInit.Add(new SilhouetteGame.SpritePair { spriteA = Art(piece), spriteB = Art(piece + "Shape") });
+		game.matchSequence = Seq("match", 6);
+		game.mismatchSequence = Seq("mismatch", 6);
+		game.victorySequence = Seq("victory", 6);
+		return game;
+	}
+
+	[Fact]
+	public void SilhouetteEachPieceFillsItsShapeHidingTheOtherShapesOfItsTypeAndAllPairsWin()
+	{
+		MainCamera();
+		var game = Silhouette(false, "capA", "capB", "shirt");
+		var types = new[] { SilhouetteGame.SpotTypePersion.PersonSpots.Head, SilhouetteGame.SpotTypePersion.PersonSpots.Head, SilhouetteGame.SpotTypePersion.PersonSpots.Torso };
+		// The designer gives every piece its place on the person.
+		Build(() => game.Init = true, () =>
+		{
+			for (int i = 0; i < 3; i++)
+			{
+				var type = game.matchPairs[i].itemToSnap.gameObject.AddComponent<SilhouetteGame.SpotTypePersion>();
+				type.spotType = types[i];
+				type.manager = game;
+			}
+		});
+		List<string> wins = Wins(game.gameObject);
+		EngineHost.Step();
+		Transform[] shapes = game.matchPairs.Select(p => p.spotToSnapTo).ToArray();
+		Transform[] pieces = game.matchPairs.Select(p => p.itemToSnap).ToArray();
+
+		Drag(At(pieces[0]), At(shapes[0]));
+		Assert.False(pieces[0].gameObject.activeSelf);
+		Assert.True(shapes[0].gameObject.activeSelf);
+		Assert.False(shapes[1].gameObject.activeSelf);
+		Assert.True(shapes[2].gameObject.activeSelf);
+		Assert.True(game.matchSequence.IsPlaying);
+
+		// The other cap takes the head: the first cap's shape hides.
+		Drag(At(pieces[1]), At(shapes[1]));
+		Assert.False(shapes[0].gameObject.activeSelf);
+		Assert.True(shapes[1].gameObject.activeSelf);
+		Assert.Empty(wins);
+
+		Drag(At(pieces[2]), At(shapes[2]));
+		Assert.True(shapes[2].gameObject.activeSelf);
+		Assert.Equal(new[] { "SilhouetteGame" }, wins);
+		Assert.True(game.victorySequence.IsPlaying);
+	}
+
+	[Fact]
+	public void SilhouetteReturnSpotTakesAPieceBackAndAPointOffSoItMustBePlacedAgainToWin()
+	{
+		MainCamera();
+		var game = Silhouette(true, "star", "heart");
+		// The designer keeps the taken shapes, and lets a filled shape be clicked to give its piece back.
+		Build(() => game.Init = true, () =>
+		{
+			SpotToSnapTaken taken = game.gameObject.AddComponent<SpotToSnapTaken>();
+			foreach (SilhouetteGame.MatchPair pair in game.matchPairs)
+			{
+				pair.itemToSnap.GetComponent<SnapToSpot>().spotTaken = taken;
+				pair.spotToSnapTo.gameObject.AddComponent<BoxCollider2D>().enabled = false;
+				ReturnSpot back = pair.spotToSnapTo.gameObject.AddComponent<ReturnSpot>();
+				back.taken = taken;
+				back.manager = game;
+			}
+		});
+		List<string> wins = Wins(game.gameObject);
+		EngineHost.Step();
+		Transform star = game.matchPairs[0].itemToSnap, starShape = game.matchPairs[0].spotToSnapTo;
+		Transform heart = game.matchPairs[1].itemToSnap, heartShape = game.matchPairs[1].spotToSnapTo;
+		Vector3 starStart = At(star);
+
+		Drag(starStart, At(starShape));
+		Assert.False(star.gameObject.activeSelf);
+		Assert.Equal("star", starShape.GetComponent<SpriteRenderer>().sprite.name);
+
+		EngineHost.ClickWorld(At(starShape));
+		Assert.True(star.gameObject.activeSelf);
+		Assert.False(starShape.GetComponent<SpriteRenderer>().enabled);
+		Assert.True(game.mismatchSequence.IsPlaying);
+		EngineHost.RunFor(3f);
+		Assert.Equal(starStart, At(star));
+
+		// The point taken off means the heart alone doesn't finish the game.
+		Drag(At(heart), At(heartShape));
+		Assert.Empty(wins);
+		Drag(At(star), At(starShape));
+		Assert.True(starShape.GetComponent<SpriteRenderer>().enabled);
+		Assert.Equal(new[] { "SilhouetteGame" }, wins);
+	}
 }
