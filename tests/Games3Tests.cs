@@ -233,4 +233,48 @@ public class Games3Tests : EngineTest
 		Assert.True(starShape.GetComponent<SpriteRenderer>().enabled);
 		Assert.Equal(new[] { "SilhouetteGame" }, wins);
 	}
+
+	// ---- Photo robot ----
+
+	[Fact]
+	public void PhotoRobotCardsDraggedOntoTheFaceAttachTheirPartsOnePerType()
+	{
+		MainCamera();
+		var manager = new GameObject("PhotoRobot").AddComponent<PhotoRobotGame.PhotoRobotManager>();
+		manager.placementSoundSequence = Seq("placement", 6);
+		var kinds = new[] { PhotoRobotGame.CardType.Eyes, PhotoRobotGame.CardType.Eyes, PhotoRobotGame.CardType.Mouth };
+		string[] names = { "roundEyes", "starEyes", "smile" };
+		for (int i = 0; i < 3; i++)
+		{
+			GameObject card = new GameObject(names[i]);
+			card.transform.position = new Vector3(-4 + 4 * i, 3, 0);
+			card.AddComponent<SpriteRenderer>().sprite = Art(names[i]);
+			GameObject part = new GameObject(names[i] + "OnFace");
+			part.SetActive(false);
+			manager.cardPairs.Add(new PhotoRobotGame.CardPair { type = kinds[i], Card = card, AttachedAnim = part, attachedSequence = Seq(names[i] + "Anim", 6), attachSoundSequence = Seq(names[i] + "Sound", 6) });
+		}
+		// The designer puts the face below the cards.
+		Build(() => manager.init = true, () => manager.snapTarget.position = new Vector3(0, -2, 0));
+		EngineHost.Step();
+		List<PhotoRobotGame.CardPair> cards = manager.cardPairs;
+		Vector3 face = At(manager.snapTarget);
+
+		Drag(At(cards[0].Card.transform), face);
+		Assert.True(cards[0].AttachedAnim.activeSelf);
+		Assert.True(cards[0].attachSoundSequence.IsPlaying);
+		Assert.True(manager.placementSoundSequence.IsPlaying);
+		// The card itself goes back to the deck.
+		EngineHost.RunFor(3f);
+		Assert.Equal(new Vector3(-4, 3, 0), cards[0].Card.transform.position);
+
+		// Another card of the same type replaces the first; a card of another type joins them.
+		Drag(At(cards[1].Card.transform), face);
+		Assert.False(cards[0].AttachedAnim.activeSelf);
+		Assert.True(cards[0].attachedSequence.Inert);
+		Assert.True(cards[1].AttachedAnim.activeSelf);
+		Drag(At(cards[2].Card.transform), face);
+		Assert.True(cards[1].AttachedAnim.activeSelf);
+		Assert.True(cards[2].AttachedAnim.activeSelf);
+		Assert.False(cards[2].attachedSequence.Inert);
+	}
 }
