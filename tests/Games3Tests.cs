@@ -277,4 +277,61 @@ public class Games3Tests : EngineTest
 		Assert.True(cards[2].AttachedAnim.activeSelf);
 		Assert.False(cards[2].attachedSequence.Inert);
 	}
+
+	// ---- Broom ----
+
+	[Fact]
+	public void BroomDraggedOntoEachSpotSweepsItWithTheDragOffThenReturnsAndTheSweptSpotsFinishTheGame()
+	{
+		MainCamera();
+		Vector3 home = new Vector3(-4, 2, 0);
+		GameObject broom = new GameObject("broom");
+		broom.transform.position = home;
+		broom.AddComponent<BoxCollider2D>();
+		broom.AddComponent<Selectable>();
+		DragWithMouse drag = broom.AddComponent<DragWithMouse>();
+		SnapToSpot snap = broom.AddComponent<SnapToSpot>();
+		snap.spot = new GameObject("dirt").transform;
+		snap.spot.position = new Vector3(2, -2, 0);
+		Transform moreDirt = new GameObject("more dirt").transform;
+		moreDirt.position = new Vector3(-2, -3, 0);
+		snap.otherRightSpots.Add(moreDirt);
+		snap.maxDistance = 1f;
+		var sweeper = broom.AddComponent<BroomGame.OnSnapBehaviour>();
+		sweeper.sequenceToPlayOnSnap = Seq("sweep", 12);
+		GameFinish finish = new GameObject("game").AddComponent<GameFinish>();
+		finish.piecesNeededToFinish = 2;
+		finish.pageName = "Broom";
+		List<string> wins = Wins(finish.gameObject);
+		int placed = 0;
+		Events.EventDelegate<PiecePlacedEvent> onPlaced = e => placed++;
+		Events.instance.AddListener(onPlaced);
+		EngineHost.Step();
+
+		Drag(home, At(snap.spot));
+		Assert.True(sweeper.sequenceToPlayOnSnap.IsPlaying);
+		Assert.False(drag.enabled);
+		// While the sweep plays, dragging the broom doesn't move it, and letting go of it there sweeps on.
+		EngineHost.RunFor(1f);
+		Drag(At(snap.spot), new Vector3(4, 3, 0));
+		Assert.Equal(At(snap.spot), broom.transform.position);
+		Assert.False(drag.enabled);
+		Assert.True(sweeper.sequenceToPlayOnSnap.IsPlaying);
+		Assert.Equal(0, placed);
+
+		// The sweep (two seconds) ends: the broom goes home, reports the spot done, and can be dragged again.
+		EngineHost.RunFor(2.5f);
+		Assert.Equal(home, broom.transform.position);
+		Assert.Equal(1, placed);
+		Assert.True(drag.enabled);
+		Assert.Empty(wins);
+
+		Drag(home, At(moreDirt));
+		Assert.True(sweeper.sequenceToPlayOnSnap.IsPlaying);
+		EngineHost.RunFor(3f);
+		Assert.Equal(home, broom.transform.position);
+		Assert.Equal(2, placed);
+		Assert.Equal(new[] { "Broom" }, wins);
+		Events.instance.RemoveListener(onPlaced);
+	}
 }

@@ -54,8 +54,8 @@ namespace BroomGame
         void OnSnapped (Transform spot)
         {
             Debug.Log("SNAPPPED!");
-            // Dragging is cut only when the snap comes from DraggingState; SweepingState.Close
-            // turns it back on.
+            // Dragging is cut here and again by SweepingState.Init; SweepingState.Close turns it
+            // back on.
             if (this.state.GetType() == typeof(DraggingState))
             {
                 this.dragWithMouse.enabled = false;

@@ -15,6 +15,8 @@ namespace BroomGame
         public override void Init(OnSnapBehaviour owner)
         {
             this.owner = owner;
+            // Off for the whole sweep, also when a snap mid-sweep restarts it after Close.
+            this.owner.dragWithMouse.enabled = false;
             this.owner.sequenceToPlayOnSnap.Play();
             // Timer in seconds, e.g. 60 frames at 30 fps gives 2; integer fields would divide with
             // truncation.
@@ -25,11 +27,11 @@ namespace BroomGame
         {
             this.timer -= Time.deltaTime;
 
-            // When the sweep time runs out the piece goes back to dragging, which Close
-            // re-enables.
+            // When the sweep time runs out the piece returns home, and Close re-enables
+            // dragging.
             if (this.timer < 0 )
             {
-                this.owner.ChangeState(new DraggingState());
+                this.owner.ChangeState(new FinalReturnState());
             }
         }
 
