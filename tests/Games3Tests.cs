@@ -334,4 +334,85 @@ public class Games3Tests : EngineTest
 		Assert.Equal(new[] { "Broom" }, wins);
 		Events.instance.RemoveListener(onPlaced);
 	}
+
+	// ---- Groom cow ----
+
+	/// <summary>A bottle or particle animation on the groom cow page: counts its plays.</summary>
+	class Counted : Element
+	{
+		public int plays;
+		public override void Play() { plays++; }
+	}
+
+	static List<Counted> Anims(string name, int count)
+	{
+		return Enumerable.Range(0, count).Select(i => new GameObject(name + i).AddComponent<Counted>()).ToList();
+	}
+
+	[Fact]
+	public void GroomCowSixToolsOnTheTwoCowsPlayTheirSequencesFillTheBottlesAndWin()
+	{
+		MainCamera();
+		GameObject root = new GameObject("GroomCow");
+		root.tag = "GameRoot";
+		var manager = root.AddComponent<groomCow.GroomCowManager>();
+		string[] tools = { "hay", "brush", "pail", "comb", "sponge", "bell" };
+		foreach (string tool in tools)
+			manager.cowA.Add(new groomCow.SpriteSequencePair { dragItem = Art(tool), sequenceToPlay = Seq(tool + "A", 6), sequenceToPlayForB = Seq(tool + "B", 6) });
+		manager.maxDistanceToInit = 2f;
+		List<Counted> bottles = Anims("bottle", 4), particles = Anims("particle", 4);
+		manager.bottleAnims.AddRange(bottles.Cast<Element>());
+		manager.particleAnims.AddRange(particles.Cast<Element>());
+		manager.bottleSFX = new GameObject("bottleSFX").AddComponent<Counted>();
+		manager.bucketsToEnable = new GameObject("buckets");
+		manager.bucketsToEnable.SetActive(false);
+		manager.victorySequence = Seq("victory", 6);
+		Transform cowA = null, cowB = null;
+		// The builder runs on the maker's Start; the designer then places the cows and the row of tools.
+		Build(() => { }, () =>
+		{
+			cowA = root.transform.Find("snapTargets/cowA");
+			cowB = root.transform.Find("snapTargets/cowB");
+			cowA.position = new Vector3(-4, -3, 0);
+			cowB.position = new Vector3(4, -3, 0);
+			Transform row = root.transform.Find("dragItems");
+			row.position = new Vector3(-5, 3.5f, 0);
+			row.localScale = new Vector3(0.5f, 0.5f, 1);
+		});
+		List<string> wins = Wins(root);
+		EngineHost.Step();
+		Transform[] items = tools.Select(t => root.transform.Find("dragItems/" + t)).ToArray();
+		Sequence[] onA = manager.cowA.Select(p => p.sequenceToPlay).ToArray(), onB = manager.cowA.Select(p => p.sequenceToPlayForB).ToArray();
+
+		Drag(At(items[0]), At(cowA));
+		Assert.True(onA[0].IsPlaying);
+		Assert.False(items[0].gameObject.activeSelf);
+		// Cow A is busy: the next tool is refused and goes back; cow B takes it.
+		Vector3 brushHome = At(items[1]);
+		Drag(brushHome, At(cowA));
+		Assert.False(onA[1].IsPlaying);
+		Assert.True(items[1].gameObject.activeSelf);
+		EngineHost.RunFor(2f);
+		Assert.Equal(brushHome, At(items[1]));
+		Drag(brushHome, At(cowB));
+		Assert.True(onB[1].IsPlaying);
+		// A tool's action follows its sequence: the second match fills the first bottle.
+		Assert.Equal(0, bottles[0].plays);
+		EngineHost.RunFor(1.2f);
+		Assert.Equal(1, bottles[0].plays);
+
+		for (int i = 2; i < 6; i++)
+		{
+			Drag(At(items[i]), At(i % 2 == 0 ? cowA : cowB));
+			Assert.True((i % 2 == 0 ? onA : onB)[i].IsPlaying);
+			Assert.Equal(i >= 3, manager.bucketsToEnable.activeSelf);
+			EngineHost.RunFor(1.2f);
+		}
+		Assert.Equal(new[] { 1, 1, 1, 1 }, bottles.Select(b => b.plays));
+		Assert.Equal(4, manager.bottleSFX.GetComponent<Counted>().plays);
+		Assert.True(manager.victorySequence.IsPlaying);
+		Assert.Equal(new[] { "008" }, wins);
+		EngineHost.RunFor(1f);
+		Assert.Equal(new[] { 4, 3, 2, 1 }, particles.Select(p => p.plays));
+	}
 }

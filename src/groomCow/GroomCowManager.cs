@@ -103,8 +103,8 @@ namespace groomCow
 			print ( snapTargets.transform); 
 						
 			
-			var targetA =  BasicObjectGeneration.EnsureChildExists(snapTargets.transform,"cowA"); 
-			var targetB =  BasicObjectGeneration.EnsureChildExists(snapTargets.transform,"cowB"); 
+			var targetA =  BasicObjectGeneration.EnsureChildExists(snapTargets.transform,"cowA", typeof(CowRecivedThis)); 
+			var targetB =  BasicObjectGeneration.EnsureChildExists(snapTargets.transform,"cowB", typeof(CowRecivedThis)); 
 			
 			
 		
