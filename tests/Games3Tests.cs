@@ -415,4 +415,56 @@ public class Games3Tests : EngineTest
 		EngineHost.RunFor(1f);
 		Assert.Equal(new[] { 4, 3, 2, 1 }, particles.Select(p => p.plays));
 	}
+
+	// ---- Dress-up ----
+
+	[Fact]
+	public void DressupClothesDraggedOntoTheFigureAreWornAndAPieceOfTheSameKindTakesTheOtherOff()
+	{
+		MainCamera();
+		var game = new GameObject("Dressup").AddComponent<dressup.DressupGameManager>();
+		game.spritePairsToInit.Add(new dressup.SpritePair { spriteA = Art("redHat"), spriteB = Art("redHatOn"), clothType = dressup.ClothType.Hat });
+		game.spritePairsToInit.Add(new dressup.SpritePair { spriteA = Art("strawHat"), spriteB = Art("strawHatOn"), clothType = dressup.ClothType.Hat });
+		game.spritePairsToInit.Add(new dressup.SpritePair { spriteA = Art("shirt"), spriteB = Art("shirtOn"), clothType = dressup.ClothType.Top });
+		game.matchSequence = Seq("match", 6);
+		game.victorySequence = Seq("victory", 6);
+		// The designer lines up the clothes at the top and puts the worn pieces, hidden, on the figure.
+		Build(() => game.Init = true, () =>
+		{
+			game.transform.Find("dragItems").position = new Vector3(-4, 3, 0);
+			foreach (dressup.MatchPair pair in game.matchPairs)
+			{
+				pair.spotToSnapTo.position = pair.itemToSnap.name == "shirt" ? new Vector3(0, -3.5f, 0) : Vector3.zero;
+				pair.spotToSnapTo.gameObject.SetActive(false);
+			}
+		});
+		int victories = 0;
+		game.victory.Subscribe(u => victories++).AddTo(game.gameObject);
+		EngineHost.Step();
+		Transform[] clothes = game.matchPairs.Select(p => p.itemToSnap).ToArray();
+		Transform[] worn = game.matchPairs.Select(p => p.spotToSnapTo).ToArray();
+		Vector3 redHatHome = At(clothes[0]);
+
+		Drag(redHatHome, At(worn[0]));
+		Assert.False(clothes[0].gameObject.activeSelf);
+		Assert.True(worn[0].gameObject.activeSelf);
+		Assert.True(game.matchSequence.IsPlaying);
+
+		// The straw hat goes on the head: the red hat comes off and goes back to its place.
+		Drag(At(clothes[1]), At(worn[1]));
+		Assert.True(worn[1].gameObject.activeSelf);
+		Assert.False(worn[0].gameObject.activeSelf);
+		Assert.True(clothes[0].gameObject.activeSelf);
+		EngineHost.RunFor(3f);
+		Assert.Equal(redHatHome, At(clothes[0]));
+		Assert.Equal(0, victories);
+
+		// A shirt is another kind: the straw hat stays on.
+		Drag(At(clothes[2]), At(worn[2]));
+		Assert.True(worn[2].gameObject.activeSelf);
+		Assert.True(worn[1].gameObject.activeSelf);
+		Assert.False(clothes[1].gameObject.activeSelf);
+		Assert.Equal(1, victories);
+		Assert.True(game.victorySequence.IsPlaying);
+	}
 }

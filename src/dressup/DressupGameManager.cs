@@ -34,6 +34,8 @@ namespace dressup
     {
         public Sprite spriteA;
         public Sprite spriteB;
+        public ClothType clothType;
+        public Gender gender;
     }
 
     [ExecuteInEditMode]
@@ -225,7 +227,9 @@ namespace dressup
                         spot.gameObject.AddComponent<Selectable>();
                         spot.gameObject.AddComponent<Jiggle>();
                         spot.gameObject.AddComponent<SnapToSpot>();
-                        spot.gameObject.AddComponent<OnSnapBehaviour>();
+                        OnSnapBehaviour onSnap = spot.gameObject.AddComponent<OnSnapBehaviour>();
+                        onSnap.clothingType = pair.clothType;
+                        onSnap.myGender = pair.gender;
                         SpriteRenderer s = spot.gameObject.AddComponent<SpriteRenderer>();
                         s.sprite = pair.spriteA;
 
