@@ -467,4 +467,76 @@ public class Games3Tests : EngineTest
 		Assert.Equal(1, victories);
 		Assert.True(game.victorySequence.IsPlaying);
 	}
+
+	/// <summary>Presses on a point and moves the mouse there in small steps, as a hand would, then lets go.</summary>
+	static void DragSlowly(Vector3 from, Vector3 to)
+	{
+		EngineHost.MouseDown(Screen(from));
+		EngineHost.Step();
+		for (int i = 1; i <= 20; i++) { EngineHost.SetMousePosition(Screen(Vector3.Lerp(from, to, i / 20f))); EngineHost.Step(); }
+		EngineHost.MouseUp();
+		EngineHost.Step();
+	}
+
+	[Fact]
+	public void DressupClothingItemPulledFromTheStripShowsItsWornSpriteAndSendsThePlacedOneOfItsTypeBack()
+	{
+		MainCamera();
+		GameObject figure = new GameObject("figure");
+		Transform head = new GameObject("head").transform, body = new GameObject("body").transform;
+		head.SetParent(figure.transform);
+		body.SetParent(figure.transform);
+		head.position = new Vector3(-2, -1, 0);
+		body.position = new Vector3(2, -2, 0);
+		GameObject strip = new GameObject("strip");
+		strip.SetActive(false);
+		strip.transform.position = new Vector3(0, 3, 0);
+		ScrollBar bar = strip.AddComponent<ScrollBar>();
+		bar.minBarLength = 6f;
+		string[] names = { "redHat", "strawHat", "shirt" };
+		var kinds = new[] { ClothingType.Hat, ClothingType.Hat, ClothingType.Top };
+		var items = new List<ClothingItem>();
+		for (int i = 0; i < 3; i++)
+		{
+			GameObject piece = new GameObject(names[i]);
+			piece.transform.SetParent(strip.transform);
+			piece.transform.localPosition = new Vector3(-2 + 2 * i, 0, 0);
+			piece.AddComponent<SpriteRenderer>().sprite = Art(names[i]);
+			piece.AddComponent<BoxCollider2D>();
+			piece.AddComponent<Selectable>();
+			piece.AddComponent<SnapToSpot>().spot = kinds[i] == ClothingType.Hat ? head : body;
+			bar.scrollItems.Add(piece.AddComponent<ScrollItem>());
+			ClothingItem item = piece.AddComponent<ClothingItem>();
+			item.clothingType = kinds[i];
+			GameObject wornPart = new GameObject(names[i] + "On");
+			wornPart.transform.SetParent(kinds[i] == ClothingType.Hat ? head : body);
+			item.replaceWithSprites = new[] { wornPart.AddComponent<SpriteRenderer>() };
+			items.Add(item);
+		}
+		strip.SetActive(true);
+		EngineHost.Step();
+		Func<int, GameObject> wornOn = i => items[i].replaceWithSprites[0].gameObject;
+		Func<int, float> alpha = i => items[i].GetComponent<SpriteRenderer>().color.a;
+		Assert.False(wornOn(0).activeSelf);
+
+		DragSlowly(At(items[0].transform), At(head));
+		Assert.True(wornOn(0).activeSelf);
+		Assert.Equal(0f, alpha(0));
+		Assert.DoesNotContain(items[0].GetComponent<ScrollItem>(), bar.scrollItems);
+
+		// The straw hat goes on: the red hat shows again and goes back into the strip.
+		DragSlowly(At(items[1].transform), At(head));
+		Assert.True(wornOn(1).activeSelf);
+		Assert.False(wornOn(0).activeSelf);
+		Assert.Equal(1f, alpha(0));
+		EngineHost.RunFor(3f);
+		Assert.Contains(items[0].GetComponent<ScrollItem>(), bar.scrollItems);
+		Assert.Equal(ScrollItem.AttachedMode.attached, items[0].GetComponent<ScrollItem>().GetAttachedMode());
+
+		// The shirt is another kind: the straw hat stays on.
+		DragSlowly(At(items[2].transform), At(body));
+		Assert.True(wornOn(2).activeSelf);
+		Assert.True(wornOn(1).activeSelf);
+		Assert.Equal(0f, alpha(1));
+	}
 }
