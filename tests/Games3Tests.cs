@@ -539,4 +539,109 @@ public class Games3Tests : EngineTest
 		Assert.True(wornOn(1).activeSelf);
 		Assert.Equal(0f, alpha(1));
 	}
+
+	// ---- Cooking ----
+
+	[Fact]
+	public void CookingRightIngredientsFillTheDishSilhouettesAndEachFullDishWinsAWrongOneFails()
+	{
+		MainCamera();
+		var cook = new GameObject("Cooking").AddComponent<CookingGame.CookingGameManager>();
+		Sprite carrot = Art("carrot"), onion = Art("onion"), tomato = Art("tomato");
+		cook.spriteSetsToInit.Add(new CookingGame.SpriteSet { dishSprite = Art("soup"), ingredientSprites = { carrot, onion } });
+		cook.spriteSetsToInit.Add(new CookingGame.SpriteSet { dishSprite = Art("salad"), ingredientSprites = { tomato, carrot } });
+		cook.otherSpritesToInit.Add(Art("sock"));
+		cook.maxDistanceToInit = 3f;
+		cook.startOfDishSequence = Seq("startOfDish", 6);
+		cook.matchSequence = Seq("match", 3);
+		cook.mismatchSequence = Seq("mismatch", 3);
+		cook.victorySequence = Seq("victory", 6);
+		cook.finalVictorySequence = Seq("finalVictory", 6);
+		cook.useFinalVictory = true;
+		cook.matchingStateTime = 0.5f;
+		cook.failingStateTime = 0.5f;
+		cook.victoryStateTime = 1f;
+		GameObject[] pots = { new GameObject("soup pot"), new GameObject("salad bowl") };
+		cook.pots = pots.Select(p => p.transform).ToArray();
+		// The designer lays out the pantry, the pot and the thought bubble with its row of ingredients.
+		Build(() => cook.Init = true, () =>
+		{
+			Transform pantry = cook.transform.Find("dragItems");
+			pantry.position = new Vector3(-6, 3.5f, 0);
+			pantry.localScale = new Vector3(0.5f, 0.5f, 1);
+			cook.targetSpot.position = new Vector3(3, -3, 0);
+			cook.showOffSpot.position = new Vector3(0, -1, 0);
+			cook.thoughtBubble.position = new Vector3(3, 1, 0);
+			cook.ingredientsThoughtBubble = new GameObject("ingredientsThoughtBubble").transform;
+			cook.ingredientsThoughtBubble.SetParent(cook.thoughtBubble, false);
+			cook.ingredientsContainer = new GameObject("ingredients").transform;
+			cook.ingredientsContainer.SetParent(cook.thoughtBubble, false);
+			cook.firstIngredient = new GameObject("ingredient").AddComponent<SpriteRenderer>();
+			cook.firstIngredient.transform.SetParent(cook.ingredientsContainer, false);
+			cook.scrollBar = new GameObject("scrollBar").AddComponent<ScrollBar>().transform;
+		});
+		List<string> wins = Wins(cook.gameObject);
+		EngineHost.Step();
+		Func<string, Transform> item = name => cook.transform.Find("dragItems/" + name);
+		List<SpriteRenderer> slots = cook.ingredientsContainer.GetComponentsInChildren<SpriteRenderer>(true).Where(r => r != cook.firstIngredient).ToList();
+		Func<int, Color> slot = i => slots[i].color;
+		Vector3 pot = At(cook.targetSpot);
+
+		// The soup's intro shows its first ingredient as a black silhouette.
+		Assert.Equal(CookingGame.CookingGameState.IntroToDish, cook.state);
+		Assert.Equal("soup", cook.dishPreviewerRenderer.sprite.name);
+		Assert.Equal(new[] { "carrot", "onion" }, slots.Select(r => r.sprite.name));
+		Assert.Equal(new Color(0, 0, 0, 1), slot(0));
+		Assert.Equal(0f, slot(1).a);
+		Assert.True(pots[0].activeSelf);
+		EngineHost.RunFor(1.2f);
+		Assert.Equal(CookingGame.CookingGameState.Cooking, cook.state);
+
+		// The onion isn't the silhouette shown, and the sock is in no dish: both fail and go back.
+		foreach (string wrong in new[] { "onion", "sock" })
+		{
+			Vector3 home = At(item(wrong));
+			Drag(home, pot);
+			Assert.Equal(CookingGame.CookingGameState.Failing, cook.state);
+			Assert.True(cook.mismatchSequence.IsPlaying);
+			EngineHost.RunFor(2f);
+			Assert.Equal(CookingGame.CookingGameState.Cooking, cook.state);
+			Assert.Equal(home, At(item(wrong)));
+		}
+		Assert.Equal(new Color(0, 0, 0, 1), slot(0));
+
+		Drag(At(item("carrot")), pot);
+		Assert.Equal(CookingGame.CookingGameState.Matching, cook.state);
+		Assert.False(item("carrot").gameObject.activeSelf);
+		Assert.Equal(new Color(1, 1, 1, 1), slot(0));
+		Assert.Equal(new Color(0, 0, 0, 1), slot(1));
+		EngineHost.RunFor(0.6f);
+		Drag(At(item("onion")), pot);
+		Assert.Equal(new Color(1, 1, 1, 1), slot(1));
+		Assert.Empty(wins);
+		EngineHost.RunFor(0.6f);
+		Assert.Equal(CookingGame.CookingGameState.Victory, cook.state);
+		Assert.Equal(new[] { "Cooking" }, wins);
+		Assert.True(cook.victorySequence.IsPlaying);
+		Assert.Equal(At(cook.showOffSpot), At(cook.thoughtBubble));
+
+		// The salad comes next: the carrot is back in the pantry for it.
+		EngineHost.RunFor(1.1f);
+		Assert.Equal(CookingGame.CookingGameState.IntroToDish, cook.state);
+		Assert.Equal("salad", cook.dishPreviewerRenderer.sprite.name);
+		Assert.True(pots[1].activeSelf);
+		Assert.False(pots[0].activeSelf);
+		EngineHost.RunFor(1.2f);
+		Assert.True(item("carrot").gameObject.activeSelf);
+		EngineHost.RunFor(2f);
+		Drag(At(item("tomato")), pot);
+		EngineHost.RunFor(0.6f);
+		Drag(At(item("carrot")), pot);
+		EngineHost.RunFor(0.6f);
+		Assert.Equal(new[] { "Cooking", "Cooking" }, wins);
+		EngineHost.RunFor(1.1f);
+		Assert.Equal(CookingGame.CookingGameState.FinalVictory, cook.state);
+		Assert.True(cook.finalVictorySequence.IsPlaying);
+		Assert.False(cook.thoughtBubble.gameObject.activeSelf);
+	}
 }
