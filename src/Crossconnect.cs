@@ -11,8 +11,10 @@ using System.Linq;
 /// </summary>
 public class CrossConnect : ObservableMonoBehaviour
 {
-	public const string _promoList = "https://promo-server.example/get_promo_list/";
-	public const string _promoImgs = "https://promo-server.example/img/";
+	// The promo server: a setting that the host or a test points elsewhere.
+	public static string promoServer = "https://promo-server.example/";
+	public static string _promoList { get { return promoServer + "get_promo_list/"; } }
+	public static string _promoImgs { get { return promoServer + "img/"; } }
 
 	public const string _downAtLeastOnce = "download atleast once";
 	public const string _rawJson = "rawJsonFromServer";

@@ -6,7 +6,6 @@ using System;
 using System.Text;
 using System.Security.Policy;
 using System.Net.Cache;
-using System.Runtime.Remoting.Messaging;
 using System.Security.Cryptography;
 using UniRx;
 
@@ -141,7 +140,7 @@ public class PromoData {
 		}
 		if(this.sys_name != string.Empty)
 		{
-			DownloadImg.GetWWW ("https://promo-server.example/img/" + this.sys_name).Subscribe(x => {
+			DownloadImg.GetWWW (CrossConnect._promoImgs + this.sys_name).Subscribe(x => {
 				GenSprite(x);
 				img = x;
 				SaveImg();

@@ -7,8 +7,8 @@ namespace king
 {
     public static class JsonPersistance
     {
-        public const string _promoList = "https://promo-server.example/get_promo_list/";
-        public const string _promoImgs = "https://promo-server.example/img/";
+        public static string _promoList { get { return CrossConnect._promoList; } }
+        public static string _promoImgs { get { return CrossConnect._promoImgs; } }
         public const string _downAtLeastOnce = "download atleast once";
         public const string _rawJson = "rawJsonFromServer";
 

@@ -5,7 +5,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using uFrame.MVVM.Bindings;
 using UniRx;
-using TaleData;
+using static king.TaleData;
 using uFrame.Kernel;
 
 namespace king

@@ -6,7 +6,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using uFrame.MVVM.Bindings;
 using UniRx;
-using TaleData;
+using static king.TaleData;
 using TMPro;
 using uFrame.Kernel;
 

@@ -39,6 +39,7 @@ namespace UnityEngine
 		public Color backgroundColor = new Color(0.19f, 0.3f, 0.47f, 0f);
 		public CameraClearFlags clearFlags = CameraClearFlags.Skybox;
 		public Rect rect = new Rect(0, 0, 1, 1);
+		public RenderTexture targetTexture;
 
 		internal static void Reset() { }
 		public static Camera main
