@@ -1,0 +1,178 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.IO.Compression;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading;
+using boots;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+public class PromoTests : EngineTest
+{
+	/// <summary>The promo server on the loopback: each path answers its bytes; any other path is a 404.</summary>
+	sealed class PromoServer : IDisposable
+	{
+		readonly HttpListener listener = new HttpListener();
+		readonly Dictionary<string, byte[]> files = new Dictionary<string, byte[]>();
+		public readonly string Root;
+		public int Requests;
+
+		public PromoServer()
+		{
+			var probe = new TcpListener(IPAddress.Loopback, 0);
+			probe.Start();
+			int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+			probe.Stop();
+			Root = "http://127.0.0.1:" + port + "/";
+			listener.Prefixes.Add(Root);
+			listener.Start();
+			new Thread(Serve) { IsBackground = true }.Start();
+		}
+
+		public void Add(string path, byte[] body) { files[path] = body; }
+
+		void Serve()
+		{
+			while (listener.IsListening)
+			{
+				HttpListenerContext ctx;
+				try { ctx = listener.GetContext(); } catch (HttpListenerException) { return; } catch (ObjectDisposedException) { return; }
+				Interlocked.Increment(ref Requests);
+				byte[] body;
+				if (!files.TryGetValue(ctx.Request.Url.AbsolutePath, out body)) { ctx.Response.StatusCode = 404; body = new byte[0]; }
+				ctx.Response.OutputStream.Write(body, 0, body.Length);
+				ctx.Response.Close();
+			}
+		}
+
+		public void Dispose() { if (listener.IsListening) listener.Stop(); listener.Close(); }
+	}
+
+	PromoServer server;
+
+	public override void Dispose()
+	{
+		if (server != null) server.Dispose();
+		CrossConnect.promoServer = "https://promo-server.example/";
+		base.Dispose();
+	}
+
+	// Three of the studio's titles and this app's own entry ("robin"), as the promo server lists them.
+	const string PromoJson = @"[
+		{""_id"": ""1"", ""sys_name"": ""puss_boots"", ""title"": ""Puss in Boots"", ""ruTitle"": ""Кот в сапогах"", ""desc"": ""A clever cat."", ""ruDesc"": ""Хитрый кот."",
+		 ""urlGplay"": ""https://play.example/puss"", ""urlItunes"": ""https://itunes.example/puss"", ""tags"": ""Courage,Wit"", ""kingdom"": ""GreatFeats"", ""imgVer"": 2, ""use"": true},
+		{""_id"": ""2"", ""sys_name"": ""snow_queen"", ""title"": ""The Snow Queen"", ""ruTitle"": ""Снежная королева"", ""desc"": ""A friend saved."", ""ruDesc"": ""Спасённый друг."",
+		 ""urlGplay"": ""https://play.example/snow"", ""tags"": ""Friendship"", ""kingdom"": ""Heart"", ""imgVer"": 1, ""use"": true},
+		{""_id"": ""3"", ""sys_name"": ""thumbelina"", ""title"": ""Thumbelina"", ""ruTitle"": ""Дюймовочка"", ""desc"": ""A tiny girl."", ""ruDesc"": ""Крошечная девочка."",
+		 ""urlGplay"": ""https://play.example/thumb"", ""tags"": ""Kindness"", ""kingdom"": ""Heart"", ""imgVer"": 1, ""use"": true},
+		{""_id"": ""4"", ""sys_name"": ""robin"", ""title"": ""Robin Hood"", ""ruTitle"": ""Робин Гуд"", ""desc"": ""This book."", ""ruDesc"": ""Эта книга."",
+		 ""urlItunes"": ""https://itunes.example/robin"", ""urlFacebook"": ""https://facebook.example/robin"", ""tags"": ""Courage"", ""kingdom"": ""Commitment"", ""imgVer"": 1, ""use"": true}
+	]";
+
+	/// <summary>A real PNG of w x h grey pixels: signature, IHDR, IDAT (zlib), IEND.</summary>
+	static byte[] Png(int w, int h)
+	{
+		var raw = new MemoryStream();
+		for (int y = 0; y < h; y++) { raw.WriteByte(0); for (int x = 0; x < w * 3; x++) raw.WriteByte(128); }
+		var z = new MemoryStream();
+		using (var zs = new ZLibStream(z, CompressionLevel.Optimal, true)) raw.WriteTo(zs);
+		var png = new MemoryStream();
+		png.Write(new byte[] { 137, 80, 78, 71, 13, 10, 26, 10 }, 0, 8);
+		Chunk(png, "IHDR", BigEndian(w), BigEndian(h), new byte[] { 8, 2, 0, 0, 0 });
+		Chunk(png, "IDAT", z.ToArray());
+		Chunk(png, "IEND");
+		return png.ToArray();
+	}
+
+	static byte[] BigEndian(int v) { return new[] { (byte)(v >> 24), (byte)(v >> 16), (byte)(v >> 8), (byte)v }; }
+
+	static void Chunk(Stream s, string type, params byte[][] parts)
+	{
+		var data = new MemoryStream();
+		foreach (byte[] p in parts) data.Write(p, 0, p.Length);
+		byte[] body = Encoding.ASCII.GetBytes(type);
+		var crcInput = new MemoryStream();
+		crcInput.Write(body, 0, 4);
+		data.WriteTo(crcInput);
+		uint crc = 0xFFFFFFFF;
+		foreach (byte b in crcInput.ToArray())
+		{
+			crc ^= b;
+			for (int k = 0; k < 8; k++) crc = (crc & 1) != 0 ? 0xEDB88320 ^ (crc >> 1) : crc >> 1;
+		}
+		s.Write(BigEndian((int)data.Length), 0, 4);
+		crcInput.WriteTo(s);
+		s.Write(BigEndian((int)~crc), 0, 4);
+	}
+
+	/// <summary>Starts the promo server with the list and a cover for each title, and points the game at it.</summary>
+	PromoServer StartServer()
+	{
+		server = new PromoServer();
+		server.Add("/get_promo_list/", Encoding.UTF8.GetBytes(PromoJson));
+		foreach (string sys in new[] { "puss_boots", "snow_queen", "thumbelina", "robin" }) server.Add("/img/" + sys, Png(8, 6));
+		CrossConnect.promoServer = server.Root;
+		return server;
+	}
+
+	static void StepUntil(Func<bool> done, int maxFrames = 600)
+	{
+		for (int i = 0; i < maxFrames && !done(); i++) { EngineHost.Step(); Thread.Sleep(1); }
+		Assert.True(done(), "not done after " + maxFrames + " frames");
+	}
+
+	[Fact]
+	public void FBShareWithATestLoginSendsAFeedForTheChosenLanguage()
+	{
+		LanguageEvents.instance.usingLang.OnNext(Lang.English);
+		GameObject go = new GameObject("Share");
+		Button button = go.AddComponent<Button>();
+		FBShare share = go.AddComponent<FBShare>();
+		share.rFeedLinkName = "Кот в сапогах";
+		share.rFeedLinkDescription = "Сказка о коте";
+		button.onClick.AddListener(share.ShareIt);
+		EngineHost.Step();
+		Assert.True(button.interactable);
+
+		// Not logged in: the login is asked for and cancelled, so nothing is posted.
+		button.onClick.Invoke();
+		Assert.Empty(FB.Feeds);
+
+		FB.TestLogIn(true);
+		LanguageEvents.instance.usingLang.OnNext(Lang.Russian);
+		button.onClick.Invoke();
+		FBFeed feed = Assert.Single(FB.Feeds);
+		Assert.Equal("Кот в сапогах", feed.linkName);
+		Assert.Equal("Сказка о коте", feed.linkDescription);
+		Assert.Equal(share.FeedLink, feed.link);
+
+		LanguageEvents.instance.usingLang.OnNext(Lang.English);
+		button.onClick.Invoke();
+		Assert.Equal(2, FB.Feeds.Count);
+		Assert.Equal(share.FeedLinkName, FB.Feeds[1].linkName);
+		Assert.Equal(share.FeedLinkDescription, FB.Feeds[1].linkDescription);
+	}
+
+	[Fact]
+	public void WebLinkButtonOpensItsStoreUrl()
+	{
+		StartServer();
+		MainCamera();
+		CrossConnect cc = new GameObject("CrossConnect").AddComponent<CrossConnect>();
+		GameObject go = new GameObject("Store link");
+		go.AddComponent<BoxCollider2D>();
+		WebLinkButton link = go.AddComponent<WebLinkButton>();
+		link.useCrossConnect = true;
+		link.addressType = WLType.store;
+		EngineHost.Step();
+		Assert.Equal(link.storeAddress, link.webAddress);
+
+		StepUntil(() => cc.dataStored.Value);
+		EngineHost.ClickWorld(Vector3.zero);
+		Assert.Equal(new[] { "https://itunes.example/robin" }, EngineHost.OpenedUrls);
+	}
+}
