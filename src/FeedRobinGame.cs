@@ -119,20 +119,6 @@ public class FeedRobinGame : MonoBehaviour {
 
         GameStart();
 
-        // The same condition is also subscribed further down, so hitting the limit calls GameOver
-        // more than once.
-        obsCho.Subscribe(x => {
-            if (x == choco.numToGen) {
-                GameOver();
-            }
-        });
-
-        obsVeg.Subscribe(x => {
-            if (x == veggie.numToGen) {
-                GameWin();
-            }
-        });
-
         // The fields are written directly so that no observers fire during setup.
         _vegScore = veggie.dispValue;
         _choScore = choco.dispValue;

@@ -87,6 +87,8 @@ namespace FeedMonsterGame
 				OnSnapBehaviour o = root.AddComponent<OnSnapBehaviour>();
 				o.transform.parent = food;
 				o.gameObject.AddComponent<CircleCollider2D>().radius = 2f;
+				o.gameObject.AddComponent<GameBasics.Selectable>();
+				o.gameObject.AddComponent<GameBasics.DragWithMouse>().returnAfterDragging = false;
 				
 				// A missing raw or cooked sprite leaves that reference null, and
 				// OnSnapBehaviour.Awake adds faders to both without a null check.

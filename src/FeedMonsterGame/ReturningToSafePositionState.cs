@@ -3,7 +3,7 @@ using UnityEngine;
 namespace FeedMonsterGame
 {
 	/// <summary>
-	/// Pulls a dropped item back toward its last safe position, then hands it back to dragging.
+	/// Pulls a dropped item back toward its last safe position, then leaves it resting on the table.
 	/// </summary>
 	internal class ReturningToSafePositionState : FSMState<OnSnapBehaviour>
 	{
@@ -41,7 +41,7 @@ namespace FeedMonsterGame
 			{
 				SnapToSafePosition();
 			
-				owner.state.ChangeState( new DraggingState() );
+				owner.state.ChangeState( new SittingOnTableState() );
 			}
 		}
 		

@@ -2,6 +2,8 @@ using UnityEngine;
 
 namespace FeedMonsterGame
 {
+	public enum SnapAreaType { Pot, FryingPan, Plate }
+
 	/// <summary>
 	/// A point that food snaps onto, such as a pan, pot or plate; its size comes from the collider
 	/// radius.
