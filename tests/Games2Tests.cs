@@ -1,0 +1,216 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using UniRx;
+using UnityEngine;
+using Xunit;
+
+public class Games2Tests : EngineTest
+{
+	static Sequence Seq(string name, int frames)
+	{
+		Sequence seq = Sequence.CreateNew(name);
+		seq.durationInFrames = frames;
+		return seq;
+	}
+
+	/// <summary>A sprite as the project's art would give it, named for its picture.</summary>
+	static Sprite Art(string name)
+	{
+		return Sprite.Create(new Texture2D(100, 100) { name = name }, new Rect(0, 0, 100, 100), new Vector2(0.5f, 0.5f));
+	}
+
+	/// <summary>Runs a maker's [ExecuteInEditMode] init in edit mode, lets the designer touch up what it
+	/// built (still in edit mode), then enters play mode.</summary>
+	static void Build(Action tick, Action designer = null)
+	{
+		EngineHost.ThrowExceptions = true;
+		EngineHost.EditMode = true;
+		tick();
+		EngineHost.Step();
+		if (designer != null) designer();
+		EngineHost.EditMode = false;
+		EngineHost.Step();
+	}
+
+	/// <summary>Presses the mouse on a world point, moves it to another over ten frames, and lets go.</summary>
+	static void Drag(Vector3 from, Vector3 to)
+	{
+		EngineHost.MouseDown(Screen(from));
+		EngineHost.Step();
+		for (int i = 1; i <= 10; i++) { EngineHost.SetMousePosition(Screen(Vector3.Lerp(from, to, i / 10f))); EngineHost.Step(); }
+		EngineHost.MouseUp();
+		EngineHost.Step();
+	}
+
+	static void Drag(Transform item, Transform to) { Drag(item.position, to.position); }
+
+	static void RunUntil(Func<bool> done, float maxSeconds)
+	{
+		float end = Time.time + maxSeconds;
+		while (!done() && Time.time < end) EngineHost.Step();
+		Assert.True(done());
+	}
+
+	static List<string> Wins()
+	{
+		var wins = new List<string>();
+		AnalyticsEvents.instance.gameWin.Subscribe(d => wins.Add((string)d["page name"]));
+		return wins;
+	}
+
+	// ---- Feed animals ----
+
+	[Fact]
+	public void FeedAnimalsFeedingEveryAnimalItsFoodWins()
+	{
+		MainCamera();
+		var manager = new GameObject("FeedAnimals").AddComponent<FeedAnimalsGame.FeedAnimalsGameManager>();
+		manager.victorySequence = Seq("victory", 6);
+		foreach (string food in new[] { "carrot", "bone" })
+			manager.matchSetsToInit.Add(new FeedAnimalsGame.MatchSetToInit { sprite = Art(food), matchSequence = Seq(food + "Match", 6), spotsMismatchSequence = Seq(food + "Refuse", 6) });
+		// The designer places the food above the rabbit and the dog.
+		Build(() => manager.Init = true, () =>
+		{
+			manager.transform.Find("dragItems/carrot").position = new Vector3(-2, 2, -1);
+			manager.transform.Find("dragItems/bone").position = new Vector3(2, 2, -1);
+			manager.transform.Find("spots/carrot_spot").position = new Vector3(-6, -3, 1);
+			manager.transform.Find("spots/bone_spot").position = new Vector3(6, -3, 1);
+		});
+		List<string> wins = Wins();
+		FeedAnimalsGame.MatchPair rabbit = manager.matchPairs[0], dog = manager.matchPairs[1];
+
+		Drag(rabbit.itemToSnap, dog.spotToSnapTo);
+		Assert.True(dog.spotsMismatchSequence.IsPlaying);
+		Assert.True(rabbit.itemToSnap.gameObject.activeSelf);
+		RunUntil(() => rabbit.itemToSnap.position == new Vector3(-2, 2, -1), 5);
+
+		Drag(rabbit.itemToSnap, rabbit.spotToSnapTo);
+		Assert.True(rabbit.matchSequence.IsPlaying);
+		Assert.False(rabbit.itemToSnap.gameObject.activeSelf);
+		Assert.False(manager.victorySequence.IsPlaying);
+		Drag(dog.itemToSnap, dog.spotToSnapTo);
+		Assert.False(dog.itemToSnap.gameObject.activeSelf);
+		Assert.True(manager.victorySequence.IsPlaying);
+		Assert.Equal(new[] { "FeedAnimals" }, wins);
+	}
+
+	// ---- Feed animals multi ----
+
+	[Fact]
+	public void FeedAnimalsMultiCountsFoodOnlyForAnAnimalThatIsNotEatingAndWins()
+	{
+		MainCamera();
+		var manager = new GameObject("FeedAnimalsMulti").AddComponent<FeedAnimalsGameMulti.FeedAnimalsGameMultiManager>();
+		manager.victorySequence = Seq("victory", 6);
+		foreach (string animal in new[] { "Cow", "Goat" })
+			manager.animalsToInit.Add(new FeedAnimalsGameMulti.AnimalToInit { animalName = animal, animalMisMatchSequence = Seq(animal + "Refuse", 6) });
+		Sequence cowHay = Seq("CowEatsHay", 6), goatHay = Seq("GoatEatsHay", 6), goatApple = Seq("GoatEatsApple", 6);
+		manager.matchSetsToInit.Add(new FeedAnimalsGameMulti.MatchSetToInit { sprite = Art("hay"), animals = {
+			new FeedAnimalsGameMulti.AnimalMatchToInit { animalName = "Cow", FoodMatchSequence = cowHay },
+			new FeedAnimalsGameMulti.AnimalMatchToInit { animalName = "Goat", FoodMatchSequence = goatHay } } });
+		manager.matchSetsToInit.Add(new FeedAnimalsGameMulti.MatchSetToInit { sprite = Art("apple"), animals = {
+			new FeedAnimalsGameMulti.AnimalMatchToInit { animalName = "Goat", FoodMatchSequence = goatApple } } });
+		Build(() => manager.Init = true, () =>
+		{
+			manager.transform.Find("dragItems/hay").position = new Vector3(-2, 2, -1);
+			manager.transform.Find("dragItems/apple").position = new Vector3(2, 2, -1);
+			manager.transform.Find("spots/Cow").position = new Vector3(-6, -3, 1);
+			manager.transform.Find("spots/Goat").position = new Vector3(6, -3, 1);
+		});
+		List<string> wins = Wins();
+		Transform hay = manager.transform.Find("dragItems/hay"), apple = manager.transform.Find("dragItems/apple");
+		Transform cow = manager.transform.Find("spots/Cow"), goat = manager.transform.Find("spots/Goat");
+
+		Drag(apple, cow);
+		Assert.True(cow.GetComponent<FeedAnimalsGameMulti.AnimalSpot>().animalMisMatchSequence.IsPlaying);
+		Assert.True(apple.gameObject.activeSelf);
+
+		Drag(hay, goat);
+		Assert.True(goatHay.IsPlaying);
+		Assert.False(cowHay.IsPlaying);
+		Assert.False(hay.gameObject.activeSelf);
+
+		// The goat is still eating: the apple is not taken and counts for nothing.
+		Drag(apple.position, goat.position);
+		Assert.False(goatApple.IsPlaying);
+		Assert.True(apple.gameObject.activeSelf);
+		Assert.False(manager.victorySequence.IsPlaying);
+
+		RunUntil(() => !goatHay.IsPlaying, 2);
+		RunUntil(() => apple.position == new Vector3(2, 2, -1), 5);
+		Drag(apple, goat);
+		Assert.False(apple.gameObject.activeSelf);
+		Assert.True(manager.victorySequence.IsPlaying);
+		Assert.Equal(new[] { "FeedAnimalsGame" }, wins);
+	}
+
+	// ---- Feed baby ----
+
+	[Fact]
+	public void FeedBabyGoodFoodFeedsTheBabyAndShowsProgressBadFoodIsWrong()
+	{
+		MainCamera();
+		new GameObject("clock").AddComponent<GameBasics.TimePulse>();
+		var manager = new GameObject("FeedBaby").AddComponent<FeedBabyGame.FeedBabyGameManager>();
+		manager.matchSequence = Seq("match", 6);
+		manager.mismatchSequence = Seq("mismatch", 6);
+		manager.victorySequence = Seq("victory", 6);
+		manager.goodItemsToInit.Add(Art("milk"));
+		manager.goodItemsToInit.Add(Art("banana"));
+		manager.badItemsToInit.Add(Art("chili"));
+		// The designer spreads the food out, adds the baby's fullness stages and the mouth that shows what is eaten.
+		var stages = new List<GameObject>();
+		SpriteRenderer mouth = null;
+		Build(() => manager.Init = true, () =>
+		{
+			manager.babySpot.position = new Vector3(0, -3, 0);
+			var enableFrom = manager.babySpot.gameObject.AddComponent<FeedBabyGame.EnableFromList>();
+			enableFrom.enableFrom = new List<GameObject>();
+			for (int i = 0; i < 3; i++)
+			{
+				GameObject stage = new GameObject("full" + i);
+				stage.SetActive(i == 0);
+				enableFrom.enableFrom.Add(stage);
+				stages.Add(stage);
+			}
+			mouth = new GameObject("mouth").AddComponent<SpriteRenderer>();
+			var setSprite = mouth.gameObject.AddComponent<FeedBabyGame.SetSprite>();
+			setSprite.eatTime = 1;
+			int n = 0;
+			foreach (string food in new[] { "milk", "banana", "chili" })
+			{
+				Transform item = manager.transform.Find("dragItems/" + food);
+				item.position = new Vector3(-4 + 4 * n, 3, -1);
+				var onSnap = item.GetComponent<FeedBabyGame.OnSnapBehaviour>();
+				onSnap.enableFrom = enableFrom;
+				onSnap.enableTarget = stages[Math.Min(++n, 2)];
+				onSnap.spriteSet = setSprite;
+			}
+		});
+		List<string> wins = Wins();
+		Transform milk = manager.transform.Find("dragItems/milk"), banana = manager.transform.Find("dragItems/banana"), chili = manager.transform.Find("dragItems/chili");
+		Assert.False(mouth.enabled);
+
+		Drag(chili, manager.babySpot);
+		Assert.True(manager.mismatchSequence.IsPlaying);
+		Assert.True(chili.gameObject.activeSelf);
+		Assert.True(stages[0].activeSelf);
+		Assert.False(mouth.enabled);
+
+		Drag(milk, manager.babySpot);
+		Assert.True(manager.matchSequence.IsPlaying);
+		Assert.False(milk.gameObject.activeSelf);
+		Assert.Equal(new[] { false, true, false }, stages.Select(s => s.activeSelf));
+		Assert.True(mouth.enabled);
+		Assert.Equal("milk", mouth.sprite.name);
+		RunUntil(() => !mouth.enabled, 1.5f);
+		Assert.Empty(wins);
+
+		Drag(banana, manager.babySpot);
+		Assert.Equal(new[] { false, false, true }, stages.Select(s => s.activeSelf));
+		Assert.Equal("banana", mouth.sprite.name);
+		Assert.True(manager.victorySequence.IsPlaying);
+		Assert.Equal(new[] { "FeedBaby" }, wins);
+	}
+}
