@@ -213,4 +213,70 @@ public class Games2Tests : EngineTest
 		Assert.True(manager.victorySequence.IsPlaying);
 		Assert.Equal(new[] { "FeedBaby" }, wins);
 	}
+
+	/// <summary>A draggable piece as a scene holds it: a sprite, a box, Selectable, DragWithMouse and SnapToSpot.</summary>
+	static GameBasics.SnapToSpot Draggable(string name, float x, float y)
+	{
+		GameObject go = new GameObject(name);
+		go.transform.position = new Vector3(x, y, -1);
+		go.AddComponent<SpriteRenderer>().sprite = Art(name);
+		go.AddComponent<BoxCollider2D>();
+		go.AddComponent<GameBasics.Selectable>();
+		go.AddComponent<GameBasics.DragWithMouse>();
+		return go.AddComponent<GameBasics.SnapToSpot>();
+	}
+
+	// ---- Feed dogs ----
+
+	[Fact]
+	public void FeedDogsEachDogEatsItsRoundsFoodAndAllDanceAtTheEnd()
+	{
+		MainCamera();
+		var manager = new GameObject("FeedDogs").AddComponent<dogs.FeedDogsManager>();
+		manager.appearEffect = Seq("appear", 6);
+		manager.good = Seq("good", 6);
+		manager.bad = Seq("bad", 6);
+		manager.snapPoint = new GameObject("bowl");
+		manager.snapPoint.transform.position = new Vector3(0, -3, 0);
+		foreach (string name in new[] { "Rex", "Fido" })
+			manager.dogData.Add(new dogs.DogAnims { aeAnim = new GameObject(name), idle = Seq(name + "Idle", 6), dance = Seq(name + "Dance", 6),
+				eat = Seq(name + "Eat", 6), refuse = Seq(name + "Refuse", 6) });
+		float x = -4;
+		foreach (string name in new[] { "bone", "meat", "shoe" })
+		{
+			GameBasics.SnapToSpot snap = Draggable(name, x, 3);
+			x += 4;
+			if (name == "shoe") { snap.wrongSpots.Add(manager.snapPoint.transform); manager.nonFoodList.Add(snap.gameObject); }
+			else { snap.spot = manager.snapPoint.transform; manager.foodList.Add(snap.gameObject); }
+			snap.gameObject.AddComponent<FeedBabyGame.OnSnapBehaviour>();
+		}
+		GameObject shoe = manager.nonFoodList[0];
+		var foods = manager.foodList.ToList();
+		EngineHost.Step();
+		Assert.True(manager.appearEffect.IsPlaying);
+		Assert.All(manager.dogData, d => Assert.False(d.aeAnim.activeSelf));
+
+		var fed = new List<dogs.DogAnims>();
+		for (int round = 0; round < 2; round++)
+		{
+			RunUntil(() => manager.dogData.Any(d => !fed.Contains(d) && d.aeAnim.activeSelf && d.idle.IsPlaying), 3);
+			dogs.DogAnims dog = manager.dogData.Single(d => !fed.Contains(d) && d.aeAnim.activeSelf);
+			Assert.All(fed, d => Assert.False(d.aeAnim.activeSelf));
+			fed.Add(dog);
+			if (round == 0)
+			{
+				Drag(shoe.transform, manager.snapPoint.transform);
+				Assert.True(dog.refuse.IsPlaying);
+				Assert.True(manager.bad.IsPlaying);
+				Assert.True(shoe.activeSelf);
+			}
+			GameObject food = foods.First(f => f.activeSelf);
+			Drag(food.transform, manager.snapPoint.transform);
+			Assert.False(food.activeSelf);
+			Assert.True(dog.eat.IsPlaying);
+			Assert.True(manager.good.IsPlaying);
+			Assert.False(shoe.GetComponent<BoxCollider2D>().enabled);
+		}
+		RunUntil(() => manager.dogData.All(d => d.aeAnim.activeSelf && d.dance.IsPlaying), 4);
+	}
 }
