@@ -279,4 +279,90 @@ public class Games2Tests : EngineTest
 		}
 		RunUntil(() => manager.dogData.All(d => d.aeAnim.activeSelf && d.dance.IsPlaying), 4);
 	}
+
+	// ---- Good and bad food ----
+
+	/// <summary>An animation the game finds by name: a registered After Effects element playing frames 0 to 10 (0.4 s).</summary>
+	static AfterEffectElement Registered(string name)
+	{
+		GameObject go = new GameObject(name);
+		AfterEffectAnimation anim = go.AddComponent<AfterEffectAnimation>();
+		anim.totalFrames = 60;
+		anim.PlayOnStart = false;
+		AfterEffectElement element = go.AddComponent<AfterEffectElement>();
+		element.SetToPlayOnlySectionAndClampOnEnd();
+		element.sectionEndFrame = 10;
+		go.AddComponent<RegisterElement>();
+		return element;
+	}
+
+	[Fact]
+	public void GoodAndBadFoodEachPlacedPieceMovesHappinessByOneUntilTheWin()
+	{
+		MainCamera();
+		var anims = new[] { "IdleAnim", "BellyRubAnim", "GoodGroup", "SatisfiedAnim", "Win", "BadAnim", "BadGroup", "BloatAnim", "Louse" }
+			.ToDictionary(n => n, Registered);
+		Transform page = new GameObject("GoodBadFoodPage").transform;
+		Transform points = new GameObject("SpawnPoints").transform;
+		points.parent = page;
+		for (int i = 0; i < 3; i++)
+		{
+			Transform point = new GameObject("point" + i).transform;
+			point.parent = points;
+			point.position = new Vector3(-4 + 4 * i, 3, -1);
+		}
+		Transform mouth = new GameObject("mouth").transform;
+		mouth.position = new Vector3(0, -3, 0);
+		var control = new GameObject("FoodControl").AddComponent<FoodControl>();
+		control.transform.parent = page;
+		control.playAgainBtn = new GameObject("playAgain");
+		control.happyness = new GameObject("happiness").AddComponent<SpawnInLine>();
+		control.happyness.spriteToRender = Art("heart");
+		control.happyness.numToGen = 3;
+		control.happyness.RTValue = 2;
+		var pieces = new List<GameObject>();
+		foreach (string group in new[] { "Good", "Bad" })
+		{
+			Transform parent = new GameObject(group).transform;
+			parent.parent = control.transform;
+			for (int i = 0; i < 3; i++)
+			{
+				GameBasics.SnapToSpot snap = Draggable(group + i, 0, 0);
+				snap.transform.parent = parent;
+				snap.spot = mouth;
+				snap.GetComponent<GameBasics.DragWithMouse>().resetStartPosAfterEnable = true;
+				snap.gameObject.AddComponent<ScoreOnSnap>();
+				snap.gameObject.AddComponent<FoodQuality>();
+				pieces.Add(snap.gameObject);
+			}
+		}
+		EngineHost.Step();
+		Events.instance.Raise(new PageStartEvent());
+		EngineHost.Step();
+		Func<bool, GameObject> shown = good => pieces.First(p => p.activeSelf && p.GetComponent<FoodQuality>().good == good);
+		Assert.Equal(3, pieces.Count(p => p.activeSelf));
+		Assert.False(control.playAgainBtn.activeSelf);
+
+		Drag(shown(false).transform, mouth);
+		Assert.Equal(1, control.happyness.dispValue);
+		Assert.True(anims["BadAnim"].isPlaying);
+		Assert.True(anims["BadGroup"].isPlaying);
+		Assert.Equal(3, pieces.Count(p => p.activeSelf));
+		RunUntil(() => anims["IdleAnim"].isPlaying, 2);
+
+		Drag(shown(true).transform, mouth);
+		Assert.Equal(2, control.happyness.dispValue);
+		Assert.True(anims["BellyRubAnim"].isPlaying);
+		Assert.True(anims["GoodGroup"].isPlaying);
+		Assert.False(control.playAgainBtn.activeSelf);
+		RunUntil(() => !anims["BellyRubAnim"].isPlaying, 2);
+
+		Drag(shown(true).transform, mouth);
+		Assert.Equal(3, control.happyness.dispValue);
+		Assert.True(anims["Win"].isPlaying);
+		Assert.False(anims["Louse"].isPlaying);
+		Assert.True(control.playAgainBtn.activeSelf);
+		Assert.All(pieces, p => Assert.False(p.activeSelf));
+		RunUntil(() => anims["SatisfiedAnim"].isPlaying, 2);
+	}
 }
