@@ -365,4 +365,89 @@ public class Games2Tests : EngineTest
 		Assert.All(pieces, p => Assert.False(p.activeSelf));
 		RunUntil(() => anims["SatisfiedAnim"].isPlaying, 2);
 	}
+
+	// ---- Feed the monster ----
+
+	static string StateOf(FeedMonsterGame.OnSnapBehaviour food) { return food.state.State.GetType().Name; }
+
+	[Fact]
+	public void FeedTheMonsterCookedFoodIsEatenWinsAndRespawnsRawFoodIsRefused()
+	{
+		MainCamera();
+		var maker = new GameObject("Maker").AddComponent<FeedMonsterGame.FeedMonsterGameMaker>();
+		maker.foodItemsToInit.Add(new FeedMonsterGame.SpriteSet { name = "sausage", rawSprite = Art("raw"), cookedSprite = Art("cooked") });
+		maker.snapSpotsBesidesPlate.Add(new FeedMonsterGame.SnapSpotSet { name = "Pot", type = FeedMonsterGame.SnapAreaType.Pot });
+		maker.snapSpotsBesidesPlate.Add(new FeedMonsterGame.SnapSpotSet { name = "Pan", type = FeedMonsterGame.SnapAreaType.FryingPan });
+		FeedMonsterGame.FeedMonsterGameManager manager = null;
+		FeedMonsterGame.Monster monster = null;
+		// The designer lays out the kitchen, sizes the areas and gives the monster and the pots their animations;
+		// the monster's eating animation makes the food disappear halfway.
+		Build(() => maker.init = true, () =>
+		{
+			manager = GameObject.Find("FeedMonsterGame").GetComponent<FeedMonsterGame.FeedMonsterGameManager>();
+			manager.foodRespawnTime = 1;
+			manager.inPotZPositionTarget = new GameObject("in pot").transform;
+			manager.inPotZPositionTarget.position = new Vector3(0, 0, 2);
+			monster = manager.GetComponentInChildren<FeedMonsterGame.Monster>();
+			monster.transform.position = new Vector3(-5, 2, 0);
+			monster.GetComponent<CircleCollider2D>().radius = 2;
+			monster.WaitingSequence = Seq("waiting", 6);
+			monster.SpazzAtSmellLoopSequence = Seq("spazzSmell", 6);
+			monster.SpazzAtPlateSequence = Seq("spazzPlate", 6);
+			monster.FrownAtSmellLoopSequence = Seq("frownSmell", 6);
+			monster.FrownAtPlateSequence = Seq("frownPlate", 6);
+			monster.EatingSequence = Seq("eating", 6);
+			var disappear = monster.EatingSequence.gameObject.AddComponent<RaiseGenericGameEventElement>();
+			disappear.eventType = GameEventType.Disappear;
+			monster.EatingSequence.AddElement(disappear, 3);
+			var spots = new[] { new Vector3(-5, -2, 0), new Vector3(0, 1, 0), new Vector3(4, 1, 0) };
+			int i = 0;
+			foreach (FeedMonsterGame.SnapArea area in manager.GetComponentsInChildren<FeedMonsterGame.SnapArea>())
+			{
+				area.transform.position = spots[i++];
+				area.GetComponent<CircleCollider2D>().radius = 1.5f;
+				area.introSequence = Seq(area.name + "In", 6);
+				area.endingSequence = Seq(area.name + "Out", 6);
+			}
+			manager.transform.Find("FoodItems/sausage").position = new Vector3(4, -3, 0);
+		});
+		List<string> wins = Wins();
+		var food = manager.transform.Find("FoodItems/sausage").GetComponent<FeedMonsterGame.OnSnapBehaviour>();
+		SpriteRenderer raw = food.rawObject.GetComponent<SpriteRenderer>(), cooked = food.cookedObject.GetComponent<SpriteRenderer>();
+		Transform pot = manager.transform.Find("SnapSpots/Pot");
+		Assert.Equal("SittingOnTableState", StateOf(food));
+		Assert.True(monster.WaitingSequence.IsPlaying);
+		Assert.Equal(0f, cooked.color.a);
+
+		// Raw food held to the monster makes it frown; let go there, it goes back to rest on the table.
+		Drag(food.transform.position, monster.transform.position);
+		Assert.Equal("ReturningToSafePositionState", StateOf(food));
+		Assert.True(monster.FrownAtSmellLoopSequence.IsPlaying);
+		RunUntil(() => StateOf(food) == "SittingOnTableState", 3);
+		Assert.Equal(new Vector3(4, -3, 0), food.transform.position);
+		Assert.Null(manager.currentItemOnPlate);
+
+		Drag(food.transform, pot);
+		Assert.Equal("PotCookingState", StateOf(food));
+		Assert.True(pot.GetComponent<FeedMonsterGame.SnapArea>().introSequence.IsPlaying);
+		Assert.Equal(2f, food.transform.position.z);
+		RunUntil(() => food.IsWellCooked(), 5);
+		RunUntil(() => cooked.color.a >= 1f && raw.color.a <= 0f, 2);
+
+		Drag(food.transform.position, monster.transform.position);
+		Assert.True(pot.GetComponent<FeedMonsterGame.SnapArea>().endingSequence.IsPlaying);
+		Assert.Equal(0f, food.transform.position.z);
+		RunUntil(() => monster.EatingSequence.IsPlaying, 1);
+		Assert.Equal("BeingEatenState", StateOf(food));
+		Assert.False(food.selectable.enabled);
+		Assert.Equal(new[] { "FeedMonsterGame" }, wins);
+
+		RunUntil(() => StateOf(food) == "WaitingToRespawnState", 1);
+		Assert.Equal(new Vector3(-6, -3, 0), food.transform.position);
+		RunUntil(() => StateOf(food) == "SittingOnTableState", 3);
+		Assert.Equal(new Vector3(4, -3, 0), food.transform.position);
+		Assert.False(food.IsWellCooked());
+		Assert.Equal(1f, raw.color.a);
+		Assert.True(food.selectable.enabled);
+	}
 }

@@ -255,7 +255,9 @@ namespace UnityEngine
 		{
 			MonoBehaviour mb = c as MonoBehaviour;
 			GameObject go = c.gameObject;
-			if (mb == null || !go.wasActive || !RunsNow(mb)) return;
+			// An object active in the scene wakes an added script at once, as Unity does, even before its own
+			// wake-up comes round (a child whose parent's Awake adds to it on entering play mode or Instantiate).
+			if (mb == null || !(go.wasActive || go.activeInHierarchy && !go.isAsset && objects.Contains(go)) || !RunsNow(mb)) return;
 			mb.awoken = true;
 			Messages.Call(mb, "Awake", null);
 			if (mb.enabledFlag && !mb.destroyed && go.activeInHierarchy) { mb.enabledCalled = true; Messages.Call(mb, "OnEnable", null); }
