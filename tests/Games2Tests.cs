@@ -450,4 +450,132 @@ public class Games2Tests : EngineTest
 		Assert.Equal(1f, raw.color.a);
 		Assert.True(food.selectable.enabled);
 	}
+
+	// ---- Feed Robin ----
+
+	static BoxCollider2D Trigger(string name, Transform parent, float x, float y, float w, float h)
+	{
+		GameObject go = new GameObject(name);
+		go.transform.parent = parent;
+		go.transform.position = new Vector3(x, y, 0);
+		BoxCollider2D box = go.AddComponent<BoxCollider2D>();
+		box.size = new Vector2(w, h);
+		box.isTrigger = true;
+		return box;
+	}
+
+	static FeedRobinGameItem Falling(string name)
+	{
+		GameObject go = new GameObject(name);
+		go.AddComponent<SpriteRenderer>().sprite = Art(name);
+		go.AddComponent<BoxCollider2D>().size = new Vector2(0.6f, 0.6f);
+		FeedRobinGameItem item = go.AddComponent<FeedRobinGameItem>();
+		EngineHost.RegisterAsset(name, go);
+		return item;
+	}
+
+	static SpawnInLine Counter(string name, int count)
+	{
+		SpawnInLine line = new GameObject(name).AddComponent<SpawnInLine>();
+		line.spriteToRender = Art(name);
+		line.numToGen = count;
+		return line;
+	}
+
+	/// <summary>Robin at the bottom with its mouth and head, food dropping from y = 6 between x = -3 and 3:
+	/// carrots are vegetables, chocolate is a sweet, and a bomb.</summary>
+	static FeedRobinGame Robin()
+	{
+		MainCamera();
+		var game = new GameObject("FeedRobin").AddComponent<FeedRobinGame>();
+		game.robin = new GameObject("robin");
+		game.robin.transform.position = new Vector3(0, -3, 0);
+		game.moveRobin = game.robin.AddComponent<MoveWithClick>();
+		game.moveRobin.speed = 30;
+		game.robinMouth = Trigger("mouth", game.robin.transform, 0, -3, 1.2f, 0.6f);
+		game.robinHead = Trigger("head", game.robin.transform, 0, -2, 2, 1);
+		game.screenBottom = Trigger("bottom", null, 0, -6, 30, 1);
+		game.veggieItemPrefabs = new List<FeedRobinGameItem> { Falling("carrot") };
+		game.goodItemPrefabs = new List<FeedRobinGameItem> { Falling("chocolate") };
+		game.badItemPrefabs = new List<FeedRobinGameItem> { Falling("bomb") };
+		game.allItems = new List<FeedRobinGameItem>();
+		foreach (string name in new[] { "gameOver", "eating", "openMouth", "disappointed", "eatHappy" })
+			typeof(FeedRobinGame).GetField(name + "Sequence").SetValue(game, Seq(name, 6));
+		game.idleElement = new GameObject("idle").AddComponent<Element>();
+		game.AErRbin1 = new GameObject("robin1");
+		game.AERobin2 = new GameObject("robin2");
+		game.dropBoundsLeft = new GameObject("left").transform;
+		game.dropBoundsLeft.position = new Vector3(-3, 6, 0);
+		game.dropBoundsRight = new GameObject("right").transform;
+		game.dropBoundsRight.position = new Vector3(3, 6, 0);
+		game.veggie = Counter("veggies", 2);
+		game.choco = Counter("sweets", 2);
+		game.lifes = Counter("lives", 3);
+		game.replayBtn = new GameObject("replay");
+		Registered("RobinHero");
+		Registered("Win");
+		EngineHost.Step();
+		return game;
+	}
+
+	/// <summary>Holds the mouse at Robin's height under the lowest falling item, or four units beside it
+	/// when Robin should miss it, frame by frame until done.</summary>
+	static void PlayRobin(FeedRobinGame game, Func<FeedRobinGameItem, bool> catchIt, Func<bool> done, float maxSeconds)
+	{
+		float end = Time.time + maxSeconds;
+		while (!done() && Time.time < end)
+		{
+			FeedRobinGameItem item = UnityEngine.Object.FindObjectsOfType<FeedRobinGameItem>().OrderBy(i => i.transform.position.y).FirstOrDefault();
+			if (item != null)
+			{
+				float x = item.transform.position.x;
+				if (!catchIt(item)) x += x > 0 ? -4 : 4;
+				EngineHost.MouseDown(Screen(new Vector3(x, -3, 0)));
+			}
+			EngineHost.Step();
+		}
+		Assert.True(done());
+	}
+
+	[Fact]
+	public void FeedRobinCatchingEnoughVegetablesWinsOnce()
+	{
+		FeedRobinGame game = Robin();
+		Assert.True(game.AErRbin1.activeSelf);
+		Assert.False(game.replayBtn.activeSelf);
+
+		PlayRobin(game, item => item.isGoodFood, () => game.replayBtn.activeSelf, 20);
+		Assert.False(game.eatingSequence.IsPlaying);
+		Assert.False(game.gameOverSequence.IsPlaying);
+		Assert.Empty(UnityEngine.Object.FindObjectsOfType<FeedRobinGameItem>());
+		Assert.False(game.AERobin2.activeSelf);
+
+		EngineHost.RunFor(4.1f);
+		Assert.True(game.AERobin2.activeSelf);
+		Assert.True(RegisterElement.Get("RobinHero").isPlaying);
+		Assert.True(RegisterElement.Get("Win").isPlaying);
+		Assert.Single(EngineHost.Log, l => l.Contains("IQIN"));
+		Assert.Empty(UnityEngine.Object.FindObjectsOfType<FeedRobinGameItem>());
+	}
+
+	[Fact]
+	public void FeedRobinChocolateStunsRobinAndABombLoses()
+	{
+		FeedRobinGame game = Robin();
+		PlayRobin(game, item => item.isBadFood, () => game.moveRobin.stunned, 20);
+		Assert.True(game.eatingSequence.IsPlaying);
+		float x = game.robin.transform.position.x;
+		EngineHost.MouseDown(Screen(new Vector3(x > 0 ? -5 : 5, -3, 0)));
+		EngineHost.RunFor(1);
+		Assert.Equal(x, game.robin.transform.position.x);
+		Assert.False(game.replayBtn.activeSelf);
+		RunUntil(() => !game.moveRobin.stunned, 1);
+
+		PlayRobin(game, item => item.isBomb, () => game.replayBtn.activeSelf, 20);
+		Assert.True(game.gameOverSequence.IsPlaying);
+		Assert.False(game.AERobin2.activeSelf);
+		Assert.Empty(UnityEngine.Object.FindObjectsOfType<FeedRobinGameItem>());
+		EngineHost.RunFor(4.1f);
+		Assert.False(game.AERobin2.activeSelf);
+	}
 }
