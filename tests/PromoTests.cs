@@ -6,7 +6,11 @@ using System.Net;
 using System.Net.Sockets;
 using System.Text;
 using System.Threading;
+using analytics;
 using boots;
+using GameAnalyticsSDK;
+using king;
+using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -53,10 +57,13 @@ public class PromoTests : EngineTest
 	}
 
 	PromoServer server;
+	bool purchaseHandlerUsed;
 
 	public override void Dispose()
 	{
 		if (server != null) server.Dispose();
+		// ProjectSettings keeps its loaded instance in a static: dropping it makes the next test load a fresh one.
+		if (purchaseHandlerUsed) UnityEngine.Object.DestroyImmediate(ProjectSettings.Instance);
 		CrossConnect.promoServer = "https://promo-server.example/";
 		base.Dispose();
 	}
@@ -174,5 +181,154 @@ public class PromoTests : EngineTest
 		StepUntil(() => cc.dataStored.Value);
 		EngineHost.ClickWorld(Vector3.zero);
 		Assert.Equal(new[] { "https://itunes.example/robin" }, EngineHost.OpenedUrls);
+	}
+
+	[Fact]
+	public void PageTurnAndGameWinReachAnalyticsWithPageNameLanguageAndType()
+	{
+		purchaseHandlerUsed = true;
+		LanguageEvents.instance.usingLang.OnNext(Lang.Russian);
+		GameObject app = new GameObject("App");
+		app.AddComponent<InAppPurchaseHandler>();
+		app.AddComponent<PageWatcher>().gameList.Add("fish_game");
+		app.AddComponent<GAnalyticsController>();
+		app.AddComponent<GlobalTracking>();
+		app.AddComponent<StartUp>();
+		EngineHost.Step();
+
+		PageEvents.instance.currentPage.OnNext("cover");
+		EngineHost.RunFor(2f);
+		PageEvents.instance.currentPage.OnNext("fish_game");
+		AnalyticsEvents.GameWin("fish_game");
+		EngineHost.RunFor(1f);
+		PageEvents.instance.currentPage.OnNext("credits");
+
+		// GameAnalytics: one completed progression per page left, with the version played.
+		Assert.Equal(new[] { "Complete:cover:free", "Complete:fish_game:free" }, GameAnalytics.Sent.ConvertAll(e => e.ToString()));
+		// The page type and the game's outcome.
+		Assert.Contains("Log: pageType:story:finished:cover", EngineHost.Log);
+		Assert.Contains("Log: pageType:game:finished:fish_game", EngineHost.Log);
+		// Google Analytics: the language in use and a view of each page.
+		Assert.Contains(GoogleAnalytics.Sent, h => h.type == GoogleAnalyticsHitType.EVENT && h["category"] == "Language" && h["label"] == "Russian");
+		Assert.Equal(new[] { "cover", "fish_game", "credits" },
+			GoogleAnalytics.Sent.FindAll(h => h.type == GoogleAnalyticsHitType.APPVIEW).ConvertAll(h => h["screen name"]));
+		// AppsFlyer was started with the app's key.
+		Assert.Equal("YOUR_APPSFLYER_DEV_KEY", AppsFlyer.DevKey);
+	}
+
+	[Fact]
+	public void PromoCatalogueFromTheLocalServerBecomesTaleDataAndIsCached()
+	{
+		StartServer();
+		List<TaleData> tales = null;
+		JsonPersistance.BeginJsonDownload(l => tales = l);
+		CrossDataControll.CheckImages();
+		StepUntil(() => tales != null && ImagePersitance.ImageExists("puss_boots") && ImagePersitance.ImageExists("thumbelina"));
+
+		Assert.Equal(new[] { "puss_boots", "snow_queen", "thumbelina", "robin" }, tales.ConvertAll(t => t.sys_name));
+		TaleData puss = tales[0];
+		Assert.Equal("Кот в сапогах", puss.ruTitle);
+		Assert.Equal(TaleData.Kingdom.GreatFeats, puss.kingdom);
+		Assert.Equal(new[] { "Courage", "Wit" }, puss.tagList);
+		Assert.Equal(2L, puss.imgVer);
+		Assert.Equal(PromoJson, PlayerPrefs.GetString(JsonPersistance._rawJson));
+		Assert.Equal(3, ImagePersitance.SavedVer("puss_boots"));
+
+		// The server goes down: a failed refresh keeps the cache, and the catalogue comes from it.
+		server.Dispose();
+		GameObject scene = new GameObject("Promo");
+		scene.AddComponent<JsonInitial>();
+		CrossDataControll data = scene.AddComponent<CrossDataControll>();
+		EngineHost.Frames(30);
+		Assert.Equal(PromoJson, PlayerPrefs.GetString(JsonPersistance._rawJson));
+		Assert.Equal(4, data.taleList.Count);
+		List<CompleteTale> heart = data.RequestKingDataList(TaleData.Kingdom.Heart);
+		Assert.Equal(new[] { "snow_queen", "thumbelina" }, heart.ConvertAll(t => t.tale.sys_name));
+		Assert.All(heart, t => Assert.Equal(8, t.image.texture.width));
+	}
+
+	static T Child<T>(GameObject parent, string name) where T : Component
+	{
+		GameObject go = new GameObject(name);
+		go.transform.SetParent(parent.transform);
+		return go.AddComponent<T>();
+	}
+
+	[Fact]
+	public void SpawnTaleTilesMakesATileForEachTitleOfAKingdomAndSelectionFillsInfoDisplay()
+	{
+		LanguageEvents.instance.usingLang.OnNext(Lang.English);
+		// The catalogue and covers an earlier launch cached.
+		PlayerPrefs.SetString(JsonPersistance._rawJson, PromoJson);
+		foreach (string sys in new[] { "puss_boots", "snow_queen", "thumbelina", "robin" })
+		{
+			var tex = new Texture2D(4, 4);
+			tex.LoadImage(Png(8, 6));
+			ImagePersitance.SaveImg(tex, sys, 2);
+		}
+
+		// The tile prefab.
+		GameObject tile = new GameObject("Tile");
+		PromoTile promoTile = tile.AddComponent<PromoTile>();
+		promoTile.img = tile.AddComponent<Image>();
+		promoTile.box = tile.AddComponent<BoxCollider2D>();
+		EngineHost.MakePrefab(tile);
+
+		// The promo browser as the scene holds it, woken when it is loaded.
+		GameObject root = new GameObject("Browser");
+		root.SetActive(false);
+		CrossDataControll data = root.AddComponent<CrossDataControll>();
+		InfoDisplay info = Child<InfoDisplay>(root, "Info");
+		info.useAlt = true;
+		info.textControll = Child<TextBoxController>(info.gameObject, "Description");
+		info.textControll.textBoxes.Add(info.textControll.gameObject.AddComponent<CatlikeCoding.TextBox.TextBox>());
+		info.titleBox = Child<TextMeshProUGUI>(info.gameObject, "Title");
+		info.kingdomTitle = Child<TextMeshProUGUI>(info.gameObject, "Kingdom");
+		info.value = Child<TextMeshProUGUI>(info.gameObject, "Value");
+		info.chiTitleBox = Child<TextMeshProUGUI>(info.gameObject, "ChiTitle");
+		info.chiTingdomTitle = Child<TextMeshProUGUI>(info.gameObject, "ChiKingdom");
+		info.chiValue = Child<TextMeshProUGUI>(info.gameObject, "ChiValue");
+		info.kingOf = Child<Transform>(info.gameObject, "KingdomOf").gameObject;
+		info.chiKof = Child<Transform>(info.gameObject, "ChiKingdomOf").gameObject;
+		info.installBtn = Child<Transform>(info.gameObject, "Install").gameObject;
+		info.openBtn = Child<Transform>(info.gameObject, "Open").gameObject;
+		info.textboxContainer = info.textControll.transform;
+		SpawnTaleTiles tiles = Child<SpawnTaleTiles>(root, "Tiles");
+		tiles.canvasGroup = tiles.gameObject.AddComponent<CanvasGroup>();
+		tiles.spawnContainer = Child<SnapPosition>(tiles.gameObject, "Carousel").gameObject;
+		tiles.spawnContainer.GetComponent<SnapPosition>().space = 3.4f;
+		tiles.prefabToSapwn = tile;
+		tiles.crossData = data;
+		tiles.textBox = info;
+		ScreenChange change = Child<ScreenChange>(root, "Screens");
+		change.taleTiles = tiles;
+		tiles.screenChange = change;
+		InfoKingdom kingdoms = Child<InfoKingdom>(root, "Kingdoms");
+		kingdoms.canvasGroup = kingdoms.gameObject.AddComponent<CanvasGroup>();
+		kingdoms.textTitle = Child<TextMeshProUGUI>(kingdoms.gameObject, "Title");
+		kingdoms.ChiTitle = Child<TextMeshProUGUI>(kingdoms.gameObject, "ChiTitle");
+		kingdoms.change = change;
+		change.kingdomInfo = kingdoms;
+		root.SetActive(true);
+		EngineHost.Frames(30);
+
+		// The Heart button of the kingdoms screen.
+		kingdoms.TransHeart();
+		EngineHost.Frames(2);
+		Assert.Equal("Heart", kingdoms.textTitle.text);
+		Transform carousel = tiles.spawnContainer.transform;
+		Assert.Equal(2, carousel.childCount);
+		Assert.Equal("The Snow Queen", info.titleBox.text);
+		Assert.Equal("Heart", info.kingdomTitle.text);
+		Assert.Equal("A friend saved.", info.textControll.textBoxes[0].text);
+
+		// Sliding the carousel one tile on selects the next title.
+		carousel.localPosition = new Vector3(-3.4f, 0, 0);
+		EngineHost.Step();
+		Assert.Equal("Thumbelina", info.titleBox.text);
+		Assert.Equal("A tiny girl.", info.textControll.textBoxes[0].text);
+		Assert.True(info.installBtn.activeSelf);
+		info.Install();
+		Assert.Equal(new[] { "https://play.example/thumb" }, EngineHost.OpenedUrls);
 	}
 }
