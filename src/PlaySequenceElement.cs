@@ -26,6 +26,7 @@ public class PlaySequenceElement : Element {
             .OnChange
             .Subscribe(b => { this.isPlaying = b; })
             .DisposeWith(gameObject);
+        playing.EveryFrame();
     }
 
     public override void Hide()

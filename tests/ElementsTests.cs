@@ -1,4 +1,5 @@
 using UnityEngine;
+using UniRx;
 using Xunit;
 
 public class ElementsTests : EngineTest
@@ -86,6 +87,28 @@ public class ElementsTests : EngineTest
 		EngineHost.RunFor(0.9f);
 		Assert.True(ended);
 		Assert.False(sequence.IsPlaying);
+	}
+
+	[Fact]
+	public void PlaySequenceElementIsPlayingFollowsItsSequence()
+	{
+		Sequence sequence = Sequence.CreateNew("seq");
+		sequence.durationInFrames = 12;
+		GameObject player = new GameObject("player");
+		player.SetActive(false);
+		PlaySequenceElement element = player.AddComponent<PlaySequenceElement>();
+		element.sequenceToPlay = sequence;
+		player.SetActive(true);
+		bool stopped = false;
+		element.OnStoppedPlaying.Subscribe(_ => stopped = true);
+		EngineHost.Step();
+
+		element.Play();
+		EngineHost.Frames(2);
+		Assert.True(element.isPlaying);
+		EngineHost.RunFor(3f);
+		Assert.False(element.isPlaying);
+		Assert.True(stopped);
 	}
 
 	[Fact]
