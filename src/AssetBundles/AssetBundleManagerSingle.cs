@@ -123,6 +123,8 @@ namespace AssetBundles {
 		/// check is used, so this works offline.
 		/// </summary>
 		public bool CheckIfBundleCached(string assetBundleName) {
+			// Bundle names are lower case; callers pass page names as the tiles spell them.
+			assetBundleName = assetBundleName.ToLower();
 			Hash128 hash = CachedHashes.GetHash(assetBundleName, AssetBundleManifestObject);
 			return Caching.IsVersionCached(m_BaseDownloadingURL + assetBundleName, hash);
 		}
