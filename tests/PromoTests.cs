@@ -188,6 +188,7 @@ public class PromoTests : EngineTest
 	{
 		purchaseHandlerUsed = true;
 		LanguageEvents.instance.usingLang.OnNext(Lang.Russian);
+		LanguageEvents.instance.narrationLength.OnNext(5f);
 		GameObject app = new GameObject("App");
 		app.AddComponent<InAppPurchaseHandler>();
 		app.AddComponent<PageWatcher>().gameList.Add("fish_game");
