@@ -1,0 +1,4 @@
+namespace alnerel
+{
+    public enum FaceDirection { up, down, left, right }
+}
