@@ -149,6 +149,7 @@ namespace CleanRouteGame
 			ResetScore();
 			holesObjectPool.DisableAll();
 			nextObject = null;
+			nextObjectQueue.Clear();
 		}
 
 		void ResetScore()

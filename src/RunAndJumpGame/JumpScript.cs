@@ -179,7 +179,7 @@ namespace RunAndJumpGame {
 			if (inFirstStageOfJumping == false) {
 				owner.state.ChangeState(new FallingState());
 			} else {
-				owner.state.ChangeState(new FallingState());
+				RunAndJumpGameManager.instance.Score++;
 			}
 		}
 

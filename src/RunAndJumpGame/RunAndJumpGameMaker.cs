@@ -69,6 +69,7 @@ namespace RunAndJumpGame {
 				jumpObjectTransform.parent = gameTransform;
 				manager.jumpBehaviour = jumpObjectTransform.gameObject.AddComponent<JumpBehaviour>();
 				jumpObjectTransform.gameObject.AddComponent<BoxCollider2D>();
+				manager.jumpBehaviour.eventCollider = jumpObjectTransform.gameObject.AddComponent<EventColliderTrigger>();
 			}
 
 			Transform itemsTransform;
