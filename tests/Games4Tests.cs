@@ -1,0 +1,139 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using CleanRouteGame;
+using UniRx;
+using UnityEngine;
+using Xunit;
+
+public class Games4Tests : EngineTest
+{
+	static Sequence Seq(string name, int frames)
+	{
+		Sequence seq = Sequence.CreateNew(name);
+		seq.durationInFrames = frames;
+		return seq;
+	}
+
+	static Sprite Art(string name)
+	{
+		return Sprite.Create(new Texture2D(100, 100) { name = name }, new Rect(0, 0, 100, 100), new Vector2(0.5f, 0.5f));
+	}
+
+	/// <summary>Runs a maker's [ExecuteInEditMode] init in edit mode, lets the designer touch up what it
+	/// built (still in edit mode), then enters play mode.</summary>
+	static void Build(Action tick, Action designer)
+	{
+		EngineHost.ThrowExceptions = true;
+		EngineHost.EditMode = true;
+		tick();
+		EngineHost.Step();
+		designer();
+		EngineHost.EditMode = false;
+	}
+
+	static void RunUntil(Func<bool> done, float maxSeconds)
+	{
+		float end = Time.time + maxSeconds;
+		while (!done() && Time.time < end) EngineHost.Step();
+		Assert.True(done());
+	}
+
+	static List<string> Wins(Component owner)
+	{
+		var wins = new List<string>();
+		AnalyticsEvents.instance.gameWin.Subscribe(d => wins.Add((string)d["page name"])).AddTo(owner.gameObject);
+		return wins;
+	}
+
+	// ---- Clean route ----
+
+	/// <summary>Three shapes built by the manager's init; the designer puts the goat at x = -5 with a trigger
+	/// collider, the holes coming in from x = 12, the bad guy behind the goat, and the reset button, whose
+	/// Sequence raises the GenericGameEvent on click.</summary>
+	static CleanRouteGameManager CleanRoute(float badGuyGap)
+	{
+		MainCamera();
+		EngineHost.RegisterAsset("ButtonExpand", new AnimationClip());
+		var m = new GameObject("CleanRoute").AddComponent<CleanRouteGameManager>();
+		foreach (string shape in new[] { "circle", "square", "star" })
+			m.spritePairsToInit.Add(new SpritePairToInit { name = shape, buttonSprite = Art(shape), holeSprite = Art(shape + "Hole") });
+		m.jumpButtonSpriteToInit = Art("jump");
+		m.transformToUseForJumpingToInit = new GameObject("GoatSprite").transform;
+		foreach (var f in typeof(CleanRouteGameManager).GetFields().Where(f => f.FieldType == typeof(Sequence)))
+			f.SetValue(m, Seq(f.Name, 6));
+		m.ResetButton = new GameObject("ResetButton");
+		m.ResetButton.transform.position = new Vector3(0, -3.5f, 0);
+		m.ResetButton.AddComponent<BoxCollider2D>();
+		Sequence spin = m.ResetButton.AddComponent<Sequence>();
+		spin.durationInFrames = 3;
+		spin.playOnClick = true;
+		spin.AddElement(m.ResetButton.AddComponent<RaiseGenericGameEventElement>(), 0);
+		GameObject label = new GameObject("score");
+		label.AddComponent<CatlikeCoding.TextBox.TextBox>();
+		m.scoreTextBox = label.AddComponent<TextBoxController>();
+		m.scoreNeededToWin = 3;
+		m.minTimeBetweenHoles = m.maxTimeBetweenHoles = 1.5f;
+		m.extraTimeForVictory = 1;
+		m.fallTime = 0.1f;
+		m.getUpTime = 0.5f;
+		Build(() => m.init = true, () =>
+		{
+			m.goatBehaviour.transform.position = new Vector3(-5, 0, 0);
+			m.goatBehaviour.GetComponent<BoxCollider2D>().isTrigger = true;
+			m.holesObjectPool.transform.position = new Vector3(12, 0, 0);
+			m.badGuy = new GameObject("BadGuy").AddComponent<BadGuyBehaviour>();
+			m.badGuy.transform.position = new Vector3(-5 - m.badGuy.catchDistance - badGuyGap, 0, 0);
+			m.badGuy.speed = 4;
+		});
+		EngineHost.Step();
+		return m;
+	}
+
+	/// <summary>Waits for a hole to come out and taps its shape's button.</summary>
+	static void FillNextHole(CleanRouteGameManager m)
+	{
+		Func<ButtonMatchPair> coming = () => m.matchPairs.FirstOrDefault(p => p.hole.activeSelf && p.hole.GetComponent<DisableAfterATime>().inert);
+		RunUntil(() => coming() != null, 3);
+		EngineHost.ClickWorld(coming().button.transform.position);
+	}
+
+	[Fact]
+	public void CleanRouteFillingEachHoleWithItsShapeScoresToTheWin()
+	{
+		CleanRouteGameManager m = CleanRoute(10);
+		List<string> wins = Wins(m);
+		Assert.IsType<RunningState>(m.goatBehaviour.state.State);
+		Assert.False(m.ResetButton.activeSelf);
+		for (int score = 1; score <= 3; score++)
+		{
+			FillNextHole(m);
+			Assert.Equal(score.ToString(), m.scoreTextBox.content);
+		}
+		Assert.Equal(new[] { "CleanRouteGame" }, wins);
+		Assert.True(m.BaddGuyOnVictorySequence.IsPlaying);
+		RunUntil(() => m.goatBehaviour.state.State is VictoryState, 2);
+		Assert.True(m.GoatVictorySequence.IsPlaying);
+		Assert.True(m.ResetButton.activeSelf);
+	}
+
+	[Fact]
+	public void CleanRouteAfterALossTheResetLeavesNoStaleHoleInLine()
+	{
+		CleanRouteGameManager m = CleanRoute(1);
+		// Three holes come out unfilled; the first trips the goat, and the bad guy catches it getting up.
+		RunUntil(() => m.goatBehaviour.state.State is HitState, 8);
+		Assert.Equal(3, m.matchPairs.Count(p => p.hole.activeSelf));
+		RunUntil(() => m.goatBehaviour.state.State is LossState, 1);
+		Assert.True(m.BadGuyOnLossSequence.IsPlaying);
+		Assert.True(m.ResetButton.activeSelf);
+
+		EngineHost.ClickWorld(m.ResetButton.transform.position);
+		Assert.IsType<RunningState>(m.goatBehaviour.state.State);
+		Assert.Equal("0", m.scoreTextBox.content);
+		Assert.All(m.matchPairs, p => Assert.False(p.hole.activeSelf));
+		FillNextHole(m);
+		FillNextHole(m);
+		Assert.Equal("2", m.scoreTextBox.content);
+	}
+}
