@@ -2,6 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using CleanRouteGame;
+using GameBasics;
+using RunAndJump = RunAndJumpGame;
 using UniRx;
 using UnityEngine;
 using Xunit;
@@ -135,5 +137,88 @@ public class Games4Tests : EngineTest
 		FillNextHole(m);
 		FillNextHole(m);
 		Assert.Equal("2", m.scoreTextBox.content);
+	}
+
+	// ---- Run and jump ----
+
+	/// <summary>The maker builds the runner (a collider at the origin that takes the taps) and three
+	/// trigger items; the designer parks the items, ends the road at x = -8, spawns them every 2 seconds at x = 10 and gives the
+	/// jump tween its time. The jump's first stage (intro and freeze) lasts half a second.</summary>
+	static RunAndJump.RunAndJumpGameManager RunAndJumpScene()
+	{
+		MainCamera();
+		var maker = new GameObject("RunAndJump").AddComponent<RunAndJump.RunAndJumpGameMaker>();
+		maker.introSequence = Seq("intro", 3);
+		maker.runningSequence = Seq("running", 6);
+		maker.jumpingIntroSequence = Seq("jumpIntro", 3);
+		maker.jumpingOutroSequence = Seq("jumpOutro", 2);
+		maker.fallingSequence = Seq("falling", 3);
+		maker.victorySequence = Seq("victory", 3);
+		maker.transformToMakeJump = new GameObject("RunnerSprite").transform;
+		for (int i = 0; i < 3; i++)
+		{
+			GameObject item = new GameObject("item" + i);
+			item.AddComponent<BoxCollider2D>().isTrigger = true;
+			item.AddComponent<Rigidbody2D>().isKinematic = true;
+			maker.disabledObjectsToSpawn.Add(item);
+		}
+		RunAndJump.RunAndJumpGameManager manager = null;
+		Build(() => maker.init = true, () =>
+		{
+			manager = maker.GetComponent<RunAndJump.RunAndJumpGameManager>();
+			manager.gameName = "RunAndJump";
+			manager.scoreToWin = 2;
+			manager.items.minSpawnTime = manager.items.maxSpawnTime = 2;
+			manager.items.itemSpawnPoint.position = new Vector3(10, 0, 0);
+			manager.jumpBehaviour.timeToTake = 0.3f;
+			foreach (AvailableToSpawn item in manager.items.objectsToSpawn)
+			{
+				item.transform.position = new Vector3(-50, 0, 0);
+				item.GetComponent<MoveConstant>().moveVector = Vector3.zero;
+				item.GetComponent<WhenOutside>().minX = -8;
+			}
+		});
+		EngineHost.Step();
+		return manager;
+	}
+
+	/// <summary>Waits for the next item to come within a given distance of the runner, not yet touching it.</summary>
+	static void WaitForItem(RunAndJump.RunAndJumpGameManager manager, float distance)
+	{
+		RunUntil(() => manager.items.objectsToSpawn.Any(i => !i.available && i.transform.position.x > 1.5f && i.transform.position.x < distance), 5);
+	}
+
+	[Fact]
+	public void RunAndJumpItemsClearedByJumpsScoreToTheWinAndAHitFellsTheRunner()
+	{
+		RunAndJump.RunAndJumpGameManager manager = RunAndJumpScene();
+		List<string> wins = Wins(manager);
+		RunAndJump.JumpBehaviour runner = manager.jumpBehaviour;
+		Assert.IsType<RunAndJump.RunningState>(runner.state.State);
+
+		WaitForItem(manager, 3);
+		EngineHost.ClickWorld(runner.transform.position);
+		Assert.IsType<RunAndJump.JumpingState>(runner.state.State);
+		RunUntil(() => manager.Score == 1, 0.4f);
+		RunUntil(() => runner.state.State is RunAndJump.RunningState, 1);
+
+		// The next item is met on the ground: the runner falls and the score goes back to 0.
+		WaitForItem(manager, 3);
+		RunUntil(() => runner.state.State is RunAndJump.FallingState, 0.5f);
+		Assert.Equal(0, manager.Score);
+		Assert.True(manager.fallingSequence.IsPlaying);
+		RunUntil(() => runner.state.State is RunAndJump.RunningState, 1);
+
+		for (int score = 1; score <= 2; score++)
+		{
+			WaitForItem(manager, 3);
+			EngineHost.ClickWorld(runner.transform.position);
+			RunUntil(() => manager.Score == score, 0.4f);
+		}
+		Assert.Empty(wins);
+		RunUntil(() => runner.state.State is RunAndJump.FinishedState, 1);
+		Assert.Equal(new[] { "RunAndJump" }, wins);
+		Assert.True(manager.victorySequence.IsPlaying);
+		Assert.False(runner.GetComponent<BoxCollider2D>().enabled);
 	}
 }
