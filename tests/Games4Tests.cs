@@ -221,4 +221,108 @@ public class Games4Tests : EngineTest
 		Assert.True(manager.victorySequence.IsPlaying);
 		Assert.False(runner.GetComponent<BoxCollider2D>().enabled);
 	}
+
+	// ---- Robin running ----
+
+	/// <summary>An After Effects element playing frames 0 to the given one of its own animation (25 fps).</summary>
+	static AfterEffectElement AE(string name, int frames)
+	{
+		var anim = new GameObject(name + "Anim").AddComponent<AfterEffectAnimation>();
+		anim.PlayOnStart = false;
+		anim.totalFrames = frames + 3;
+		return AfterEffectElement.CreateNew(name, anim, 0, frames);
+	}
+
+	/// <summary>A road item prefab: a solid body for a rock, a trigger for food.</summary>
+	static Transform RoadItem(string what, bool solid)
+	{
+		GameObject go = new GameObject(what);
+		Rigidbody2D body = go.AddComponent<Rigidbody2D>();
+		body.gravityScale = 0;
+		body.isKinematic = !solid;
+		go.AddComponent<BoxCollider2D>().isTrigger = !solid;
+		go.AddComponent<MsgOnCollide>().what = what;
+		return EngineHost.MakePrefab(go).transform;
+	}
+
+	static Transform At(string name, float x, float y)
+	{
+		Transform t = new GameObject(name).transform;
+		t.position = new Vector3(x, y, 0);
+		return t;
+	}
+
+	/// <summary>Robin at the origin; SpawnBG sends a rock or an apple down the road from x = 8 at 5 units a
+	/// second every 5 seconds; the page holds the registered elements. Two apples win.</summary>
+	static RunningRobin Robin()
+	{
+		MainCamera();
+		foreach (string name in new[] { "Fall", "Eat", "StandToRun", "BG", "RunningFx", "JumpFx", "FallFx", "Powerup", "WinFx" })
+			AE(name, 6).gameObject.AddComponent<RegisterElement>();
+		SpawnBG spawner = new GameObject("SpawnBG").AddComponent<SpawnBG>();
+		spawner.onRoadStationary = new List<Transform> { RoadItem("rock", true), RoadItem("apple", false) };
+		spawner.flying = new List<Transform> { RoadItem("bird", false) };
+		spawner.onRoadPoint = At("onRoad", 8, 0);
+		spawner.flyingPoint = At("flying", 8, 4);
+		spawner.despawnBack = At("despawnBack", -8, 0);
+		spawner.despawnFront = At("despawnFront", 20, 0);
+		spawner.stationaryVel = -5;
+		spawner.flyingVel = -2;
+		GameObject go = new GameObject("Robin");
+		go.AddComponent<BoxCollider2D>();
+		RunningRobin robin = go.AddComponent<RunningRobin>();
+		robin.jumpAnimation = AE("jump", 8);
+		robin.runAnimation = AE("run", 6);
+		robin.jumpHoldFrame = 4;
+		robin.jumpEndFrame = 8;
+		robin.gravityConstant = -30;
+		robin.jumpStrength = 15;
+		robin.passedDisp = new GameObject("passed").AddComponent<SpawnInLine>();
+		robin.passedDisp.spriteToRender = Art("plate");
+		robin.passedDisp.numToGen = 2;
+		robin.tryAgainBtn = new GameObject("tryAgain");
+		robin.spawner = spawner;
+		EngineHost.ThrowExceptions = true;
+		EngineHost.Step();
+		return robin;
+	}
+
+	[Fact]
+	public void RobinRunningApplesScoreToTheWinWhileRocksAreJumpedOrFellHim()
+	{
+		RunningRobin robin = Robin();
+		Transform road = robin.spawner.onRoadPoint;
+		Func<Transform> coming = () => road.Cast<Transform>().FirstOrDefault(t => t.gameObject.activeSelf && t.position.x > 1.5f && t.position.x < 2.5f);
+		Events.instance.Raise(new PageStartEvent());
+		Assert.True(RegisterElement.Get("BG").isPlaying);
+		Assert.False(robin.tryAgainBtn.activeSelf);
+
+		bool fell = false;
+		int apples = 0;
+		while (apples < 2)
+		{
+			RunUntil(() => coming() != null, 12);
+			Transform item = coming();
+			if (item.name.StartsWith("rock") && !fell)
+			{
+				// Untapped, the rock fells Robin: the fall, then getting up, with the road cleared meanwhile.
+				RunUntil(() => RegisterElement.Get("Fall").isPlaying, 1);
+				Assert.False(item.gameObject.activeSelf);
+				Assert.False(RegisterElement.Get("BG").isPlaying);
+				RunUntil(() => RegisterElement.Get("StandToRun").isPlaying, 1);
+				RunUntil(() => RegisterElement.Get("BG").isPlaying, 1);
+				fell = true;
+				continue;
+			}
+			if (item.name.StartsWith("rock")) EngineHost.Click(Screen(Vector3.zero));
+			else apples++;
+			RunUntil(() => item.position.x < -1.5f, 2);
+			Assert.False(RegisterElement.Get("Fall").isPlaying);
+			Assert.Equal(apples, robin.passedDisp.dispValue);
+		}
+		Assert.True(fell);
+		RunUntil(() => robin.tryAgainBtn.activeSelf, 1.5f);
+		Assert.True(RegisterElement.Get("Powerup").isPlaying);
+		Assert.False(RegisterElement.Get("BG").isPlaying);
+	}
 }
