@@ -4,6 +4,7 @@ using System.Linq;
 using CleanRouteGame;
 using GameBasics;
 using RunAndJump = RunAndJumpGame;
+using TMPro;
 using UniRx;
 using UnityEngine;
 using Xunit;
@@ -324,5 +325,121 @@ public class Games4Tests : EngineTest
 		RunUntil(() => robin.tryAgainBtn.activeSelf, 1.5f);
 		Assert.True(RegisterElement.Get("Powerup").isPlaying);
 		Assert.False(RegisterElement.Get("BG").isPlaying);
+	}
+
+	// ---- Flappy ----
+
+	/// <summary>A scene loaded in play mode: the objects are made as the saved scene holds them, then woken.</summary>
+	static void Scene(Action build)
+	{
+		EngineHost.ThrowExceptions = true;
+		EngineHost.EditMode = true;
+		build();
+		EngineHost.EditMode = false;
+		EngineHost.Step();
+	}
+
+	/// <summary>A hidden pool template: a wide trigger that tweens across to x = -10 in 8 seconds.</summary>
+	static pool.spawnType Obstacle(string name, float y, float height, pool.SpawnPool spawnPool)
+	{
+		GameObject go = new GameObject(name);
+		go.transform.localScale = new Vector3(3, height, 1);
+		go.AddComponent<BoxCollider2D>().isTrigger = true;
+		MoveObjectToTarget move = go.AddComponent<MoveObjectToTarget>();
+		move.timeToTake = 8;
+		move.pool = spawnPool;
+		move.target = At(name + "Target", -10, y);
+		go.SetActive(false);
+		return new pool.spawnType { Name = name, sType = go.transform };
+	}
+
+	/// <summary>The character at the origin over the ground (top at y = -4.5); birds fly in at y = 3.5
+	/// (bottom 2.5) and cacti come along the ground (top -1.5), from x = 10.</summary>
+	static FlappyController Flappy()
+	{
+		FlappyController c = null;
+		Scene(() =>
+		{
+			MainCamera();
+			new GameObject("clock").AddComponent<GameBasics.TimePulse>();
+			GameObject ground = new GameObject("Ground");
+			ground.transform.position = new Vector3(0, -5, 0);
+			ground.transform.localScale = new Vector3(40, 1, 1);
+			ground.AddComponent<BoxCollider2D>();
+			var spawnPool = new GameObject("Pool").AddComponent<pool.SpawnPool>();
+			spawnPool.types = new List<pool.spawnType> { Obstacle("bird", 3.5f, 2, spawnPool), Obstacle("cactus", -3, 3, spawnPool) };
+			c = new GameObject("Flappy").AddComponent<FlappyController>();
+			c.pool = spawnPool;
+			c.air = new List<string> { "bird" };
+			c.ground = new List<string> { "cactus" };
+			c.airSpawn = At("airSpawn", 10, 3.5f);
+			c.groundSpawn = At("groundSpawn", 10, -3);
+			c.spawnDelay = 1.5f;
+			c.restTime = 0.5f;
+			c.riseTime = 1;
+			foreach (var f in typeof(FlappyController).GetFields().Where(f => f.FieldType == typeof(Sequence)))
+				f.SetValue(c, Seq(f.Name, 6));
+			c.scoreText = new GameObject("score").AddComponent<TextMeshPro>();
+			GameObject body = new GameObject("Character");
+			body.AddComponent<Rigidbody2D>();
+			body.AddComponent<BoxCollider2D>();
+			c.character = body.AddComponent<FlappyCaracter>();
+			c.character.control = c;
+			c.character.forceUp = 250;
+			foreach (var f in typeof(FlappyCaracter).GetFields().Where(f => f.FieldType == typeof(Sequence)))
+				f.SetValue(c.character, Seq(f.Name, 6));
+		});
+		return c;
+	}
+
+	static void Tap() { EngineHost.Click(new Vector3(5, 5, 0)); }
+
+	/// <summary>Plays for a while, tapping whenever the character sinks below y = 0, until done.</summary>
+	static void Hover(FlappyController c, Func<bool> done, float maxSeconds)
+	{
+		Rigidbody2D body = c.character.GetComponent<Rigidbody2D>();
+		float end = Time.time + maxSeconds;
+		while (!done() && Time.time < end)
+		{
+			if (body.position.y < 0 && body.velocity.y <= 0) Tap();
+			else EngineHost.Step();
+			Assert.IsType<FlappyController.Round>(c.state.State);
+		}
+		Assert.True(done());
+	}
+
+	[Fact]
+	public void FlappyTapsKeepItFlyingPastThePoolsObstaclesAndAHitDiesThenResets()
+	{
+		FlappyController c = Flappy();
+		Assert.IsType<FlappyController.GamePreStart>(c.state.State);
+		Assert.True(c.preRoundStart.IsPlaying);
+		Tap();
+		Assert.IsType<FlappyController.Round>(c.state.State);
+
+		// Birds and cacti fly past until the first is back in the pool; the distance counts up meanwhile.
+		pool.spawnType bird = c.pool.types[0], cactus = c.pool.types[1];
+		Hover(c, () => bird.inactive.Count + cactus.inactive.Count > 0, 12);
+		Assert.True(int.Parse(c.scoreText.text.Replace("  M", "")) >= 18);
+
+		// The player stops tapping as a cactus comes under the character: it falls into it and dies.
+		Hover(c, () => cactus.active.Any(t => t.gameObject.activeSelf && t.position.x > 1 && t.position.x < 2), 4);
+		Transform hit = cactus.active.First(t => t.gameObject.activeSelf && t.position.x > 1 && t.position.x < 2);
+		RunUntil(() => c.state.State is FlappyController.Die, 1.5f);
+		Assert.False(c.character.inContronl);
+		Vector3 stopped = hit.position;
+		RunUntil(() => c.state.State is FlappyController.RoundReset, 1.5f);
+		Assert.True(c.die.IsPlaying);
+		Assert.Equal(stopped, hit.position);
+
+		// It climbs back to the start, and a tap starts a new round from 0 with the obstacles cleared.
+		RunUntil(() => c.character.transform.position == Vector3.zero, 2);
+		EngineHost.RunFor(0.2f);
+		Tap();
+		Assert.IsType<FlappyController.Round>(c.state.State);
+		Assert.False(hit.gameObject.activeSelf);
+		Assert.True(c.roundStart.IsPlaying);
+		EngineHost.RunFor(0.6f);
+		Assert.Equal("0  M", c.scoreText.text);
 	}
 }
