@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using CleanRouteGame;
+using alnerel;
 using GameBasics;
 using RunAndJump = RunAndJumpGame;
 using TMPro;
@@ -441,5 +442,122 @@ public class Games4Tests : EngineTest
 		Assert.True(c.roundStart.IsPlaying);
 		EngineHost.RunFor(0.6f);
 		Assert.Equal("0  M", c.scoreText.text);
+	}
+
+	// ---- Maze and lamp ----
+
+	static T Solid<T>(string name, float x, float y, Transform parent = null) where T : Component
+	{
+		GameObject go = new GameObject(name);
+		go.transform.position = new Vector3(x, y, 0);
+		go.transform.SetParent(parent, true);
+		go.AddComponent<BoxCollider2D>();
+		return go.AddComponent<T>();
+	}
+
+	/// <summary>The player walks by clicks from (-4, 0) and faces its way through FourPointShift's four
+	/// children. A ghost stands above it, a rock up ahead, the key below, and the door's two leaves close
+	/// the way to the lamp at (4, 0).</summary>
+	class MazeScene { public LaberinthManager maze; public WalkToMouseOnly player; public FourPointShift shift; public Obstacle ghost, rock; public Item key; public OpenDoor door; public GetLamp lamp; }
+
+	static MazeScene Maze()
+	{
+		var s = new MazeScene();
+		Scene(() =>
+		{
+			MainCamera();
+			new GameObject("clock").AddComponent<TimePulse>();
+			s.maze = new GameObject("Maze").AddComponent<LaberinthManager>();
+			GameObject player = new GameObject("Aladin");
+			player.tag = "Player";
+			player.transform.position = new Vector3(-4, 0, 0);
+			player.AddComponent<Rigidbody2D>().gravityScale = 0;
+			player.AddComponent<BoxCollider2D>().size = new Vector2(0.8f, 0.8f);
+			s.player = s.maze.player = player.AddComponent<WalkToMouseOnly>();
+			s.player.walkSpeed = 4;
+			s.shift = player.AddComponent<FourPointShift>();
+			s.shift.mover = s.player;
+			s.shift.upE = AE("up", 6); s.shift.downE = AE("down", 6); s.shift.leftE = AE("left", 6); s.shift.rightE = AE("right", 6);
+			foreach (Element e in new[] { s.shift.upE, s.shift.downE, s.shift.leftE, s.shift.rightE }) e.transform.SetParent(player.transform, false);
+
+			s.ghost = Solid<Obstacle>("ghost", -4, 3, s.maze.transform);
+			s.ghost.tag = "Enemy";
+			s.ghost.type = ObstacleType.StartOver;
+			s.ghost.animSeq = Seq("ghostAnim", 6);
+			s.ghost.gameObject.AddComponent<Rigidbody2D>().gravityScale = 0;
+			s.ghost.gameObject.AddComponent<Ghost>();
+			s.rock = Solid<Obstacle>("rock", -1, 2, s.maze.transform);
+			s.rock.type = ObstacleType.Rock;
+			s.rock.animSeq = Seq("rockAnim", 6);
+
+			PickupInventory inventory = new GameObject("Inventory").AddComponent<PickupInventory>();
+			s.key = Solid<Item>("key", -1, -2);
+			s.key.GetComponent<BoxCollider2D>().isTrigger = true;
+			s.key.gameObject.AddComponent<MeshRenderer>();
+			s.key.inventory = inventory;
+			s.key.type = Item.ItemType.key;
+			s.key.particles = new GameObject("sparkle").AddComponent<ParticleSystem>();
+			s.key.particles.gameObject.SetActive(false);
+			s.door = new GameObject("Door").AddComponent<OpenDoor>();
+			s.door.inventory = inventory;
+			s.door.oneS = Solid<Transform>("leafOne", 2, 0.5f).gameObject;
+			s.door.twoS = Solid<Transform>("leafTwo", 2, -0.5f).gameObject;
+			s.door.oneT = At("leafOneOpen", 2, 2.5f).gameObject;
+			s.door.twoT = At("leafTwoOpen", 2, -2.5f).gameObject;
+
+			s.lamp = Solid<GetLamp>("lamp", 4, 0);
+			s.lamp.GetComponent<BoxCollider2D>().isTrigger = true;
+			s.lamp.victAni = new GameObject("victory");
+			s.lamp.victAni.SetActive(false);
+			s.lamp.victSeq = Seq("victorySeq", 6);
+			s.lamp.aladin = player;
+			s.lamp.ghosts = new List<GameObject> { s.ghost.gameObject };
+		});
+		return s;
+	}
+
+	/// <summary>Clicks a point and lets the player walk until it stands still.</summary>
+	static void WalkTo(MazeScene s, Vector3 point)
+	{
+		EngineHost.ClickWorld(point);
+		Vector3 last;
+		do { last = s.player.transform.position; EngineHost.RunFor(0.1f); } while (s.player.transform.position != last);
+	}
+
+	[Fact]
+	public void MazeTheKeyOpensTheDoorToTheLampWhileTheGhostAndTheRockSendThePlayerBack()
+	{
+		MazeScene s = Maze();
+		Transform player = s.player.transform;
+
+		// Up into the ghost: back to the start.
+		EngineHost.ClickWorld(new Vector3(-4, 4, 0));
+		EngineHost.Frames(3);
+		Assert.True(s.shift.upE.gameObject.activeSelf);
+		RunUntil(() => s.ghost.animSeq.IsPlaying, 2);
+		Assert.Equal(new Vector3(-4, 0, 0), player.position);
+
+		// Towards the lamp: the closed door stops the walk.
+		WalkTo(s, s.lamp.transform.position);
+		Assert.True(s.shift.rightE.gameObject.activeSelf && !s.shift.upE.gameObject.activeSelf);
+		Assert.InRange(player.position.x, 0.5f, 1.2f);
+		Assert.False(s.lamp.victAni.activeSelf);
+
+		// Into the rock: it backs the player up the way it came.
+		EngineHost.ClickWorld(s.rock.transform.position);
+		RunUntil(() => s.rock.animSeq.IsPlaying, 2);
+		Assert.True(Vector3.Distance(player.position, s.rock.transform.position) > 1.5f);
+
+		// The key is picked up on the way past and opens the door; then the way to the lamp is free.
+		WalkTo(s, s.key.transform.position);
+		Assert.True(s.key.particles.gameObject.activeSelf);
+		Assert.False(s.key.GetComponent<BoxCollider2D>().enabled);
+		Assert.True(s.door.inState);
+		EngineHost.RunFor(2);
+		WalkTo(s, s.lamp.transform.position);
+		Assert.True(s.lamp.victAni.activeSelf);
+		Assert.True(s.lamp.victSeq.IsPlaying);
+		Assert.False(player.gameObject.activeSelf);
+		Assert.False(s.ghost.gameObject.activeSelf);
 	}
 }
