@@ -560,4 +560,97 @@ public class Games4Tests : EngineTest
 		Assert.False(player.gameObject.activeSelf);
 		Assert.False(s.ghost.gameObject.activeSelf);
 	}
+
+	static Item Pickup(string name, float x, Item.ItemType type, PickupInventory inventory)
+	{
+		Item item = Solid<Item>(name, x, 0);
+		item.GetComponent<BoxCollider2D>().isTrigger = true;
+		item.gameObject.AddComponent<MeshRenderer>();
+		item.inventory = inventory;
+		item.type = type;
+		item.particles = new GameObject(name + "Sparkle").AddComponent<ParticleSystem>();
+		return item;
+	}
+
+	[Fact]
+	public void TeleportMazeAFireballSendsThePlayerToTheLevelStartAndResetsTheLevel()
+	{
+		// A fresh run of the game: the level reset stream is static.
+		PickupInventory.resetLvl = new Subject<Unit>();
+		Transform wiz = null;
+		Item key = null, scroll = null;
+		OpenDoor door = null;
+		zalraria.SpawnFireball spawner = null;
+		Scene(() =>
+		{
+			MainCamera();
+			new GameObject("clock").AddComponent<TimePulse>();
+			var path = new GameObject("CameraPath").AddComponent<camera.CameraPath>();
+			path.path.Add(new camera.CameraNode { id = "level1", pos = At("level1", 0, 0) });
+			// The player walks by the arrow keys' axis; touching an enemy takes it back to where it started.
+			GameObject player = new GameObject("Wiz");
+			wiz = player.transform;
+			player.tag = "Player";
+			wiz.position = new Vector3(-5, 0, 0);
+			player.AddComponent<Rigidbody2D>().gravityScale = 0;
+			player.AddComponent<CircleCollider2D>().radius = 0.4f;
+			KBMove kb = player.AddComponent<KBMove>();
+			kb.rotationSpeed = 2;
+			FourPointShift shift = player.AddComponent<FourPointShift>();
+			shift.kbMove = kb;
+			shift.upE = AE("up", 6); shift.downE = AE("down", 6); shift.leftE = AE("left", 6); shift.rightE = AE("right", 6);
+			foreach (Element e in new[] { shift.upE, shift.downE, shift.leftE, shift.rightE }) e.transform.SetParent(wiz, false);
+			player.AddComponent<SenseContact>();
+			SenseContactOnPlayer onPlayer = player.AddComponent<SenseContactOnPlayer>();
+			onPlayer.path = path;
+			onPlayer.anim = new GameObject("wizSprite");
+			onPlayer.anim.transform.SetParent(wiz, false);
+			onPlayer.effect = AE("teleport", 6);
+			onPlayer.effGeo = new GameObject("teleportFx").transform;
+
+			PickupInventory inventory = new GameObject("Inventory").AddComponent<PickupInventory>();
+			key = Pickup("key", -3.5f, Item.ItemType.key, inventory);
+			scroll = Pickup("scroll", -2, Item.ItemType.spawn, inventory);
+			door = new GameObject("Door").AddComponent<OpenDoor>();
+			door.inventory = inventory;
+			door.oneS = At("leafOne", 4, 0.5f).gameObject;
+			door.twoS = At("leafTwo", 4, -0.5f).gameObject;
+			door.oneT = At("leafOneOpen", 4, 2.5f).gameObject;
+			door.twoT = At("leafTwoOpen", 4, -2.5f).gameObject;
+			// The scroll calls a fireball at x = 1 once its appear animation has run.
+			spawner = new GameObject("FireballSpawner").AddComponent<zalraria.SpawnFireball>();
+			spawner.transform.position = new Vector3(1, 0, 0);
+			spawner.inventory = inventory;
+			spawner.bombAppearDelay = 0.5f;
+			spawner.anim = new GameObject("appear").AddComponent<tk2dSpriteAnimator>();
+			spawner.anim.DefaultClip.frameCount = 6;
+			spawner.anim.gameObject.SetActive(false);
+			spawner.partcle = new GameObject("fireballDie").AddComponent<ParticleSystem>();
+			GameObject fireball = new GameObject("Fireball");
+			fireball.tag = "Enemy";
+			fireball.AddComponent<Rigidbody2D>().isKinematic = true;
+			fireball.AddComponent<CircleCollider2D>().isTrigger = true;
+			spawner.fireBall = EngineHost.MakePrefab(fireball);
+		});
+
+		EngineHost.SetAxis("Horizontal", 1);
+		RunUntil(() => !scroll.GetComponent<BoxCollider2D>().enabled, 2);
+		Assert.False(key.GetComponent<BoxCollider2D>().enabled);
+		Assert.True(door.inState);
+		RunUntil(() => spawner.transform.childCount > 0, 1);
+		Assert.True(wiz.position.x < 0);
+
+		// The player walks on into the fireball.
+		RunUntil(() => wiz.position.x < -4.9f, 2);
+		EngineHost.SetAxis("Horizontal", 0);
+		Assert.Equal(new Vector3(-5, 0, 0), wiz.position);
+		Assert.False(wiz.GetComponent<KBMove>().enabled);
+		Assert.True(key.GetComponent<BoxCollider2D>().enabled && key.GetComponent<MeshRenderer>().enabled);
+		Assert.True(scroll.GetComponent<BoxCollider2D>().enabled);
+		Assert.False(door.inState);
+		EngineHost.Step();
+		Assert.Equal(0, spawner.transform.childCount);
+		Assert.True(spawner.partcle.gameObject.activeSelf);
+		RunUntil(() => wiz.GetComponent<KBMove>().enabled, 1.5f);
+	}
 }
