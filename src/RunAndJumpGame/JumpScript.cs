@@ -179,6 +179,7 @@ namespace RunAndJumpGame {
 			if (inFirstStageOfJumping == false) {
 				owner.state.ChangeState(new FallingState());
 			} else {
+				// High in the first stage, the item passes under the runner: it is cleared.
 				RunAndJumpGameManager.instance.Score++;
 			}
 		}
@@ -207,8 +208,8 @@ namespace RunAndJumpGame {
 
 			timer = manager.fallTimeInSeconds;
 
-			// Any collision resets the score to zero, so the win needs scoreToWin points without
-			// being hit.
+			// A hit that fells the runner resets the score to zero, so the win needs scoreToWin
+			// points without being hit.
 			manager.Score = 0;
 		}
 
