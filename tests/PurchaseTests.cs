@@ -1,12 +1,17 @@
 using System;
+using System.Collections.Generic;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
 using System.Threading;
 using CatlikeCoding.TextBox;
 using dynprice;
-using localizationtable;
+using assetControl;
 using boots;
+using localizationtable;
+using Soomla.Store;
+using Soomla.Store.MyAssets;
+using uFrame.Kernel;
 using UniRx;
 using UnityEngine;
 using UnityEngine.UI;
@@ -15,8 +20,15 @@ using Object = UnityEngine.Object;
 
 public class PurchaseTests : EngineTest
 {
+	readonly CompositeDisposable watches = new CompositeDisposable();
+
 	// ProjectSettings keeps its loaded instance in a static: dropping it makes the next test load a fresh one.
-	public override void Dispose() { Object.DestroyImmediate(ProjectSettings.Instance); base.Dispose(); }
+	public override void Dispose()
+	{
+		watches.Dispose();
+		Object.DestroyImmediate(ProjectSettings.Instance);
+		base.Dispose();
+	}
 
 	/// <summary>The popup canvas as the first scene has it: the purchase handler and PopUpManager with its four
 	/// popups (each with a DisablePanel), the main menu's raycaster and the blocker.</summary>
@@ -100,6 +112,157 @@ public class PurchaseTests : EngineTest
 		Assert.False(p.Blocker.activeSelf);
 		Assert.True(p.MainMenu.enabled);
 		Assert.Equal(1, pageStarts);
+	}
+
+	/// <summary>The first scene with a book of pages "Title", "Page1" and the paid "Paid": the kernel, the menu canvas
+	/// with the page tiles and a buy button, the page loader, the store handler with its test GUI, and the popups
+	/// with their buttons (No thanks in the purchase popup, Okay in the success popup).</summary>
+	class Book
+	{
+		public Popups P;
+		public SceneSelectScreen Select;
+		public Button PaidTile, NoThanks, Okay;
+		public GameObject BuyButton;
+		public readonly List<string> Started = new List<string>();
+		public int PaidViews, FullVersionEvents;
+		public string Viewing { get { return Select.SceneSelectScreen.ViewingPage; } }
+		public Sprite PaidTileLock { get { return PaidTile.transform.Find("grayPanel").GetComponent<Image>().sprite; } }
+	}
+
+	Book BuildBook()
+	{
+		PackageSettings.Instance.bundleServerUrl = "http://127.0.0.1:9/";
+		PlayerPrefs.SetInt("HasShownTrans", 1);
+		var b = new Book();
+		GameObject kernel = new GameObject("uFrameKernel");
+		kernel.AddComponent<uFrameKernel>();
+		Child<MenuGraphLoader>(kernel.transform, "MenuGraphLoader");
+
+		GameObject canvas = new GameObject("Canvas");
+		canvas.AddComponent<Canvas>();
+		canvas.AddComponent<GraphicRaycaster>();
+		canvas.AddComponent<UIRootView>();
+		Child<MenuScreenView>(canvas.transform, "MainButtons")._Name = "MainButtons";
+		b.BuyButton = Child<Button>(canvas.transform, "BuyFullVersion").gameObject;
+		b.BuyButton.AddComponent<DisableButtonOnFullVersion>();
+		TransitonTiles tiles = Child<TransitonTiles>(canvas.transform, "Tiles");
+		foreach (string name in new[] { "Title", "Page1", "Paid" })
+		{
+			Button tile = Child<Button>(tiles.transform, name + "Tile");
+			tile.gameObject.AddComponent<Image>().sprite = Resources.Load<Sprite>("Thumbs/" + name);
+			tile.gameObject.AddComponent<TransitionTilesView>()._IsForPurchase = name == "Paid";
+			if (name == "Paid") b.PaidTile = tile;
+			GameObject page = new GameObject(name);
+			new GameObject("Art").transform.SetParent(page.transform);
+			EngineHost.RegisterAsset("Pages/" + name, page);
+		}
+		tiles.FindTiles();
+		b.Select = Child<SceneSelectScreen>(canvas.transform, "SceneSelectScreen");
+		b.Select._Identifier = b.Select._Name = "SceneSelectScreen";
+		b.Select._PrefabFolderName = "Pages/";
+		b.Select.tileList = tiles;
+
+		b.P = BuildPopups(p =>
+		{
+			GameObject book = p.Manager.gameObject;
+			PageLoader loader = book.AddComponent<PageLoader>();
+			loader._Identifier = "SceneSelectScreen";
+			loader.buttonBar = new List<GameObject>();
+			GameObject turn = new GameObject("PageTurn");
+			turn.SetActive(false);
+			loader.pageTurnAnim = turn.AddComponent<RotatePage>();
+			book.AddComponent<AssetController>().tiles = tiles;
+			b.NoThanks = PressButton<NoThanksButton>(p.Purchase, "NoThanks", n => { n.sceneSelect = b.Select; n.popUpToClose = p.Purchase; return n.OnButtonPress; });
+			b.Okay = PressButton<OkayButton>(p.Success, "Okay", o => o.OnButtonPress);
+		});
+		new GameObject("StoreTestGUI").AddComponent<MySoomlaTestGUI>();
+
+		PageEvents.instance.pageStart.Subscribe(_ => b.Started.Add(b.Viewing)).AddTo(watches);
+		PageEvents.instance.viewingPaidPage.Subscribe(_ => b.PaidViews++).AddTo(watches);
+		Events.EventDelegate<FullVersionPurchasedEvent> bought = e => b.FullVersionEvents++;
+		Events.instance.AddListener(bought);
+		watches.Add(Disposable.Create(() => Events.instance.RemoveListener(bought)));
+		EngineHost.RunFor(3f);
+		return b;
+	}
+
+	[Fact]
+	public void ABuyWithTheStoreAnsweringUnpaidLeavesPaidPagesLocked()
+	{
+		Book b = BuildBook();
+		Assert.Equal(new[] { "Title" }, b.Started);
+		Assert.Contains("Button: Buy Full Version", EngineHost.GUIDrawn);
+
+		EngineHost.PressGUIButton("Buy Full Version");
+		EngineHost.Step();
+		Assert.Equal(new[] { MyAssets.UPGRADE_FULL_VERSION_ITEM_ID }, SoomlaStore.PendingPurchases);
+		EngineHost.PressGUIButton("Restore Purchase");
+		EngineHost.RunFor(3f);
+		Assert.False(InAppPurchaseHandler.instance.HaveFullVersion);
+		Assert.Contains("Button: Buy Full Version", EngineHost.GUIDrawn);
+		Assert.True(b.BuyButton.activeSelf);
+
+		b.PaidTile.onClick.Invoke();
+		EngineHost.RunFor(3f);
+		Assert.Equal("Paid", b.Viewing);
+		Assert.Equal(1, b.PaidViews);
+		Assert.Equal(new[] { "Title" }, b.Started);
+		Assert.Same(TransitionTilesView.graySprite, b.PaidTileLock);
+		Assert.Equal("Title", PlayerPrefs.GetString("SceneSelect-LastSeen"));
+		Assert.Equal(0, PlayerPrefs.GetInt("HaveFullVersion"));
+		Assert.Equal(0, b.FullVersionEvents);
+	}
+
+	[Fact]
+	public void APurchaseCompletedByTheStoreUnlocksThePaidPages()
+	{
+		Book b = BuildBook();
+		EngineHost.PressGUIButton("Buy Full Version");
+		EngineHost.Step();
+
+		SoomlaStore.TestCompletePurchase(MyAssets.UPGRADE_FULL_VERSION_ITEM_ID);
+		Assert.NotEqual(0, b.FullVersionEvents);
+		Assert.True(Shown(b.P.Success));
+		Assert.True(b.P.Blocker.activeSelf);
+		Assert.Equal(1, PlayerPrefs.GetInt("HaveFullVersion"));
+		Assert.False(b.BuyButton.activeSelf);
+		Assert.Same(TransitionTilesView.frameSprite, b.PaidTileLock);
+		EngineHost.Step();
+		Assert.Equal(new[] { "Label: We have full version" }, EngineHost.GUIDrawn);
+
+		b.Okay.onClick.Invoke();
+		Assert.False(Shown(b.P.Success));
+		Assert.False(b.P.Blocker.activeSelf);
+		// The pages are already on the device, so no download info page comes first.
+		PlayerPrefs.SetInt("isDLed", 1);
+		b.PaidTile.onClick.Invoke();
+		EngineHost.RunFor(3f);
+		Assert.Equal("Paid", b.Viewing);
+		Assert.Equal(0, b.PaidViews);
+		Assert.Equal("Paid", b.Started[b.Started.Count - 1]);
+		Assert.Equal("Paid", PlayerPrefs.GetString("SceneSelect-LastSeen"));
+	}
+
+	[Fact]
+	public void APaidPageOpensThePurchasePopupAfterTwoSecondsAndNoThanksGoesBackToTitle()
+	{
+		Book b = BuildBook();
+		b.PaidTile.onClick.Invoke();
+		while (b.PaidViews == 0) EngineHost.Step();
+		EngineHost.RunFor(1.9f);
+		Assert.False(Shown(b.P.Purchase));
+		Assert.False(b.NoThanks.gameObject.activeInHierarchy);
+		EngineHost.RunFor(0.2f);
+		Assert.True(Shown(b.P.Purchase));
+		Assert.True(b.P.Blocker.activeSelf);
+
+		b.NoThanks.onClick.Invoke();
+		Assert.False(Shown(b.P.Purchase));
+		EngineHost.RunFor(3f);
+		Assert.Equal("Title", b.Viewing);
+		Assert.Equal(new[] { "Title", "Title" }, b.Started);
+		Assert.True(GameObject.Find("Title(Clone)") != null);
+		Assert.Null(GameObject.Find("Paid(Clone)"));
 	}
 
 	/// <summary>Answers GET /app_price/{name} with a price, as the price server does.</summary>
