@@ -30,26 +30,6 @@ public class PurchaseTests : EngineTest
 		base.Dispose();
 	}
 
-	/// <summary>The popup canvas as the first scene has it: the purchase handler and PopUpManager with its four
-	/// popups (each with a DisablePanel), the main menu's raycaster and the blocker.</summary>
-	class Popups
-	{
-		public InAppPurchaseHandler Handler;
-		public PopUpManager Manager;
-		public CanvasGroup Purchase, Success, Transparency, Continue;
-		public GraphicRaycaster MainMenu;
-		public GameObject Blocker;
-	}
-
-	static CanvasGroup Popup(GameObject canvas, string name)
-	{
-		GameObject go = new GameObject(name);
-		go.AddComponent<RectTransform>();
-		go.transform.SetParent(canvas.transform);
-		go.AddComponent<DisablePanel>();
-		return go.AddComponent<CanvasGroup>();
-	}
-
 	static T Child<T>(Component parent, string name) where T : Component
 	{
 		GameObject go = new GameObject(name);
@@ -57,82 +37,43 @@ public class PurchaseTests : EngineTest
 		return go.AddComponent<T>();
 	}
 
-	/// <summary>fill adds what the popups hold (their buttons) before the canvas wakes, as the scene file has it.</summary>
-	static Popups BuildPopups(Action<Popups> fill = null)
+	/// <summary>A popup of PopUpManager: a CanvasGroup whose DisablePanel switches its buttons off while hidden.</summary>
+	static CanvasGroup Popup(GameObject canvas, string name)
 	{
-		var p = new Popups();
-		p.Handler = new GameObject("InAppPurchaseHandler").AddComponent<InAppPurchaseHandler>();
-		GameObject canvas = new GameObject("PopUpCanvas");
-		canvas.SetActive(false);
-		canvas.AddComponent<Canvas>();
-		p.Manager = canvas.AddComponent<PopUpManager>();
-		p.Manager.purchasePopUp = p.Purchase = Popup(canvas, "PurchasePopUp");
-		p.Manager.successfulPurchasePopUp = p.Success = Popup(canvas, "SuccessfulPurchasePopUp");
-		p.Manager.transparencyPopUp = p.Transparency = Popup(canvas, "TransparencyPopUp");
-		p.Manager.continueScreen = p.Continue = Popup(canvas, "ContinueScreen");
-		p.Manager.mainMenu = p.MainMenu = new GameObject("MainMenu").AddComponent<GraphicRaycaster>();
-		p.Manager.popUpMenuBlocker = p.Blocker = new GameObject("PopUpMenuBlocker");
-		if (fill != null) fill(p);
-		canvas.SetActive(true);
-		EngineHost.Step();
-		return p;
+		CanvasGroup popup = Child<RectTransform>(canvas.transform, name).gameObject.AddComponent<CanvasGroup>();
+		popup.gameObject.AddComponent<DisablePanel>();
+		return popup;
 	}
 
-	static Button PressButton<T>(Component popup, string name, Func<T, UnityEngine.Events.UnityAction> press) where T : Component
+	static Button PopupButton<T>(CanvasGroup popup, Func<T, UnityEngine.Events.UnityAction> press) where T : Component
 	{
-		Button button = Child<Button>(popup, name);
+		Button button = Child<Button>(popup, typeof(T).Name);
 		button.onClick.AddListener(press(button.gameObject.AddComponent<T>()));
 		return button;
 	}
 
 	static bool Shown(CanvasGroup popup) { return popup.alpha == 1f && popup.interactable && popup.blocksRaycasts; }
 
-	[Fact]
-	public void TransparencyPopupShowsOnTheFirstLoadWithoutTheFullVersionAndItsOkayButtonClosesIt()
-	{
-		Button okay = null;
-		Popups p = BuildPopups(q => okay = PressButton<TransparencyOkayButton>(q.Transparency, "Okay", b => b.OnButtonPress));
-		Assert.False(okay.gameObject.activeSelf);
-		int pageStarts = 0;
-		IDisposable watch = PageEvents.instance.pageStart.Subscribe(_ => pageStarts++);
-
-		// The page loader announces the first page is up.
-		PageEvents.instance.hideUploading.OnNext(Unit.Default);
-		Assert.True(Shown(p.Transparency));
-		Assert.True(okay.gameObject.activeSelf);
-		Assert.True(p.Blocker.activeSelf);
-		Assert.False(p.MainMenu.enabled);
-		Assert.Equal(1, PlayerPrefs.GetInt("HasShownTrans"));
-		Assert.Equal(0, pageStarts);
-
-		okay.onClick.Invoke();
-		watch.Dispose();
-		Assert.False(Shown(p.Transparency));
-		Assert.False(okay.gameObject.activeSelf);
-		Assert.False(p.Blocker.activeSelf);
-		Assert.True(p.MainMenu.enabled);
-		Assert.Equal(1, pageStarts);
-	}
-
 	/// <summary>The first scene with a book of pages "Title", "Page1" and the paid "Paid": the kernel, the menu canvas
-	/// with the page tiles and a buy button, the page loader, the store handler with its test GUI, and the popups
-	/// with their buttons (No thanks in the purchase popup, Okay in the success popup).</summary>
+	/// with the page tiles and a buy button, the page loader, the store handler with its test GUI, and PopUpManager
+	/// with its popups and their buttons. firstRun leaves the transparency notice unseen.</summary>
 	class Book
 	{
-		public Popups P;
 		public SceneSelectScreen Select;
-		public Button PaidTile, NoThanks, Okay;
-		public GameObject BuyButton;
+		public CanvasGroup Purchase, Success, Transparency;
+		public GraphicRaycaster MainMenu;
+		public GameObject Blocker, BuyButton;
+		public Button PaidTile, NoThanks, Okay, TransparencyOkay;
 		public readonly List<string> Started = new List<string>();
 		public int PaidViews, FullVersionEvents;
 		public string Viewing { get { return Select.SceneSelectScreen.ViewingPage; } }
 		public Sprite PaidTileLock { get { return PaidTile.transform.Find("grayPanel").GetComponent<Image>().sprite; } }
 	}
 
-	Book BuildBook()
+	Book BuildBook(bool firstRun = false)
 	{
 		PackageSettings.Instance.bundleServerUrl = "http://127.0.0.1:9/";
-		PlayerPrefs.SetInt("HasShownTrans", 1);
+		if (!firstRun) PlayerPrefs.SetInt("HasShownTrans", 1);
 		var b = new Book();
 		GameObject kernel = new GameObject("uFrameKernel");
 		kernel.AddComponent<uFrameKernel>();
@@ -140,11 +81,12 @@ public class PurchaseTests : EngineTest
 
 		GameObject canvas = new GameObject("Canvas");
 		canvas.AddComponent<Canvas>();
-		canvas.AddComponent<GraphicRaycaster>();
+		b.MainMenu = canvas.AddComponent<GraphicRaycaster>();
 		canvas.AddComponent<UIRootView>();
 		Child<MenuScreenView>(canvas.transform, "MainButtons")._Name = "MainButtons";
 		b.BuyButton = Child<Button>(canvas.transform, "BuyFullVersion").gameObject;
 		b.BuyButton.AddComponent<DisableButtonOnFullVersion>();
+		b.BuyButton.GetComponent<Button>().onClick.AddListener(b.BuyButton.AddComponent<FBBuy>().Buy);
 		TransitonTiles tiles = Child<TransitonTiles>(canvas.transform, "Tiles");
 		foreach (string name in new[] { "Title", "Page1", "Paid" })
 		{
@@ -162,19 +104,27 @@ public class PurchaseTests : EngineTest
 		b.Select._PrefabFolderName = "Pages/";
 		b.Select.tileList = tiles;
 
-		b.P = BuildPopups(p =>
-		{
-			GameObject book = p.Manager.gameObject;
-			PageLoader loader = book.AddComponent<PageLoader>();
-			loader._Identifier = "SceneSelectScreen";
-			loader.buttonBar = new List<GameObject>();
-			GameObject turn = new GameObject("PageTurn");
-			turn.SetActive(false);
-			loader.pageTurnAnim = turn.AddComponent<RotatePage>();
-			book.AddComponent<AssetController>().tiles = tiles;
-			b.NoThanks = PressButton<NoThanksButton>(p.Purchase, "NoThanks", n => { n.sceneSelect = b.Select; n.popUpToClose = p.Purchase; return n.OnButtonPress; });
-			b.Okay = PressButton<OkayButton>(p.Success, "Okay", o => o.OnButtonPress);
-		});
+		GameObject book = new GameObject("Book");
+		book.SetActive(false);
+		PageLoader loader = book.AddComponent<PageLoader>();
+		loader._Identifier = "SceneSelectScreen";
+		loader.buttonBar = new List<GameObject>();
+		GameObject turn = new GameObject("PageTurn");
+		turn.SetActive(false);
+		loader.pageTurnAnim = turn.AddComponent<RotatePage>();
+		book.AddComponent<AssetController>().tiles = tiles;
+		book.AddComponent<InAppPurchaseHandler>();
+		PopUpManager popups = book.AddComponent<PopUpManager>();
+		popups.purchasePopUp = b.Purchase = Popup(canvas, "PurchasePopUp");
+		popups.successfulPurchasePopUp = b.Success = Popup(canvas, "SuccessfulPurchasePopUp");
+		popups.transparencyPopUp = b.Transparency = Popup(canvas, "TransparencyPopUp");
+		popups.continueScreen = Popup(canvas, "ContinueScreen");
+		popups.mainMenu = b.MainMenu;
+		popups.popUpMenuBlocker = b.Blocker = new GameObject("PopUpMenuBlocker");
+		b.NoThanks = PopupButton<NoThanksButton>(b.Purchase, n => { n.sceneSelect = b.Select; n.popUpToClose = b.Purchase; return n.OnButtonPress; });
+		b.Okay = PopupButton<OkayButton>(b.Success, o => o.OnButtonPress);
+		b.TransparencyOkay = PopupButton<TransparencyOkayButton>(b.Transparency, o => o.OnButtonPress);
+		book.SetActive(true);
 		new GameObject("StoreTestGUI").AddComponent<MySoomlaTestGUI>();
 
 		PageEvents.instance.pageStart.Subscribe(_ => b.Started.Add(b.Viewing)).AddTo(watches);
@@ -184,6 +134,25 @@ public class PurchaseTests : EngineTest
 		watches.Add(Disposable.Create(() => Events.instance.RemoveListener(bought)));
 		EngineHost.RunFor(3f);
 		return b;
+	}
+
+	[Fact]
+	public void TransparencyPopupShowsOnTheFirstLoadWithoutTheFullVersionAndItsOkayButtonClosesIt()
+	{
+		Book b = BuildBook(firstRun: true);
+		Assert.True(Shown(b.Transparency));
+		Assert.True(b.TransparencyOkay.gameObject.activeInHierarchy);
+		Assert.True(b.Blocker.activeSelf);
+		Assert.False(b.MainMenu.enabled);
+		Assert.Equal(1, PlayerPrefs.GetInt("HasShownTrans"));
+		Assert.Empty(b.Started);
+
+		b.TransparencyOkay.onClick.Invoke();
+		Assert.False(Shown(b.Transparency));
+		Assert.False(b.TransparencyOkay.gameObject.activeInHierarchy);
+		Assert.False(b.Blocker.activeSelf);
+		Assert.True(b.MainMenu.enabled);
+		Assert.Equal(new[] { "Title" }, b.Started);
 	}
 
 	[Fact]
@@ -197,6 +166,9 @@ public class PurchaseTests : EngineTest
 		EngineHost.Step();
 		Assert.Equal(new[] { MyAssets.UPGRADE_FULL_VERSION_ITEM_ID }, SoomlaStore.PendingPurchases);
 		EngineHost.PressGUIButton("Restore Purchase");
+		// The web build's buy button asks the page around it to take the payment; nobody answers.
+		b.BuyButton.GetComponent<Button>().onClick.Invoke();
+		Assert.Equal(new[] { "purchaseApp" }, EngineHost.ExternalCalls);
 		EngineHost.RunFor(3f);
 		Assert.False(InAppPurchaseHandler.instance.HaveFullVersion);
 		Assert.Contains("Button: Buy Full Version", EngineHost.GUIDrawn);
@@ -222,8 +194,8 @@ public class PurchaseTests : EngineTest
 
 		SoomlaStore.TestCompletePurchase(MyAssets.UPGRADE_FULL_VERSION_ITEM_ID);
 		Assert.NotEqual(0, b.FullVersionEvents);
-		Assert.True(Shown(b.P.Success));
-		Assert.True(b.P.Blocker.activeSelf);
+		Assert.True(Shown(b.Success));
+		Assert.True(b.Blocker.activeSelf);
 		Assert.Equal(1, PlayerPrefs.GetInt("HaveFullVersion"));
 		Assert.False(b.BuyButton.activeSelf);
 		Assert.Same(TransitionTilesView.frameSprite, b.PaidTileLock);
@@ -231,8 +203,8 @@ public class PurchaseTests : EngineTest
 		Assert.Equal(new[] { "Label: We have full version" }, EngineHost.GUIDrawn);
 
 		b.Okay.onClick.Invoke();
-		Assert.False(Shown(b.P.Success));
-		Assert.False(b.P.Blocker.activeSelf);
+		Assert.False(Shown(b.Success));
+		Assert.False(b.Blocker.activeSelf);
 		// The pages are already on the device, so no download info page comes first.
 		PlayerPrefs.SetInt("isDLed", 1);
 		b.PaidTile.onClick.Invoke();
@@ -250,14 +222,14 @@ public class PurchaseTests : EngineTest
 		b.PaidTile.onClick.Invoke();
 		while (b.PaidViews == 0) EngineHost.Step();
 		EngineHost.RunFor(1.9f);
-		Assert.False(Shown(b.P.Purchase));
+		Assert.False(Shown(b.Purchase));
 		Assert.False(b.NoThanks.gameObject.activeInHierarchy);
 		EngineHost.RunFor(0.2f);
-		Assert.True(Shown(b.P.Purchase));
-		Assert.True(b.P.Blocker.activeSelf);
+		Assert.True(Shown(b.Purchase));
+		Assert.True(b.Blocker.activeSelf);
 
 		b.NoThanks.onClick.Invoke();
-		Assert.False(Shown(b.P.Purchase));
+		Assert.False(Shown(b.Purchase));
 		EngineHost.RunFor(3f);
 		Assert.Equal("Title", b.Viewing);
 		Assert.Equal(new[] { "Title", "Title" }, b.Started);
