@@ -1,12 +1,17 @@
 using System;
+using System.Collections.Generic;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
 using System.Threading;
 using CatlikeCoding.TextBox;
 using dynprice;
-using localizationtable;
+using assetControl;
 using boots;
+using localizationtable;
+using Soomla.Store;
+using Soomla.Store.MyAssets;
+using uFrame.Kernel;
 using UniRx;
 using UnityEngine;
 using UnityEngine.UI;
@@ -15,27 +20,14 @@ using Object = UnityEngine.Object;
 
 public class PurchaseTests : EngineTest
 {
+	readonly CompositeDisposable watches = new CompositeDisposable();
+
 	// ProjectSettings keeps its loaded instance in a static: dropping it makes the next test load a fresh one.
-	public override void Dispose() { Object.DestroyImmediate(ProjectSettings.Instance); base.Dispose(); }
-
-	/// <summary>The popup canvas as the first scene has it: the purchase handler and PopUpManager with its four
-	/// popups (each with a DisablePanel), the main menu's raycaster and the blocker.</summary>
-	class Popups
+	public override void Dispose()
 	{
-		public InAppPurchaseHandler Handler;
-		public PopUpManager Manager;
-		public CanvasGroup Purchase, Success, Transparency, Continue;
-		public GraphicRaycaster MainMenu;
-		public GameObject Blocker;
-	}
-
-	static CanvasGroup Popup(GameObject canvas, string name)
-	{
-		GameObject go = new GameObject(name);
-		go.AddComponent<RectTransform>();
-		go.transform.SetParent(canvas.transform);
-		go.AddComponent<DisablePanel>();
-		return go.AddComponent<CanvasGroup>();
+		watches.Dispose();
+		Object.DestroyImmediate(ProjectSettings.Instance);
+		base.Dispose();
 	}
 
 	static T Child<T>(Component parent, string name) where T : Component
@@ -45,61 +37,204 @@ public class PurchaseTests : EngineTest
 		return go.AddComponent<T>();
 	}
 
-	/// <summary>fill adds what the popups hold (their buttons) before the canvas wakes, as the scene file has it.</summary>
-	static Popups BuildPopups(Action<Popups> fill = null)
+	/// <summary>A popup of PopUpManager: a CanvasGroup whose DisablePanel switches its buttons off while hidden.</summary>
+	static CanvasGroup Popup(GameObject canvas, string name)
 	{
-		var p = new Popups();
-		p.Handler = new GameObject("InAppPurchaseHandler").AddComponent<InAppPurchaseHandler>();
-		GameObject canvas = new GameObject("PopUpCanvas");
-		canvas.SetActive(false);
-		canvas.AddComponent<Canvas>();
-		p.Manager = canvas.AddComponent<PopUpManager>();
-		p.Manager.purchasePopUp = p.Purchase = Popup(canvas, "PurchasePopUp");
-		p.Manager.successfulPurchasePopUp = p.Success = Popup(canvas, "SuccessfulPurchasePopUp");
-		p.Manager.transparencyPopUp = p.Transparency = Popup(canvas, "TransparencyPopUp");
-		p.Manager.continueScreen = p.Continue = Popup(canvas, "ContinueScreen");
-		p.Manager.mainMenu = p.MainMenu = new GameObject("MainMenu").AddComponent<GraphicRaycaster>();
-		p.Manager.popUpMenuBlocker = p.Blocker = new GameObject("PopUpMenuBlocker");
-		if (fill != null) fill(p);
-		canvas.SetActive(true);
-		EngineHost.Step();
-		return p;
+		CanvasGroup popup = Child<RectTransform>(canvas.transform, name).gameObject.AddComponent<CanvasGroup>();
+		popup.gameObject.AddComponent<DisablePanel>();
+		return popup;
 	}
 
-	static Button PressButton<T>(Component popup, string name, Func<T, UnityEngine.Events.UnityAction> press) where T : Component
+	static Button PopupButton<T>(CanvasGroup popup, Func<T, UnityEngine.Events.UnityAction> press) where T : Component
 	{
-		Button button = Child<Button>(popup, name);
+		Button button = Child<Button>(popup, typeof(T).Name);
 		button.onClick.AddListener(press(button.gameObject.AddComponent<T>()));
 		return button;
 	}
 
 	static bool Shown(CanvasGroup popup) { return popup.alpha == 1f && popup.interactable && popup.blocksRaycasts; }
 
+	/// <summary>The first scene with a book of pages "Title", "Page1" and the paid "Paid": the kernel, the menu canvas
+	/// with the page tiles and a buy button, the page loader, the store handler with its test GUI, and PopUpManager
+	/// with its popups and their buttons. firstRun leaves the transparency notice unseen.</summary>
+	class Book
+	{
+		public SceneSelectScreen Select;
+		public CanvasGroup Purchase, Success, Transparency;
+		public GraphicRaycaster MainMenu;
+		public GameObject Blocker, BuyButton;
+		public Button PaidTile, NoThanks, Okay, TransparencyOkay;
+		public readonly List<string> Started = new List<string>();
+		public int PaidViews, FullVersionEvents;
+		public string Viewing { get { return Select.SceneSelectScreen.ViewingPage; } }
+		public Sprite PaidTileLock { get { return PaidTile.transform.Find("grayPanel").GetComponent<Image>().sprite; } }
+	}
+
+	Book BuildBook(bool firstRun = false)
+	{
+		PackageSettings.Instance.bundleServerUrl = "http://127.0.0.1:9/";
+		if (!firstRun) PlayerPrefs.SetInt("HasShownTrans", 1);
+		var b = new Book();
+		GameObject kernel = new GameObject("uFrameKernel");
+		kernel.AddComponent<uFrameKernel>();
+		Child<MenuGraphLoader>(kernel.transform, "MenuGraphLoader");
+
+		GameObject canvas = new GameObject("Canvas");
+		canvas.AddComponent<Canvas>();
+		b.MainMenu = canvas.AddComponent<GraphicRaycaster>();
+		canvas.AddComponent<UIRootView>();
+		Child<MenuScreenView>(canvas.transform, "MainButtons")._Name = "MainButtons";
+		b.BuyButton = Child<Button>(canvas.transform, "BuyFullVersion").gameObject;
+		b.BuyButton.AddComponent<DisableButtonOnFullVersion>();
+		b.BuyButton.GetComponent<Button>().onClick.AddListener(b.BuyButton.AddComponent<FBBuy>().Buy);
+		TransitonTiles tiles = Child<TransitonTiles>(canvas.transform, "Tiles");
+		foreach (string name in new[] { "Title", "Page1", "Paid" })
+		{
+			Button tile = Child<Button>(tiles.transform, name + "Tile");
+			tile.gameObject.AddComponent<Image>().sprite = Resources.Load<Sprite>("Thumbs/" + name);
+			tile.gameObject.AddComponent<TransitionTilesView>()._IsForPurchase = name == "Paid";
+			if (name == "Paid") b.PaidTile = tile;
+			GameObject page = new GameObject(name);
+			new GameObject("Art").transform.SetParent(page.transform);
+			EngineHost.RegisterAsset("Pages/" + name, page);
+		}
+		tiles.FindTiles();
+		b.Select = Child<SceneSelectScreen>(canvas.transform, "SceneSelectScreen");
+		b.Select._Identifier = b.Select._Name = "SceneSelectScreen";
+		b.Select._PrefabFolderName = "Pages/";
+		b.Select.tileList = tiles;
+
+		GameObject book = new GameObject("Book");
+		book.SetActive(false);
+		PageLoader loader = book.AddComponent<PageLoader>();
+		loader._Identifier = "SceneSelectScreen";
+		loader.buttonBar = new List<GameObject>();
+		GameObject turn = new GameObject("PageTurn");
+		turn.SetActive(false);
+		loader.pageTurnAnim = turn.AddComponent<RotatePage>();
+		book.AddComponent<AssetController>().tiles = tiles;
+		book.AddComponent<InAppPurchaseHandler>();
+		PopUpManager popups = book.AddComponent<PopUpManager>();
+		popups.purchasePopUp = b.Purchase = Popup(canvas, "PurchasePopUp");
+		popups.successfulPurchasePopUp = b.Success = Popup(canvas, "SuccessfulPurchasePopUp");
+		popups.transparencyPopUp = b.Transparency = Popup(canvas, "TransparencyPopUp");
+		popups.continueScreen = Popup(canvas, "ContinueScreen");
+		popups.mainMenu = b.MainMenu;
+		popups.popUpMenuBlocker = b.Blocker = new GameObject("PopUpMenuBlocker");
+		b.NoThanks = PopupButton<NoThanksButton>(b.Purchase, n => { n.sceneSelect = b.Select; n.popUpToClose = b.Purchase; return n.OnButtonPress; });
+		b.Okay = PopupButton<OkayButton>(b.Success, o => o.OnButtonPress);
+		b.TransparencyOkay = PopupButton<TransparencyOkayButton>(b.Transparency, o => o.OnButtonPress);
+		book.SetActive(true);
+		new GameObject("StoreTestGUI").AddComponent<MySoomlaTestGUI>();
+
+		PageEvents.instance.pageStart.Subscribe(_ => b.Started.Add(b.Viewing)).AddTo(watches);
+		PageEvents.instance.viewingPaidPage.Subscribe(_ => b.PaidViews++).AddTo(watches);
+		Events.EventDelegate<FullVersionPurchasedEvent> bought = e => b.FullVersionEvents++;
+		Events.instance.AddListener(bought);
+		watches.Add(Disposable.Create(() => Events.instance.RemoveListener(bought)));
+		EngineHost.RunFor(3f);
+		return b;
+	}
+
 	[Fact]
 	public void TransparencyPopupShowsOnTheFirstLoadWithoutTheFullVersionAndItsOkayButtonClosesIt()
 	{
-		Button okay = null;
-		Popups p = BuildPopups(q => okay = PressButton<TransparencyOkayButton>(q.Transparency, "Okay", b => b.OnButtonPress));
-		Assert.False(okay.gameObject.activeSelf);
-		int pageStarts = 0;
-		IDisposable watch = PageEvents.instance.pageStart.Subscribe(_ => pageStarts++);
-
-		// The page loader announces the first page is up.
-		PageEvents.instance.hideUploading.OnNext(Unit.Default);
-		Assert.True(Shown(p.Transparency));
-		Assert.True(okay.gameObject.activeSelf);
-		Assert.True(p.Blocker.activeSelf);
-		Assert.False(p.MainMenu.enabled);
+		Book b = BuildBook(firstRun: true);
+		Assert.True(Shown(b.Transparency));
+		Assert.True(b.TransparencyOkay.gameObject.activeInHierarchy);
+		Assert.True(b.Blocker.activeSelf);
+		Assert.False(b.MainMenu.enabled);
 		Assert.Equal(1, PlayerPrefs.GetInt("HasShownTrans"));
-		Assert.Equal(0, pageStarts);
+		Assert.Empty(b.Started);
 
-		okay.onClick.Invoke();
-		watch.Dispose();
-		Assert.False(Shown(p.Transparency));
-		Assert.False(okay.gameObject.activeSelf);
-		Assert.False(p.Blocker.activeSelf);
-		Assert.True(p.MainMenu.enabled);
-		Assert.Equal(1, pageStarts);
+		b.TransparencyOkay.onClick.Invoke();
+		Assert.False(Shown(b.Transparency));
+		Assert.False(b.TransparencyOkay.gameObject.activeInHierarchy);
+		Assert.False(b.Blocker.activeSelf);
+		Assert.True(b.MainMenu.enabled);
+		Assert.Equal(new[] { "Title" }, b.Started);
+	}
+
+	[Fact]
+	public void ABuyWithTheStoreAnsweringUnpaidLeavesPaidPagesLocked()
+	{
+		Book b = BuildBook();
+		Assert.Equal(new[] { "Title" }, b.Started);
+		Assert.Contains("Button: Buy Full Version", EngineHost.GUIDrawn);
+
+		EngineHost.PressGUIButton("Buy Full Version");
+		EngineHost.Step();
+		Assert.Equal(new[] { MyAssets.UPGRADE_FULL_VERSION_ITEM_ID }, SoomlaStore.PendingPurchases);
+		EngineHost.PressGUIButton("Restore Purchase");
+		// The web build's buy button asks the page around it to take the payment; nobody answers.
+		b.BuyButton.GetComponent<Button>().onClick.Invoke();
+		Assert.Equal(new[] { "purchaseApp" }, EngineHost.ExternalCalls);
+		EngineHost.RunFor(3f);
+		Assert.False(InAppPurchaseHandler.instance.HaveFullVersion);
+		Assert.Contains("Button: Buy Full Version", EngineHost.GUIDrawn);
+		Assert.True(b.BuyButton.activeSelf);
+
+		b.PaidTile.onClick.Invoke();
+		EngineHost.RunFor(3f);
+		Assert.Equal("Paid", b.Viewing);
+		Assert.Equal(1, b.PaidViews);
+		Assert.Equal(new[] { "Title" }, b.Started);
+		Assert.Same(TransitionTilesView.graySprite, b.PaidTileLock);
+		Assert.Equal("Title", PlayerPrefs.GetString("SceneSelect-LastSeen"));
+		Assert.Equal(0, PlayerPrefs.GetInt("HaveFullVersion"));
+		Assert.Equal(0, b.FullVersionEvents);
+	}
+
+	[Fact]
+	public void APurchaseCompletedByTheStoreUnlocksThePaidPages()
+	{
+		Book b = BuildBook();
+		EngineHost.PressGUIButton("Buy Full Version");
+		EngineHost.Step();
+
+		SoomlaStore.TestCompletePurchase(MyAssets.UPGRADE_FULL_VERSION_ITEM_ID);
+		Assert.NotEqual(0, b.FullVersionEvents);
+		Assert.True(Shown(b.Success));
+		Assert.True(b.Blocker.activeSelf);
+		Assert.Equal(1, PlayerPrefs.GetInt("HaveFullVersion"));
+		Assert.False(b.BuyButton.activeSelf);
+		Assert.Same(TransitionTilesView.frameSprite, b.PaidTileLock);
+		EngineHost.Step();
+		Assert.Equal(new[] { "Label: We have full version" }, EngineHost.GUIDrawn);
+
+		b.Okay.onClick.Invoke();
+		Assert.False(Shown(b.Success));
+		Assert.False(b.Blocker.activeSelf);
+		// The pages are already on the device, so no download info page comes first.
+		PlayerPrefs.SetInt("isDLed", 1);
+		b.PaidTile.onClick.Invoke();
+		EngineHost.RunFor(3f);
+		Assert.Equal("Paid", b.Viewing);
+		Assert.Equal(0, b.PaidViews);
+		Assert.Equal("Paid", b.Started[b.Started.Count - 1]);
+		Assert.Equal("Paid", PlayerPrefs.GetString("SceneSelect-LastSeen"));
+	}
+
+	[Fact]
+	public void APaidPageOpensThePurchasePopupAfterTwoSecondsAndNoThanksGoesBackToTitle()
+	{
+		Book b = BuildBook();
+		b.PaidTile.onClick.Invoke();
+		while (b.PaidViews == 0) EngineHost.Step();
+		EngineHost.RunFor(1.9f);
+		Assert.False(Shown(b.Purchase));
+		Assert.False(b.NoThanks.gameObject.activeInHierarchy);
+		EngineHost.RunFor(0.2f);
+		Assert.True(Shown(b.Purchase));
+		Assert.True(b.Blocker.activeSelf);
+
+		b.NoThanks.onClick.Invoke();
+		Assert.False(Shown(b.Purchase));
+		EngineHost.RunFor(3f);
+		Assert.Equal("Title", b.Viewing);
+		Assert.Equal(new[] { "Title", "Title" }, b.Started);
+		Assert.True(GameObject.Find("Title(Clone)") != null);
+		Assert.Null(GameObject.Find("Paid(Clone)"));
 	}
 
 	/// <summary>Answers GET /app_price/{name} with a price, as the price server does.</summary>
