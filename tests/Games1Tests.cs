@@ -400,7 +400,7 @@ public class Games1Tests : EngineTest
 		manager.matchSequence = Seq("match", 6);
 		manager.mismatchSequence = Seq("mismatch", 6);
 		manager.victorySequence = Seq("victory", 6);
-		ColorPicker red = Clickable<ColorPicker>("red", -3, -3), blue = Clickable<ColorPicker>("blue", 3, -3);
+		ColorMatchGame.ColorPicker red = Clickable<ColorMatchGame.ColorPicker>("red", -3, -3), blue = Clickable<ColorMatchGame.ColorPicker>("blue", 3, -3);
 		ColorSpot roof = Clickable<ColorSpot>("roof", -3, 2), door = Clickable<ColorSpot>("door", 0, 2), sky = Clickable<ColorSpot>("sky", 3, 2);
 		manager.colors.Add(new ColorSet { color = red, spotsUsing = { roof, door } });
 		manager.colors.Add(new ColorSet { color = blue, spotsUsing = { sky } });
