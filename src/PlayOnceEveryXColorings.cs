@@ -2,8 +2,8 @@ using UnityEngine;
 using UniRx;
 
 /// <summary>
-/// Plays seq on the call after idx reaches playOnceEvery; with 10 that is every eleventh colouring,
-/// and everTime plays on every colouring.
+/// Plays seq on every playOnceEvery-th colouring (with 10, the tenth, the twentieth, ...), and
+/// everTime plays on every colouring.
 /// </summary>
 public class PlayOnceEveryXColorings : MonoBehaviour {
 
@@ -38,12 +38,10 @@ public class PlayOnceEveryXColorings : MonoBehaviour {
 	{
 		// Equality test, so lowering playOnceEvery below the current idx at runtime stops seq from
 		// ever playing.
-		if(idx == playOnceEvery)
+		if(++idx == playOnceEvery)
 		{
 			idx = 0;
 			seq.Play();
-		}else{
-			idx++;
 		}
 		print("OO?" + idx);
 		if(everTime != null)
