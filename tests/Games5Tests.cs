@@ -115,4 +115,91 @@ public class Games5Tests : EngineTest
 		gem.AddComponent<Rigidbody2D>();
 		return gem;
 	}
+
+	// ---- Sort garbage ----
+
+	[Fact]
+	public void SortGarbageItemsDroppedOnTheirBinsComeFromTheQueueFiveAtATimeAndTheLastOneWins()
+	{
+		MainCamera();
+		var manager = new GameObject("sort garbage").AddComponent<sortgarbage.SortGarbageManager>();
+		manager.victoryAnim = Seq("victory", 6);
+		manager.gameWinDelay = 0.5f;
+		// As the scene holds it: a placed piece plays a sequence whose element messages the manager once the piece is gone.
+		Sequence thrownIn = Seq("thrown in", 3);
+		SendMessageElement message = new GameObject("refill").AddComponent<SendMessageElement>();
+		message.messageTarget = manager.gameObject;
+		thrownIn.sequenceEvents.Add(new SequenceEvent(message, 0));
+		thrownIn.gameObject.AddComponent<PlaySequenceElement>();
+		thrownIn.gameObject.AddComponent<PlayElementOnPiecePlaced>();
+		Sequence paperLid = Seq("paper lid", 6), plasticLid = Seq("plastic lid", 6);
+		Transform paper = Bin("paper bin", -3, paperLid), plastic = Bin("plastic bin", 3, plasticLid);
+		var items = new List<GameObject>();
+		for (int i = 0; i < 7; i++)
+			items.Add(Garbage("item" + i, -6 + 2 * i, i % 2 == 0 ? paper : plastic, i % 2 == 0 ? paperLid : plasticLid));
+		manager.dragItemList.AddRange(items);
+		EngineHost.Frames(2);
+		Assert.Equal(5, items.Count(g => g.activeSelf));
+
+		// Carried near its bin the item opens the lid; carried away again, the bin plays its closing action.
+		GameObject first = items.First(g => g.activeSelf);
+		Transform bin = first.GetComponent<GameBasics.SnapToSpot>().spot;
+		Sequence lid = first.GetComponent<sortgarbage.OnDistanceBehavior>().OnSnapElement;
+		EngineHost.MouseDown(Screen(first.transform.position));
+		EngineHost.Step();
+		EngineHost.SetMousePosition(Screen(bin.position + Vector3.down * 1.5f));
+		EngineHost.Frames(30);
+		Assert.True(lid.IsPlaying);
+		EngineHost.SetMousePosition(Screen(new Vector3(0, -3, 0)));
+		EngineHost.Frames(30);
+		Assert.True(((PlaySequenceElement)bin.GetComponent<sortgarbage.TargetBehavior>().action).sequenceToPlay.IsPlaying);
+		EngineHost.MouseUp();
+		EngineHost.RunFor(2f);
+
+		int dropped = 0;
+		while (items.Any(g => g.activeSelf))
+		{
+			GameObject item = items.First(g => g.activeSelf);
+			EngineHost.MouseDown(Screen(item.transform.position));
+			EngineHost.Step();
+			EngineHost.SetMousePosition(Screen(item.GetComponent<GameBasics.SnapToSpot>().spot.position));
+			EngineHost.Frames(30);
+			EngineHost.MouseUp();
+			EngineHost.Frames(2);
+			Assert.False(item.activeSelf);
+			dropped++;
+			// Each drop brings the next queued item on, until the queue runs dry.
+			Assert.Equal(Math.Min(5, 7 - dropped), items.Count(g => g.activeSelf));
+			Assert.False(manager.victoryAnim.IsPlaying);
+		}
+		EngineHost.RunFor(0.6f);
+		Assert.Equal(7, dropped);
+		Assert.True(manager.victoryAnim.IsPlaying);
+	}
+
+	static Transform Bin(string name, float x, Sequence lid)
+	{
+		GameObject bin = new GameObject(name);
+		bin.transform.position = new Vector3(x, 3, 0);
+		Sequence close = Seq(name + " closes", 6);
+		bin.AddComponent<sortgarbage.TargetBehavior>().action = close.gameObject.AddComponent<PlaySequenceElement>();
+		return bin.transform;
+	}
+
+	static GameObject Garbage(string name, float x, Transform bin, Sequence lid)
+	{
+		GameObject item = new GameObject(name);
+		item.transform.position = new Vector3(x, -3, 0);
+		item.AddComponent<BoxCollider2D>();
+		item.AddComponent<GameBasics.Selectable>();
+		item.AddComponent<GameBasics.DragWithMouse>();
+		GameBasics.SnapToSpot snap = item.AddComponent<GameBasics.SnapToSpot>();
+		snap.spot = bin;
+		snap.maxDistance = 1f;
+		item.AddComponent<DisableOnSnapToSpot>();
+		var near = item.AddComponent<sortgarbage.OnDistanceBehavior>();
+		near.OnSnapElement = lid;
+		near.distToOpen = 2f;
+		return item;
+	}
 }
