@@ -116,6 +116,60 @@ public class Games5Tests : EngineTest
 		return gem;
 	}
 
+
+	// ---- Focus pocus ----
+
+	[Fact]
+	public void FocusPocusClickingEachRevealedChoiceWinsAndAWrongClickRevealsTheSameChoiceAgain()
+	{
+		MainCamera();
+		var manager = new GameObject("focus pocus").AddComponent<focusGame.FocusPocusManager>();
+		manager.introAnimation = Seq("intro", 6);
+		manager.firstReveal = Seq("reveal", 6);
+		manager.badReveal = Seq("bad reveal", 6);
+		manager.victory = Seq("victory", 6);
+		manager.clickSnd = Seq("click", 1);
+		manager.hideIcons = new GameObject("hide icons").AddComponent<Element>();
+		manager.showIcons = new GameObject("show icons").AddComponent<Element>();
+		manager.groups = new List<focusGame.ChoiceGroups>();
+		var buttons = new Dictionary<focusGame.ChoiceTypes, Vector3>();
+		float x = -3;
+		foreach (focusGame.ChoiceTypes choice in Enum.GetValues(typeof(focusGame.ChoiceTypes)))
+		{
+			Sequence found = Seq(choice + " found", 6);
+			manager.groups.Add(new focusGame.ChoiceGroups { cType = choice, aeObj = new GameObject(choice + " blur"), animType = found.gameObject.AddComponent<PlaySequenceElement>(), icon = new GameObject(choice + " icon") });
+			var button = Clickable<focusGame.DoOnMouseDown>(choice + " button", x, -3);
+			button.choice = choice;
+			button.manager = manager;
+			buttons[choice] = button.transform.position;
+			x += 3;
+		}
+		EngineHost.Step();
+		Assert.All(manager.groups, g => Assert.False(g.aeObj.activeSelf));
+		Assert.True(manager.introAnimation.IsPlaying);
+		EngineHost.RunFor(1.1f);
+
+		// The first choice is revealed; clicking another one is wrong and reveals the same choice again.
+		focusGame.ChoiceGroups first = manager.groups[0];
+		Assert.True(first.aeObj.activeSelf);
+		EngineHost.ClickWorld(buttons[manager.groups[1].cType]);
+		Assert.True(manager.badReveal.IsPlaying);
+		EngineHost.RunFor(1.1f);
+		Assert.True(first.aeObj.activeSelf);
+		Assert.Equal(first.cType, manager.nextUp.Peek());
+
+		foreach (focusGame.ChoiceGroups group in manager.groups)
+		{
+			Assert.True(group.aeObj.activeSelf);
+			Assert.False(manager.victory.IsPlaying);
+			EngineHost.ClickWorld(buttons[group.cType]);
+			Assert.True(((PlaySequenceElement)group.animType).sequenceToPlay.IsPlaying);
+			EngineHost.RunFor(1.1f);
+		}
+		Assert.True(manager.victory.IsPlaying);
+		Assert.Empty(manager.nextUp);
+	}
+
 	// ---- Sort garbage ----
 
 	[Fact]
