@@ -170,6 +170,90 @@ public class Games5Tests : EngineTest
 		Assert.Empty(manager.nextUp);
 	}
 
+	// ---- Rainbow ----
+
+	[Fact]
+	public void RainbowTappingEachWantedColourAsItShinesBuildsTheBowToTheEndAndAWrongTapStartsOver()
+	{
+		MainCamera();
+		new GameObject("time pulse").AddComponent<GameBasics.TimePulse>();
+		GameObject sky = new GameObject("rainbow");
+		sky.AddComponent<BoxCollider2D>().size = new Vector2(8, 6);
+		var manager = sky.AddComponent<rain.RainbowManager>();
+		manager.magiAnims = new List<GameObject>();
+		foreach (string name in new[] { "red", "yellow", "blue" })
+		{
+			var colour = new rain.ColorType { name = name, bowColor = new GameObject(name + " bow") };
+			colour.magiElem = new GameObject(name + " magic").AddComponent<AfterEffectAnimation>();
+			colour.magiElem.totalFrames = 60;
+			colour.ShineElem = Seq(name + " shine", 3).gameObject.AddComponent<PlaySequenceElement>();
+			colour.flash = new GameObject(name + " flash").AddComponent<Element>();
+			colour.corrParticle = new GameObject(name + " sparkle").AddComponent<Element>();
+			colour.sndSel = new GameObject(name + " sound").AddComponent<SoundElement>();
+			manager.rainbow.Add(colour);
+			manager.magiAnims.Add(colour.magiElem.gameObject);
+		}
+		manager.hide = new GameObject("hide").AddComponent<Element>();
+		manager.blankPull = Blank("pull");
+		manager.blankGood = Blank("good");
+		manager.blankBad = Blank("bad");
+		manager.blankIdle = Blank("idle");
+		manager.pullSeq = Seq("pull", 6);
+		manager.goodSeq = Seq("good", 6);
+		manager.badSeq = Seq("bad", 6);
+		manager.idleSeq = Seq("idle", 6);
+		manager.end = Seq("end", 6);
+		manager.endGeo = new GameObject("whole rainbow");
+		EngineHost.Step();
+
+		// A played SendMessageElement starts the game.
+		SendMessageElement start = new GameObject("start").AddComponent<SendMessageElement>();
+		start.messageTarget = sky;
+		start.Play();
+		EngineHost.Step();
+		rain.ColorType wanted = TapWhenShining(manager, true);
+		EngineHost.RunFor(1.1f);
+		Assert.True(wanted.bowColor.activeSelf);
+		EngineHost.RunFor(1f);
+
+		// Tapping while another colour shines plays the bad pull and starts over with no bow.
+		TapWhenShining(manager, false);
+		Assert.True(manager.badSeq.IsPlaying);
+		EngineHost.RunFor(2.1f);
+		Assert.False(wanted.bowColor.activeSelf);
+
+		for (int piece = 1; piece <= 3; piece++)
+		{
+			wanted = TapWhenShining(manager, true);
+			Assert.True(manager.goodSeq.IsPlaying);
+			EngineHost.RunFor(1.1f);
+			Assert.Equal(piece, manager.rainbow.Count(c => c.bowColor.activeSelf));
+			Assert.False(manager.endGeo.activeSelf);
+			EngineHost.RunFor(1f);
+		}
+		Assert.True(manager.endGeo.activeSelf);
+		Assert.True(manager.end.IsPlaying);
+	}
+
+	static AfterEffectElement Blank(string name)
+	{
+		GameObject go = new GameObject(name);
+		go.AddComponent<AfterEffectAnimation>().totalFrames = 60;
+		return go.AddComponent<AfterEffectElement>();
+	}
+
+	/// <summary>Waits for the wanted colour (the one whose magic shows), or another one, to shine, and taps the rainbow.</summary>
+	static rain.ColorType TapWhenShining(rain.RainbowManager manager, bool right)
+	{
+		rain.ColorType wanted = manager.rainbow.Single(c => c.magiElem.gameObject.activeSelf);
+		Func<rain.ColorType, bool> shining = c => ((PlaySequenceElement)c.ShineElem).sequenceToPlay.IsPlaying;
+		float end = Time.time + 10f;
+		while (!manager.rainbow.Any(c => (c == wanted) == right && shining(c)) && Time.time < end) EngineHost.Step();
+		Assert.True(Time.time < end);
+		EngineHost.ClickWorld(manager.transform.position);
+		return wanted;
+	}
+
 	// ---- Sort garbage ----
 
 	[Fact]
