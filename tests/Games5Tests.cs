@@ -6,6 +6,8 @@ using Xunit;
 
 public class Games5Tests : EngineTest
 {
+	public Games5Tests() { EngineHost.ThrowExceptions = true; }
+
 	static Sequence Seq(string name, int frames)
 	{
 		Sequence seq = Sequence.CreateNew(name);
@@ -116,6 +118,102 @@ public class Games5Tests : EngineTest
 		return gem;
 	}
 
+
+	// ---- Connect the dots ----
+
+	[Fact]
+	public void ConnectTheDotsDraggingDotToDotDrawsTheLinesShowsEachFinishedPartAndTheLastPictureWins()
+	{
+		MainCamera();
+		GameObject board = new GameObject("dots game");
+		board.SetActive(false);
+		var lines = board.AddComponent<dotsGame.DrawLine>();
+		lines.lineMat = new Material((Shader)null);
+		var manager = board.AddComponent<dotsGame.DotsManager>();
+		manager.sheetAnim = new GameObject("sheet").AddComponent<Animator>();
+		manager.animToPlay = Seq("reward", 12).gameObject.AddComponent<PlaySequenceElement>();
+		manager.zoomIn = new GameObject("zoom");
+		manager.lineConnect = Seq("line sound", 1);
+		manager.pictureComplete = Seq("picture done", 6);
+		// A stick, then a triangle whose roof shows once two of its sides are drawn.
+		manager.pictureList = new List<dotsGame.DotPicture> {
+			Picture("stick", new[] { new Vector3(-2, 0, 0), new Vector3(2, 0, 0) }, new[] { 1, 2 }, new[] { 1, 2 }),
+			Picture("triangle", new[] { new Vector3(-3, -2, 0), new Vector3(0, 3, 0), new Vector3(3, -2, 0) }, new[] { 1, 2, 2, 3, 3, 1 }, new[] { 1, 2, 2, 3 }, new[] { 1, 2, 2, 3, 3, 1 }) };
+		board.SetActive(true);
+		EngineHost.RunFor(1.1f);
+		dotsGame.DotPicture stick = manager.pictureList[0], triangle = manager.pictureList[1];
+		Assert.True(stick.picParent.gameObject.activeSelf);
+		Assert.False(triangle.picParent.gameObject.activeSelf);
+
+		// A line let go of between dots is taken away.
+		Drag(stick.dots[0].geo, new Vector3(0, 2, 0));
+		Assert.Empty(stick.picParent.GetComponentsInChildren<LineRenderer>());
+		Assert.False(stick.images[0].sprite.enabled);
+
+		Drag(stick.dots[0].geo, stick.dots[1].geo.transform.position);
+		LineRenderer line = stick.picParent.GetComponentsInChildren<LineRenderer>().Single();
+		Assert.Equal(new Vector3(-2, 0, 0), line.GetPosition(0));
+		Assert.Equal(new Vector3(2, 0, 0), line.GetPosition(1));
+		Assert.True(stick.images[0].sprite.enabled);
+		EngineHost.RunFor(1.1f);
+		Assert.True(manager.pictureComplete.IsPlaying);
+		EngineHost.RunFor(3f);
+		Assert.True(triangle.picParent.gameObject.activeSelf);
+		Assert.False(stick.picParent.gameObject.activeSelf);
+		Assert.Equal(triangle, manager.currentPic);
+		EngineHost.RunFor(1f);
+
+		// The triangle drawn from its top dot the other way round: the roof shows after two sides, the whole after three.
+		Drag(triangle.dots[1].geo, triangle.dots[0].geo.transform.position);
+		Assert.False(triangle.images[0].sprite.enabled);
+		Drag(triangle.dots[1].geo, triangle.dots[2].geo.transform.position);
+		Assert.True(triangle.images[0].sprite.enabled);
+		Assert.False(triangle.images[1].sprite.enabled);
+		Assert.False(manager.gameState.State is dotsGame.DotsManager.Win);
+		Drag(triangle.dots[2].geo, triangle.dots[0].geo.transform.position);
+		Assert.True(triangle.images[1].sprite.enabled);
+		Assert.Equal(3, triangle.picParent.GetComponentsInChildren<LineRenderer>().Length);
+		EngineHost.RunFor(2.1f);
+		Assert.True(manager.gameState.State is dotsGame.DotsManager.Win);
+		Assert.True(((PlaySequenceElement)manager.animToPlay).sequenceToPlay.IsPlaying);
+		Assert.Empty(triangle.picParent.GetComponentsInChildren<LineRenderer>());
+	}
+
+	/// <summary>A picture: dots numbered from 1 with sphere colliders under its parent, the connections as pairs, and one image per list of pairs.</summary>
+	static dotsGame.DotPicture Picture(string name, Vector3[] dots, int[] connections, params int[][] images)
+	{
+		var pic = new dotsGame.DotPicture { Name = name, picParent = new GameObject(name).transform };
+		pic.dots = new List<dotsGame.DotPoint>();
+		for (int i = 0; i < dots.Length; i++)
+		{
+			GameObject dot = new GameObject(name + " dot " + (i + 1));
+			dot.transform.SetParent(pic.picParent);
+			dot.transform.position = dots[i];
+			dot.AddComponent<SphereCollider>().radius = 0.4f;
+			dot.AddComponent<ParticleSystem>();
+			pic.dots.Add(new dotsGame.DotPoint { pointNum = i + 1, geo = dot, player = dot.AddComponent<ParticlePlayer>() });
+		}
+		Func<int[], List<dotsGame.Connections>> pairs = ends => Enumerable.Range(0, ends.Length / 2).Select(k => new dotsGame.Connections { a = ends[2 * k], b = ends[2 * k + 1] }).ToList();
+		pic.connections = pairs(connections);
+		pic.images = images.Select((ends, k) =>
+		{
+			GameObject part = new GameObject(name + " part " + k);
+			part.transform.SetParent(pic.picParent);
+			return new dotsGame.DrawnImage { requiredConnections = pairs(ends), sprite = part.AddComponent<SpriteRenderer>() };
+		}).ToList();
+		return pic;
+	}
+
+	/// <summary>Presses on a dot, moves the held mouse to a point and lets go there.</summary>
+	static void Drag(GameObject from, Vector3 to)
+	{
+		EngineHost.MouseDown(Screen(from.transform.position));
+		EngineHost.Frames(2);
+		EngineHost.SetMousePosition(Screen(to));
+		EngineHost.Frames(2);
+		EngineHost.MouseUp();
+		EngineHost.Frames(2);
+	}
 
 	// ---- Focus pocus ----
 
