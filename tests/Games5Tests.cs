@@ -268,6 +268,108 @@ public class Games5Tests : EngineTest
 		Assert.Empty(manager.nextUp);
 	}
 
+	// ---- Guitar ----
+
+	const float Beat = 1f / 64f; // an exact step, so the song's timers all tick in step
+
+	[Fact]
+	public void GuitarHitsInsideTheWindowScoreAndOpenTheirWireMissesCloseItAndTheHighScoreIsKept()
+	{
+		MainCamera();
+		GameObject stage = new GameObject("guitar");
+		stage.SetActive(false);
+		var spawner = stage.AddComponent<guitar.IconSpawner>();
+		for (int wire = 1; wire <= 2; wire++)
+		{
+			var lane = new guitar.SpawnLane { start = new GameObject("start " + wire).transform, end = new GameObject("end " + wire).transform, contactStart = 70, contact = 90 };
+			lane.start.position = new Vector3(wire * 3 - 4.5f, 5, 0);
+			lane.end.position = new Vector3(wire * 3 - 4.5f, -5, 0);
+			GameObject sparks = new GameObject("sparks " + wire);
+			sparks.AddComponent<ParticleSystem>();
+			lane.effect = sparks.AddComponent<ParticlePlayer>();
+			spawner.spawnLane.Add(lane);
+		}
+		var music = stage.AddComponent<guitar.MusicManager>();
+		music.mainTrack = new GameObject("main track").AddComponent<AudioSource>();
+		music.soloTrack = new GameObject("solo track").AddComponent<AudioSource>();
+		music.multi = new List<guitar.MultiSoloType>();
+		music.mix = new UnityEngine.Audio.AudioMixer();
+		music.normalSnap = music.mix.FindSnapshot("normal");
+		music.missSnap = music.mix.FindSnapshot("miss");
+		music.inBetweenSongs = music.mix.FindSnapshot("between");
+		music.states = new GameObject("states").AddComponent<Animator>();
+		music.animSlow = Seq("slow", 6);
+		music.animMed = Seq("medium", 6);
+		music.animFast = Seq("fast", 6);
+		music.idle = Seq("idle", 6);
+		music.applause = Seq("applause", 6);
+		music.imageBar = new GameObject("progress").AddComponent<UnityEngine.UI.Slider>();
+		music.scoreBar = new GameObject("score bar").AddComponent<UnityEngine.UI.Slider>();
+		music.highScoreBar = new GameObject("high score bar").AddComponent<UnityEngine.UI.Slider>();
+		music.scoreDisp = new GameObject("score").AddComponent<TMPro.TextMeshProUGUI>();
+		music.songDisp = new GameObject("song").AddComponent<TMPro.TextMeshProUGUI>();
+		music.finalScoreDisp = new GameObject("final score").AddComponent<TMPro.TextMeshPro>();
+		// The scene's song: three notes, at 1 s on wire 1, 2 s on wire 2 and 3 s on wire 1, over a 4 s track.
+		guitar.Song song = ScriptableObject.CreateInstance<guitar.Song>();
+		song.name = "tune";
+		song.timingData = new TextAsset("key,start,wire,end\n1,0:01,1,\n2,0:02,2,\n3,0:03,1,");
+		song.mainTrack = AudioClip.Create("tune", 4 * 44100, 1, 44100, false);
+		song.soloTrack = AudioClip.Create("tune solo", 4 * 44100, 1, 44100, false);
+		song.intensity = guitar.SongIntensity.medium;
+		music.songs.Add(song);
+		SpriteSwapBtn songButton = Button("song", new Vector3(0, 4, 0), stage, "SongSwitch", 0);
+		SpriteSwapBtn[] wires = { Button("wire 1", new Vector3(-1.5f, -4, 0), stage, "BtnHit", 0), Button("wire 2", new Vector3(1.5f, -4, 0), stage, "BtnHit", 1) };
+		stage.SetActive(true);
+		EngineHost.Step(Beat);
+
+		// Each note is in its wire's window from 0.78 s to 1 s after it shows, that is 0.78 s to 1 s after its time on the track.
+		Press(songButton.transform.position);
+		EngineHost.RunFor(1.9f, Beat);
+		Assert.True(music.mainTrack.isPlaying);
+		Press(wires[0].transform.position);
+		Assert.Equal(1f, music.score);
+		float open;
+		Assert.True(music.mix.GetFloat("S1", out open));
+		Assert.Equal(0f, open);
+		Assert.True(music.animMed.IsPlaying);
+		EngineHost.RunFor(1.7f, Beat);
+		Assert.True(music.mix.GetFloat("S2", out open));
+		Assert.Equal(-80f, open);
+		Assert.Equal(1f, music.score);
+		// Pressed too early, the third note isn't hit.
+		Press(wires[0].transform.position);
+		Assert.Equal(1f, music.score);
+		EngineHost.RunFor(0.2f, Beat);
+		Press(wires[0].transform.position);
+		Assert.Equal(2f, music.score);
+
+		EngineHost.RunFor(1.5f, Beat);
+		Assert.True(music.idle.IsPlaying);
+		Assert.Equal(2, PlayerPrefs.GetInt("Song:tune"));
+		Assert.Equal(2, song.GetHighscore());
+	}
+
+	static SpriteSwapBtn Button(string name, Vector3 position, GameObject target, string message, int param)
+	{
+		GameObject go = new GameObject(name);
+		go.transform.position = position;
+		SpriteSwapBtn button = go.AddComponent<SpriteSwapBtn>();
+		button.placeToCall = target;
+		button.funcTocall = message;
+		button.param = param;
+		button.sendMouseUpEvent = message == "BtnHit";
+		button.funcOnUp = "BtnUp";
+		return button;
+	}
+
+	static void Press(Vector3 world)
+	{
+		EngineHost.MouseDown(Screen(world));
+		EngineHost.Step(Beat);
+		EngineHost.MouseUp();
+		EngineHost.Step(Beat);
+	}
+
 	// ---- Rainbow ----
 
 	[Fact]
