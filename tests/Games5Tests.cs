@@ -464,7 +464,7 @@ public class Games5Tests : EngineTest
 		manager.victoryAnim = Seq("victory", 6);
 		manager.gameWinDelay = 0.5f;
 		// As the scene holds it: a placed piece plays a sequence whose element messages the manager once the piece is gone.
-		Sequence thrownIn = Seq("thrown in", 3);
+		Sequence thrownIn = Seq("thrown in", 1);
 		SendMessageElement message = new GameObject("refill").AddComponent<SendMessageElement>();
 		message.messageTarget = manager.gameObject;
 		thrownIn.sequenceEvents.Add(new SequenceEvent(message, 0));
