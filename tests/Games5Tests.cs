@@ -454,6 +454,98 @@ public class Games5Tests : EngineTest
 		return wanted;
 	}
 
+	// ---- Carpet ----
+
+	[Fact]
+	public void CarpetClickingThePieceColoursItAndClickingTheCarpetJigglesItAndScrollsToTheNext()
+	{
+		MainCamera();
+		GameObject button = new GameObject("carpet button");
+		button.transform.position = new Vector3(4, -4, 0);
+		button.AddComponent<PolygonCollider2D>();
+		var changer = button.AddComponent<carpet.CarpetChanger>();
+		changer.jigg = button.AddComponent<GameBasics.Jiggle>();
+		changer.btnAnim = button.AddComponent<tk2dSpriteAnimator>();
+		changer.btnAnim.DefaultClip = new tk2dSpriteAnimationClip { name = "roll", frameCount = 30 };
+		changer.animLen = 2;
+		changer.onClick = Seq("click", 1);
+		changer.watchB = new GameObject("black watch").transform;
+		changer.watchW = new GameObject("white watch").transform;
+		// Each change animation bonds the carpet to its watched transform at once and carries that down by 3.
+		changer.nextAnimation = ChangeAnimation("black", button, "BondB", changer.watchB);
+		changer.nextWhite = ChangeAnimation("white", button, "BondW", changer.watchW);
+		Transform middle = new GameObject("middle").transform, away = new GameObject("away").transform;
+		away.position = new Vector3(0, -10, 0);
+		for (int i = 0; i < 3; i++)
+		{
+			var rug = new GameObject("carpet " + i).AddComponent<tk2dCarpetExtension.ScrollOnEvent>();
+			rug.center = middle;
+			rug.end = away;
+			rug.transform.position = i == 0 ? middle.position : away.position;
+			changer.carpets.Add(rug);
+		}
+		// The carpet's piece with its colour overlay, as CarpetManager makes them in the editor.
+		var pieces = new GameObject("pieces").AddComponent<carpet.CarpetManager>();
+		pieces.transform.position = new Vector3(-4, 3, 0);
+		pieces.listToGen.Add(Sprite.Create(new Texture2D(100, 100), new Rect(0, 0, 100, 100), new Vector2(0.5f, 0.5f)));
+		pieces.GenSprites();
+		Transform piece = pieces.transform.GetChild(0);
+		GameObject template = piece.GetChild(0).gameObject;
+		EngineHost.Step();
+		Assert.False(template.activeSelf);
+
+		// A click on the piece picks a colour and slides a tinted copy of the overlay in; the next click slides that one out for another.
+		EngineHost.ClickWorld(piece.position);
+		GameObject overlay = piece.GetChild(1).gameObject;
+		Color32 picked = carpet.CarpetChanger.colorChange.Value;
+		Color32 tint = overlay.GetComponent<UnityEngine.UI.Image>().color;
+		Assert.Equal(new[] { picked.r, picked.g, picked.b, (byte)185 }, new[] { tint.r, tint.g, tint.b, tint.a });
+		EngineHost.RunFor(1f);
+		Assert.Equal(0.5f, overlay.GetComponent<RectTransform>().pivot.y, 3);
+		EngineHost.ClickWorld(piece.position);
+		Assert.NotEqual(picked, carpet.CarpetChanger.colorChange.Value);
+		EngineHost.RunFor(1f);
+		Assert.Equal(-0.5f, overlay.GetComponent<RectTransform>().pivot.y, 3);
+		EngineHost.RunFor(1.1f);
+		Assert.True(overlay == null);
+		Assert.Equal(2, piece.childCount);
+
+		// A click on the carpet jiggles it, plays its animation and carries the carpet off; the next one scrolls in.
+		EngineHost.ClickWorld(button.transform.position);
+		Assert.True(changer.btnAnim.Playing);
+		Assert.NotEqual(Quaternion.identity, button.transform.rotation);
+		Assert.False(button.GetComponent<PolygonCollider2D>().enabled);
+		EngineHost.RunFor(1.5f);
+		Assert.Equal(new Vector3(0, -3, 0), changer.carpets[0].transform.position);
+		EngineHost.RunFor(0.6f);
+		Assert.Equal(away.position, changer.carpets[0].transform.position);
+		EngineHost.RunFor(1f);
+		Assert.Equal(middle.position, changer.carpets[1].transform.position);
+		EngineHost.RunFor(1f);
+		Assert.True(button.GetComponent<PolygonCollider2D>().enabled);
+
+		// The next click runs the other animation and brings on the third carpet.
+		EngineHost.ClickWorld(button.transform.position);
+		Assert.True(changer.nextWhite.IsPlaying);
+		EngineHost.RunFor(3.2f);
+		Assert.Equal(away.position, changer.carpets[1].transform.position);
+		Assert.Equal(middle.position, changer.carpets[2].transform.position);
+	}
+
+	static Sequence ChangeAnimation(string name, GameObject changer, string bond, Transform watch)
+	{
+		Sequence seq = Seq(name + " change", 12);
+		SendMessageElement message = new GameObject(name + " bond").AddComponent<SendMessageElement>();
+		message.messageTarget = changer;
+		message.functionToCall = bond;
+		MoveElement carry = new GameObject(name + " carry").AddComponent<MoveElement>();
+		carry.transformToMove = watch;
+		carry.deltaVector = new Vector3(0, -3, 0);
+		seq.sequenceEvents.Add(new SequenceEvent(message, 0));
+		seq.sequenceEvents.Add(new SequenceEvent(carry, 6));
+		return seq;
+	}
+
 	// ---- Sort garbage ----
 
 	[Fact]

@@ -42,6 +42,8 @@ namespace UnityEngine
 			dst.activeSelfFlag = src.activeSelfFlag;
 			map[src] = dst;
 			Transform st = src.transform, dt = dst.transform;
+			RectTransform rs = st as RectTransform;
+			if (rs != null) { RectTransform rd = dst.AddComponent<RectTransform>(); rd.anchorMin = rs.anchorMin; rd.anchorMax = rs.anchorMax; rd.pivot = rs.pivot; rd.sizeDelta = rs.sizeDelta; dt = rd; }
 			map[st] = dt;
 			dt.localPos = st.localPos; dt.localRot = st.localRot; dt.localScl = st.localScl;
 			foreach (Component c in src.components)
