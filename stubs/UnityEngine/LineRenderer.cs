@@ -5,7 +5,6 @@ namespace UnityEngine
 	{
 		Vector3[] positions = { Vector3.zero, new Vector3(0f, 0f, 1f) };
 		public float startWidth = 1f, endWidth = 1f;
-		public int positionCount { get { return positions.Length; } }
 		public void SetWidth(float start, float end) { startWidth = start; endWidth = end; }
 		public void SetPosition(int index, Vector3 position) { positions[index] = position; }
 		public Vector3 GetPosition(int index) { return positions[index]; }

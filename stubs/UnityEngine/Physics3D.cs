@@ -12,7 +12,6 @@ namespace UnityEngine
 	public abstract class Collider : Component
 	{
 		public bool enabled = true;
-		public bool isTrigger;
 		/// <summary>The distance along the ray to where it enters the shape, if it does.</summary>
 		internal abstract bool Hit(Ray ray, out float distance);
 	}
@@ -38,7 +37,6 @@ namespace UnityEngine
 		public Collider collider { get; internal set; }
 		public Vector3 point { get; internal set; }
 		public float distance { get; internal set; }
-		public Transform transform { get { return collider == null ? null : collider.transform; } }
 	}
 
 	public static class Physics
