@@ -21,4 +21,36 @@ public abstract class EngineTest : IDisposable
 	}
 
 	protected static Vector3 Screen(Vector3 world) { return Camera.main.WorldToScreenPoint(world); }
+
+	protected static Sequence Seq(string name, int frames)
+	{
+		Sequence seq = Sequence.CreateNew(name);
+		seq.durationInFrames = frames;
+		return seq;
+	}
+
+	/// <summary>A sprite as the project's art would give it, named for its picture.</summary>
+	protected static Sprite Art(string name)
+	{
+		return Sprite.Create(new Texture2D(100, 100) { name = name }, new Rect(0, 0, 100, 100), new Vector2(0.5f, 0.5f));
+	}
+
+	/// <summary>Runs a maker's [ExecuteInEditMode] init in edit mode, lets the designer touch up what it
+	/// built (still in edit mode), then enters play mode.</summary>
+	protected static void Build(Action tick, Action designer = null)
+	{
+		EngineHost.ThrowExceptions = true;
+		EngineHost.EditMode = true;
+		tick();
+		EngineHost.Step();
+		if (designer != null) designer();
+		EngineHost.EditMode = false;
+	}
+
+	protected static void RunUntil(Func<bool> done, float maxSeconds)
+	{
+		float end = Time.time + maxSeconds;
+		while (!done() && Time.time < end) EngineHost.Step();
+		Assert.True(done());
+	}
 }

@@ -11,24 +11,6 @@ using Xunit;
 
 public class Games1Tests : EngineTest
 {
-	static Sequence Seq(string name, int frames)
-	{
-		Sequence seq = Sequence.CreateNew(name);
-		seq.durationInFrames = frames;
-		return seq;
-	}
-
-	/// <summary>Runs a maker's [ExecuteInEditMode] init in edit mode, lets the designer touch up what it
-	/// built (still in edit mode), then enters play mode.</summary>
-	static void Build(Action tick, Action designer = null)
-	{
-		EngineHost.ThrowExceptions = true;
-		EngineHost.EditMode = true;
-		tick();
-		EngineHost.Step();
-		if (designer != null) designer();
-		EngineHost.EditMode = false;
-	}
 
 	readonly List<KeyValuePair<string, StringEventDelegate>> listeners = new List<KeyValuePair<string, StringEventDelegate>>();
 
@@ -60,13 +42,6 @@ public class Games1Tests : EngineTest
 		GameObject label = new GameObject("score label");
 		label.AddComponent<CatlikeCoding.TextBox.TextBox>();
 		return label.AddComponent<TextBoxController>();
-	}
-
-	static void RunUntil(Func<bool> done, float maxSeconds)
-	{
-		float end = Time.time + maxSeconds;
-		while (!done() && Time.time < end) EngineHost.Step();
-		Assert.True(done());
 	}
 
 	// ---- Barrels ----

@@ -7,29 +7,11 @@ using Xunit;
 
 public class Games2Tests : EngineTest
 {
-	static Sequence Seq(string name, int frames)
-	{
-		Sequence seq = Sequence.CreateNew(name);
-		seq.durationInFrames = frames;
-		return seq;
-	}
 
-	/// <summary>A sprite as the project's art would give it, named for its picture.</summary>
-	static Sprite Art(string name)
+	/// <summary>Builds as EngineTest.Build does, then runs the first frame of play.</summary>
+	static new void Build(Action tick, Action designer = null)
 	{
-		return Sprite.Create(new Texture2D(100, 100) { name = name }, new Rect(0, 0, 100, 100), new Vector2(0.5f, 0.5f));
-	}
-
-	/// <summary>Runs a maker's [ExecuteInEditMode] init in edit mode, lets the designer touch up what it
-	/// built (still in edit mode), then enters play mode.</summary>
-	static void Build(Action tick, Action designer = null)
-	{
-		EngineHost.ThrowExceptions = true;
-		EngineHost.EditMode = true;
-		tick();
-		EngineHost.Step();
-		if (designer != null) designer();
-		EngineHost.EditMode = false;
+		EngineTest.Build(tick, designer);
 		EngineHost.Step();
 	}
 
@@ -44,13 +26,6 @@ public class Games2Tests : EngineTest
 	}
 
 	static void Drag(Transform item, Transform to) { Drag(item.position, to.position); }
-
-	static void RunUntil(Func<bool> done, float maxSeconds)
-	{
-		float end = Time.time + maxSeconds;
-		while (!done() && Time.time < end) EngineHost.Step();
-		Assert.True(done());
-	}
 
 	static List<string> Wins()
 	{

@@ -8,29 +8,7 @@ using Xunit;
 
 public class Games3Tests : EngineTest
 {
-	static Sequence Seq(string name, int frames)
-	{
-		Sequence seq = Sequence.CreateNew(name);
-		seq.durationInFrames = frames;
-		return seq;
-	}
 
-	static Sprite Art(string name)
-	{
-		return Sprite.Create(new Texture2D(100, 100) { name = name }, new Rect(0, 0, 100, 100), new Vector2(0.5f, 0.5f));
-	}
-
-	/// <summary>Runs a maker's [ExecuteInEditMode] init in edit mode, lets the designer touch up what it
-	/// built (still in edit mode), then enters play mode.</summary>
-	static void Build(Action tick, Action designer = null)
-	{
-		EngineHost.ThrowExceptions = true;
-		EngineHost.EditMode = true;
-		tick();
-		EngineHost.Step();
-		if (designer != null) designer();
-		EngineHost.EditMode = false;
-	}
 
 	/// <summary>Presses on a piece, moves the mouse to a point, and lets go there.</summary>
 	static void Drag(Vector3 from, Vector3 to)

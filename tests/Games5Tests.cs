@@ -8,13 +8,6 @@ public class Games5Tests : EngineTest
 {
 	public Games5Tests() { EngineHost.ThrowExceptions = true; }
 
-	static Sequence Seq(string name, int frames)
-	{
-		Sequence seq = Sequence.CreateNew(name);
-		seq.durationInFrames = frames;
-		return seq;
-	}
-
 	static T Clickable<T>(string name, float x, float y) where T : MonoBehaviour
 	{
 		GameObject go = new GameObject(name);
