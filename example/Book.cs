@@ -34,6 +34,7 @@ public static class Book
 	{
 		// No bundle server runs beside the start: every page is inside the app, and the manifest request fails at once.
 		PackageSettings.Instance.bundleServerUrl = "http://127.0.0.1:9/";
+		PackageSettings.Instance.connectionCheckUrl = "http://127.0.0.1:9/";
 		canvas.AddComponent<GraphicRaycaster>();
 		TransitonTiles tiles = Child<TransitonTiles>(canvas, "PageTiles");
 		foreach (string page in PageNames)

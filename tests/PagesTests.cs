@@ -71,6 +71,7 @@ public class PagesTests : EngineTest
 	Book BuildBook(bool autoPlay, params string[] tiles)
 	{
 		PackageSettings.Instance.bundleServerUrl = "http://127.0.0.1:9/";
+		PackageSettings.Instance.connectionCheckUrl = "http://127.0.0.1:9/";
 		LanguageEvents.instance.usingLang.OnNext(Lang.English);
 		var b = new Book();
 		GameObject kernel = new GameObject("uFrameKernel");

@@ -73,6 +73,7 @@ public class PurchaseTests : EngineTest
 	Book BuildBook(bool firstRun = false)
 	{
 		PackageSettings.Instance.bundleServerUrl = "http://127.0.0.1:9/";
+		PackageSettings.Instance.connectionCheckUrl = "http://127.0.0.1:9/";
 		if (!firstRun) PlayerPrefs.SetInt("HasShownTrans", 1);
 		var b = new Book();
 		GameObject kernel = new GameObject("uFrameKernel");
