@@ -93,9 +93,9 @@ public class BubbleManager : MonoBehaviour
 
     public Sprite GetRandomSprite()
     {
-        // The int Range upper bound is exclusive, so the last sprite in typeSprites is never
+        // The int Range upper bound is exclusive, so Count lets every sprite in typeSprites be
         // picked; an empty list fails here.
-        int e = Random.Range(0, typeSprites.Count - 1);
+        int e = Random.Range(0, typeSprites.Count);
         return typeSprites[e];
     }
 

@@ -19,13 +19,6 @@ public class MiscTests : EngineTest
 		return element;
 	}
 
-	static Sequence Seq(string name, int frames)
-	{
-		Sequence seq = Sequence.CreateNew(name);
-		seq.durationInFrames = frames;
-		return seq;
-	}
-
 	/// <summary>Counts the events of type T raised while the scene lives (the bus is not reset, so the holder unhooks).</summary>
 	static List<T> Hear<T>() where T : GameEvent
 	{
@@ -356,13 +349,6 @@ public class MiscTests : EngineTest
 
 	// ---- Water drop ----
 
-	static void RunUntil(System.Func<bool> done, float maxSeconds)
-	{
-		float end = Time.time + maxSeconds;
-		while (!done() && Time.time < end) EngineHost.Step();
-		Assert.True(done());
-	}
-
 	[Fact]
 	public void WaterDrop_TheKingPoursADropAndTappingTheCatcherInTimeCatchesItTillTheGameFinishes()
 	{
@@ -577,5 +563,118 @@ public class MiscTests : EngineTest
 		EngineHost.ClickWorld(new Vector3(-4, -3, 0));
 		EngineHost.RunFor(1f);
 		Assert.Equal(victorySpot.position, t.position);
+	}
+
+	// ---- Bubble grid ----
+
+	/// <summary>Cells of the grid in the middle of a run of three alike, across or down.</summary>
+	static List<Bubble> RunsOfThree(BubbleManager grid)
+	{
+		List<Bubble> found = new List<Bubble>();
+		for (int x = 0; x < grid.cols; x++)
+			for (int y = 0; y < grid.rows; y++)
+			{
+				Sprite s = grid.bubbles[x, y].Sprite;
+				if (x > 0 && x < grid.cols - 1 && grid.bubbles[x - 1, y].Sprite == s && grid.bubbles[x + 1, y].Sprite == s) found.Add(grid.bubbles[x, y]);
+				if (y > 0 && y < grid.rows - 1 && grid.bubbles[x, y - 1].Sprite == s && grid.bubbles[x, y + 1].Sprite == s) found.Add(grid.bubbles[x, y]);
+			}
+		return found;
+	}
+
+	[Fact]
+	public void BubbleGrid_BubblesFallIntoTheGridThreeInARowPopAndTheGridRefillsTillNoneAreLeft()
+	{
+		EngineHost.ThrowExceptions = true;
+		Random.InitState(18);
+		GameObject prefab = new GameObject("bubble");
+		prefab.SetActive(false);
+		prefab.AddComponent<SpriteRenderer>();
+		prefab.AddComponent<Bubble>();
+		EngineHost.MakePrefab(prefab);
+		GameObject gridObject = new GameObject("bubbles");
+		gridObject.transform.position = new Vector3(-3, 3, 0);
+		gridObject.SetActive(false);
+		BubbleManager grid = gridObject.AddComponent<BubbleManager>();
+		grid.cols = 5;
+		grid.rows = 4;
+		grid.bubbleSpacing = 1.5f;
+		grid.bubbleMoveSpeed = 8;
+		grid.bubblePrefab.Add(prefab.transform);
+		Sprite[] kinds = new Sprite[3];
+		for (int i = 0; i < 3; i++)
+		{
+			kinds[i] = Art("kind" + i);
+			grid.typeSprites.Add(kinds[i]);
+		}
+		gridObject.SetActive(true);
+		EngineHost.Step();
+
+		// Twenty bubbles from the pool, each falling from above its cell.
+		Assert.Equal(20, gridObject.GetComponentsInChildren<Bubble>().Length);
+		Assert.True(grid.bubbles[2, 3].moving);
+		Assert.InRange(grid.bubbles[2, 3].transform.position.y - grid.SpacePosition(2, 3).y, 7.5f, 8f);
+		// Every listed kind is dealt.
+		Assert.Equal(3, grid.bubbles.Cast<Bubble>().Select(b => b.Sprite).Distinct().Count());
+		// As the dealt grid lies, one run of three across the bottom row and none elsewhere.
+		string[] layout = { "ABABA", "BABAB", "ABABA", "BCCCB" };
+		for (int x = 0; x < 5; x++)
+			for (int y = 0; y < 4; y++)
+				grid.bubbles[x, y].Sprite = kinds[layout[y][x] - 'A'];
+		Bubble[] run = { grid.bubbles[1, 3], grid.bubbles[2, 3], grid.bubbles[3, 3] };
+		Bubble above = grid.bubbles[2, 2];
+
+		// They land, and only the run pops: it shrinks away.
+		RunUntil(() => run[0].popping, 2f);
+		Assert.True(run.All(b => b.popping));
+		Assert.Equal(3, grid.bubbles.Cast<Bubble>().Count(b => b.popping));
+		Assert.Equal(grid.SpacePosition(2, 2), above.transform.position, new ToleranceComparer(0.1f));
+		EngineHost.RunFor(0.5f);
+		Assert.True(run[1].transform.localScale.x < 0.01f);
+
+		// Once popped, the bubbles above drop a row, and the popped ones come back whole at the top with a new colour.
+		EngineHost.RunFor(0.25f);
+		Assert.Same(above, grid.bubbles[2, 3]);
+		Assert.Same(run[1], grid.bubbles[2, 0]);
+		Assert.Equal(Vector3.one, run[1].transform.localScale);
+		Assert.True(run[1].transform.position.y > grid.SpacePosition(2, 0).y);
+
+		// Played on until nothing moves: every bubble sits in its cell and no run of three is left.
+		float calm = 0f;
+		for (int f = 0; f < 60 * 30 && calm < 1f; f++)
+		{
+			EngineHost.Step();
+			calm = grid.bubbles.Cast<Bubble>().Any(b => b.moving || b.popping) ? 0f : calm + Time.deltaTime;
+		}
+		Assert.True(calm >= 1f);
+		Assert.Empty(RunsOfThree(grid));
+		for (int x = 0; x < 5; x++)
+			for (int y = 0; y < 4; y++)
+				Assert.Equal(grid.SpacePosition(x, y), grid.bubbles[x, y].transform.position, new ToleranceComparer(0.1f));
+		Assert.Equal(20, grid.bubbles.Cast<Bubble>().Distinct().Count());
+
+		// A loose bubble rises from the sea bed, swaying, and bursts on the ceiling.
+		GameObject ceiling = Volume("ceiling", new Vector3(0, -1, 0), new Vector2(10, 1), false).gameObject;
+		ceiling.tag = "ceiling";
+		GameObject loose = new GameObject("rising bubble");
+		loose.transform.position = new Vector3(0, -3, 0);
+		loose.AddComponent<CircleCollider2D>();
+		loose.AddComponent<Rigidbody2D>().gravityScale = 0;
+		loose.AddComponent<BubbleBehaviour>();
+		float sway = 0f;
+		for (int f = 0; f < 60 * 10 && loose != null; f++)
+		{
+			EngineHost.Step();
+			if (loose != null) sway = Mathf.Max(sway, Mathf.Abs(loose.transform.position.x));
+		}
+		Assert.True(loose == null);
+		Assert.True(sway > 0.05f);
+	}
+
+	class ToleranceComparer : IEqualityComparer<Vector3>
+	{
+		readonly float tolerance;
+		public ToleranceComparer(float tolerance) { this.tolerance = tolerance; }
+		public bool Equals(Vector3 a, Vector3 b) { return Vector3.Distance(a, b) < tolerance; }
+		public int GetHashCode(Vector3 v) { return 0; }
 	}
 }
