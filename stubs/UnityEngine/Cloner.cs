@@ -82,7 +82,7 @@ namespace UnityEngine
 					if (!engine && !Serializable(f.FieldType)) continue;
 					object v = CopyValue(f.GetValue(src), map, 0);
 					// Serialization leaves no null string, array or list behind.
-					if (v == null && !engine && (f.FieldType == typeof(string) || f.FieldType.IsArray || f.FieldType.IsGenericType && f.FieldType.GetGenericTypeDefinition() == typeof(List<>)))
+					if (v == null && !engine && (f.FieldType == typeof(string) || f.FieldType.IsArray && f.FieldType.GetArrayRank() == 1 || f.FieldType.IsGenericType && f.FieldType.GetGenericTypeDefinition() == typeof(List<>)))
 						v = f.FieldType == typeof(string) ? "" : f.FieldType.IsArray ? Array.CreateInstance(f.FieldType.GetElementType(), 0) : Activator.CreateInstance(f.FieldType);
 					f.SetValue(dst, v);
 				}
@@ -92,7 +92,7 @@ namespace UnityEngine
 		static bool Serializable(Type t)
 		{
 			if (t.IsPrimitive || t.IsEnum || t == typeof(string) || typeof(Object).IsAssignableFrom(t)) return true;
-			if (t.IsArray) return Serializable(t.GetElementType());
+			if (t.IsArray) return t.GetArrayRank() == 1 && Serializable(t.GetElementType());
 			if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) return Serializable(t.GetGenericArguments()[0]);
 			if (typeof(Delegate).IsAssignableFrom(t) || t.IsInterface || t.IsAbstract && !typeof(Object).IsAssignableFrom(t)) return false;
 			return t.IsValueType || t.IsDefined(typeof(SerializableAttribute), false) || IsEngineType(t);
@@ -107,7 +107,7 @@ namespace UnityEngine
 			if (map.TryGetValue(v, out mapped)) return mapped;
 			if (v is Object) return v;
 			if (depth > 12) return v;
-			if (t.IsArray)
+			if (t.IsArray && t.GetArrayRank() == 1)
 			{
 				Array a = (Array)v;
 				Array n = Array.CreateInstance(t.GetElementType(), a.Length);

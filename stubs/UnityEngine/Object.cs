@@ -159,6 +159,8 @@ namespace UnityEngine
 			c.name = name;
 			if (c is RectTransform) { ((RectTransform)c).TakePlaceOf(transformRef); return c; }
 			components.Add(c);
+			// A new script's serialized fields come from the serializer's defaults: no null string, array or list.
+			if (c is MonoBehaviour) Cloner.CopyFields(c, c, new Dictionary<object, object>(ReferenceEqualityComparer.Instance));
 			EngineHost.ComponentAdded(c);
 			return c;
 		}
