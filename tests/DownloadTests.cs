@@ -7,6 +7,8 @@ using System.Text;
 using System.Threading.Tasks;
 using assetControl;
 using boots;
+using Soomla.Store;
+using MyAssets = Soomla.Store.MyAssets.MyAssets;
 using uFrame.Kernel;
 using UniRx;
 using UnityEngine;
@@ -141,11 +143,12 @@ public class DownloadTests : EngineTest
 		return go.AddComponent<CanvasGroup>();
 	}
 
-	/// <summary>The first scene of a full-version player: page tiles Title (in the app), P1 and P2 (downloaded),
-	/// the page loader, the asset controller with P1 and P2 in its load order, the store and the popups.</summary>
+	/// <summary>The first scene: page tiles Title (in the app), P1 and P2 (downloaded), the page loader, the asset
+	/// controller with P1 and P2 in its load order, the store and the popups. Title opens; then the player buys the
+	/// full version through the store and goes to P2: a full-version player's first load shows the download page,
+	/// whose button goes on to P1.</summary>
 	AssetController BuildBook()
 	{
-		PlayerPrefs.SetInt("HaveFullVersion", 1);
 		LoadingInfoPage();
 		EngineHost.RegisterAsset("Pages/Title", new GameObject("Title"));
 		GameObject kernel = new GameObject("uFrameKernel");
@@ -190,6 +193,10 @@ public class DownloadTests : EngineTest
 		popups.mainMenu = canvas.GetComponent<GraphicRaycaster>();
 		popups.popUpMenuBlocker = new GameObject("PopUpBlocker");
 		book.SetActive(true);
+		EngineHost.RunFor(2f);
+		StoreInventory.BuyItem(MyAssets.UPGRADE_FULL_VERSION_ITEM_ID);
+		SoomlaStore.TestCompletePurchase(MyAssets.UPGRADE_FULL_VERSION_ITEM_ID);
+		GoToPage.gotoPage.OnNext("P2");
 		return assets;
 	}
 
