@@ -15,61 +15,12 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>A loopback HTTP server: serves the files put in it and counts the requests for each path.</summary>
-public sealed class BundleServer : IDisposable
-{
-	readonly HttpListener listener = new HttpListener();
-	readonly ConcurrentDictionary<string, byte[]> files = new ConcurrentDictionary<string, byte[]>();
-	readonly ConcurrentDictionary<string, int> hits = new ConcurrentDictionary<string, int>();
-	public readonly string Url;
-
-	public BundleServer()
-	{
-		Url = "http://127.0.0.1:" + FreePort() + "/";
-		listener.Prefixes.Add(Url);
-		listener.Start();
-		Task.Run(Serve);
-	}
-
-	/// <summary>A loopback port nothing listens on.</summary>
-	public static int FreePort()
-	{
-		TcpListener l = new TcpListener(IPAddress.Loopback, 0);
-		l.Start();
-		int port = ((IPEndPoint)l.LocalEndpoint).Port;
-		l.Stop();
-		return port;
-	}
-
-	public void Put(string path, string text) { files["/" + path] = Encoding.UTF8.GetBytes(text); }
-	public int Hits(string path) { int n; return hits.TryGetValue("/" + path, out n) ? n : 0; }
-
-	async Task Serve()
-	{
-		while (listener.IsListening)
-		{
-			HttpListenerContext ctx;
-			try { ctx = await listener.GetContextAsync(); } catch { return; }
-			string path = ctx.Request.Url.AbsolutePath;
-			hits.AddOrUpdate(path, 1, (k, v) => v + 1);
-			byte[] body;
-			ctx.Response.StatusCode = files.TryGetValue(path, out body) ? 200 : 404;
-			body = body ?? new byte[0];
-			ctx.Response.ContentLength64 = body.Length;
-			ctx.Response.OutputStream.Write(body, 0, body.Length);
-			ctx.Response.Close();
-		}
-	}
-
-	public void Dispose() { listener.Close(); }
-}
-
 public class DownloadTests : EngineTest
 {
 	readonly PackageSettings settings = PackageSettings.Instance;
 	readonly string[] saved;
 	readonly List<string> savedPackages;
-	BundleServer server;
+	LoopbackServer server;
 
 	public DownloadTests()
 	{
@@ -93,10 +44,10 @@ public class DownloadTests : EngineTest
 	/// registered each bundle's page under the bundle's name.</summary>
 	void Serve(bool online)
 	{
-		string url = "http://127.0.0.1:" + BundleServer.FreePort() + "/";
+		string url = "http://127.0.0.1:" + LoopbackServer.FreePort() + "/";
 		if (online)
 		{
-			server = new BundleServer();
+			server = new LoopbackServer();
 			server.Put("pages/Linux", "page/p1 0123456789abcdef0123456789abcdef\npage/p2 fedcba9876543210fedcba9876543210\n");
 			server.Put("pages/page/p1", "bundle P1");
 			server.Put("pages/page/p2", "bundle P2");

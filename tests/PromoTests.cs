@@ -17,46 +17,7 @@ using Xunit;
 
 public class PromoTests : EngineTest
 {
-	/// <summary>The promo server on the loopback: each path answers its bytes; any other path is a 404.</summary>
-	sealed class PromoServer : IDisposable
-	{
-		readonly HttpListener listener = new HttpListener();
-		readonly Dictionary<string, byte[]> files = new Dictionary<string, byte[]>();
-		public readonly string Root;
-		public int Requests;
-
-		public PromoServer()
-		{
-			var probe = new TcpListener(IPAddress.Loopback, 0);
-			probe.Start();
-			int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-			probe.Stop();
-			Root = "http://127.0.0.1:" + port + "/";
-			listener.Prefixes.Add(Root);
-			listener.Start();
-			new Thread(Serve) { IsBackground = true }.Start();
-		}
-
-		public void Add(string path, byte[] body) { files[path] = body; }
-
-		void Serve()
-		{
-			while (listener.IsListening)
-			{
-				HttpListenerContext ctx;
-				try { ctx = listener.GetContext(); } catch (HttpListenerException) { return; } catch (ObjectDisposedException) { return; }
-				Interlocked.Increment(ref Requests);
-				byte[] body;
-				if (!files.TryGetValue(ctx.Request.Url.AbsolutePath, out body)) { ctx.Response.StatusCode = 404; body = new byte[0]; }
-				ctx.Response.OutputStream.Write(body, 0, body.Length);
-				ctx.Response.Close();
-			}
-		}
-
-		public void Dispose() { if (listener.IsListening) listener.Stop(); listener.Close(); }
-	}
-
-	PromoServer server;
+	LoopbackServer server;
 	bool purchaseHandlerUsed;
 
 	public override void Dispose()
@@ -117,12 +78,12 @@ public class PromoTests : EngineTest
 	}
 
 	/// <summary>Starts the promo server with the list and a cover for each title, and points the game at it.</summary>
-	PromoServer StartServer()
+	LoopbackServer StartServer()
 	{
-		server = new PromoServer();
-		server.Add("/get_promo_list/", Encoding.UTF8.GetBytes(PromoJson));
-		foreach (string sys in new[] { "puss_boots", "snow_queen", "thumbelina", "robin" }) server.Add("/img/" + sys, Png(8, 6));
-		CrossConnect.promoServer = server.Root;
+		server = new LoopbackServer();
+		server.Put("get_promo_list/", PromoJson);
+		foreach (string sys in new[] { "puss_boots", "snow_queen", "thumbelina", "robin" }) server.Put("img/" + sys, Png(8, 6));
+		CrossConnect.promoServer = server.Url;
 		return server;
 	}
 

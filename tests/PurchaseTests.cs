@@ -238,46 +238,15 @@ public class PurchaseTests : EngineTest
 		Assert.Null(GameObject.Find("Paid(Clone)"));
 	}
 
-	/// <summary>Answers GET /app_price/{name} with a price, as the price server does.</summary>
-	sealed class PriceServer : IDisposable
-	{
-		readonly HttpListener listener = new HttpListener();
-		public readonly string Url;
-
-		public PriceServer(string price)
-		{
-			TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
-			probe.Start();
-			int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-			probe.Stop();
-			Url = "http://127.0.0.1:" + port + "/app_price/";
-			listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
-			listener.Start();
-			new Thread(() =>
-			{
-				while (listener.IsListening)
-				{
-					HttpListenerContext c;
-					try { c = listener.GetContext(); } catch (Exception) { return; }
-					byte[] body = Encoding.UTF8.GetBytes(price);
-					c.Response.StatusCode = c.Request.Url.AbsolutePath == "/app_price/book" ? 200 : 404;
-					c.Response.OutputStream.Write(body, 0, body.Length);
-					c.Response.Close();
-				}
-			}) { IsBackground = true }.Start();
-		}
-
-		public void Dispose() { listener.Close(); }
-	}
-
 	[Fact]
 	public void PriceFromTheServerIsAppendedToThePriceTextsAndAppliedAgainAfterALanguageChange()
 	{
 		string saved = DynamicPriceLoader._getprice;
-		using (PriceServer server = new PriceServer("2.49"))
+		using (LoopbackServer server = new LoopbackServer())
 		try
 		{
-			DynamicPriceLoader._getprice = server.Url;
+			server.Put("app_price/book", "2.49");
+			DynamicPriceLoader._getprice = server.Url + "app_price/";
 			LanguageEvents.instance.usingLang.OnNext(Lang.English);
 			GameObject tableObject = new GameObject("Localization");
 			tableObject.SetActive(false);
