@@ -4,18 +4,6 @@ using Xunit;
 
 public class ElementsTests : EngineTest
 {
-	/// <summary>An After Effects animation of 60 frames (25 a second) with an element for frames from..to.</summary>
-	static AfterEffectElement Section(string name, int from, int to)
-	{
-		GameObject go = new GameObject(name);
-		go.AddComponent<AfterEffectAnimation>().totalFrames = 60;
-		AfterEffectElement element = go.AddComponent<AfterEffectElement>();
-		element.SetToPlayOnlySectionAndClampOnEnd();
-		element.sectionStartFrame = from;
-		element.sectionEndFrame = to;
-		return element;
-	}
-
 	[Fact]
 	public void AfterEffectElementPlaysItsSectionAndStopsAtItsEnd()
 	{

@@ -47,6 +47,18 @@ public abstract class EngineTest : IDisposable
 		EngineHost.EditMode = false;
 	}
 
+	/// <summary>An After Effects animation of 60 frames (25 a second) with an element for frames from..to.</summary>
+	protected static AfterEffectElement Section(string name, int from, int to)
+	{
+		GameObject go = new GameObject(name);
+		go.AddComponent<AfterEffectAnimation>().totalFrames = 60;
+		AfterEffectElement element = go.AddComponent<AfterEffectElement>();
+		element.SetToPlayOnlySectionAndClampOnEnd();
+		element.sectionStartFrame = from;
+		element.sectionEndFrame = to;
+		return element;
+	}
+
 	protected static void RunUntil(Func<bool> done, float maxSeconds)
 	{
 		float end = Time.time + maxSeconds;

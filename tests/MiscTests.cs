@@ -7,18 +7,6 @@ using Xunit;
 
 public class MiscTests : EngineTest
 {
-	/// <summary>An After Effects animation of 60 frames (25 a second) with an element for frames from..to.</summary>
-	static AfterEffectElement Section(string name, int from, int to)
-	{
-		GameObject go = new GameObject(name);
-		go.AddComponent<AfterEffectAnimation>().totalFrames = 60;
-		AfterEffectElement element = go.AddComponent<AfterEffectElement>();
-		element.SetToPlayOnlySectionAndClampOnEnd();
-		element.sectionStartFrame = from;
-		element.sectionEndFrame = to;
-		return element;
-	}
-
 	/// <summary>Counts the events of type T raised while the scene lives (the bus is not reset, so the holder unhooks).</summary>
 	static List<T> Hear<T>() where T : GameEvent
 	{
