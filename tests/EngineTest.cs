@@ -22,6 +22,26 @@ public abstract class EngineTest : IDisposable
 
 	protected static Vector3 Screen(Vector3 world) { return Camera.main.WorldToScreenPoint(world); }
 
+	/// <summary>A clickable object at (x, y): a sprite with a box collider and the script T.</summary>
+	protected static T Clickable<T>(string name, float x, float y) where T : MonoBehaviour
+	{
+		GameObject go = new GameObject(name);
+		go.transform.position = new Vector3(x, y, 0);
+		go.AddComponent<SpriteRenderer>();
+		go.AddComponent<BoxCollider2D>();
+		return go.AddComponent<T>();
+	}
+
+	/// <summary>Presses the mouse on a world point, moves it to another in small steps, as a hand would, and lets go.</summary>
+	protected static void Drag(Vector3 from, Vector3 to, int steps = 10)
+	{
+		EngineHost.MouseDown(Screen(from));
+		EngineHost.Step();
+		for (int i = 1; i <= steps; i++) { EngineHost.SetMousePosition(Screen(Vector3.Lerp(from, to, (float)i / steps))); EngineHost.Step(); }
+		EngineHost.MouseUp();
+		EngineHost.Step();
+	}
+
 	protected static Sequence Seq(string name, int frames)
 	{
 		Sequence seq = Sequence.CreateNew(name);

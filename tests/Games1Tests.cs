@@ -358,15 +358,6 @@ public class Games1Tests : EngineTest
 
 	// ---- Colour match ----
 
-	static T Clickable<T>(string name, float x, float y) where T : MonoBehaviour
-	{
-		GameObject go = new GameObject(name);
-		go.transform.position = new Vector3(x, y, 0);
-		go.AddComponent<SpriteRenderer>();
-		go.AddComponent<BoxCollider2D>();
-		return go.AddComponent<T>();
-	}
-
 	[Fact]
 	public void ColourMatchPaintingEverySpotWithItsColourWins()
 	{

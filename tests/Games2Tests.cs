@@ -15,16 +15,6 @@ public class Games2Tests : EngineTest
 		EngineHost.Step();
 	}
 
-	/// <summary>Presses the mouse on a world point, moves it to another over ten frames, and lets go.</summary>
-	static void Drag(Vector3 from, Vector3 to)
-	{
-		EngineHost.MouseDown(Screen(from));
-		EngineHost.Step();
-		for (int i = 1; i <= 10; i++) { EngineHost.SetMousePosition(Screen(Vector3.Lerp(from, to, i / 10f))); EngineHost.Step(); }
-		EngineHost.MouseUp();
-		EngineHost.Step();
-	}
-
 	static void Drag(Transform item, Transform to) { Drag(item.position, to.position); }
 
 	static List<string> Wins()

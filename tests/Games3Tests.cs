@@ -11,7 +11,7 @@ public class Games3Tests : EngineTest
 
 
 	/// <summary>Presses on a piece, moves the mouse to a point, and lets go there.</summary>
-	static void Drag(Vector3 from, Vector3 to)
+	static new void Drag(Vector3 from, Vector3 to)
 	{
 		EngineHost.MouseDown(Screen(from));
 		EngineHost.Step();
@@ -446,16 +446,6 @@ public class Games3Tests : EngineTest
 		Assert.True(game.victorySequence.IsPlaying);
 	}
 
-	/// <summary>Presses on a point and moves the mouse there in small steps, as a hand would, then lets go.</summary>
-	static void DragSlowly(Vector3 from, Vector3 to)
-	{
-		EngineHost.MouseDown(Screen(from));
-		EngineHost.Step();
-		for (int i = 1; i <= 20; i++) { EngineHost.SetMousePosition(Screen(Vector3.Lerp(from, to, i / 20f))); EngineHost.Step(); }
-		EngineHost.MouseUp();
-		EngineHost.Step();
-	}
-
 	[Fact]
 	public void DressupClothingItemPulledFromTheStripShowsItsWornSpriteAndSendsThePlacedOneOfItsTypeBack()
 	{
@@ -497,13 +487,13 @@ public class Games3Tests : EngineTest
 		Func<int, float> alpha = i => items[i].GetComponent<SpriteRenderer>().color.a;
 		Assert.False(wornOn(0).activeSelf);
 
-		DragSlowly(At(items[0].transform), At(head));
+		EngineTest.Drag(At(items[0].transform), At(head), 20);
 		Assert.True(wornOn(0).activeSelf);
 		Assert.Equal(0f, alpha(0));
 		Assert.DoesNotContain(items[0].GetComponent<ScrollItem>(), bar.scrollItems);
 
 		// The straw hat goes on: the red hat shows again and goes back into the strip.
-		DragSlowly(At(items[1].transform), At(head));
+		EngineTest.Drag(At(items[1].transform), At(head), 20);
 		Assert.True(wornOn(1).activeSelf);
 		Assert.False(wornOn(0).activeSelf);
 		Assert.Equal(1f, alpha(0));
@@ -512,7 +502,7 @@ public class Games3Tests : EngineTest
 		Assert.Equal(ScrollItem.AttachedMode.attached, items[0].GetComponent<ScrollItem>().GetAttachedMode());
 
 		// The shirt is another kind: the straw hat stays on.
-		DragSlowly(At(items[2].transform), At(body));
+		EngineTest.Drag(At(items[2].transform), At(body), 20);
 		Assert.True(wornOn(2).activeSelf);
 		Assert.True(wornOn(1).activeSelf);
 		Assert.Equal(0f, alpha(1));

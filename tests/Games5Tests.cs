@@ -8,15 +8,6 @@ public class Games5Tests : EngineTest
 {
 	public Games5Tests() { EngineHost.ThrowExceptions = true; }
 
-	static T Clickable<T>(string name, float x, float y) where T : MonoBehaviour
-	{
-		GameObject go = new GameObject(name);
-		go.transform.position = new Vector3(x, y, 0);
-		go.AddComponent<SpriteRenderer>();
-		go.AddComponent<BoxCollider2D>();
-		return go.AddComponent<T>();
-	}
-
 	// ---- Colouring ----
 
 	[Fact]

@@ -27,16 +27,6 @@ public class MiscTests : EngineTest
 		void OnDisable() { if (unhook != null) unhook(); }
 	}
 
-	/// <summary>Presses on a world point, drags to another over some frames and lets go.</summary>
-	static void Drag(Vector3 from, Vector3 to)
-	{
-		EngineHost.MouseDown(Screen(from));
-		EngineHost.Step();
-		for (int i = 1; i <= 10; i++) { EngineHost.SetMousePosition(Screen(Vector3.Lerp(from, to, i / 10f))); EngineHost.Step(); }
-		EngineHost.MouseUp();
-		EngineHost.Step();
-	}
-
 	// ---- Fire and bottles ----
 
 	[Fact]
