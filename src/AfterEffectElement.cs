@@ -112,7 +112,7 @@ public class AfterEffectElement : Element
                 }
             }
 
-            if (!loop && !mouseHeldDownLoop)
+            if (isPlaying && !loop && !mouseHeldDownLoop)
             {
                 // The frame number dropping since the last update means the looping animation
                 // wrapped, so one pass is complete.
@@ -137,12 +137,10 @@ public class AfterEffectElement : Element
     {
         frameFromLastUpdate = afterAffectAnim.currentFrame;
 
-        // With pauseOnStop the animation stays on its current frame, and the stop event is raised
-        // twice.
+        // With pauseOnStop the animation stays on its current frame.
         if (pauseOnStop)
         {
             afterAffectAnim.Stop();
-            InvokeOnStopEvent();
 
         }
         else

@@ -8,6 +8,8 @@ public class ElementsTests : EngineTest
 	public void AfterEffectElementPlaysItsSectionAndStopsAtItsEnd()
 	{
 		AfterEffectElement element = Section("door", 10, 20);
+		int stops = 0;
+		element.onStopEvent += () => stops++;
 		EngineHost.Step();
 		Assert.False(element.afterAffectAnim.isPlaying);
 
@@ -20,6 +22,12 @@ public class ElementsTests : EngineTest
 		Assert.False(element.isPlaying);
 		Assert.False(element.afterAffectAnim.isPlaying);
 		Assert.Equal(20, element.afterAffectAnim.currentFrame);
+		Assert.Equal(1, stops);
+
+		element.pauseOnStop = true;
+		element.Play();
+		EngineHost.RunFor(0.7f);
+		Assert.Equal(2, stops);
 	}
 
 	[Fact]
