@@ -142,15 +142,12 @@ public class CSVStoryTextSwitch : MonoBehaviour
         {
             if (firstCharTextObj)
             {
-                // Substring's second argument is a length, so this takes offset + 1 characters.
-                // With offset 0 that is exactly one.
-                firstCharTextObj.textBox.SetText(localisedText.Substring(localFirstCharacter, localFirstCharacter + 1));
+                firstCharTextObj.textBox.SetText(localisedText.Substring(localFirstCharacter, 1));
                 if(localFirstCharacter != 0)
                 {
-                    // With a nonzero offset, the two characters at offset and offset + 1 are
-                    // dropped from the main text.
-                    mainTextObj.textBox.SetText(localisedText.Substring(0, localFirstCharacter) + localisedText.Substring(localFirstCharacter + 2));
-                    mainTextOutlineObj.textBox.SetText(localisedText.Substring(0, localFirstCharacter) + localisedText.Substring(localFirstCharacter + 2));
+                    // With a nonzero offset, the character at offset is dropped from the main text.
+                    mainTextObj.textBox.SetText(localisedText.Substring(0, localFirstCharacter) + localisedText.Substring(localFirstCharacter + 1));
+                    mainTextOutlineObj.textBox.SetText(localisedText.Substring(0, localFirstCharacter) + localisedText.Substring(localFirstCharacter + 1));
                 }
                 else
                 {
@@ -158,7 +155,7 @@ public class CSVStoryTextSwitch : MonoBehaviour
                     mainTextOutlineObj.textBox.SetText(localisedText.Substring(1));
                 }
                 // stupid hack to insert the wide ass first character
-                float letterWidth = firstCharTextObj.textBox.styleCollection.styles[0].font[localisedText.Substring(0, 1).ToCharArray()[0]].advance;
+                float letterWidth = firstCharTextObj.textBox.styleCollection.styles[0].font[localisedText.Substring(localFirstCharacter, 1).ToCharArray()[0]].advance;
                 var leftSideContour = new[]
                 {
                    new Vector2(letterWidth * 10, 0),

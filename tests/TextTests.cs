@@ -83,6 +83,14 @@ public class TextTests : EngineTest
 		// The main text's first lines make room for the drop cap: ten of its advances.
 		Assert.Equal(20f, storySwitch.mainTextObj.textBox.leftContour[0].x);
 		Assert.Equal(24f, storySwitch.mainTextObj.textBox.size.x);
+
+		// With an offset the drop cap is the one character there, and its own advance makes the room.
+		storySwitch.russianFirstCharOffset = 1;
+		storySwitch.firstCharTextObj.textBox.styleCollection.styles[0].font.glyphs.Add(new TextGlyph { character = 'р', advance = 3f });
+		LanguageEvents.instance.usingLang.OnNext(Lang.Russian);
+		Assert.Equal("р", storySwitch.firstCharTextObj.textBox.text);
+		Assert.Equal("Пивет", storySwitch.mainTextObj.textBox.text);
+		Assert.Equal(30f, storySwitch.mainTextObj.textBox.leftContour[0].x);
 	}
 
 	[Fact]
