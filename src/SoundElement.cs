@@ -125,7 +125,8 @@ public class SoundElement : Element
                 this.lowerVolumeDuringNarration = true;
             }
 
-            // Every sound type, not just music, also follows the music volume channel.
+            // Only music follows the music volume channel.
+            if (soundType == SoundType.Music)
             SoundEvents.instance.volMusic
                 .Subscribe(vol =>
                 {

@@ -126,6 +126,10 @@ public class SoundTests : EngineTest
 		NarrationEvents.instance.narrationState.OnNext(NarrationState.Playing);
 		EngineHost.Step();
 		Assert.Equal(0.4f, music.audioSource.volume, 3);
+
+		SoundEvents.instance.volMusic.OnNext(0.25f);
+		EngineHost.RunFor(1.1f);
+		Assert.Equal(0.4f, sfx.audioSource.volume, 3);
 	}
 
 	[Fact]
