@@ -546,8 +546,15 @@ public class Games4Tests : EngineTest
 	[Fact]
 	public void TeleportMazeAFireballSendsThePlayerToTheLevelStartAndResetsTheLevel()
 	{
-		// A fresh run of the game: the level reset stream is static.
-		PickupInventory.resetLvl = new Subject<Unit>();
+		// The level reset stream is static: played again after the page was left (the scene unloaded),
+		// the reset reaches only the second visit's level.
+		PlayTeleportMaze();
+		EngineHost.Reset();
+		PlayTeleportMaze();
+	}
+
+	static void PlayTeleportMaze()
+	{
 		Transform wiz = null;
 		Item key = null, scroll = null;
 		OpenDoor door = null;

@@ -1,5 +1,6 @@
 using UnityEngine;
 using UniRx;
+using uFrame.MVVM.Bindings;
 
 namespace alnerel
 {
@@ -13,12 +14,12 @@ namespace alnerel
 
         void OnEnable()
         {
-            // Each enable adds a new subscription, and none is disposed.
+            // Each enable adds a new subscription, disposed when the item is destroyed.
             PickupInventory.resetLvl.Subscribe(_ =>
             {
                 Set(true);
                 particles.gameObject.SetActive(false);
-            });
+            }).DisposeWith(gameObject);
         }
 
         void OnTriggerEnter2D(Collider2D other)

@@ -1,5 +1,6 @@
 using UnityEngine;
 using UniRx;
+using uFrame.MVVM.Bindings;
 
 namespace alnerel
 {
@@ -59,7 +60,7 @@ namespace alnerel
                 // Both leaves tween back over 2 s; the opening tweens are not cancelled first.
                 LeanTween.move(oneS, startOne, 2);
                 LeanTween.move(twoS, startTwo, 2);
-            });
+            }).DisposeWith(gameObject);
         }
     }
 

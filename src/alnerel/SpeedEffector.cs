@@ -1,6 +1,7 @@
 using System;
 using UnityEngine;
 using UniRx;
+using uFrame.MVVM.Bindings;
 using GameBasics;
 
 namespace alnerel{
@@ -40,7 +41,7 @@ namespace alnerel{
             {
                 Resume();
                 CancelInvoke("Resume");
-            });
+            }).DisposeWith(gameObject);
         }
 
         void Resume()//resume the player speed to its original  value

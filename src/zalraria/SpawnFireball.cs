@@ -2,6 +2,7 @@ using System;
 using UnityEngine;
 using GameBasics;
 using UniRx;
+using uFrame.MVVM.Bindings;
 
 namespace zalraria
 {
@@ -51,7 +52,7 @@ namespace zalraria
             PickupInventory.resetLvl.Subscribe(_ =>
             {
                 KillFire();
-            });
+            }).DisposeWith(gameObject);
         }
         void DelayedSpawn()
         {
