@@ -127,6 +127,7 @@ public class GuessVoiceTemplate : MonoBehaviour {
 
    transform.MakeChildIfDoesntExist("Reactors", out reactorParent);
     reactorPool = reactorParent.gameObject.EnsureComponentB<GameObjectPool>();
+    reactorPool.disableAllOnAwake = true;
     // The pool is emptied here and refilled by InitReactor, one reactor per animal, so repeated
     // Init calls keep no stale entries.
     reactorPool.objects.Clear();

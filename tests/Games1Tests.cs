@@ -321,12 +321,11 @@ public class Games1Tests : EngineTest
 		t.spinnerObjectToEnableOnWin.SetActive(false);
 		t.sceneDecorParents.Add(new GameObject("decor A"));
 		t.sceneDecorParents.Add(new GameObject("decor B"));
-		// The designer spreads the buttons out and has the reactor pool start with every animal hidden.
+		// The designer spreads the buttons out.
 		Build(() => t.init = true, () =>
 		{
 			t.transform.Find("Buttons/Cow").position = new Vector3(-3, -3, -1);
 			t.transform.Find("Buttons/Dog").position = new Vector3(3, -3, -1);
-			t.transform.Find("Reactors").GetComponent<GameBasics.GameObjectPool>().disableAllOnAwake = true;
 			// A saved scene holds an unset string field as "", not null.
 			t.transform.Find("SpinnerEnabler").GetComponent<EnableObjectOnString>().disableString = "";
 		});
