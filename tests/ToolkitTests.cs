@@ -317,6 +317,9 @@ public class ToolkitTests : EngineTest
 		path.path.Add(new camera.CameraNode { id = "cave", pos = cave.transform });
 		path.transition = crack;
 		cam.SetActive(true);
+		// Switched off and on, the path still moves the camera.
+		path.enabled = false;
+		path.enabled = true;
 		cam.transform.position = new Vector3(0, 0, -10);
 
 		// The doorway to the cave, and the way back that shows once it is used.

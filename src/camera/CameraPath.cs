@@ -27,6 +27,8 @@ namespace camera
         public Element transition;
         #endregion
 
+        System.IDisposable moving;
+
         void Awake()
         {
             // Whichever CameraPath runs Awake last becomes the shared instance.
@@ -49,7 +51,7 @@ namespace camera
 
         void OnEnable()
         {
-            moveToNode.Subscribe(s =>
+            moving = moveToNode.Subscribe(s =>
                 {
                     Move(s);
                 });
@@ -87,7 +89,7 @@ namespace camera
 
         void OnDisable()
         {
-            moveToNode.OnCompleted();
+            moving.Dispose();
         }
     }
 
