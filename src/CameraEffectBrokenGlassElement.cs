@@ -2,8 +2,9 @@ using GameBasics;
 using UnityEngine;
 
 /// <summary>
-/// Adds its four glass amounts on top of whatever the camera glass effect already holds, through a
-/// lens.
+/// Adds its four glass amounts on top of what other elements put on the camera glass effect, through
+/// a lens. A new Play takes its last crack off first; a crack goes after timeToRemove seconds, and
+/// stays while that is 0.
 /// </summary>
 public class CameraEffectBrokenGlassElement : Element
 {
@@ -23,11 +24,15 @@ public class CameraEffectBrokenGlassElement : Element
 
     public override void Play()
     {
-        if (tc == null)
+        if (tc != null)
         {
-            tc = new TimeCounter();
+            tc.Clear();
         }
-        tc.Clear();
+        tc = new TimeCounter();
+        if (token != null)
+        {
+            token.Remove();
+        }
 
         // The lens sums rather than replaces, so several of these elements stack: 10 here plus 20
         // below gives 30.
@@ -42,6 +47,10 @@ public class CameraEffectBrokenGlassElement : Element
                 };
             });
         token = camEffect.CameraEffectControl.glassEffectValue.AddLens(lens);
+        if (timeToRemove > 0)
+        {
+            tc.AddAction(timeToRemove, token.Remove);
+        }
 
     }
 

@@ -301,6 +301,7 @@ public class ToolkitTests : EngineTest
 	[Fact]
 	public void K8_WalkingIntoATransitionTakesTheCameraAlongItsPathAndCracksTheGlass()
 	{
+		new GameObject("clock").AddComponent<TimePulse>();
 		GameObject cam = MainCamera().gameObject;
 		GameObject hall = new GameObject("hall node");
 		hall.transform.position = new Vector3(0, 0, -10);
@@ -312,6 +313,7 @@ public class ToolkitTests : EngineTest
 		CameraEffectBrokenGlassElement crack = cam.AddComponent<CameraEffectBrokenGlassElement>();
 		crack.Broken_Small = 40f;
 		crack.Broken_Big = 100f;
+		crack.timeToRemove = 1f;
 		camera.CameraPath path = cam.AddComponent<camera.CameraPath>();
 		path.path.Add(new camera.CameraNode { id = "hall", pos = hall.transform });
 		path.path.Add(new camera.CameraNode { id = "cave", pos = cave.transform });
@@ -348,6 +350,11 @@ public class ToolkitTests : EngineTest
 
 		EngineHost.RunFor(2f);
 		Assert.Equal(new Vector3(12, 0, -10), cam.transform.position);
+		// The crack went after its timeToRemove; played twice more, it shows once.
+		Assert.Equal(0f, glass.Broken_Small);
+		crack.Play();
+		crack.Play();
+		Assert.Equal(40f, glass.Broken_Small);
 	}
 
 	/// <summary>The enemy's mind in the K7 scene: keeps what its body passes on.</summary>

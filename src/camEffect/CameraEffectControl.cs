@@ -36,7 +36,8 @@ namespace camEffect
                 g.Broken_Big = 128f;
                 
 
-            // Both branches assign the same values, so TimeToRevert currently makes no difference.
+            // Both branches assign the same values; a crack element takes its own lens off after its
+            // timeToRemove.
             if ( g.TimeToRevert == 0f )
             {
                 glassEffect.Broken_Small = g.Broken_Small;
