@@ -120,11 +120,10 @@ public class AttemptFollowPath : MonoBehaviour {
 		direction.z = 0;
 		direction.Normalize();
 
-        // Force is added only below maxVelocity; the inspector force field has no effect since the
-        // push is a fixed 4.
+        // Force is added only below maxVelocity.
         if (rigidBody.velocity.magnitude < maxVelocity)
         {
-            rigidBody.AddForce(direction*4f);
+            rigidBody.AddForce(direction*force);
         }
         
     }

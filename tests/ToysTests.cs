@@ -51,4 +51,21 @@ public class ToysTests : EngineTest
 		Assert.False(inside.Contains(ball));
 		Assert.Equal(0f, zone.transform.position.z, 3);
 	}
+
+	[Fact]
+	public void AttemptFollowPathPushesTheBodyTowardItsNodeByItsForce()
+	{
+		GameObject node = new GameObject("node");
+		node.transform.position = new Vector3(50, 0, 0);
+		GameObject walker = new GameObject("walker");
+		Rigidbody2D rb = walker.AddComponent<Rigidbody2D>();
+		rb.gravityScale = 0f;
+		AttemptFollowPath follow = walker.AddComponent<AttemptFollowPath>();
+		follow.path = walker.AddComponent<GameBasics.NodePath>();
+		follow.path.nodes.Add(node.transform);
+		follow.force = 10f;
+
+		EngineHost.RunFor(0.5f);
+		Assert.Equal(5f, rb.velocity.x, 0);
+	}
 }
