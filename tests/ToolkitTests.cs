@@ -425,4 +425,25 @@ public class ToolkitTests : EngineTest
 		Assert.Equal(1f, walker.transform.position.x, 1);
 		Assert.Equal(-0.5f, walker.transform.position.z, 1);
 	}
+
+	[Fact]
+	public void K9_ProgressiveRevealShowsItsPartsOneASecondFromEachPageStart()
+	{
+		prize.ProgressiveEnable reveal = new GameObject("reveal").AddComponent<prize.ProgressiveEnable>();
+		Sprite on = Art("on"), off = Art("off");
+		for (int i = 0; i < 3; i++)
+			reveal.data.Add(new prize.SpritesAndData { active = on, inactive = off, obj = Box("part" + i, new Vector3(i, 0, 0)).AddComponent<SpriteRenderer>() });
+		EngineHost.Step();
+
+		PageEvents.instance.pageStart.OnNext(UniRx.Unit.Default);
+		EngineHost.RunFor(1.5f);
+		Assert.Same(on, reveal.data[0].obj.sprite);
+		Assert.Same(off, reveal.data[1].obj.sprite);
+
+		// A second page start counts again from the first part, on one counter.
+		PageEvents.instance.pageStart.OnNext(UniRx.Unit.Default);
+		EngineHost.RunFor(1.2f);
+		Assert.Same(on, reveal.data[0].obj.sprite);
+		Assert.Same(off, reveal.data[1].obj.sprite);
+	}
 }

@@ -33,6 +33,7 @@ namespace prize
         /// </summary>
         void CheckNSet()
         {
+            if (tc != null) tc.Clear();
             tc = new TimeCounter();
             float delay = 1;
             foreach (var _item in this.data)
