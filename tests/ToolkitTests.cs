@@ -446,4 +446,34 @@ public class ToolkitTests : EngineTest
 		Assert.Same(on, reveal.data[0].obj.sprite);
 		Assert.Same(off, reveal.data[1].obj.sprite);
 	}
+
+	[Fact]
+	public void K7_WanderingBatTurnsWhenStuckAndWandersShuffledDirectionsInRandomMode()
+	{
+		new GameObject("clock").AddComponent<TimePulse>();
+		Box("crate", new Vector3(0, 1.5f, 0));
+		GameObject bat = Box("bat", Vector3.zero);
+		bat.AddComponent<Rigidbody2D>().gravityScale = 0f;
+		LocamotionWander wander = bat.AddComponent<LocamotionWander>();
+		wander.motionRoot = bat.transform;
+		wander.motionForce = 500f;
+		EngineHost.RunFor(3f);
+		Assert.Equal(VectorDirections.east, wander.moveDirect);
+
+		Random.InitState(7);
+		HashSet<Vector2> headings = new HashSet<Vector2>();
+		for (int i = 0; i < 8; i++)
+		{
+			GameObject rover = Box("rover", new Vector3(10 * i, -20, 0));
+			rover.SetActive(false);
+			rover.AddComponent<Rigidbody2D>().gravityScale = 0f;
+			LocamotionWander roving = rover.AddComponent<LocamotionWander>();
+			roving.motionRoot = rover.transform;
+			roving.wander = LocamotionWander.WanderType.random;
+			rover.SetActive(true);
+			headings.Add(roving.moveDirect);
+		}
+		Assert.DoesNotContain(Vector2.zero, headings);
+		Assert.True(headings.Count > 1);
+	}
 }

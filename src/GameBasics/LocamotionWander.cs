@@ -112,10 +112,18 @@ namespace GameBasics
 
 
         /// <summary>
-        /// Random sets no directions, so ChangeDir would dequeue from an empty queue.
+        /// Random queues the four directions in a shuffled order.
         /// </summary>
         void SetDirections()
         {
+            if (wander == WanderType.random)
+            {
+                ClockwiseQ();
+                var shuffle = new List<Vector2>(wanderDirect);
+                shuffle.Shuffle();
+                wanderDirect = new Queue<Vector2>(shuffle);
+            }
+
             if (wander == WanderType.clockwise)
             {
                 ClockwiseQ();
@@ -168,14 +176,14 @@ namespace GameBasics
 
 
 
-            if (tc == null)
+            if (tc != null)
             {
-                tc = new TimeCounter();
+                tc.Clear();
             }
 
-            tc.Clear();
-            // Every half second: more than one unit moved refreshes the stuck baseline; otherwise
-            // a new direction is picked.
+            tc = new TimeCounter();
+            // Every half second: more than one unit moved refreshes the stuck baseline; otherwise,
+            // once stuck for over a second, a new direction is picked.
             tc.AddActionRepeat(0.5f, () =>
             {
                 if (Vector3.Distance(lastPos, t.position) > 1f)
@@ -183,7 +191,7 @@ namespace GameBasics
                     lastPos = t.position;
                     lastTime = Time.time;
                 }
-                else if (lastTime > 1f)
+                else if (Time.time - lastTime > 1f)
                 {
                     ChangeDir();
                 }
@@ -317,10 +325,6 @@ namespace GameBasics
                 {
                     tc = new TimeCounter();
                 }
-
-                // Clearing drops the stuck check, which is not registered again until the next
-                // enable.
-                tc.Clear();
             }
 
         }
