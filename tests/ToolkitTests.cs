@@ -301,6 +301,7 @@ public class ToolkitTests : EngineTest
 	[Fact]
 	public void K8_WalkingIntoATransitionTakesTheCameraAlongItsPathAndCracksTheGlass()
 	{
+		new GameObject("clock").AddComponent<TimePulse>();
 		GameObject cam = MainCamera().gameObject;
 		GameObject hall = new GameObject("hall node");
 		hall.transform.position = new Vector3(0, 0, -10);
@@ -312,11 +313,15 @@ public class ToolkitTests : EngineTest
 		CameraEffectBrokenGlassElement crack = cam.AddComponent<CameraEffectBrokenGlassElement>();
 		crack.Broken_Small = 40f;
 		crack.Broken_Big = 100f;
+		crack.timeToRemove = 1f;
 		camera.CameraPath path = cam.AddComponent<camera.CameraPath>();
 		path.path.Add(new camera.CameraNode { id = "hall", pos = hall.transform });
 		path.path.Add(new camera.CameraNode { id = "cave", pos = cave.transform });
 		path.transition = crack;
 		cam.SetActive(true);
+		// Switched off and on, the path still moves the camera.
+		path.enabled = false;
+		path.enabled = true;
 		cam.transform.position = new Vector3(0, 0, -10);
 
 		// The doorway to the cave, and the way back that shows once it is used.
@@ -345,6 +350,11 @@ public class ToolkitTests : EngineTest
 
 		EngineHost.RunFor(2f);
 		Assert.Equal(new Vector3(12, 0, -10), cam.transform.position);
+		// The crack went after its timeToRemove; played twice more, it shows once.
+		Assert.Equal(0f, glass.Broken_Small);
+		crack.Play();
+		crack.Play();
+		Assert.Equal(40f, glass.Broken_Small);
 	}
 
 	/// <summary>The enemy's mind in the K7 scene: keeps what its body passes on.</summary>
@@ -414,5 +424,56 @@ public class ToolkitTests : EngineTest
 		EngineHost.RunFor(0.5f);
 		Assert.Equal(1f, walker.transform.position.x, 1);
 		Assert.Equal(-0.5f, walker.transform.position.z, 1);
+	}
+
+	[Fact]
+	public void K9_ProgressiveRevealShowsItsPartsOneASecondFromEachPageStart()
+	{
+		prize.ProgressiveEnable reveal = new GameObject("reveal").AddComponent<prize.ProgressiveEnable>();
+		Sprite on = Art("on"), off = Art("off");
+		for (int i = 0; i < 3; i++)
+			reveal.data.Add(new prize.SpritesAndData { active = on, inactive = off, obj = Box("part" + i, new Vector3(i, 0, 0)).AddComponent<SpriteRenderer>() });
+		EngineHost.Step();
+
+		PageEvents.instance.pageStart.OnNext(UniRx.Unit.Default);
+		EngineHost.RunFor(1.5f);
+		Assert.Same(on, reveal.data[0].obj.sprite);
+		Assert.Same(off, reveal.data[1].obj.sprite);
+
+		// A second page start counts again from the first part, on one counter.
+		PageEvents.instance.pageStart.OnNext(UniRx.Unit.Default);
+		EngineHost.RunFor(1.2f);
+		Assert.Same(on, reveal.data[0].obj.sprite);
+		Assert.Same(off, reveal.data[1].obj.sprite);
+	}
+
+	[Fact]
+	public void K7_WanderingBatTurnsWhenStuckAndWandersShuffledDirectionsInRandomMode()
+	{
+		new GameObject("clock").AddComponent<TimePulse>();
+		Box("crate", new Vector3(0, 1.5f, 0));
+		GameObject bat = Box("bat", Vector3.zero);
+		bat.AddComponent<Rigidbody2D>().gravityScale = 0f;
+		LocamotionWander wander = bat.AddComponent<LocamotionWander>();
+		wander.motionRoot = bat.transform;
+		wander.motionForce = 500f;
+		EngineHost.RunFor(3f);
+		Assert.Equal(VectorDirections.east, wander.moveDirect);
+
+		Random.InitState(7);
+		HashSet<Vector2> headings = new HashSet<Vector2>();
+		for (int i = 0; i < 8; i++)
+		{
+			GameObject rover = Box("rover", new Vector3(10 * i, -20, 0));
+			rover.SetActive(false);
+			rover.AddComponent<Rigidbody2D>().gravityScale = 0f;
+			LocamotionWander roving = rover.AddComponent<LocamotionWander>();
+			roving.motionRoot = rover.transform;
+			roving.wander = LocamotionWander.WanderType.random;
+			rover.SetActive(true);
+			headings.Add(roving.moveDirect);
+		}
+		Assert.DoesNotContain(Vector2.zero, headings);
+		Assert.True(headings.Count > 1);
 	}
 }
