@@ -198,6 +198,12 @@ public class ToolkitTests : EngineTest
 		faller.AddComponent<Rigidbody2D>();
 		faller.AddComponent<WhenOutside>().useBoundary = boundary;
 		faller.AddComponent<DisableWhenOutside>();
+		// A body parked outside raises its reactions once, not again while it stays out.
+		WhenOutside parked = new GameObject("parked").AddComponent<WhenOutside>();
+		parked.transform.position = new Vector3(0, 8, 0);
+		parked.useBoundary = boundary;
+		int parkedOut = 0;
+		parked.wentOutsideEvent += () => parkedOut++;
 
 		EngineHost.RunFor(0.8f);
 		Assert.Equal(0, wentOut);
@@ -208,6 +214,7 @@ public class ToolkitTests : EngineTest
 		Assert.Equal(1, wentOut);
 		Assert.InRange(runner.transform.position.x, -2f, 0f);
 		Assert.False(faller.activeSelf);
+		Assert.Equal(1, parkedOut);
 	}
 
 	[Fact]

@@ -36,10 +36,8 @@ namespace GameBasics
 		// Update is called once per frame
 		void Update() 
 		{
-			// Raises once on leaving; the flag clears on the next frame whether or not the object
-			// came back, so staying outside raises about every other frame.
 			if ( !alreadyRaised && IsOutside() ) RaiseEvent();
-			else ResetWhenBackInSafeZone(); 
+			else if ( !IsOutside() ) ResetWhenBackInSafeZone(); 
 		}
 		
 		bool IsOutside()
