@@ -272,6 +272,7 @@ public class ToolkitTests : EngineTest
 		{
 			GameObject item = Box("item" + i, Vector3.zero);
 			item.transform.SetParent(strip.transform);
+			item.AddComponent<SpriteRenderer>();
 			item.AddComponent<GameBasics.Selectable>();
 			item.AddComponent<SnapToSpot>();
 			bar.scrollItems.Add(item.AddComponent<ScrollItem>());
@@ -303,6 +304,13 @@ public class ToolkitTests : EngineTest
 			Assert.Same(original[(shift + i) % 4], bar.scrollItems[i]);
 		for (int i = 1; i < 4; i++)
 			Assert.Equal(2f, bar.scrollItems[i].transform.localPosition.x - bar.scrollItems[i - 1].transform.localPosition.x, 3);
+
+		// An item pulled down off the strip and dropped on nothing goes back into it.
+		ScrollItem pulled = bar.scrollItems[1];
+		Drag(pulled.transform.position, pulled.transform.position + new Vector3(0, -3, 0));
+		EngineHost.RunFor(2f);
+		Assert.Contains(pulled, bar.scrollItems);
+		Assert.Equal(ScrollItem.AttachedMode.attached, pulled.GetAttachedMode());
 	}
 
 	[Fact]

@@ -210,9 +210,7 @@ namespace GameBasics
 
         void OnFailedToSnap()
         {
-            // Ignores unattached pieces and pieces already easing with the bar, so only pieces
-            // still on the strip are sent back.
-            if (attachedMode != AttachedMode.unattached && attachedMode != AttachedMode.barReturning)
+            if (attachedMode == AttachedMode.unattached)
             {
                 Return();
             }
@@ -220,7 +218,7 @@ namespace GameBasics
 
         void OnWrongSpot(Transform wrongSpot)
         {
-            if (attachedMode != AttachedMode.unattached && attachedMode != AttachedMode.barReturning)
+            if (attachedMode == AttachedMode.unattached)
             {
                 Return();
             }
