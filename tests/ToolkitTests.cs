@@ -258,6 +258,14 @@ public class ToolkitTests : EngineTest
 		Assert.Equal(new[] { spot.transform }, snapped);
 		EngineHost.RunFor(2f);
 		Assert.Equal(spot.transform.position, piece.transform.position);
+
+		// A piece that stays where it is let go glides on: flung at 3.6 units a second, it slows by 20 a
+		// second and comes to rest about 0.3 further on.
+		GameObject flung = Box("flung", new Vector3(-3, 2, 0));
+		flung.AddComponent<DragWithMouse>().returnAfterDragging = false;
+		Drag(new Vector3(-3, 2, 0), new Vector3(-2, 2, 0));
+		EngineHost.RunFor(1f);
+		Assert.Equal(-1.73f, flung.transform.position.x, 2);
 	}
 
 	[Fact]

@@ -180,11 +180,11 @@ namespace GameBasics
 							cachedTransform.position = MathHelper.CapLerp(cachedTransform.position, startingPosition, returnSpeed);
 						} else {
 							returningToStart = false;
+							velocity = Vector3.zero;
 							InvokeReturnedToStartEvent ();
 						}
 				} else if (haveInertiaAfterRelease) {
 					velocity = Vector3.MoveTowards(velocity, Vector3.zero, dragOnRelease * Time.deltaTime);
-					velocity = Vector3.zero;
 					Vector3 newPos = cachedTransform.position + velocity * Time.deltaTime;
 
 					if (useLimits) {
