@@ -405,6 +405,18 @@ public class ToolkitTests : EngineTest
 		EngineHost.RunFor(0.5f);
 		Assert.Equal(2, mind.heard.Count);
 
+		// A jump at 0.7 a second against a gravity of 1.1 peaks at about 0.22, at 60 and at 30 frames a second.
+		JumpSimple jump = new GameObject("jumper").AddComponent<JumpSimple>();
+		jump.jumpTransform = jump.transform;
+		EngineHost.Step();
+		float[] peaks = new float[2];
+		for (int r = 0; r < 2; r++)
+		{
+			jump.Jump();
+			while (jump.jumping) { EngineHost.Step(1f / (60 - 30 * r)); peaks[r] = Mathf.Max(peaks[r], jump.transform.position.y); }
+		}
+		Assert.All(peaks, p => Assert.InRange(p, 0.21f, 0.22f));
+
 		// The runner's path crosses an obstacle's trigger.
 		GameObject obstacle = Box("obstacle", new Vector3(0, -3, 0));
 		obstacle.GetComponent<BoxCollider2D>().isTrigger = true;

@@ -52,9 +52,7 @@ namespace GameBasics
             if (_jumping)
             {
                 this.currentJumpSpeed -= this.gravityAmount * Time.deltaTime;
-                // Speed is added per frame, not scaled by deltaTime, so jump height depends on
-                // frame rate.
-                this.currentJumpHeightFromBase = currentJumpHeightFromBase + this.currentJumpSpeed;
+                this.currentJumpHeightFromBase = currentJumpHeightFromBase + this.currentJumpSpeed * Time.deltaTime;
 
                 // Landing is clamped to the base so the transform never dips below it.
                 if (this.currentJumpHeightFromBase < 0)
