@@ -370,13 +370,6 @@ public class ToolkitTests : EngineTest
 		Assert.Equal(new Vector3(12, 0, -10), cam.transform.position);
 	}
 
-	/// <summary>The enemy's mind in the K7 scene: keeps what its body passes on.</summary>
-	class RecordingMind : AIMind
-	{
-		public List<AISense.SenseResponse> heard = new List<AISense.SenseResponse>();
-		public override void AnalyzeSenseResponse(AISense.SenseResponse response) { heard.Add(response); }
-	}
-
 	[Fact]
 	public void K7_EnemySeesThePlayerOnItsLineOfSightAndTriggerReportsTheRunner()
 	{
@@ -387,23 +380,29 @@ public class ToolkitTests : EngineTest
 		enemy.SetActive(false);
 		AIBody body = enemy.AddComponent<AIBody>();
 		body.pollSenses = 0.25f;
-		RecordingMind mind = enemy.AddComponent<RecordingMind>();
+		alnerel.WizMindFireball mind = enemy.AddComponent<alnerel.WizMindFireball>();
 		GameObject eyes = new GameObject("eyes");
 		eyes.transform.SetParent(enemy.transform);
+		mind.castPoint = eyes.transform;
+		GameObject fireball = new GameObject("fireball");
+		fireball.AddComponent<Rigidbody2D>().gravityScale = 0f;
+		mind.fireballPrefab = EngineHost.MakePrefab(fireball);
 		SenseLineOfSight sight = eyes.AddComponent<SenseLineOfSight>();
 		sight.startPos = eyes.transform;
 		sight.endPos = new GameObject("sight end").transform;
 		sight.endPos.position = new Vector3(5, 0, 0);
 		enemy.SetActive(true);
 
+		// Each sighting casts a fireball at the player.
 		EngineHost.RunFor(0.6f);
-		Assert.Equal(2, mind.heard.Count);
-		Assert.Equal(entityType.player, mind.heard[0].responseType);
+		Rigidbody2D[] fireballs = Object.FindObjectsOfType<Rigidbody2D>();
+		Assert.Equal(2, fireballs.Length);
+		Assert.All(fireballs, f => Assert.True(f.velocity.x > 0f));
 		Assert.Same(body, mind.owner);
 
 		player.transform.position = new Vector3(3, 3, 0);
 		EngineHost.RunFor(0.5f);
-		Assert.Equal(2, mind.heard.Count);
+		Assert.Equal(2, Object.FindObjectsOfType<Rigidbody2D>().Length);
 
 		// A jump at 0.7 a second against a gravity of 1.1 peaks at about 0.22, at 60 and at 30 frames a second.
 		JumpSimple jump = new GameObject("jumper").AddComponent<JumpSimple>();

@@ -25,6 +25,7 @@ namespace GameBasics
                 if (tag == "Player")
                 {
                     response.responseType = entityType.player;
+                    response.returned = Physics2D.Linecast(startPos.position, endPos.position).collider.gameObject;
 
                 }
 
