@@ -198,6 +198,12 @@ public class ToolkitTests : EngineTest
 		faller.AddComponent<Rigidbody2D>();
 		faller.AddComponent<WhenOutside>().useBoundary = boundary;
 		faller.AddComponent<DisableWhenOutside>();
+		// A body parked outside raises its reactions once, not again while it stays out.
+		WhenOutside parked = new GameObject("parked").AddComponent<WhenOutside>();
+		parked.transform.position = new Vector3(0, 8, 0);
+		parked.useBoundary = boundary;
+		int parkedOut = 0;
+		parked.wentOutsideEvent += () => parkedOut++;
 
 		EngineHost.RunFor(0.8f);
 		Assert.Equal(0, wentOut);
@@ -208,6 +214,7 @@ public class ToolkitTests : EngineTest
 		Assert.Equal(1, wentOut);
 		Assert.InRange(runner.transform.position.x, -2f, 0f);
 		Assert.False(faller.activeSelf);
+		Assert.Equal(1, parkedOut);
 	}
 
 	[Fact]
@@ -251,6 +258,14 @@ public class ToolkitTests : EngineTest
 		Assert.Equal(new[] { spot.transform }, snapped);
 		EngineHost.RunFor(2f);
 		Assert.Equal(spot.transform.position, piece.transform.position);
+
+		// A piece that stays where it is let go glides on: flung at 3.6 units a second, it slows by 20 a
+		// second and comes to rest about 0.3 further on.
+		GameObject flung = Box("flung", new Vector3(-3, 2, 0));
+		flung.AddComponent<DragWithMouse>().returnAfterDragging = false;
+		Drag(new Vector3(-3, 2, 0), new Vector3(-2, 2, 0));
+		EngineHost.RunFor(1f);
+		Assert.Equal(-1.73f, flung.transform.position.x, 2);
 	}
 
 	[Fact]
@@ -265,6 +280,7 @@ public class ToolkitTests : EngineTest
 		{
 			GameObject item = Box("item" + i, Vector3.zero);
 			item.transform.SetParent(strip.transform);
+			item.AddComponent<SpriteRenderer>();
 			item.AddComponent<GameBasics.Selectable>();
 			item.AddComponent<SnapToSpot>();
 			bar.scrollItems.Add(item.AddComponent<ScrollItem>());
@@ -296,6 +312,13 @@ public class ToolkitTests : EngineTest
 			Assert.Same(original[(shift + i) % 4], bar.scrollItems[i]);
 		for (int i = 1; i < 4; i++)
 			Assert.Equal(2f, bar.scrollItems[i].transform.localPosition.x - bar.scrollItems[i - 1].transform.localPosition.x, 3);
+
+		// An item pulled down off the strip and dropped on nothing goes back into it.
+		ScrollItem pulled = bar.scrollItems[1];
+		Drag(pulled.transform.position, pulled.transform.position + new Vector3(0, -3, 0));
+		EngineHost.RunFor(2f);
+		Assert.Contains(pulled, bar.scrollItems);
+		Assert.Equal(ScrollItem.AttachedMode.attached, pulled.GetAttachedMode());
 	}
 
 	[Fact]
@@ -357,13 +380,6 @@ public class ToolkitTests : EngineTest
 		Assert.Equal(40f, glass.Broken_Small);
 	}
 
-	/// <summary>The enemy's mind in the K7 scene: keeps what its body passes on.</summary>
-	class RecordingMind : AIMind
-	{
-		public List<AISense.SenseResponse> heard = new List<AISense.SenseResponse>();
-		public override void AnalyzeSenseResponse(AISense.SenseResponse response) { heard.Add(response); }
-	}
-
 	[Fact]
 	public void K7_EnemySeesThePlayerOnItsLineOfSightAndTriggerReportsTheRunner()
 	{
@@ -374,23 +390,41 @@ public class ToolkitTests : EngineTest
 		enemy.SetActive(false);
 		AIBody body = enemy.AddComponent<AIBody>();
 		body.pollSenses = 0.25f;
-		RecordingMind mind = enemy.AddComponent<RecordingMind>();
+		alnerel.WizMindFireball mind = enemy.AddComponent<alnerel.WizMindFireball>();
 		GameObject eyes = new GameObject("eyes");
 		eyes.transform.SetParent(enemy.transform);
+		mind.castPoint = eyes.transform;
+		GameObject fireball = new GameObject("fireball");
+		fireball.AddComponent<Rigidbody2D>().gravityScale = 0f;
+		mind.fireballPrefab = EngineHost.MakePrefab(fireball);
 		SenseLineOfSight sight = eyes.AddComponent<SenseLineOfSight>();
 		sight.startPos = eyes.transform;
 		sight.endPos = new GameObject("sight end").transform;
 		sight.endPos.position = new Vector3(5, 0, 0);
 		enemy.SetActive(true);
 
+		// Each sighting casts a fireball at the player.
 		EngineHost.RunFor(0.6f);
-		Assert.Equal(2, mind.heard.Count);
-		Assert.Equal(entityType.player, mind.heard[0].responseType);
+		Rigidbody2D[] fireballs = Object.FindObjectsOfType<Rigidbody2D>();
+		Assert.Equal(2, fireballs.Length);
+		Assert.All(fireballs, f => Assert.True(f.velocity.x > 0f));
 		Assert.Same(body, mind.owner);
 
 		player.transform.position = new Vector3(3, 3, 0);
 		EngineHost.RunFor(0.5f);
-		Assert.Equal(2, mind.heard.Count);
+		Assert.Equal(2, Object.FindObjectsOfType<Rigidbody2D>().Length);
+
+		// A jump at 0.7 a second against a gravity of 1.1 peaks at about 0.22, at 60 and at 30 frames a second.
+		JumpSimple jump = new GameObject("jumper").AddComponent<JumpSimple>();
+		jump.jumpTransform = jump.transform;
+		EngineHost.Step();
+		float[] peaks = new float[2];
+		for (int r = 0; r < 2; r++)
+		{
+			jump.Jump();
+			while (jump.jumping) { EngineHost.Step(1f / (60 - 30 * r)); peaks[r] = Mathf.Max(peaks[r], jump.transform.position.y); }
+		}
+		Assert.All(peaks, p => Assert.InRange(p, 0.21f, 0.22f));
 
 		// The runner's path crosses an obstacle's trigger.
 		GameObject obstacle = Box("obstacle", new Vector3(0, -3, 0));
