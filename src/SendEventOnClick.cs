@@ -14,6 +14,11 @@ public class SendEventOnClick : ClickableItem {
 	
 	}
 
+	void OnMouseDown()
+	{
+		ClickedOn();
+	}
+
 	public override void ClickedOn()
 	{
 		ClickedEvent myEvent = new ClickedEvent();

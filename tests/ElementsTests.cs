@@ -114,5 +114,12 @@ public class ElementsTests : EngineTest
 		Assert.False(door.activeSelf);
 		EngineHost.ClickWorld(new Vector3(2, 1, 0));
 		Assert.True(door.activeSelf);
+
+		SlowRotate wheel = Clickable<SendEventOnClick>("wheel", -2, 1).gameObject.AddComponent<SlowRotate>();
+		wheel.activateOnStart = false;
+		EngineHost.Step();
+		EngineHost.ClickWorld(new Vector3(-2, 1, 0));
+		EngineHost.Step();
+		Assert.NotEqual(0f, wheel.transform.eulerAngles.z);
 	}
 }
