@@ -160,11 +160,14 @@ public class PagesTests : EngineTest
 		EngineHost.RunFor(3f);
 		Assert.True(Shown("Title"));
 		Assert.Equal(new[] { "Title" }, b.Started);
+		GameObject leftover = new GameObject("leftover", typeof(DestroyOnPageTurn));
+		EngineHost.Step();
 
 		b.Select.ExecuteForward();
 		Assert.True(b.Turn.gameObject.activeSelf);
 		Assert.True(Shown("Title"));
 		EngineHost.RunFor(3f);
+		Assert.True(leftover == null);
 		Assert.Equal(1, b.Turns);
 		Assert.False(b.Turn.gameObject.activeSelf);
 		Assert.False(Shown("Title"));

@@ -142,6 +142,7 @@ namespace boots {
             this.autoPageTurnTimer = float.PositiveInfinity;
             this.pageToLoad = command.page;
             this.SceneSelectScreen.CanTurnPages = false;
+            PreClickEvent.buttonHit.OnNext(new Unit());
             // A forward turn waits for the animation to call Destroy through pageTurn; other
             // changes tear down after a fixed 1 second delay.
             if ((this.SceneSelectScreen.ForwardSelected == true)) {
