@@ -154,6 +154,7 @@ public class PromoData {
 	void SaveImg()
 	{
 		string imgPath = ImgPath ();
+		king.ImagePersitance.SaveImg (img, sys_name, king.ImagePersitance.SavedVer (sys_name));
 	}
 
 	void LoadImg()
@@ -180,7 +181,7 @@ public class PromoData {
 
 	public static Texture2D LoadPNG(string filePath) {
 
-		Texture2D tex = null;
+		Texture2D tex = king.ImagePersitance.LoadPNG (filePath);
 
 		return tex;
 	}

@@ -131,6 +131,7 @@ public class PromoTests : EngineTest
 		StartServer();
 		MainCamera();
 		CrossConnect cc = new GameObject("CrossConnect").AddComponent<CrossConnect>();
+		cc.loadImagesFromNet = true;
 		GameObject go = new GameObject("Store link");
 		go.AddComponent<BoxCollider2D>();
 		WebLinkButton link = go.AddComponent<WebLinkButton>();
@@ -142,6 +143,9 @@ public class PromoTests : EngineTest
 		StepUntil(() => cc.dataStored.Value);
 		EngineHost.ClickWorld(Vector3.zero);
 		Assert.Equal(new[] { "https://itunes.example/robin" }, EngineHost.OpenedUrls);
+		// Each cover fetched through CrossConnect is kept and loads back.
+		StepUntil(() => cc.imgAvail);
+		Assert.Equal(8, PromoData.LoadPNG(Application.persistentDataPath + "/snow_queen").width);
 	}
 
 	[Fact]
