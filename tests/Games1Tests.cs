@@ -34,9 +34,6 @@ public class Games1Tests : EngineTest
 		base.Dispose();
 	}
 
-	/// <summary>The clip that GameBasics.ButtonExpand loads from Resources, as the project holds it.</summary>
-	static void ButtonExpandClip() { EngineHost.RegisterAsset("ButtonExpand", new AnimationClip()); }
-
 	static TextBoxController ScoreLabel()
 	{
 		GameObject label = new GameObject("score label");
@@ -151,7 +148,6 @@ public class Games1Tests : EngineTest
 	static FaceFearsTemplate FaceFears()
 	{
 		MainCamera();
-		ButtonExpandClip();
 		var t = new GameObject("FaceFears").AddComponent<FaceFearsTemplate>();
 		t.charIntroSequence = Seq("charIntro", 6);
 		t.charScaredSequence = Seq("charScared", 6);
@@ -174,7 +170,8 @@ public class Games1Tests : EngineTest
 				victoryMonsterSequence = Seq(name + "Victory", 3), deathMonsterSequence = Seq(name + "Death", 3)
 			});
 		}
-		Build(() => t.init = true, () =>
+		var background = new GameObject("Background").AddComponent<GameBasics.BuildBackgroundAnim>();
+		Build(() => { t.init = true; background.init = true; }, () =>
 		{
 			t.transform.Find("Buttons/GhostButton").position = new Vector3(-3, -3, -1);
 			t.transform.Find("Buttons/SpiderButton").position = new Vector3(3, -3, -1);
@@ -197,6 +194,7 @@ public class Games1Tests : EngineTest
 		GameObject buttons = t.transform.Find("Buttons").gameObject;
 		Monster[] monsters = Monsters(t);
 		EngineHost.Step();
+		Assert.Equal("BackgroundAnim", GameObject.Find("Background").GetComponent<NativeAnimElement>().clipOverride.name);
 		Assert.True(t.charIntroSequence.IsPlaying);
 		Assert.False(buttons.activeSelf);
 
@@ -304,7 +302,6 @@ public class Games1Tests : EngineTest
 	public void GuessVoicePressingEachAnimalWhoseVoicePlaysWinsTheGame()
 	{
 		MainCamera();
-		ButtonExpandClip();
 		var t = new GameObject("GuessVoice").AddComponent<GuessVoiceTemplate>();
 		foreach (string name in new[] { "Cow", "Dog" })
 			t.animalMatches.Add(new AnimalMatchToInit { name = name, animalSequence = Seq(name + "SEQ", 6) });

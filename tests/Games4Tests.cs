@@ -29,7 +29,6 @@ public class Games4Tests : EngineTest
 	static CleanRouteGameManager CleanRoute(float badGuyGap)
 	{
 		MainCamera();
-		EngineHost.RegisterAsset("ButtonExpand", new AnimationClip());
 		var m = new GameObject("CleanRoute").AddComponent<CleanRouteGameManager>();
 		foreach (string shape in new[] { "circle", "square", "star" })
 			m.spritePairsToInit.Add(new SpritePairToInit { name = shape, buttonSprite = Art(shape), holeSprite = Art(shape + "Hole") });

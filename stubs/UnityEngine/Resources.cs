@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine (UnityEngine): Resources, loading the assets the host registered and the data
-// files of src/Resources (copied next to the assemblies). Art that isn't there is a blank placeholder.
+// files of src/Resources (copied next to the assemblies; an .anim there is a blank clip). Art that isn't there is
+// a blank placeholder.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -40,6 +41,7 @@ namespace UnityEngine
 				}
 			}
 			string name = Path.GetFileName(path);
+			if (type.IsAssignableFrom(typeof(AnimationClip)) && File.Exists(Path.Combine(Folder, path + ".anim"))) return new AnimationClip { name = name };
 			if (type == typeof(Sprite)) return Sprite.Blank(name);
 			if (type == typeof(Texture2D) || type == typeof(Texture)) return new Texture2D(100, 100) { name = name };
 			Func<string, Object> blank;
