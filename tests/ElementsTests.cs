@@ -121,5 +121,15 @@ public class ElementsTests : EngineTest
 		EngineHost.ClickWorld(new Vector3(-2, 1, 0));
 		EngineHost.Step();
 		Assert.NotEqual(0f, wheel.transform.eulerAngles.z);
+
+		// A ball dropped 3 m meets the ground at about 7.7 m/s, above the ground's 5.
+		GameObject thud = new GameObject("thud"), ground = new GameObject("ground", typeof(BoxCollider2D));
+		ground.transform.position = new Vector3(6, -4, 0);
+		PlayElementOnCollision onHit = ground.AddComponent<PlayElementOnCollision>();
+		onHit.element = Shows(thud);
+		onHit.minVelocity = 5;
+		new GameObject("ball", typeof(CircleCollider2D), typeof(Rigidbody2D)).transform.position = new Vector3(6, 0, 0);
+		EngineHost.RunFor(1f);
+		Assert.True(thud.activeSelf);
 	}
 }

@@ -203,7 +203,7 @@ namespace UnityEngine
 		static HashSet<int> ignoredLayers = new HashSet<int>();
 		static Dictionary<long, Contact> contacts = new Dictionary<long, Contact>();
 
-		class Contact { public Collider2D a, b; public bool trigger; public Vector2 normal, point; }
+		class Contact { public Collider2D a, b; public bool trigger; public Vector2 normal, point, rel; }
 
 		internal static void Reset()
 		{
@@ -254,6 +254,7 @@ namespace UnityEngine
 					if (!Overlap(a.WorldShape(), b.WorldShape(), out normal, out depth)) continue;
 					Contact c = new Contact { a = a, b = b, trigger = trigger, normal = normal };
 					c.point = (Vector2)a.bounds.ClosestPoint(b.bounds.center);
+					c.rel = (rbb == null ? Vector2.zero : rbb.velocity) - (ra == null ? Vector2.zero : ra.velocity); // the speed they met with, before separating
 					if (!trigger) Separate(ra, aDyn, rbb, bDyn, normal, depth, a, b);
 					now[Key(a, b)] = c;
 				}
@@ -295,10 +296,8 @@ namespace UnityEngine
 				return;
 			}
 			string m = "OnCollision" + phase + "2D";
-			Vector2 va = c.a.attachedRigidbody == null ? Vector2.zero : c.a.attachedRigidbody.velocity;
-			Vector2 vb = c.b.attachedRigidbody == null ? Vector2.zero : c.b.attachedRigidbody.velocity;
-			Deliver(c.a, m, MakeCollision(c.b, c.a, c.point, -c.normal, vb - va));
-			Deliver(c.b, m, MakeCollision(c.a, c.b, c.point, c.normal, va - vb));
+			Deliver(c.a, m, MakeCollision(c.b, c.a, c.point, -c.normal, c.rel));
+			Deliver(c.b, m, MakeCollision(c.a, c.b, c.point, c.normal, -c.rel));
 		}
 		static Collision2D MakeCollision(Collider2D other, Collider2D self, Vector2 point, Vector2 normal, Vector2 rel)
 		{
