@@ -11,7 +11,12 @@ using CatlikeCoding.Clipping;
 /// </summary>
 public class TextBoxController : MonoBehaviour
 {
-	public string content = string.Empty;
+	/// <summary>The text the boxes show, in the language chosen now once a CSVSimpleTextSwitch has set it.</summary>
+	public string content
+	{
+		get { Init(); return textBoxes.Count > 0 ? textBoxes[0].text : string.Empty; }
+		set { SetText(value); }
+	}
 	public List<TextBox> textBoxes = new List<TextBox>();
 	public TextStyleCollection chineseStyles;
 	public Color textCol = Color.white;
@@ -36,7 +41,7 @@ public class TextBoxController : MonoBehaviour
 		SetText(content);
 	}
 
-	/// <summary>Shows text in the language chosen now; content is kept as it is.</summary>
+	/// <summary>Shows text in the language chosen now.</summary>
 	public void SetText(string text)
 	{
 		SetLangToDispaly(LanguageEvents.instance.usingLang.Value, text);

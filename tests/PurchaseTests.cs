@@ -272,7 +272,7 @@ public class PurchaseTests : EngineTest
 			LanguageEvents.instance.usingLang.OnNext(Lang.Russian);
 			Assert.Equal("Вся книга:", box.text);
 			EngineHost.RunFor(0.6f);
-			Assert.EndsWith(" $2.49 USD", box.text);
+			Assert.Equal("Вся книга: $2.49 USD", box.text);
 		}
 		finally { DynamicPriceLoader._getprice = saved; }
 	}

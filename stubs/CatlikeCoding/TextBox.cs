@@ -86,7 +86,7 @@ namespace CatlikeCoding.TextBox
 		public float textScale = 1f;
 		public Vector2[] leftContour;
 
-		/// <summary>Read back by tests: the text as set, the laid-out lines (tags removed), their size.</summary>
+		/// <summary>Read back by TextBoxController and tests: the text as set, the laid-out lines (tags removed), their size.</summary>
 		[SerializeField] string source = string.Empty;
 		public string text { get { return source; } }
 		public List<string> lines = new List<string>();
