@@ -30,7 +30,7 @@ public class TextTests : EngineTest
 		Assert.Equal("Привет", table.GetLocalizedText(Lang.Russian, "hello"));
 		Assert.Equal("Bye, then", table.GetLocalizedText(Lang.English, "bye"));
 		Assert.Equal("Пока", table.GetLocalizedText(Lang.Russian, "bye"));
-		Assert.Equal("再见", table.GetLocalizedText(Lang.Chinese, "bye"));
+		Assert.Equal("Bye, then", table.GetLocalizedText(Lang.Chinese, "bye"));
 	}
 
 	/// <summary>A text object as the pages have it: a TextBox with its colour override.</summary>

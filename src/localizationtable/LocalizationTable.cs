@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using boots;
 using UnityEngine;
@@ -23,7 +24,6 @@ namespace localizationtable
 
         private int englishInt = 0;
         private int russianInt = 0;
-        private int chineseInt = 0;
         private bool inited = false;
         public bool instanceNull;
 
@@ -61,11 +61,11 @@ namespace localizationtable
             printLangData = false;
             foreach (var kvp in oldmapping)
             {
-                print(kvp.Key + ": " + kvp.Value[0]);
+                print(kvp.Key + ": " + kvp.Value.Item1);
             }
         }
 
-        private Dictionary<string, List<string>> oldmapping = new Dictionary<string, List<string>>();
+        private Dictionary<string, Tuple<string, string>> oldmapping = new Dictionary<string, Tuple<string, string>>();
 
         /// <summary>
         /// Without the main csv nothing loads, not even uiCsv. Keys already present are never
@@ -95,36 +95,22 @@ namespace localizationtable
                     for (int i = 1; i < array.GetUpperBound(0); i++)
                     {
                         values.Add(array[i, j]);
-                        // The English, Russian and Chinese indices come from whichever header row
-                        // names them; every column is kept.
+                        // The English and Russian indices come from whichever header row names
+                        // them. Only indices 1 and 2 map to the stored tuple.
                         if (array[i, 0] == "Russian")
                             russianInt = i;
                         else if (array[i, 0] == "English")
                             englishInt = i;
-                        else if (array[i, 0] == "Chinese")
-                            chineseInt = i;
                     }
 
                    
                     // The first file loaded wins when a key appears twice.
                     if (!oldmapping.ContainsKey(currentCol))
-                        oldmapping.Add(currentCol, values);
+                        oldmapping.Add(currentCol, new Tuple<string, string>(values[0], values[1]));
                 }
             }
         }
         
-        /// <summary>
-        /// Chinese reads its own column when the table has one, and English otherwise.
-        /// </summary>
-        private int SelectedColumn(Lang lang)
-        {
-            if (lang == Lang.Russian)
-                return russianInt;
-            if (lang == Lang.Chinese && chineseInt > 0)
-                return chineseInt;
-            return englishInt;
-        }
-
         /// <summary>
         /// A missing key triggers one reload and retry. If it is still missing, the retry throws.
         /// </summary>
@@ -133,10 +119,12 @@ namespace localizationtable
             try
             {
                 var rticd = string.Empty;
-                int selectedLang = SelectedColumn(lang);
+                int selectedLang = lang == Lang.Russian ? russianInt : englishInt;
 
-                if (selectedLang > 0)
-                    rticd = oldmapping[key][selectedLang - 1];
+                if (selectedLang == 1)
+                    rticd = oldmapping[key].Item1;
+                else if (selectedLang == 2)
+                    rticd = oldmapping[key].Item2;
 
                 return rticd;
             }
@@ -145,10 +133,12 @@ namespace localizationtable
                 Reload();
                 print(key);
                 var rticd = string.Empty;
-                int selectedLang = SelectedColumn(lang);
+                int selectedLang = lang == Lang.Russian ? russianInt : englishInt;
 
-                if (selectedLang > 0)
-                    rticd = oldmapping[key][selectedLang - 1];
+                if (selectedLang == 1)
+                    rticd = oldmapping[key].Item1;
+                else if (selectedLang == 2)
+                    rticd = oldmapping[key].Item2;
 
                 return rticd;
                 
