@@ -29,15 +29,15 @@ public class PromoTests : EngineTest
 		base.Dispose();
 	}
 
-	// Three of the studio's titles and this app's own entry ("robin"), as the promo server lists them.
+	// Three other titles and this app's own entry ("robin"), as the promo server lists them.
 	const string PromoJson = @"[
-		{""_id"": ""1"", ""sys_name"": ""puss_boots"", ""title"": ""Puss in Boots"", ""ruTitle"": ""Кот в сапогах"", ""desc"": ""A clever cat."", ""ruDesc"": ""Хитрый кот."",
-		 ""urlGplay"": ""https://play.example/puss"", ""urlItunes"": ""https://itunes.example/puss"", ""tags"": ""Courage,Wit"", ""kingdom"": ""GreatFeats"", ""imgVer"": 2, ""use"": true},
-		{""_id"": ""2"", ""sys_name"": ""snow_queen"", ""title"": ""The Snow Queen"", ""ruTitle"": ""Снежная королева"", ""desc"": ""A friend saved."", ""ruDesc"": ""Спасённый друг."",
-		 ""urlGplay"": ""https://play.example/snow"", ""tags"": ""Friendship"", ""kingdom"": ""Heart"", ""imgVer"": 1, ""use"": true},
-		{""_id"": ""3"", ""sys_name"": ""thumbelina"", ""title"": ""Thumbelina"", ""ruTitle"": ""Дюймовочка"", ""desc"": ""A tiny girl."", ""ruDesc"": ""Крошечная девочка."",
-		 ""urlGplay"": ""https://play.example/thumb"", ""tags"": ""Kindness"", ""kingdom"": ""Heart"", ""imgVer"": 1, ""use"": true},
-		{""_id"": ""4"", ""sys_name"": ""robin"", ""title"": ""Robin Hood"", ""ruTitle"": ""Робин Гуд"", ""desc"": ""This book."", ""ruDesc"": ""Эта книга."",
+		{""_id"": ""1"", ""sys_name"": ""tale_a"", ""title"": ""Tale A"", ""ruTitle"": ""Сказка А"", ""desc"": ""Text A."", ""ruDesc"": ""Текст А."",
+		 ""urlGplay"": ""https://play.example/a"", ""urlItunes"": ""https://itunes.example/a"", ""tags"": ""Courage,Wit"", ""kingdom"": ""GreatFeats"", ""imgVer"": 2, ""use"": true},
+		{""_id"": ""2"", ""sys_name"": ""tale_b"", ""title"": ""Tale B"", ""ruTitle"": ""Сказка Б"", ""desc"": ""Text B."", ""ruDesc"": ""Текст Б."",
+		 ""urlGplay"": ""https://play.example/b"", ""tags"": ""Friendship"", ""kingdom"": ""Heart"", ""imgVer"": 1, ""use"": true},
+		{""_id"": ""3"", ""sys_name"": ""tale_c"", ""title"": ""Tale C"", ""ruTitle"": ""Сказка В"", ""desc"": ""Text C."", ""ruDesc"": ""Текст В."",
+		 ""urlGplay"": ""https://play.example/c"", ""tags"": ""Kindness"", ""kingdom"": ""Heart"", ""imgVer"": 1, ""use"": true},
+		{""_id"": ""4"", ""sys_name"": ""robin"", ""title"": ""Tale D"", ""ruTitle"": ""Сказка Г"", ""desc"": ""Text D."", ""ruDesc"": ""Текст Г."",
 		 ""urlItunes"": ""https://itunes.example/robin"", ""urlFacebook"": ""https://facebook.example/robin"", ""tags"": ""Courage"", ""kingdom"": ""Commitment"", ""imgVer"": 1, ""use"": true}
 	]";
 
@@ -82,7 +82,7 @@ public class PromoTests : EngineTest
 	{
 		server = new LoopbackServer();
 		server.Put("get_promo_list/", PromoJson);
-		foreach (string sys in new[] { "puss_boots", "snow_queen", "thumbelina", "robin" }) server.Put("img/" + sys, Png(8, 6));
+		foreach (string sys in new[] { "tale_a", "tale_b", "tale_c", "robin" }) server.Put("img/" + sys, Png(8, 6));
 		CrossConnect.promoServer = server.Url;
 		return server;
 	}
@@ -100,8 +100,8 @@ public class PromoTests : EngineTest
 		GameObject go = new GameObject("Share");
 		Button button = go.AddComponent<Button>();
 		FBShare share = go.AddComponent<FBShare>();
-		share.rFeedLinkName = "Кот в сапогах";
-		share.rFeedLinkDescription = "Сказка о коте";
+		share.rFeedLinkName = "Сказка А";
+		share.rFeedLinkDescription = "Текст А";
 		button.onClick.AddListener(share.ShareIt);
 		EngineHost.Step();
 		Assert.True(button.interactable);
@@ -114,8 +114,8 @@ public class PromoTests : EngineTest
 		LanguageEvents.instance.usingLang.OnNext(Lang.Russian);
 		button.onClick.Invoke();
 		FBFeed feed = Assert.Single(FB.Feeds);
-		Assert.Equal("Кот в сапогах", feed.linkName);
-		Assert.Equal("Сказка о коте", feed.linkDescription);
+		Assert.Equal("Сказка А", feed.linkName);
+		Assert.Equal("Текст А", feed.linkDescription);
 		Assert.Equal(share.FeedLink, feed.link);
 
 		LanguageEvents.instance.usingLang.OnNext(Lang.English);
@@ -185,16 +185,16 @@ public class PromoTests : EngineTest
 		List<TaleData> tales = null;
 		JsonPersistance.BeginJsonDownload(l => tales = l);
 		CrossDataControll.CheckImages();
-		StepUntil(() => tales != null && ImagePersitance.ImageExists("puss_boots") && ImagePersitance.ImageExists("thumbelina"));
+		StepUntil(() => tales != null && ImagePersitance.ImageExists("tale_a") && ImagePersitance.ImageExists("tale_c"));
 
-		Assert.Equal(new[] { "puss_boots", "snow_queen", "thumbelina", "robin" }, tales.ConvertAll(t => t.sys_name));
-		TaleData puss = tales[0];
-		Assert.Equal("Кот в сапогах", puss.ruTitle);
-		Assert.Equal(TaleData.Kingdom.GreatFeats, puss.kingdom);
-		Assert.Equal(new[] { "Courage", "Wit" }, puss.tagList);
-		Assert.Equal(2L, puss.imgVer);
+		Assert.Equal(new[] { "tale_a", "tale_b", "tale_c", "robin" }, tales.ConvertAll(t => t.sys_name));
+		TaleData taleA = tales[0];
+		Assert.Equal("Сказка А", taleA.ruTitle);
+		Assert.Equal(TaleData.Kingdom.GreatFeats, taleA.kingdom);
+		Assert.Equal(new[] { "Courage", "Wit" }, taleA.tagList);
+		Assert.Equal(2L, taleA.imgVer);
 		Assert.Equal(PromoJson, PlayerPrefs.GetString(JsonPersistance._rawJson));
-		Assert.Equal(3, ImagePersitance.SavedVer("puss_boots"));
+		Assert.Equal(3, ImagePersitance.SavedVer("tale_a"));
 
 		// The server goes down: a failed refresh keeps the cache, and the catalogue comes from it.
 		server.Dispose();
@@ -205,7 +205,7 @@ public class PromoTests : EngineTest
 		Assert.Equal(PromoJson, PlayerPrefs.GetString(JsonPersistance._rawJson));
 		Assert.Equal(4, data.taleList.Count);
 		List<CompleteTale> heart = data.RequestKingDataList(TaleData.Kingdom.Heart);
-		Assert.Equal(new[] { "snow_queen", "thumbelina" }, heart.ConvertAll(t => t.tale.sys_name));
+		Assert.Equal(new[] { "tale_b", "tale_c" }, heart.ConvertAll(t => t.tale.sys_name));
 		Assert.All(heart, t => Assert.Equal(8, t.image.texture.width));
 	}
 
@@ -222,7 +222,7 @@ public class PromoTests : EngineTest
 		LanguageEvents.instance.usingLang.OnNext(Lang.English);
 		// The catalogue and covers an earlier launch cached.
 		PlayerPrefs.SetString(JsonPersistance._rawJson, PromoJson);
-		foreach (string sys in new[] { "puss_boots", "snow_queen", "thumbelina", "robin" })
+		foreach (string sys in new[] { "tale_a", "tale_b", "tale_c", "robin" })
 		{
 			var tex = new Texture2D(4, 4);
 			tex.LoadImage(Png(8, 6));
@@ -280,17 +280,17 @@ public class PromoTests : EngineTest
 		Assert.Equal("Heart", kingdoms.textTitle.text);
 		Transform carousel = tiles.spawnContainer.transform;
 		Assert.Equal(2, carousel.childCount);
-		Assert.Equal("The Snow Queen", info.titleBox.text);
+		Assert.Equal("Tale B", info.titleBox.text);
 		Assert.Equal("Heart", info.kingdomTitle.text);
-		Assert.Equal("A friend saved.", info.textControll.textBoxes[0].text);
+		Assert.Equal("Text B.", info.textControll.textBoxes[0].text);
 
 		// Sliding the carousel one tile on selects the next title.
 		carousel.localPosition = new Vector3(-3.4f, 0, 0);
 		EngineHost.Step();
-		Assert.Equal("Thumbelina", info.titleBox.text);
-		Assert.Equal("A tiny girl.", info.textControll.textBoxes[0].text);
+		Assert.Equal("Tale C", info.titleBox.text);
+		Assert.Equal("Text C.", info.textControll.textBoxes[0].text);
 		Assert.True(info.installBtn.activeSelf);
 		info.Install();
-		Assert.Equal(new[] { "https://play.example/thumb" }, EngineHost.OpenedUrls);
+		Assert.Equal(new[] { "https://play.example/c" }, EngineHost.OpenedUrls);
 	}
 }
