@@ -45,6 +45,7 @@ public class BasicObjectGeneration
             GameObject g = GenerateObject(
                                         parent,
                                         initSprite.name
+                                        , typeof(Sprite)
                                         , typeof(Selectable)
                                         , typeof(Jiggle)
                                         , typeof(SnapToSpot)

@@ -360,6 +360,8 @@ public class Games3Tests : EngineTest
 		List<string> wins = Wins(root);
 		EngineHost.Step();
 		Transform[] items = tools.Select(t => root.transform.Find("dragItems/" + t)).ToArray();
+		// The maker asks for a Sprite component: the engine logs it and builds each tool on without it.
+		Assert.Equal(6, EngineHost.Log.Count(l => l == "Error: AddComponent asking for invalid type"));
 		Sequence[] onA = manager.cowA.Select(p => p.sequenceToPlay).ToArray(), onB = manager.cowA.Select(p => p.sequenceToPlayForB).ToArray();
 
 		Drag(At(items[0]), At(cowA));

@@ -151,6 +151,7 @@ namespace UnityEngine
 		public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
 		public Component AddComponent(Type type)
 		{
+			if (!typeof(Component).IsAssignableFrom(type)) { Debug.LogError("AddComponent asking for invalid type"); return null; }
 			foreach (RequireComponent rc in type.GetCustomAttributes(typeof(RequireComponent), true))
 				foreach (Type req in new[] { rc.m_Type0, rc.m_Type1, rc.m_Type2 })
 					if (req != null && req != type && GetComponent(req) == null && !req.IsAbstract) AddComponent(req);
