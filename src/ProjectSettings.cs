@@ -1,4 +1,5 @@
 using UnityEngine;
+using MadLevelManager;
 
 [System.Serializable]
 public class ProjectSettings : ScriptableObject 

@@ -6,6 +6,7 @@ using System;
 using System.Text;
 using System.Security.Policy;
 using System.Net.Cache;
+using System.Runtime.Remoting.Messaging;
 using System.Security.Cryptography;
 using UniRx;
 

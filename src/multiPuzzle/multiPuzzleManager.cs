@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using Boomlagoon.JSON;
 using PuzzleGame;
 using UniRx;
 using UnityEngine;
