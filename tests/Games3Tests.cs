@@ -403,12 +403,12 @@ public class Games3Tests : EngineTest
 	{
 		MainCamera();
 		var game = new GameObject("Dressup").AddComponent<dressup.DressupGameManager>();
-		game.spritePairsToInit.Add(new dressup.SpritePair { spriteA = Art("redHat"), spriteB = Art("redHatOn"), clothType = dressup.ClothType.Hat });
-		game.spritePairsToInit.Add(new dressup.SpritePair { spriteA = Art("strawHat"), spriteB = Art("strawHatOn"), clothType = dressup.ClothType.Hat });
-		game.spritePairsToInit.Add(new dressup.SpritePair { spriteA = Art("shirt"), spriteB = Art("shirtOn"), clothType = dressup.ClothType.Top });
+		game.spritePairsToInit.Add(new dressup.SpritePair { spriteA = Art("redHat"), spriteB = Art("redHatOn") });
+		game.spritePairsToInit.Add(new dressup.SpritePair { spriteA = Art("strawHat"), spriteB = Art("strawHatOn") });
+		game.spritePairsToInit.Add(new dressup.SpritePair { spriteA = Art("shirt"), spriteB = Art("shirtOn") });
 		game.matchSequence = Seq("match", 6);
 		game.victorySequence = Seq("victory", 6);
-		// The designer lines up the clothes at the top and puts the worn pieces, hidden, on the figure.
+		// The designer lines up the clothes at the top, sets each one's kind and puts the worn pieces, hidden, on the figure.
 		Build(() => game.Init = true, () =>
 		{
 			game.transform.Find("dragItems").position = new Vector3(-4, 3, 0);
@@ -416,6 +416,9 @@ public class Games3Tests : EngineTest
 			{
 				pair.spotToSnapTo.position = pair.itemToSnap.name == "shirt" ? new Vector3(0, -3.5f, 0) : Vector3.zero;
 				pair.spotToSnapTo.gameObject.SetActive(false);
+				var snap = pair.itemToSnap.GetComponent<dressup.OnSnapBehaviour>();
+				snap.clothingType = pair.itemToSnap.name == "shirt" ? dressup.ClothType.Top : dressup.ClothType.Hat;
+				snap.myGender = dressup.Gender.Girl;
 			}
 		});
 		int victories = 0;

@@ -34,8 +34,6 @@ namespace dressup
     {
         public Sprite spriteA;
         public Sprite spriteB;
-        public ClothType clothType;
-        public Gender gender;
     }
 
     [ExecuteInEditMode]
@@ -227,9 +225,7 @@ namespace dressup
                         spot.gameObject.AddComponent<Selectable>();
                         spot.gameObject.AddComponent<Jiggle>();
                         spot.gameObject.AddComponent<SnapToSpot>();
-                        OnSnapBehaviour onSnap = spot.gameObject.AddComponent<OnSnapBehaviour>();
-                        onSnap.clothingType = pair.clothType;
-                        onSnap.myGender = pair.gender;
+                        spot.gameObject.AddComponent<OnSnapBehaviour>();
                         SpriteRenderer s = spot.gameObject.AddComponent<SpriteRenderer>();
                         s.sprite = pair.spriteA;
 
