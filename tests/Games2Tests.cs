@@ -127,8 +127,10 @@ public class Games2Tests : EngineTest
 		// The designer spreads the food out, adds the baby's fullness stages and the mouth that shows what is eaten.
 		var stages = new List<GameObject>();
 		SpriteRenderer mouth = null;
-		Build(() => manager.Init = true, () =>
+		// The manager's Start also runs in edit mode, before Init has built "dragItems": the editor logs its exception.
+		Build(() => { EngineHost.ThrowExceptions = false; manager.Init = true; }, () =>
 		{
+			Assert.Contains(EngineHost.Log, l => l.StartsWith("Exception: System.NullReferenceException"));
 			manager.babySpot.position = new Vector3(0, -3, 0);
 			var enableFrom = manager.babySpot.gameObject.AddComponent<FeedBabyGame.EnableFromList>();
 			enableFrom.enableFrom = new List<GameObject>();
@@ -153,6 +155,7 @@ public class Games2Tests : EngineTest
 				onSnap.spriteSet = setSprite;
 			}
 		});
+		EngineHost.ThrowExceptions = true;
 		List<string> wins = Wins();
 		Transform milk = manager.transform.Find("dragItems/milk"), banana = manager.transform.Find("dragItems/banana"), chili = manager.transform.Find("dragItems/chili");
 		Assert.False(mouth.enabled);

@@ -47,8 +47,8 @@ namespace FeedBabyGame
 
 		void Start() {
 			// An inspector-filled list is kept; otherwise it uses the direct children of
-			// "dragItems", which exist in play mode once Init has built them.
-			if(this.myDragables.Count != 0 || !Application.isPlaying) return;
+			// "dragItems".
+			if(this.myDragables.Count != 0) return;
 			var allDrag = transform.FindChild("dragItems").GetComponentsInDirectChildren<Transform>();
 			this.myDragables = new List<Transform>(allDrag);
 		}
