@@ -1,17 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// A popup that PopUpManager keeps in its managedPopups list for as long as the popup is enabled.
+/// A popup of the kind PopUpManager's managedPopups list holds.
 /// </summary>
 public class ManagedPopup : MonoBehaviour {
-
-	void OnEnable()
-	{
-		PopUpManager.managedPopups.Add(this);
-	}
-
-	void OnDisable()
-	{
-		PopUpManager.managedPopups.Remove(this);
-	}
 }

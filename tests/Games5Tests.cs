@@ -86,10 +86,6 @@ public class Games5Tests : EngineTest
 		Assert.Equal(new[] { ruby }, manager.gemsToReset);
 		Assert.True(sapphire.activeSelf);
 		Assert.True(sapphire.transform.position.y < -1f);
-
-		manager.ResetGems();
-		Assert.True(ruby.activeSelf);
-		Assert.Equal(0, manager.gemsCaught);
 	}
 
 	static GameObject Gem(string name, string tag, float x)

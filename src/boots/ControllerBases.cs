@@ -1,6 +1,3 @@
-using System;
-using System.Collections.Generic;
-using System.Linq;
 using uFrame.IOC;
 using uFrame.Kernel;
 using uFrame.MVVM;
@@ -19,11 +16,6 @@ namespace boots
         [Inject("UIRoot")]
         public UIRootViewModel UIRoot { get; set; }
 
-        public IEnumerable<UIRootViewModel> UIRootViewModels
-        {
-            get { return UIRootViewModelManager.OfType<UIRootViewModel>(); }
-        }
-
         /// <summary>
         /// Subscribes the command handlers. OnCommand hears only the commands of the models this
         /// controller initialized.
@@ -41,11 +33,6 @@ namespace boots
         {
             base.Initialize(viewModel);
             this.InitializeUIRoot(((UIRootViewModel)(viewModel)));
-        }
-
-        public virtual UIRootViewModel CreateUIRoot()
-        {
-            return ((UIRootViewModel)(this.Create(Guid.NewGuid().ToString())));
         }
 
         public override ViewModel CreateEmpty()
@@ -108,11 +95,6 @@ namespace boots
         [Inject("UIRoot")]
         public UIRootViewModel UIRoot { get; set; }
 
-        public IEnumerable<MenuScreenViewModel> MenuScreenViewModels
-        {
-            get { return MenuScreenViewModelManager.OfType<MenuScreenViewModel>(); }
-        }
-
         /// <summary>
         /// Subscribes the command handlers; each hears only the commands of the models this controller
         /// initialized.
@@ -128,11 +110,6 @@ namespace boots
         {
             base.Initialize(viewModel);
             this.InitializeMenuScreen(((MenuScreenViewModel)(viewModel)));
-        }
-
-        public virtual MenuScreenViewModel CreateMenuScreen()
-        {
-            return ((MenuScreenViewModel)(this.Create(Guid.NewGuid().ToString())));
         }
 
         public override ViewModel CreateEmpty()
@@ -196,20 +173,10 @@ namespace boots
         [Inject("SoundScreen")]
         public IViewModelManager SoundScreenViewModelManager { get; set; }
 
-        public IEnumerable<SoundScreenViewModel> SoundScreenViewModels
-        {
-            get { return SoundScreenViewModelManager.OfType<SoundScreenViewModel>(); }
-        }
-
         public override void Initialize(ViewModel viewModel)
         {
             base.Initialize(viewModel);
             this.InitializeSoundScreen(((SoundScreenViewModel)(viewModel)));
-        }
-
-        public virtual SoundScreenViewModel CreateSoundScreen()
-        {
-            return ((SoundScreenViewModel)(this.Create(Guid.NewGuid().ToString())));
         }
 
         public override ViewModel CreateEmpty()
@@ -242,20 +209,10 @@ namespace boots
         [Inject("LanguageScreen")]
         public IViewModelManager LanguageScreenViewModelManager { get; set; }
 
-        public IEnumerable<LanguageScreenViewModel> LanguageScreenViewModels
-        {
-            get { return LanguageScreenViewModelManager.OfType<LanguageScreenViewModel>(); }
-        }
-
         public override void Initialize(ViewModel viewModel)
         {
             base.Initialize(viewModel);
             this.InitializeLanguageScreen(((LanguageScreenViewModel)(viewModel)));
-        }
-
-        public virtual LanguageScreenViewModel CreateLanguageScreen()
-        {
-            return ((LanguageScreenViewModel)(this.Create(Guid.NewGuid().ToString())));
         }
 
         public override ViewModel CreateEmpty()
@@ -288,20 +245,10 @@ namespace boots
         [Inject("PurchaseScreen")]
         public IViewModelManager PurchaseScreenViewModelManager { get; set; }
 
-        public IEnumerable<PurchaseScreenViewModel> PurchaseScreenViewModels
-        {
-            get { return PurchaseScreenViewModelManager.OfType<PurchaseScreenViewModel>(); }
-        }
-
         public override void Initialize(ViewModel viewModel)
         {
             base.Initialize(viewModel);
             this.InitializePurchaseScreen(((PurchaseScreenViewModel)(viewModel)));
-        }
-
-        public virtual PurchaseScreenViewModel CreatePurchaseScreen()
-        {
-            return ((PurchaseScreenViewModel)(this.Create(Guid.NewGuid().ToString())));
         }
 
         public override ViewModel CreateEmpty()
@@ -334,20 +281,10 @@ namespace boots
         [Inject("InGameScreen")]
         public IViewModelManager InGameScreenViewModelManager { get; set; }
 
-        public IEnumerable<InGameScreenViewModel> InGameScreenViewModels
-        {
-            get { return InGameScreenViewModelManager.OfType<InGameScreenViewModel>(); }
-        }
-
         public override void Initialize(ViewModel viewModel)
         {
             base.Initialize(viewModel);
             this.InitializeInGameScreen(((InGameScreenViewModel)(viewModel)));
-        }
-
-        public virtual InGameScreenViewModel CreateInGameScreen()
-        {
-            return ((InGameScreenViewModel)(this.Create(Guid.NewGuid().ToString())));
         }
 
         public override ViewModel CreateEmpty()
@@ -380,20 +317,10 @@ namespace boots
         [Inject("ContinueFromLastScreen")]
         public IViewModelManager ContinueFromLastScreenViewModelManager { get; set; }
 
-        public IEnumerable<ContinueFromLastScreenViewModel> ContinueFromLastScreenViewModels
-        {
-            get { return ContinueFromLastScreenViewModelManager.OfType<ContinueFromLastScreenViewModel>(); }
-        }
-
         public override void Initialize(ViewModel viewModel)
         {
             base.Initialize(viewModel);
             this.InitializeContinueFromLastScreen(((ContinueFromLastScreenViewModel)(viewModel)));
-        }
-
-        public virtual ContinueFromLastScreenViewModel CreateContinueFromLastScreen()
-        {
-            return ((ContinueFromLastScreenViewModel)(this.Create(Guid.NewGuid().ToString())));
         }
 
         public override ViewModel CreateEmpty()
@@ -426,20 +353,10 @@ namespace boots
         [Inject("AutoPlayScreen")]
         public IViewModelManager AutoPlayScreenViewModelManager { get; set; }
 
-        public IEnumerable<AutoPlayScreenViewModel> AutoPlayScreenViewModels
-        {
-            get { return AutoPlayScreenViewModelManager.OfType<AutoPlayScreenViewModel>(); }
-        }
-
         public override void Initialize(ViewModel viewModel)
         {
             base.Initialize(viewModel);
             this.InitializeAutoPlayScreen(((AutoPlayScreenViewModel)(viewModel)));
-        }
-
-        public virtual AutoPlayScreenViewModel CreateAutoPlayScreen()
-        {
-            return ((AutoPlayScreenViewModel)(this.Create(Guid.NewGuid().ToString())));
         }
 
         public override ViewModel CreateEmpty()
@@ -471,11 +388,6 @@ namespace boots
         [Inject("SceneSelectScreen")]
         public IViewModelManager SceneSelectScreenViewModelManager { get; set; }
 
-        public IEnumerable<SceneSelectScreenViewModel> SceneSelectScreenViewModels
-        {
-            get { return SceneSelectScreenViewModelManager.OfType<SceneSelectScreenViewModel>(); }
-        }
-
         /// <summary>
         /// Subscribes the command handlers; each hears only the commands of the models this controller
         /// initialized.
@@ -496,11 +408,6 @@ namespace boots
         {
             base.Initialize(viewModel);
             this.InitializeSceneSelectScreen(((SceneSelectScreenViewModel)(viewModel)));
-        }
-
-        public virtual SceneSelectScreenViewModel CreateSceneSelectScreen()
-        {
-            return ((SceneSelectScreenViewModel)(this.Create(Guid.NewGuid().ToString())));
         }
 
         public override ViewModel CreateEmpty()
@@ -595,11 +502,6 @@ namespace boots
         [Inject("TransitionTiles")]
         public IViewModelManager TransitionTilesViewModelManager { get; set; }
 
-        public IEnumerable<TransitionTilesViewModel> TransitionTilesViewModels
-        {
-            get { return TransitionTilesViewModelManager.OfType<TransitionTilesViewModel>(); }
-        }
-
         /// <summary>
         /// Subscribes the command handlers; each hears only the commands of the models this controller
         /// initialized.
@@ -615,11 +517,6 @@ namespace boots
         {
             base.Initialize(viewModel);
             this.InitializeTransitionTiles(((TransitionTilesViewModel)(viewModel)));
-        }
-
-        public virtual TransitionTilesViewModel CreateTransitionTiles()
-        {
-            return ((TransitionTilesViewModel)(this.Create(Guid.NewGuid().ToString())));
         }
 
         public override ViewModel CreateEmpty()
@@ -672,20 +569,10 @@ namespace boots
         [Inject("UIRoot")]
         public UIRootViewModel UIRoot { get; set; }
 
-        public IEnumerable<ShowDuringMenuViewModel> ShowDuringMenuViewModels
-        {
-            get { return ShowDuringMenuViewModelManager.OfType<ShowDuringMenuViewModel>(); }
-        }
-
         public override void Initialize(ViewModel viewModel)
         {
             base.Initialize(viewModel);
             this.InitializeShowDuringMenu(((ShowDuringMenuViewModel)(viewModel)));
-        }
-
-        public virtual ShowDuringMenuViewModel CreateShowDuringMenu()
-        {
-            return ((ShowDuringMenuViewModel)(this.Create(Guid.NewGuid().ToString())));
         }
 
         public override ViewModel CreateEmpty()

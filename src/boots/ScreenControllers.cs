@@ -9,18 +9,13 @@ using UnityEngine;
 namespace boots
 {
 	/// <summary>
-	/// These add no behaviour of their own; each override defers to the generated base initialisation.
+	/// These add no behaviour of their own to the generated bases.
 	/// </summary>
 	public class InGameScreenController : InGameScreenControllerBase
 	{
 		public InGameScreenController ()
 			: base ()
 		{
-		}
-
-		public override void InitializeInGameScreen(InGameScreenViewModel viewModel)
-		{
-			base.InitializeInGameScreen(viewModel);
 		}
 	}
 
@@ -30,11 +25,6 @@ namespace boots
 			: base ()
 		{
 		}
-
-		public override void InitializeContinueFromLastScreen(ContinueFromLastScreenViewModel viewModel)
-		{
-			base.InitializeContinueFromLastScreen(viewModel);
-		}
 	}
 
 	public class AutoPlayScreenController : AutoPlayScreenControllerBase
@@ -42,11 +32,6 @@ namespace boots
 		public AutoPlayScreenController ()
 			: base ()
 		{
-		}
-
-		public override void InitializeAutoPlayScreen(AutoPlayScreenViewModel viewModel)
-		{
-			base.InitializeAutoPlayScreen(viewModel);
 		}
 	}
 }

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 namespace gemGame
 {
     /// <summary>
-    /// Counts the gems the catch zones take, and keeps the caught gems so they can be put back.
+    /// Counts the gems the catch zones take, and keeps the caught gems.
     /// </summary>
     public class CatchGemsManager : MonoBehaviour 
     {
@@ -14,19 +14,6 @@ namespace gemGame
         public void CaughtGem()
         {
             gemsCaught++;
-        }
-
-        /// <summary>
-        /// Shows every caught gem again and starts the count over.
-        /// </summary>
-        public void ResetGems()
-        {
-            foreach (GameObject gem in gemsToReset)
-            {
-                gem.SetActive(true);
-            }
-            gemsToReset.Clear();
-            gemsCaught = 0;
         }
     }
 }
