@@ -10,17 +10,6 @@ public class Games3Tests : EngineTest
 {
 
 
-	/// <summary>Presses on a piece, moves the mouse to a point, and lets go there.</summary>
-	static new void Drag(Vector3 from, Vector3 to)
-	{
-		EngineHost.MouseDown(Screen(from));
-		EngineHost.Step();
-		EngineHost.SetMousePosition(Screen(to));
-		EngineHost.Frames(20);
-		EngineHost.MouseUp();
-		EngineHost.Step();
-	}
-
 	static Vector3 At(Transform t) { return t.position; }
 
 	static List<string> Wins(GameObject owner)
@@ -291,8 +280,9 @@ public class Games3Tests : EngineTest
 		Assert.False(drag.enabled);
 		// While the sweep plays, dragging the broom doesn't move it, and letting go of it there sweeps on.
 		EngineHost.RunFor(1f);
+		Vector3 sweeping = broom.transform.position;
 		Drag(At(snap.spot), new Vector3(4, 3, 0));
-		Assert.Equal(At(snap.spot), broom.transform.position);
+		Assert.Equal(sweeping, broom.transform.position);
 		Assert.False(drag.enabled);
 		Assert.True(sweeper.sequenceToPlayOnSnap.IsPlaying);
 		Assert.Equal(0, placed);

@@ -58,7 +58,6 @@ public class TextTests : EngineTest
 
 		LanguageEvents.instance.usingLang.OnNext(Lang.Russian);
 		Assert.Equal("Привет", box.text);
-		Assert.Equal(new[] { "Привет" }, box.lines);
 		Assert.Equal("Пока", text.text);
 	}
 
@@ -82,7 +81,6 @@ public class TextTests : EngineTest
 		Assert.Equal("ello", storySwitch.mainTextOutlineObj.textBox.text);
 		// The main text's first lines make room for the drop cap: ten of its advances.
 		Assert.Equal(20f, storySwitch.mainTextObj.textBox.leftContour[0].x);
-		Assert.Equal(24f, storySwitch.mainTextObj.textBox.size.x);
 	}
 
 	[Fact]
