@@ -10,17 +10,6 @@ public class Games3Tests : EngineTest
 {
 
 
-	/// <summary>Presses on a piece, moves the mouse to a point, and lets go there.</summary>
-	static new void Drag(Vector3 from, Vector3 to)
-	{
-		EngineHost.MouseDown(Screen(from));
-		EngineHost.Step();
-		EngineHost.SetMousePosition(Screen(to));
-		EngineHost.Frames(20);
-		EngineHost.MouseUp();
-		EngineHost.Step();
-	}
-
 	static Vector3 At(Transform t) { return t.position; }
 
 	static List<string> Wins(GameObject owner)
@@ -291,8 +280,9 @@ public class Games3Tests : EngineTest
 		Assert.False(drag.enabled);
 		// While the sweep plays, dragging the broom doesn't move it, and letting go of it there sweeps on.
 		EngineHost.RunFor(1f);
+		Vector3 sweeping = broom.transform.position;
 		Drag(At(snap.spot), new Vector3(4, 3, 0));
-		Assert.Equal(At(snap.spot), broom.transform.position);
+		Assert.Equal(sweeping, broom.transform.position);
 		Assert.False(drag.enabled);
 		Assert.True(sweeper.sequenceToPlayOnSnap.IsPlaying);
 		Assert.Equal(0, placed);
@@ -360,6 +350,8 @@ public class Games3Tests : EngineTest
 		List<string> wins = Wins(root);
 		EngineHost.Step();
 		Transform[] items = tools.Select(t => root.transform.Find("dragItems/" + t)).ToArray();
+		// The maker asks for a Sprite component: the engine logs it and builds each tool on without it.
+		Assert.Equal(6, EngineHost.Log.Count(l => l == "Error: AddComponent asking for invalid type"));
 		Sequence[] onA = manager.cowA.Select(p => p.sequenceToPlay).ToArray(), onB = manager.cowA.Select(p => p.sequenceToPlayForB).ToArray();
 
 		Drag(At(items[0]), At(cowA));
@@ -401,12 +393,12 @@ public class Games3Tests : EngineTest
 	{
 		MainCamera();
 		var game = new GameObject("Dressup").AddComponent<dressup.DressupGameManager>();
-		game.spritePairsToInit.Add(new dressup.SpritePair { spriteA = Art("redHat"), spriteB = Art("redHatOn"), clothType = dressup.ClothType.Hat });
-		game.spritePairsToInit.Add(new dressup.SpritePair { spriteA = Art("strawHat"), spriteB = Art("strawHatOn"), clothType = dressup.ClothType.Hat });
-		game.spritePairsToInit.Add(new dressup.SpritePair { spriteA = Art("shirt"), spriteB = Art("shirtOn"), clothType = dressup.ClothType.Top });
+		game.spritePairsToInit.Add(new dressup.SpritePair { spriteA = Art("redHat"), spriteB = Art("redHatOn") });
+		game.spritePairsToInit.Add(new dressup.SpritePair { spriteA = Art("strawHat"), spriteB = Art("strawHatOn") });
+		game.spritePairsToInit.Add(new dressup.SpritePair { spriteA = Art("shirt"), spriteB = Art("shirtOn") });
 		game.matchSequence = Seq("match", 6);
 		game.victorySequence = Seq("victory", 6);
-		// The designer lines up the clothes at the top and puts the worn pieces, hidden, on the figure.
+		// The designer lines up the clothes at the top, sets each one's kind and puts the worn pieces, hidden, on the figure.
 		Build(() => game.Init = true, () =>
 		{
 			game.transform.Find("dragItems").position = new Vector3(-4, 3, 0);
@@ -414,6 +406,9 @@ public class Games3Tests : EngineTest
 			{
 				pair.spotToSnapTo.position = pair.itemToSnap.name == "shirt" ? new Vector3(0, -3.5f, 0) : Vector3.zero;
 				pair.spotToSnapTo.gameObject.SetActive(false);
+				var snap = pair.itemToSnap.GetComponent<dressup.OnSnapBehaviour>();
+				snap.clothingType = pair.itemToSnap.name == "shirt" ? dressup.ClothType.Top : dressup.ClothType.Hat;
+				snap.myGender = dressup.Gender.Girl;
 			}
 		});
 		int victories = 0;
