@@ -3,15 +3,13 @@ using UnityEngine;
 
 namespace CatlikeCoding.Clipping
 {
-	/// <summary>A 2D box in the clip box's local space: its center and half-size ("extends").</summary>
+	/// <summary>A 2D box in the clip box's local space: its half-size ("extends").</summary>
 	public struct ClipArea
 	{
-		public Vector2 center;
 		public Vector2 extends;
 
 		public ClipArea(Vector2 center, Vector2 extends)
 		{
-			this.center = center;
 			this.extends = extends;
 		}
 	}

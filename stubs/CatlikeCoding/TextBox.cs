@@ -56,11 +56,9 @@ namespace CatlikeCoding.TextBox
 		}
 	}
 
-	/// <summary>Draws the characters of one style of a TextBox (here: keeps them) on its own Renderer.</summary>
+	/// <summary>Draws the characters of one style of a TextBox on its own Renderer (here: nothing is drawn).</summary>
 	public class TextRenderer : MonoBehaviour
 	{
-		public int styleIndex;
-		public string text = string.Empty;
 	}
 
 	/// <summary>The mesh of a laid-out TextBox: its bounds are the text's rectangle, hanging down from the box's origin.</summary>
@@ -123,9 +121,7 @@ namespace CatlikeCoding.TextBox
 				var go = new GameObject("TextRenderer " + renderers.Count);
 				go.transform.SetParent(transform, false);
 				go.AddComponent<MeshRenderer>().sharedMaterial = new Material(Shader.Find("TextBox/Outline"));
-				var r = go.AddComponent<TextRenderer>();
-				r.styleIndex = renderers.Count;
-				renderers.Add(r);
+				renderers.Add(go.AddComponent<TextRenderer>());
 			}
 		}
 
@@ -134,9 +130,6 @@ namespace CatlikeCoding.TextBox
 		{
 			Ensure();
 			var styles = styleCollection.styles;
-			var perStyle = new StringBuilder[renderers.Count];
-			for (int i = 0; i < perStyle.Length; i++)
-				perStyle[i] = new StringBuilder();
 			var stack = new Stack<int>();
 			stack.Push(0);
 			var chars = new List<KeyValuePair<char, int>>();
@@ -182,18 +175,13 @@ namespace CatlikeCoding.TextBox
 						w -= Advance(chars[start++]);
 				}
 				for (int i = start; i < end; i++)
-				{
 					line.Append(chars[i].Key);
-					perStyle[Math.Min(chars[i].Value, perStyle.Length - 1)].Append(chars[i].Key);
-				}
 				x += w;
 				start = end;
 			}
 			if (line.Length > 0)
 				widest = EndLine(line, x, widest, out x);
 
-			for (int i = 0; i < renderers.Count; i++)
-				renderers[i].text = perStyle[i].ToString();
 			size = new Vector2(widest, lines.Count * lineHeight);
 			GetComponent<TextBoxMesh>().size = size;
 		}

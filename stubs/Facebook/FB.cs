@@ -25,8 +25,7 @@ public class FBResult
 /// <summary>One feed post as the game asked for it.</summary>
 public class FBFeed
 {
-	public string toId, link, linkName, linkCaption, linkDescription, picture, mediaSource, actionName, actionLink, reference;
-	public Dictionary<string, string[]> properties;
+	public string link, linkName, linkDescription;
 }
 
 public static class FB
@@ -67,8 +66,7 @@ public static class FB
 		if (!IsInitialized || !IsLoggedIn) result = new FBResult(null, IsInitialized ? "not logged in" : "FB.Init has not been called");
 		else
 		{
-			Feeds.Add(new FBFeed { toId = toId, link = link, linkName = linkName, linkCaption = linkCaption, linkDescription = linkDescription,
-				picture = picture, mediaSource = mediaSource, actionName = actionName, actionLink = actionLink, reference = reference, properties = properties });
+			Feeds.Add(new FBFeed { link = link, linkName = linkName, linkDescription = linkDescription });
 			result = new FBResult("{\"id\":\"me_" + Feeds.Count + "\"}");
 		}
 		Debug.Log("FB.Feed " + linkName + ": " + (result.Error ?? result.Text));

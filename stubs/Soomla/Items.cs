@@ -4,10 +4,8 @@ namespace Soomla
 	/// <summary>Anything the store knows by name and id.</summary>
 	public abstract class SoomlaEntity
 	{
-		public string Name;
-		public string Description;
 		public string ID;
-		protected SoomlaEntity(string name, string description, string id) { Name = name; Description = description; ID = id; }
+		protected SoomlaEntity(string name, string description, string id) { ID = id; }
 	}
 }
 
@@ -68,15 +66,6 @@ namespace Soomla.Store
 	/// <summary>Paid for in the app market (Google Play, App Store) with real money.</summary>
 	public class PurchaseWithMarket : PurchaseType
 	{
-		public MarketItem MarketItem;
-		public PurchaseWithMarket(string productId, double price) { MarketItem = new MarketItem(productId, price); }
-	}
-
-	/// <summary>The product as the market lists it.</summary>
-	public class MarketItem
-	{
-		public string ProductId;
-		public double Price;
-		public MarketItem(string productId, double price) { ProductId = productId; Price = price; }
+		public PurchaseWithMarket(string productId, double price) { }
 	}
 }

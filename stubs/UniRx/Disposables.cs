@@ -32,8 +32,6 @@ namespace UniRx
 		readonly List<IDisposable> items = new List<IDisposable>();
 		bool disposed;
 
-		public bool IsDisposed { get { return disposed; } }
-
 		public void Add(IDisposable item)
 		{
 			if (item == null) return;

@@ -22,8 +22,6 @@ namespace UniRx
 		bool stopped;
 		Exception error;
 
-		public bool HasObservers { get { return observers.Count > 0; } }
-
 		public virtual void OnNext(T value)
 		{
 			if (stopped) return;

@@ -16,7 +16,6 @@ public class tk2dSpriteAnimator : MonoBehaviour
 {
 	public tk2dSpriteAnimationClip DefaultClip = new tk2dSpriteAnimationClip();
 	public tk2dSpriteAnimationClip CurrentClip;
-	public int CurrentFrame;
 	float clipTime;
 	bool playing;
 
@@ -25,17 +24,11 @@ public class tk2dSpriteAnimator : MonoBehaviour
 
 	public bool Playing { get { return playing; } }
 
-	public bool IsPlaying(string name)
-	{
-		return playing && CurrentClip != null && CurrentClip.name == name;
-	}
-
 	/// <summary>Plays the default clip from its first frame.</summary>
 	public void Play()
 	{
 		CurrentClip = DefaultClip;
 		clipTime = 0f;
-		CurrentFrame = 0;
 		playing = true;
 	}
 
@@ -49,12 +42,7 @@ public class tk2dSpriteAnimator : MonoBehaviour
 		if (!playing || CurrentClip == null) return;
 		clipTime += Time.deltaTime * CurrentClip.fps;
 		int frames = Math.Max(1, CurrentClip.frameCount);
-		if (CurrentClip.loop)
-		{
-			CurrentFrame = (int)clipTime % frames;
-			return;
-		}
-		CurrentFrame = Math.Min((int)clipTime, frames - 1);
+		if (CurrentClip.loop) return;
 		if (clipTime >= frames)
 		{
 			playing = false;

@@ -7,15 +7,13 @@ namespace uFrame.Attributes
     [AttributeUsage(AttributeTargets.Field | AttributeTargets.Property)]
     public class UFGroup : Attribute
     {
-        public UFGroup(string name) { Name = name; }
-        public string Name { get; private set; }
+        public UFGroup(string name) { }
     }
 
     /// <summary>Marks the flag that switches a group's binding on or off.</summary>
     [AttributeUsage(AttributeTargets.Field | AttributeTargets.Property)]
     public class UFToggleGroup : Attribute
     {
-        public UFToggleGroup(string name) { Name = name; }
-        public string Name { get; private set; }
+        public UFToggleGroup(string name) { }
     }
 }

@@ -15,7 +15,7 @@ namespace uFrame.IOC
         public string Name { get; set; }
     }
 
-    /// <summary>Instances and type mappings keyed by (type, name); a later registration wins.</summary>
+    /// <summary>Instances keyed by (type, name); a later registration wins.</summary>
     public class UFrameContainer
     {
         class Entry
@@ -23,7 +23,6 @@ namespace uFrame.IOC
             public Type Type;
             public string Name;
             public object Instance;
-            public Type Target;
         }
 
         readonly List<Entry> _entries = new List<Entry>();
@@ -40,19 +39,9 @@ namespace uFrame.IOC
             RegisterInstance(typeof(TBase), instance, name, injectNow);
         }
 
-        public void Register(Type source, Type target, string name = null)
-        {
-            _entries.Add(new Entry { Type = source, Name = name, Target = target });
-        }
-
-        public void Register<TSource, TTarget>(string name = null) where TTarget : TSource
-        {
-            Register(typeof(TSource), typeof(TTarget), name);
-        }
-
         /// <summary>
         /// The instance registered for exactly (type, name), else one registered under that name whose
-        /// object is of the type; a type mapping gives a new instance. Null when nothing fits.
+        /// object is of the type. Null when nothing fits.
         /// </summary>
         public object Resolve(Type type, string name = null)
         {
@@ -60,7 +49,7 @@ namespace uFrame.IOC
             {
                 var e = _entries[i];
                 if (e.Type == type && e.Name == name)
-                    return e.Instance ?? CreateInstance(e.Target);
+                    return e.Instance;
             }
             for (int i = _entries.Count - 1; i >= 0; i--)
             {

@@ -52,7 +52,6 @@ namespace uFrame.MVVM
         public ViewModel Create(string identifier)
         {
             var viewModel = CreateEmpty();
-            viewModel.Identifier = identifier;
             viewModel.Bind();
             Container.Inject(viewModel);
             Initialize(viewModel);
@@ -72,11 +71,6 @@ namespace uFrame.MVVM
         public IObservable<TCommand> OnCommand<TCommand>() where TCommand : ViewModelCommand
         {
             return new OwnCommands<TCommand>(this);
-        }
-
-        public void Publish(object evt)
-        {
-            EventAggregator.Publish(evt);
         }
 
         public void Publish<TCommand>(Signal<TCommand> signal) where TCommand : ViewModelCommand, new()
@@ -129,16 +123,14 @@ namespace uFrame.MVVM
         public static ViewModel CreateViewModel(this UFrameContainer container, Type viewModelType, string identifier)
         {
             var controller = container.ResolveAll<Controller>().FirstOrDefault(c => c.ViewModelType == viewModelType);
-            var id = string.IsNullOrEmpty(identifier) ? Guid.NewGuid().ToString() : identifier;
             ViewModel viewModel;
             if (controller != null && controller.IsSetUp)
             {
-                viewModel = controller.Create(id);
+                viewModel = controller.Create(identifier);
             }
             else
             {
                 viewModel = controller != null ? controller.CreateEmpty() : (ViewModel)container.CreateInstance(viewModelType);
-                viewModel.Identifier = id;
                 viewModel.Bind();
                 container.Inject(viewModel);
                 if (controller != null && uFrameKernel.Instance != null)

@@ -39,7 +39,6 @@ namespace uFrame.Kernel
 
     public class KernelLoadedEvent
     {
-        public uFrameKernel Kernel { get; set; }
     }
 
     public class GameReadyEvent
@@ -116,7 +115,6 @@ namespace uFrame.Kernel
             foreach (var loader in GetComponentsInChildren<SystemLoader>())
             {
                 loader.Container = Container;
-                loader.EventAggregator = EventAggregator;
                 loader.Load();
                 Container.RegisterInstance(loader.GetType(), loader);
             }
@@ -137,7 +135,7 @@ namespace uFrame.Kernel
             foreach (var service in services)
                 service.Loaded();
             _loaded = true;
-            Publish(new KernelLoadedEvent { Kernel = this });
+            Publish(new KernelLoadedEvent());
             var waiting = _whenLoaded.ToArray();
             _whenLoaded.Clear();
             foreach (var action in waiting)
@@ -164,7 +162,6 @@ namespace uFrame.Kernel
     public class SystemLoader : MonoBehaviour
     {
         public UFrameContainer Container { get; set; }
-        public IEventAggregator EventAggregator { get; set; }
 
         public virtual void Load()
         {
@@ -173,9 +170,6 @@ namespace uFrame.Kernel
 
     public class SystemServiceMonoBehavior : MonoBehaviour
     {
-        [Inject] public UFrameContainer Container { get; set; }
-        [Inject] public IEventAggregator EventAggregator { get; set; }
-
         public virtual void Setup()
         {
         }
@@ -183,10 +177,6 @@ namespace uFrame.Kernel
         public virtual void Loaded()
         {
         }
-
-        public IObservable<TEvent> OnEvent<TEvent>() { return EventAggregator.GetEvent<TEvent>(); }
-
-        public void Publish(object evt) { EventAggregator.Publish(evt); }
     }
 
     public class Scene : MonoBehaviour

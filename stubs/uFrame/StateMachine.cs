@@ -30,11 +30,6 @@ namespace Invert.StateMachine
             get { return Value; }
         }
 
-        public List<State> States
-        {
-            get { return _states; }
-        }
-
         public List<StateTransition> Transitions
         {
             get { return _transitions; }
@@ -97,12 +92,10 @@ namespace Invert.StateMachine
     {
         public StateTransition(string name, State from, State to)
         {
-            Name = name;
             From = from;
             To = to;
         }
 
-        public string Name { get; private set; }
         public State From { get; private set; }
         public State To { get; private set; }
     }
@@ -113,11 +106,9 @@ namespace Invert.StateMachine
         public StateMachineTrigger(StateMachine stateMachine, string name)
         {
             StateMachine = stateMachine;
-            Name = name;
         }
 
         public StateMachine StateMachine { get; private set; }
-        public string Name { get; private set; }
 
         public void OnNext(bool value)
         {

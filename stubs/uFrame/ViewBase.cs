@@ -56,13 +56,6 @@ namespace uFrame.MVVM
             return binding;
         }
 
-        /// <summary>Publishes a command of the bound view model, found by its name.</summary>
-        public void ExecuteCommand(string commandName, object argument = null)
-        {
-            var info = ViewModelObject.Commands.First(c => c.Name == commandName);
-            ((ISignal)info.Signal).PublishObject(argument);
-        }
-
         public void ExecuteCommand<TCommand>(Signal<TCommand> signal, TCommand command) where TCommand : ViewModelCommand, new()
         {
             command.Sender = ViewModelObject;

@@ -23,8 +23,6 @@ namespace uFrame.MVVM
 
         public IEventAggregator Aggregator { get; set; }
 
-        public string Identifier { get; set; }
-
         /// <summary>The controller that initialized this view model; it handles the model's commands.</summary>
         internal Controller Controller { get; set; }
 
@@ -48,26 +46,6 @@ namespace uFrame.MVVM
         {
         }
 
-        public List<ViewModelCommandInfo> Commands
-        {
-            get
-            {
-                var list = new List<ViewModelCommandInfo>();
-                FillCommands(list);
-                return list;
-            }
-        }
-
-        public List<ViewModelPropertyInfo> Properties
-        {
-            get
-            {
-                var list = new List<ViewModelPropertyInfo>();
-                FillProperties(list);
-                return list;
-            }
-        }
-
         public IDisposable AddBinding(IDisposable binding)
         {
             _disposables.Add(binding);
@@ -89,9 +67,6 @@ namespace uFrame.MVVM
 
     public interface IObservableProperty
     {
-        string PropertyName { get; }
-        object ObjectValue { get; }
-        Type ValueType { get; }
         IDisposable SubscribeInternal(Action<object> changed);
     }
 
@@ -103,12 +78,7 @@ namespace uFrame.MVVM
 
         public P(ViewModel owner, string propertyName)
         {
-            Owner = owner;
-            PropertyName = propertyName;
         }
-
-        public ViewModel Owner { get; set; }
-        public string PropertyName { get; set; }
 
         public T Value
         {
@@ -120,9 +90,6 @@ namespace uFrame.MVVM
                 _observers.Notify(value);
             }
         }
-
-        public object ObjectValue { get { return Value; } }
-        public Type ValueType { get { return typeof(T); } }
 
         public IDisposable Subscribe(IObserver<T> observer) { return _observers.Add(observer); }
 
@@ -148,7 +115,7 @@ namespace uFrame.MVVM
     /// A command stream of a view model. OnNext stamps the owner as Sender when none is set, publishes the
     /// command on the aggregator (its controller handles it there), then tells the signal's own subscribers.
     /// </summary>
-    public class Signal<TCommand> : IObservable<TCommand>, IObserver<TCommand>, ISignal where TCommand : ViewModelCommand, new()
+    public class Signal<TCommand> : IObservable<TCommand>, IObserver<TCommand> where TCommand : ViewModelCommand, new()
     {
         readonly ObserverList<TCommand> _observers = new ObserverList<TCommand>();
 
@@ -168,19 +135,7 @@ namespace uFrame.MVVM
 
         public void Publish() { OnNext(new TCommand()); }
 
-        public void Publish(TCommand command) { OnNext(command); }
-
         public IDisposable Subscribe(IObserver<TCommand> observer) { return _observers.Add(observer); }
-
-        void ISignal.PublishObject(object argument)
-        {
-            OnNext(argument as TCommand ?? new TCommand());
-        }
-    }
-
-    internal interface ISignal
-    {
-        void PublishObject(object argument);
     }
 
     /// <summary>A list property of a view model; dependents hear every change of its contents.</summary>
@@ -188,14 +143,7 @@ namespace uFrame.MVVM
     {
         public ModelCollection(ViewModel owner, string propertyName)
         {
-            Owner = owner;
-            PropertyName = propertyName;
         }
-
-        public ViewModel Owner { get; set; }
-        public string PropertyName { get; set; }
-        public object ObjectValue { get { return this; } }
-        public Type ValueType { get { return typeof(ModelCollection<T>); } }
 
         public IDisposable SubscribeInternal(Action<object> changed)
         {
@@ -209,30 +157,15 @@ namespace uFrame.MVVM
     {
         public ViewModelPropertyInfo(IObservableProperty property, bool isElementProperty, bool isCollectionProperty, bool isEnum, bool isComputed)
         {
-            Property = property;
-            IsElementProperty = isElementProperty;
-            IsCollectionProperty = isCollectionProperty;
-            IsEnum = isEnum;
-            IsComputed = isComputed;
         }
-
-        public IObservableProperty Property { get; private set; }
-        public bool IsElementProperty { get; private set; }
-        public bool IsCollectionProperty { get; private set; }
-        public bool IsEnum { get; private set; }
-        public bool IsComputed { get; private set; }
     }
 
     public class ViewModelCommandInfo
     {
         public ViewModelCommandInfo(string name, object signal)
         {
-            Name = name;
-            Signal = signal;
         }
 
-        public string Name { get; private set; }
-        public object Signal { get; private set; }
         public Type ParameterType { get; set; }
     }
 
