@@ -4,7 +4,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public enum WrapMode { Default = 0, Once = 1, Clamp = 1, Loop = 2, PingPong = 4, ClampForever = 8 }
+	public enum WrapMode { Default = 0, Clamp = 1, Loop = 2, PingPong = 4, ClampForever = 8 }
 
 	/// <summary>A clip asset. Its art is missing, so a clip is a blank one second long unless told otherwise.</summary>
 	public class AnimationClip : Object
@@ -41,12 +41,10 @@ namespace UnityEngine
 	{
 		readonly AnimClock clock = new AnimClock();
 		public AnimationClip clip;
-		public string name;
 		public WrapMode wrapMode;
 
 		public float length { get { return clip.length; } }
 		public float speed { get { return clock.speed; } set { clock.speed = value; } }
-		public float time { get { return clock.time; } set { clock.time = value; } }
 
 		/// <summary>Clips that loop, ping-pong or clamp forever play until stopped; the others end after their length.</summary>
 		internal bool playing
@@ -85,7 +83,7 @@ namespace UnityEngine
 
 		public void AddClip(AnimationClip c, string newName)
 		{
-			states[newName] = new AnimationState { clip = c, name = newName, wrapMode = wrapMode == WrapMode.Default ? c.wrapMode : wrapMode };
+			states[newName] = new AnimationState { clip = c, wrapMode = wrapMode == WrapMode.Default ? c.wrapMode : wrapMode };
 		}
 
 		public AnimationClip GetClip(string name)
@@ -115,23 +113,16 @@ namespace UnityEngine
 	/// <summary>What an Animator reports about the state a layer is in.</summary>
 	public struct AnimatorStateInfo
 	{
-		internal int nameHash;
 		public float normalizedTime;
-		public float length;
-		public int shortNameHash { get { return nameHash; } }
-		public bool IsName(string name) { return Animator.StringToHash(name) == nameHash; }
 	}
 
 	/// <summary>
-	/// Keeps its parameters (floats, bools and triggers) and the state it was told to play. The controller's
-	/// art is missing, so every state is a blank clip one second long that loops.
+	/// The controller's art is missing, so every state is a blank clip one second long that loops, and its
+	/// parameters (floats, bools and triggers) lead nowhere.
 	/// </summary>
 	public class Animator : Behaviour
 	{
-		readonly Dictionary<string, float> floats = new Dictionary<string, float>();
-		readonly Dictionary<string, bool> bools = new Dictionary<string, bool>();
 		AnimClock clock;
-		int stateHash;
 		const float stateLength = 1f;
 
 		AnimClock Clock
@@ -155,17 +146,13 @@ namespace UnityEngine
 			}
 		}
 
-		public void SetBool(string name, bool value) { bools[name] = value; }
-		public bool GetBool(string name) { bool b; return bools.TryGetValue(name, out b) && b; }
-		/// <summary>A trigger is a bool that stays set until a transition uses it; with no transitions, it stays set.</summary>
-		public void SetTrigger(string name) { bools[name] = true; }
-		public void SetFloat(string name, float value) { floats[name] = value; }
-		public float GetFloat(string name) { float f; return floats.TryGetValue(name, out f) ? f : 0f; }
+		public void SetBool(string name, bool value) { }
+		public void SetTrigger(string name) { }
+		public void SetFloat(string name, float value) { }
 
 		/// <summary>Goes to a state at a normalized time and plays it from there.</summary>
 		public void Play(int stateNameHash, int layer, float normalizedTime)
 		{
-			stateHash = stateNameHash;
 			Clock.Start(normalizedTime * stateLength);
 		}
 
@@ -174,7 +161,7 @@ namespace UnityEngine
 
 		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layer)
 		{
-			return new AnimatorStateInfo { nameHash = stateHash, normalizedTime = Clock.time / stateLength, length = stateLength };
+			return new AnimatorStateInfo { normalizedTime = Clock.time / stateLength };
 		}
 	}
 }

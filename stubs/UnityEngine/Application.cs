@@ -6,10 +6,8 @@ using System.Text.Json;
 
 namespace UnityEngine
 {
-	public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13, LinuxEditor = 16, WebGLPlayer = 17 }
-	public enum SystemLanguage { Chinese = 6, English = 10, Russian = 30, ChineseSimplified = 40, ChineseTraditional = 41, Unknown = 42 }
-	public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
-	public enum ScreenOrientation { Unknown, Portrait, PortraitUpsideDown, LandscapeLeft, LandscapeRight, AutoRotation }
+	public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13, WebGLPlayer = 17 }
+	public enum SystemLanguage { Chinese = 6, English = 10, Russian = 30 }
 
 	public static partial class Application
 	{
@@ -19,33 +17,20 @@ namespace UnityEngine
 			persistentPath = Path.Combine(Path.GetTempPath(), "unity-host-" + Guid.NewGuid().ToString("N").Substring(0, 8));
 			systemLanguage = SystemLanguage.English;
 			platform = RuntimePlatform.LinuxPlayer;
-			internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
-			targetFrameRate = -1;
 		}
 		static Application() { Reset(); }
 
 		public static bool isPlaying { get { return !EngineHost.EditMode; } }
 		public static bool isEditor { get { return false; } }
-		public static bool isMobilePlatform { get { return platform == RuntimePlatform.Android || platform == RuntimePlatform.IPhonePlayer; } }
 		public static RuntimePlatform platform { get; set; }
 		public static SystemLanguage systemLanguage { get; set; }
-		public static NetworkReachability internetReachability { get; set; }
 		public static string persistentDataPath { get { Directory.CreateDirectory(persistentPath); return persistentPath; } }
-		public static string dataPath { get { return AppContext.BaseDirectory; } }
-		public static string streamingAssetsPath { get { return Path.Combine(AppContext.BaseDirectory, "StreamingAssets"); } }
-		public static string temporaryCachePath { get { return Path.Combine(persistentPath, "cache"); } }
-		public static string version { get { return "1.0"; } }
-		public static string productName { get { return "Book"; } }
-		public static int targetFrameRate { get; set; }
-		public static bool runInBackground { get; set; }
 		public static void OpenURL(string url) { EngineHost.OpenedUrls.Add(url); Debug.Log("OpenURL " + url); }
 		public static void ExternalCall(string functionName, params object[] args)
 		{
 			EngineHost.ExternalCalls.Add(args.Length == 0 ? functionName : functionName + "(" + string.Join(", ", args) + ")");
 		}
-		public static void Quit() { Debug.Log("Application.Quit"); }
 		// Nothing is drawn, so the shot is a blank PNG of the screen's size, written under the persistent data folder.
-		public static void CaptureScreenshot(string filename) { CaptureScreenshot(filename, 1); }
 		public static void CaptureScreenshot(string filename, int superSize)
 		{
 			int k = Math.Max(1, superSize), w = Screen.width * k, h = Screen.height * k;
@@ -80,22 +65,12 @@ namespace UnityEngine
 	{
 		public static int width { get; set; }
 		public static int height { get; set; }
-		public static float dpi { get { return 96f; } }
-		public static ScreenOrientation orientation { get; set; }
-		public static bool fullScreen { get; set; }
-		public static int sleepTimeout { get; set; }
-		public static bool autorotateToPortrait { get; set; }
-		public static bool autorotateToPortraitUpsideDown { get; set; }
-		public static bool autorotateToLandscapeLeft { get; set; }
-		public static bool autorotateToLandscapeRight { get; set; }
-		public static void SetResolution(int w, int h, bool full) { width = w; height = h; fullScreen = full; }
-		internal static void Reset() { width = 1024; height = 768; orientation = ScreenOrientation.LandscapeLeft; }
+		internal static void Reset() { width = 1024; height = 768; }
 		static Screen() { Reset(); }
 	}
 
 	public static class Debug
 	{
-		public static bool isDebugBuild { get { return true; } }
 		static void Write(string kind, object message)
 		{
 			string line = kind + ": " + (message == null ? "Null" : message.ToString());
@@ -103,22 +78,10 @@ namespace UnityEngine
 			if (EngineHost.EchoLog) Console.WriteLine(line);
 		}
 		public static void Log(object message) { Write("Log", message); }
-		public static void Log(object message, Object context) { Write("Log", message); }
-		public static void LogFormat(string format, params object[] args) { Write("Log", string.Format(format, args)); }
 		public static void LogWarning(object message) { Write("Warning", message); }
-		public static void LogWarning(object message, Object context) { Write("Warning", message); }
-		public static void LogWarningFormat(string format, params object[] args) { Write("Warning", string.Format(format, args)); }
 		public static void LogError(object message) { Write("Error", message); }
-		public static void LogError(object message, Object context) { Write("Error", message); }
-		public static void LogErrorFormat(string format, params object[] args) { Write("Error", string.Format(format, args)); }
 		public static void LogException(Exception e) { Write("Exception", e); }
-		public static void LogException(Exception e, Object context) { Write("Exception", e); }
-		public static void DrawLine(Vector3 a, Vector3 b) { }
 		public static void DrawLine(Vector3 a, Vector3 b, Color c) { }
-		public static void DrawLine(Vector3 a, Vector3 b, Color c, float d) { }
-		public static void DrawRay(Vector3 a, Vector3 d) { }
-		public static void DrawRay(Vector3 a, Vector3 d, Color c) { }
-		public static void Break() { }
 	}
 
 	// A real store, saved as JSON to a file in the persistent data folder.
@@ -156,8 +119,6 @@ namespace UnityEngine
 		public static string GetString(string key) { return GetString(key, ""); }
 		public static string GetString(string key, string defaultValue) { object v; return Store.TryGetValue(key, out v) && v is string ? (string)v : defaultValue; }
 		public static bool HasKey(string key) { return Store.ContainsKey(key); }
-		public static void DeleteKey(string key) { Store.Remove(key); }
-		public static void DeleteAll() { Store.Clear(); }
 		public static void Save()
 		{
 			var copy = new Dictionary<string, object>(Store);

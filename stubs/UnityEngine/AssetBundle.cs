@@ -85,8 +85,6 @@ namespace UnityEngine
 		public bool Equals(Hash128 o) { return hi == o.hi && lo == o.lo; }
 		public override bool Equals(object o) { return o is Hash128 && Equals((Hash128)o); }
 		public override int GetHashCode() { return (hi ^ lo).GetHashCode(); }
-		public static bool operator ==(Hash128 a, Hash128 b) { return a.Equals(b); }
-		public static bool operator !=(Hash128 a, Hash128 b) { return !a.Equals(b); }
 	}
 
 	/// <summary>The bundle cache: a folder "UnityCache" under the persistent data folder, one file for each URL path and hash.</summary>

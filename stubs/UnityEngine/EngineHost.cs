@@ -40,7 +40,7 @@ namespace UnityEngine
 		public static event Action OnFrameEnd;
 		internal static string ActiveSceneName = "Main";
 
-		class InvokeEntry { public MonoBehaviour mb; public string name; public float time; public float repeat; }
+		class InvokeEntry { public MonoBehaviour mb; public string name; public float time; }
 
 		// ---- Host controls ----
 
@@ -123,9 +123,6 @@ namespace UnityEngine
 			}
 		}
 
-		public static void SetScreen(int width, int height) { Screen.width = width; Screen.height = height; }
-		public static void SetPersistentDataPath(string path) { Directory.CreateDirectory(path); Application.persistentPath = path; }
-
 		// Input: the mouse in screen pixels.
 		public static void SetMousePosition(Vector3 screen) { Input.mousePos = screen; }
 		public static void SetMouseButton(int button, bool down) { Input.buttons[button] = down; }
@@ -135,14 +132,7 @@ namespace UnityEngine
 		public static void Click(Vector3 screen) { MouseDown(screen); Step(); MouseUp(); Step(); }
 		/// <summary>Presses and releases over a world point, seen through Camera.main.</summary>
 		public static void ClickWorld(Vector3 world) { Click(Camera.main.WorldToScreenPoint(world)); }
-		public static void SetKey(KeyCode key, bool down) { if (down) Input.keys.Add(key); else Input.keys.Remove(key); }
 		public static void SetAxis(string name, float value) { Input.axes[name] = value; }
-		public static void SetButton(string name, bool down) { if (down) Input.namedButtons.Add(name); else Input.namedButtons.Remove(name); }
-		public static void SetTouches(params Touch[] touches) { Input.touchList = touches; }
-		public static void SetAcceleration(Vector3 a) { Input.accel = a; }
-		/// <summary>Sends OnApplicationFocus / OnApplicationPause to every script.</summary>
-		public static void SetFocus(bool focus) { foreach (MonoBehaviour mb in Live()) Messages.Call(mb, "OnApplicationFocus", focus); }
-		public static void SetPause(bool pause) { foreach (MonoBehaviour mb in Live()) Messages.Call(mb, "OnApplicationPause", pause); }
 
 		/// <summary>Registers an asset under a path, as Resources would find it. A GameObject becomes a prefab:
 		/// it leaves the scene, gets no messages, and its root counts as active so that copies are.</summary>
@@ -175,7 +165,6 @@ namespace UnityEngine
 		// ---- Internals used by the other engine files ----
 
 		internal static IEnumerable<GameObject> SceneObjects() { return objects.Where(g => !g.destroyed).ToArray(); }
-		internal static int RootIndex(Transform t) { return objects.Where(g => g.transform.parentRef == null).ToList().IndexOf(t.gameObject); }
 		internal static void Register(GameObject go) { objects.Add(go); }
 
 		internal static bool RunsNow(MonoBehaviour mb)
@@ -341,7 +330,7 @@ namespace UnityEngine
 				Debug.LogError("Coroutine couldn't be started because the the game object '" + owner.name + "' is inactive!");
 				return null;
 			}
-			Coroutine c = new Coroutine { owner = owner, root = routine, methodName = name };
+			Coroutine c = new Coroutine { owner = owner, methodName = name };
 			c.stack.Push(routine);
 			owner.coroutines.Add(c);
 			coroutines.Add(c);
@@ -406,19 +395,18 @@ namespace UnityEngine
 
 		// ---- Invoke ----
 
-		internal static void AddInvoke(MonoBehaviour mb, string name, float time, float repeat)
+		internal static void AddInvoke(MonoBehaviour mb, string name, float time)
 		{
-			invokes.Add(new InvokeEntry { mb = mb, name = name, time = Time.time + time, repeat = repeat });
+			invokes.Add(new InvokeEntry { mb = mb, name = name, time = Time.time + time });
 		}
 		internal static void CancelInvoke(MonoBehaviour mb, string name) { invokes.RemoveAll(i => i.mb == mb && (name == null || i.name == name)); }
-		internal static bool IsInvoking(MonoBehaviour mb, string name) { return invokes.Any(i => i.mb == mb && (name == null || i.name == name)); }
 		static void RunInvokes()
 		{
 			foreach (InvokeEntry i in invokes.OrderBy(x => x.time).ToArray())
 			{
 				if (!invokes.Contains(i) || i.time > Time.time + 1e-5f) continue;
 				if (Object.IsNull(i.mb)) { invokes.Remove(i); continue; }
-				if (i.repeat > 0f) i.time += i.repeat; else invokes.Remove(i);
+				invokes.Remove(i);
 				if (!Messages.Call(i.mb, i.name, null)) Debug.LogError("Trying to Invoke method: " + i.mb.GetType().Name + "." + i.name + " couldn't be called.");
 			}
 		}

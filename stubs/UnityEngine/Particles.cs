@@ -8,21 +8,10 @@ namespace UnityEngine
 		public float duration = 5f;
 		bool playing;
 		float startedAt;
-		bool emitting = true;
 
 		public bool isPlaying
 		{
 			get { return playing && (loop || Time.time - startedAt < duration); }
-		}
-
-		/// <summary>The emission module; like Unity's, a copy that writes through to its system.</summary>
-		public EmissionModule emission { get { return new EmissionModule(this); } }
-
-		public struct EmissionModule
-		{
-			readonly ParticleSystem system;
-			internal EmissionModule(ParticleSystem system) { this.system = system; }
-			public bool enabled { get { return system.emitting; } set { system.emitting = value; } }
 		}
 
 		/// <summary>Starts this system and the ones under it; a system that is already playing goes on.</summary>

@@ -8,12 +8,9 @@ namespace UnityEngine
 {
 	public enum ForceMode2D { Force, Impulse }
 	public enum RigidbodyType2D { Dynamic, Kinematic, Static }
-	[Flags] public enum RigidbodyConstraints2D { None = 0, FreezePositionX = 1, FreezePositionY = 2, FreezeRotation = 4, FreezePosition = 3, FreezeAll = 7 }
-	public enum RigidbodyInterpolation2D { None, Interpolate, Extrapolate }
-	public enum CollisionDetectionMode2D { None, Discrete = 0, Continuous }
-	public enum RigidbodySleepMode2D { NeverSleep, StartAwake, StartAsleep }
+	[Flags] public enum RigidbodyConstraints2D { FreezePositionX = 1, FreezePositionY = 2, FreezeRotation = 4 }
 
-	public class PhysicsMaterial2D : Object { public float bounciness; public float friction = 0.4f; }
+	public class PhysicsMaterial2D : Object { public float bounciness; }
 
 	public sealed class Rigidbody2D : Component
 	{
@@ -26,43 +23,28 @@ namespace UnityEngine
 		public bool simulated = true;
 		public RigidbodyType2D bodyType;
 		public RigidbodyConstraints2D constraints;
-		public RigidbodyInterpolation2D interpolation;
-		public CollisionDetectionMode2D collisionDetectionMode;
-		public RigidbodySleepMode2D sleepMode;
 		[NonSerialized] internal Vector2 force;
 		[NonSerialized] internal float torque;
 		[NonSerialized] internal Vector2? movePosition;
 		[NonSerialized] internal float? moveRotation;
-		[NonSerialized] bool sleeping;
 
 		public bool isKinematic { get { return bodyType == RigidbodyType2D.Kinematic; } set { bodyType = value ? RigidbodyType2D.Kinematic : RigidbodyType2D.Dynamic; } }
 		public bool freezeRotation { get { return (constraints & RigidbodyConstraints2D.FreezeRotation) != 0; } set { constraints = value ? constraints | RigidbodyConstraints2D.FreezeRotation : constraints & ~RigidbodyConstraints2D.FreezeRotation; } }
-		public bool fixedAngle { get { return freezeRotation; } set { freezeRotation = value; } }
 		public Vector2 position { get { return transform.position; } set { Vector3 p = transform.position; transform.position = new Vector3(value.x, value.y, p.z); } }
-		public float rotation { get { return transform.eulerAngles.z; } set { Vector3 e = transform.eulerAngles; transform.eulerAngles = new Vector3(e.x, e.y, value); } }
 		internal bool Dynamic { get { return bodyType == RigidbodyType2D.Dynamic; } }
 
 		public void AddForce(Vector2 f) { AddForce(f, ForceMode2D.Force); }
-		public void AddForce(Vector2 f, ForceMode2D mode) { if (mode == ForceMode2D.Impulse) velocity += f / mass; else force += f; sleeping = false; }
-		public void AddRelativeForce(Vector2 f) { AddForce(transform.TransformDirection(f)); }
-		public void AddRelativeForce(Vector2 f, ForceMode2D mode) { AddForce(transform.TransformDirection(f), mode); }
-		public void AddForceAtPosition(Vector2 f, Vector2 p) { AddForce(f); }
-		public void AddForceAtPosition(Vector2 f, Vector2 p, ForceMode2D mode) { AddForce(f, mode); }
+		public void AddForce(Vector2 f, ForceMode2D mode) { if (mode == ForceMode2D.Impulse) velocity += f / mass; else force += f; }
 		public void AddTorque(float t) { AddTorque(t, ForceMode2D.Force); }
 		public void AddTorque(float t, ForceMode2D mode) { if (mode == ForceMode2D.Impulse) angularVelocity += t / mass * Mathf.Rad2Deg; else torque += t; }
 		public void MovePosition(Vector2 p) { movePosition = p; }
 		public void MoveRotation(float angle) { moveRotation = angle; }
-		public void Sleep() { sleeping = true; velocity = Vector2.zero; angularVelocity = 0f; }
-		public void WakeUp() { sleeping = false; }
-		public bool IsSleeping() { return sleeping; }
-		public bool IsAwake() { return !sleeping; }
-		public bool IsTouching(Collider2D c) { return Physics2D.Touching(this, c); }
 
 		internal void Integrate(float dt)
 		{
 			if (movePosition.HasValue) { position = movePosition.Value; movePosition = null; }
-			if (moveRotation.HasValue) { rotation = moveRotation.Value; moveRotation = null; }
-			if (bodyType == RigidbodyType2D.Static || sleeping) { force = Vector2.zero; torque = 0f; return; }
+			if (moveRotation.HasValue) { Vector3 e = transform.eulerAngles; transform.eulerAngles = new Vector3(e.x, e.y, moveRotation.Value); moveRotation = null; }
+			if (bodyType == RigidbodyType2D.Static) { force = Vector2.zero; torque = 0f; return; }
 			if (Dynamic)
 			{
 				velocity += (Physics2D.gravity * gravityScale + force / mass) * dt;
@@ -79,40 +61,17 @@ namespace UnityEngine
 		}
 	}
 
-	public struct ContactPoint2D
-	{
-		public Vector2 point { get; internal set; }
-		public Vector2 normal { get; internal set; }
-		public Collider2D collider { get; internal set; }
-		public Collider2D otherCollider { get; internal set; }
-		public float separation { get; internal set; }
-	}
-
 	public class Collision2D
 	{
 		public Collider2D collider { get; internal set; }
-		public Collider2D otherCollider { get; internal set; }
-		public Rigidbody2D rigidbody { get { return collider.attachedRigidbody; } }
-		public Rigidbody2D otherRigidbody { get { return otherCollider.attachedRigidbody; } }
 		public GameObject gameObject { get { return collider.gameObject; } }
-		public Transform transform { get { return collider.transform; } }
 		public Vector2 relativeVelocity { get; internal set; }
-		public bool enabled { get { return true; } }
-		public ContactPoint2D[] contacts { get; internal set; }
-		public int contactCount { get { return contacts.Length; } }
-		public ContactPoint2D GetContact(int i) { return contacts[i]; }
 	}
 
 	public struct RaycastHit2D
 	{
 		public Collider2D collider { get; internal set; }
-		public Vector2 point { get; internal set; }
-		public Vector2 normal { get; internal set; }
 		public float distance { get; internal set; }
-		public float fraction { get; internal set; }
-		public Rigidbody2D rigidbody { get { return collider == null ? null : collider.attachedRigidbody; } }
-		public Transform transform { get { return collider == null ? null : collider.transform; } }
-		public static implicit operator bool(RaycastHit2D h) { return h.collider != null; }
 	}
 
 	// A collider's shape in world space: a circle, or a polygon's points.
@@ -129,8 +88,6 @@ namespace UnityEngine
 		public bool isTrigger;
 		public Vector2 offset;
 		public PhysicsMaterial2D sharedMaterial;
-		public bool usedByEffector;
-		public float density = 1f;
 		public Rigidbody2D attachedRigidbody { get { return gameObject.GetComponentInParent<Rigidbody2D>(); } }
 		internal abstract Shape2D WorldShape();
 		internal virtual bool Contains(Vector2 p)
@@ -138,7 +95,6 @@ namespace UnityEngine
 			Shape2D s = WorldShape();
 			return s.circle ? (p - s.center).sqrMagnitude <= s.radius * s.radius : Physics2D.InPolygon(s.points, p);
 		}
-		public bool OverlapPoint(Vector2 p) { return Contains(p); }
 		public Bounds bounds
 		{
 			get
@@ -151,14 +107,12 @@ namespace UnityEngine
 				return b;
 			}
 		}
-		public bool IsTouching(Collider2D other) { return Physics2D.Touching(this, other); }
 		internal bool Live { get { return !destroyed && enabled && gameObject.activeInHierarchy; } }
 	}
 
 	public class BoxCollider2D : Collider2D
 	{
 		public Vector2 size = Vector2.one;
-		public float edgeRadius;
 		internal override Shape2D WorldShape()
 		{
 			Vector2 h = size / 2f;
@@ -183,10 +137,6 @@ namespace UnityEngine
 	public class PolygonCollider2D : Collider2D
 	{
 		List<Vector2[]> paths = new List<Vector2[]> { new[] { new Vector2(-0.5f, -0.5f), new Vector2(0.5f, -0.5f), new Vector2(0.5f, 0.5f), new Vector2(-0.5f, 0.5f) } };
-		public Vector2[] points { get { return paths[0]; } set { paths[0] = value; } }
-		public int pathCount { get { return paths.Count; } set { while (paths.Count < value) paths.Add(new Vector2[0]); while (paths.Count > value) paths.RemoveAt(paths.Count - 1); } }
-		public Vector2[] GetPath(int i) { return paths[i]; }
-		public void SetPath(int i, Vector2[] pts) { pathCount = Math.Max(pathCount, i + 1); paths[i] = pts; }
 		Vector2[] World(Vector2[] pts) { return pts.Select(p => (Vector2)transform.TransformPoint(p + offset)).ToArray(); }
 		internal override Shape2D WorldShape() { return new Shape2D { points = Physics2D.Hull(paths.Where(p => p.Length > 0).SelectMany(World).ToArray()) }; }
 		internal override bool Contains(Vector2 p) { return paths.Any(path => path.Length > 2 && Physics2D.InPolygon(World(path), p)); }
@@ -195,26 +145,19 @@ namespace UnityEngine
 	public static class Physics2D
 	{
 		public const int DefaultRaycastLayers = ~4;
-		public const int AllLayers = -1;
 		public static Vector2 gravity = new Vector2(0f, -9.81f);
 		public static bool queriesHitTriggers = true;
 		public static bool queriesStartInColliders = true;
-		static HashSet<long> ignoredPairs = new HashSet<long>();
-		static HashSet<int> ignoredLayers = new HashSet<int>();
 		static Dictionary<long, Contact> contacts = new Dictionary<long, Contact>();
 
-		class Contact { public Collider2D a, b; public bool trigger; public Vector2 normal, point; }
+		class Contact { public Collider2D a, b; public bool trigger; }
 
 		internal static void Reset()
 		{
 			gravity = new Vector2(0f, -9.81f); queriesHitTriggers = true; queriesStartInColliders = true;
-			ignoredPairs.Clear(); ignoredLayers.Clear(); contacts.Clear();
+			contacts.Clear();
 		}
 		static long Key(Object a, Object b) { int x = a.GetInstanceID(), y = b.GetInstanceID(); return x < y ? ((long)x << 32) | (uint)y : ((long)y << 32) | (uint)x; }
-		public static void IgnoreCollision(Collider2D a, Collider2D b) { IgnoreCollision(a, b, true); }
-		public static void IgnoreCollision(Collider2D a, Collider2D b, bool ignore) { if (ignore) ignoredPairs.Add(Key(a, b)); else ignoredPairs.Remove(Key(a, b)); }
-		public static void IgnoreLayerCollision(int a, int b) { IgnoreLayerCollision(a, b, true); }
-		public static void IgnoreLayerCollision(int a, int b, bool ignore) { int k = Math.Min(a, b) * 32 + Math.Max(a, b); if (ignore) ignoredLayers.Add(k); else ignoredLayers.Remove(k); }
 
 		static List<Collider2D> AllColliders()
 		{
@@ -244,16 +187,12 @@ namespace UnityEngine
 					Rigidbody2D ra = a.attachedRigidbody, rbb = b.attachedRigidbody;
 					if (ra == null && rbb == null || ra != null && ra == rbb) continue;
 					if (ra != null && !ra.simulated || rbb != null && !rbb.simulated) continue;
-					if (ignoredPairs.Contains(Key(a, b))) continue;
-					int la = a.gameObject.layer, lb = b.gameObject.layer;
-					if (ignoredLayers.Contains(Math.Min(la, lb) * 32 + Math.Max(la, lb))) continue;
 					bool trigger = a.isTrigger || b.isTrigger;
 					bool aDyn = ra != null && ra.Dynamic, bDyn = rbb != null && rbb.Dynamic;
 					if (!trigger && !aDyn && !bDyn) continue;
 					Vector2 normal; float depth;
 					if (!Overlap(a.WorldShape(), b.WorldShape(), out normal, out depth)) continue;
-					Contact c = new Contact { a = a, b = b, trigger = trigger, normal = normal };
-					c.point = (Vector2)a.bounds.ClosestPoint(b.bounds.center);
+					Contact c = new Contact { a = a, b = b, trigger = trigger };
 					if (!trigger) Separate(ra, aDyn, rbb, bDyn, normal, depth, a, b);
 					now[Key(a, b)] = c;
 				}
@@ -297,16 +236,12 @@ namespace UnityEngine
 			string m = "OnCollision" + phase + "2D";
 			Vector2 va = c.a.attachedRigidbody == null ? Vector2.zero : c.a.attachedRigidbody.velocity;
 			Vector2 vb = c.b.attachedRigidbody == null ? Vector2.zero : c.b.attachedRigidbody.velocity;
-			Deliver(c.a, m, MakeCollision(c.b, c.a, c.point, -c.normal, vb - va));
-			Deliver(c.b, m, MakeCollision(c.a, c.b, c.point, c.normal, va - vb));
+			Deliver(c.a, m, MakeCollision(c.b, vb - va));
+			Deliver(c.b, m, MakeCollision(c.a, va - vb));
 		}
-		static Collision2D MakeCollision(Collider2D other, Collider2D self, Vector2 point, Vector2 normal, Vector2 rel)
+		static Collision2D MakeCollision(Collider2D other, Vector2 rel)
 		{
-			return new Collision2D
-			{
-				collider = other, otherCollider = self, relativeVelocity = rel,
-				contacts = new[] { new ContactPoint2D { point = point, normal = normal, collider = other, otherCollider = self } }
-			};
+			return new Collision2D { collider = other, relativeVelocity = rel };
 		}
 		// Sent to the collider's object, and to its body's object where that is another one; disabled scripts get them too.
 		static void Deliver(Collider2D self, string msg, object arg)
@@ -317,24 +252,11 @@ namespace UnityEngine
 			if (rb != null && rb.gameObject != self.gameObject && rb.gameObject.activeInHierarchy) Messages.Send(rb.gameObject, msg, arg, true);
 		}
 
-		internal static bool Touching(Object x, Collider2D y)
-		{
-			foreach (Contact c in contacts.Values)
-			{
-				bool xa = c.a == x || c.a.attachedRigidbody == x, xb = c.b == x || c.b.attachedRigidbody == x;
-				if (xa && c.b == y || xb && c.a == y) return true;
-			}
-			return false;
-		}
-
 		// ---- Queries ----
 
 		public static Collider2D OverlapPoint(Vector2 point) { return OverlapPoint(point, DefaultRaycastLayers); }
 		public static Collider2D OverlapPoint(Vector2 point, int layerMask) { return OverlapPointAll(point, layerMask).FirstOrDefault(); }
-		public static Collider2D[] OverlapPointAll(Vector2 point) { return OverlapPointAll(point, DefaultRaycastLayers); }
 		public static Collider2D[] OverlapPointAll(Vector2 point, int layerMask) { return AllColliders().Where(c => InMask(c, layerMask) && c.Contains(point)).ToArray(); }
-		public static Collider2D OverlapCircle(Vector2 point, float radius) { return OverlapCircle(point, radius, DefaultRaycastLayers); }
-		public static Collider2D OverlapCircle(Vector2 point, float radius, int layerMask) { return OverlapCircleAll(point, radius, layerMask).FirstOrDefault(); }
 		public static Collider2D[] OverlapCircleAll(Vector2 point, float radius) { return OverlapCircleAll(point, radius, DefaultRaycastLayers); }
 		public static Collider2D[] OverlapCircleAll(Vector2 point, float radius, int layerMask)
 		{
@@ -344,10 +266,7 @@ namespace UnityEngine
 		}
 
 		public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction) { return Raycast(origin, direction, Mathf.Infinity, DefaultRaycastLayers); }
-		public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance) { return Raycast(origin, direction, distance, DefaultRaycastLayers); }
 		public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance, int layerMask) { return RaycastAll(origin, direction, distance, layerMask).FirstOrDefault(); }
-		public static RaycastHit2D[] RaycastAll(Vector2 origin, Vector2 direction) { return RaycastAll(origin, direction, Mathf.Infinity, DefaultRaycastLayers); }
-		public static RaycastHit2D[] RaycastAll(Vector2 origin, Vector2 direction, float distance) { return RaycastAll(origin, direction, distance, DefaultRaycastLayers); }
 		public static RaycastHit2D[] RaycastAll(Vector2 origin, Vector2 direction, float distance, int layerMask)
 		{
 			Vector2 dir = direction.normalized;
@@ -359,22 +278,12 @@ namespace UnityEngine
 				if (queriesStartInColliders && c.Contains(origin)) { t = 0f; normal = -dir; }
 				else if (!RayShape(origin, dir, c.WorldShape(), out t, out normal)) continue;
 				if (t > distance) continue;
-				hits.Add(new RaycastHit2D { collider = c, point = origin + dir * t, normal = normal, distance = t, fraction = float.IsInfinity(distance) ? t : t / distance });
+				hits.Add(new RaycastHit2D { collider = c, distance = t });
 			}
 			return hits.OrderBy(h => h.distance).ToArray();
 		}
 		public static RaycastHit2D Linecast(Vector2 start, Vector2 end) { return Linecast(start, end, DefaultRaycastLayers); }
 		public static RaycastHit2D Linecast(Vector2 start, Vector2 end, int layerMask) { return Raycast(start, end - start, (end - start).magnitude, layerMask); }
-		public static RaycastHit2D[] LinecastAll(Vector2 start, Vector2 end) { return RaycastAll(start, end - start, (end - start).magnitude, DefaultRaycastLayers); }
-		public static RaycastHit2D GetRayIntersection(Ray ray) { return GetRayIntersection(ray, Mathf.Infinity); }
-		public static RaycastHit2D GetRayIntersection(Ray ray, float distance) { return GetRayIntersectionAll(ray, distance).FirstOrDefault(); }
-		public static RaycastHit2D[] GetRayIntersectionAll(Ray ray) { return GetRayIntersectionAll(ray, Mathf.Infinity); }
-		public static RaycastHit2D[] GetRayIntersectionAll(Ray ray, float distance)
-		{
-			return AllColliders().Where(c => c.gameObject.layer != 2 && c.Contains(ray.origin))
-				.Select(c => new RaycastHit2D { collider = c, point = ray.origin, distance = c.transform.position.z - ray.origin.z })
-				.OrderBy(h => h.distance).ToArray();
-		}
 
 		// The object a click at a screen point lands on: the collider under it nearest the camera.
 		internal static GameObject TopmostUnderScreenPoint(Vector3 screen)

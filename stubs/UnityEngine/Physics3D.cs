@@ -35,8 +35,6 @@ namespace UnityEngine
 	public struct RaycastHit
 	{
 		public Collider collider { get; internal set; }
-		public Vector3 point { get; internal set; }
-		public float distance { get; internal set; }
 	}
 
 	public static class Physics
@@ -53,7 +51,7 @@ namespace UnityEngine
 					float d;
 					if (col == null || !col.enabled || !col.Hit(ray, out d) || d >= best) continue;
 					best = d;
-					hit = new RaycastHit { collider = col, point = ray.GetPoint(d), distance = d };
+					hit = new RaycastHit { collider = col };
 				}
 			return hit.collider != null;
 		}

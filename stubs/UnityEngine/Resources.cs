@@ -3,7 +3,6 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Linq;
 
 namespace UnityEngine
 {
@@ -50,21 +49,7 @@ namespace UnityEngine
 		/// <summary>Blank placeholders by type, for art kinds that later parts of the engine add (audio clips).</summary>
 		internal static readonly Dictionary<Type, Func<string, Object>> Placeholders = new Dictionary<Type, Func<string, Object>>();
 
-		public static T[] LoadAll<T>(string path) where T : Object { return LoadAll(path, typeof(T)).Cast<T>().ToArray(); }
-		public static Object[] LoadAll(string path) { return LoadAll(path, typeof(Object)); }
-		public static Object[] LoadAll(string path, Type type)
-		{
-			string prefix = path.TrimEnd('/') + "/";
-			var found = EngineHost.Assets.Where(kv => (kv.Key == path || kv.Key.StartsWith(prefix, StringComparison.OrdinalIgnoreCase)) && type.IsInstanceOfType(kv.Value)).Select(kv => kv.Value).ToList();
-			string dir = Path.Combine(Folder, path);
-			if (Directory.Exists(dir) && (type == typeof(Object) || type == typeof(TextAsset)))
-				foreach (string f in Directory.GetFiles(dir).Where(f => textExtensions.Contains(Path.GetExtension(f).ToLowerInvariant())).OrderBy(f => f))
-					found.Add(TextAsset.FromBytes(Path.GetFileNameWithoutExtension(f), File.ReadAllBytes(f)));
-			return found.ToArray();
-		}
-
 		public static ResourceRequest LoadAsync(string path) { return LoadAsync(path, typeof(Object)); }
-		public static ResourceRequest LoadAsync<T>(string path) where T : Object { return LoadAsync(path, typeof(T)); }
 		public static ResourceRequest LoadAsync(string path, Type type)
 		{
 			ResourceRequest r = new ResourceRequest { asset = Load(path, type) };
@@ -72,6 +57,5 @@ namespace UnityEngine
 			return r;
 		}
 		public static AsyncOperation UnloadUnusedAssets() { AsyncOperation op = new AsyncOperation(); op.Complete(); return op; }
-		public static void UnloadAsset(Object o) { }
 	}
 }

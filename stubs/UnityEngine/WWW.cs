@@ -44,7 +44,6 @@ namespace UnityEngine
 		}
 
 		/// <summary>Takes the bundle from the cache folder when this version is there; otherwise downloads it and keeps it there.</summary>
-		public static WWW LoadFromCacheOrDownload(string url, Hash128 hash) { return new WWW(url, true, hash); }
 		public static WWW LoadFromCacheOrDownload(string url, Hash128 hash, uint crc) { return new WWW(url, true, hash); }
 
 		static async Task<byte[]> Get(string url)
@@ -96,9 +95,8 @@ namespace UnityEngine
 
 namespace UnityEngine.Networking
 {
-	/// <summary>src/ only names this namespace; the one member here escapes text for a URL.</summary>
+	/// <summary>src/ only names this namespace; the class makes the import resolve.</summary>
 	public static class UnityWebRequest
 	{
-		public static string EscapeURL(string s) { return Uri.EscapeDataString(s); }
 	}
 }

@@ -1,7 +1,6 @@
 // Stand-in for uFrame (outside library): the view component that binds a view model once the kernel is loaded.
 using System;
 using System.Collections.Generic;
-using System.Linq;
 using UnityEngine;
 using uFrame.Kernel;
 

@@ -1,5 +1,4 @@
 // Stand-in for UnityEngine.UI (Unity UI): Button, Slider, Toggle and ToggleGroup with their events.
-using System.Collections.Generic;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
 
@@ -38,30 +37,14 @@ namespace UnityEngine.UI
         }
     }
 
-    /// <summary>A change of isOn tells its group (which turns the others off) and invokes onValueChanged.</summary>
+    /// <summary>A change of isOn invokes onValueChanged.</summary>
     public class Toggle : UIBehaviour
     {
         public class ToggleEvent : UnityEvent<bool> { }
 
         bool _isOn;
-        ToggleGroup _group;
 
         public ToggleEvent onValueChanged { get; set; } = new ToggleEvent();
-
-        public ToggleGroup group
-        {
-            get { return _group; }
-            set
-            {
-                if (_group != null) _group.UnregisterToggle(this);
-                _group = value;
-                if (_group != null)
-                {
-                    _group.RegisterToggle(this);
-                    if (_isOn) _group.NotifyToggleOn(this);
-                }
-            }
-        }
 
         public bool isOn
         {
@@ -70,7 +53,6 @@ namespace UnityEngine.UI
             {
                 if (_isOn == value) return;
                 _isOn = value;
-                if (value && _group != null) _group.NotifyToggleOn(this);
                 onValueChanged.Invoke(value);
             }
         }
@@ -78,27 +60,6 @@ namespace UnityEngine.UI
         public void Select()
         {
             if (EventSystem.current != null) EventSystem.current.SetSelectedGameObject(gameObject);
-        }
-    }
-
-    public class ToggleGroup : UIBehaviour
-    {
-        readonly List<Toggle> _toggles = new List<Toggle>();
-
-        public void RegisterToggle(Toggle toggle)
-        {
-            if (!_toggles.Contains(toggle)) _toggles.Add(toggle);
-        }
-
-        public void UnregisterToggle(Toggle toggle)
-        {
-            _toggles.Remove(toggle);
-        }
-
-        public void NotifyToggleOn(Toggle toggle)
-        {
-            foreach (var other in _toggles.ToArray())
-                if (other != toggle) other.isOn = false;
         }
     }
 }

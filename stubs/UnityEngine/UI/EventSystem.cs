@@ -5,16 +5,13 @@ namespace UnityEngine.EventSystems
     {
     }
 
-    /// <summary>The enabled one is current; it keeps the selected UI object.</summary>
+    /// <summary>The enabled one is current.</summary>
     public class EventSystem : UIBehaviour
     {
         public static EventSystem current { get; set; }
 
-        public GameObject currentSelectedGameObject { get; private set; }
-
         public void SetSelectedGameObject(GameObject selected)
         {
-            currentSelectedGameObject = selected;
         }
 
         protected virtual void OnEnable()
