@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.UI (Unity UI): Button, Slider, Toggle and ToggleGroup with their events.
+// Stand-in for UnityEngine.UI (Unity UI): Button, Slider and Toggle with their events.
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
 
