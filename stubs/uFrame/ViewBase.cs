@@ -1,7 +1,6 @@
 // Stand-in for uFrame (outside library): the view component that binds a view model once the kernel is loaded.
 using System;
 using System.Collections.Generic;
-using System.Linq;
 using UnityEngine;
 using uFrame.Kernel;
 
@@ -54,13 +53,6 @@ namespace uFrame.MVVM
         {
             _bindings.Add(binding);
             return binding;
-        }
-
-        /// <summary>Publishes a command of the bound view model, found by its name.</summary>
-        public void ExecuteCommand(string commandName, object argument = null)
-        {
-            var info = ViewModelObject.Commands.First(c => c.Name == commandName);
-            ((ISignal)info.Signal).PublishObject(argument);
         }
 
         public void ExecuteCommand<TCommand>(Signal<TCommand> signal, TCommand command) where TCommand : ViewModelCommand, new()
