@@ -88,9 +88,10 @@ namespace FeedMonsterGame
 				o.transform.parent = food;
 				o.gameObject.AddComponent<CircleCollider2D>().radius = 2f;
 				o.gameObject.AddComponent<GameBasics.Selectable>();
-				o.gameObject.AddComponent<GameBasics.DragWithMouse>().returnAfterDragging = false;
+				GameBasics.DragWithMouse drag = o.gameObject.AddComponent<GameBasics.DragWithMouse>();
+				drag.returnAfterDragging = false;
 				// The food's own states place it once let go, so the drag leaves it no glide.
-				o.GetComponent<GameBasics.DragWithMouse>().haveInertiaAfterRelease = false;
+				drag.haveInertiaAfterRelease = false;
 				
 				// A missing raw or cooked sprite leaves that reference null, and
 				// OnSnapBehaviour.Awake adds faders to both without a null check.
