@@ -13,7 +13,7 @@ public static class Book
 {
 	public static readonly string[] PageNames = { "Title", "Page1", "Page2", "Page3" };
 	public static SceneSelectScreen Select;
-	public static Button TransparencyOkay;
+	public static Button TransparencyOkay, Continue;
 
 	static T Child<T>(GameObject parent, string name) where T : Component
 	{
@@ -76,6 +76,10 @@ public static class Book
 		// The notice's okay button closes it and starts the page.
 		TransparencyOkay = Child<Button>(popups.transparencyPopUp.gameObject, "OkayButton");
 		TransparencyOkay.onClick.AddListener(TransparencyOkay.gameObject.AddComponent<TransparencyOkayButton>().OnButtonPress);
+		// The continue notice's button closes it and starts the page the book opened on.
+		Continue = Child<Button>(popups.continueScreen.gameObject, "ContinueButton");
+		Continue.onClick.AddListener(Continue.gameObject.AddComponent<OkayButton>().ContinueClose);
+		Continue.onClick.AddListener(popups.PageStartEvents);
 		book.SetActive(true);
 
 		PageEvents.instance.pageStart.Subscribe(_ => Debug.Log("Book: page " + Select.SceneSelectScreen.ViewingPage + " started"));

@@ -8,6 +8,8 @@ public static class Program
 	{
 		EngineHost.EchoLog = true;
 		EngineHost.Reset();
+		// A device keeps its data folder from one launch to the next: here it sits beside the start's build output.
+		EngineHost.SetPersistentDataPath(System.IO.Path.Combine(AppContext.BaseDirectory, "persistent"));
 
 		GameObject cam = new GameObject("Main Camera");
 		cam.tag = "MainCamera";
@@ -33,6 +35,11 @@ public static class Program
 		{
 			Console.WriteLine("The transparency notice shows; the player presses okay.");
 			Book.TransparencyOkay.onClick.Invoke();
+		}
+		if (PopUpManager.instance.continueScreen.alpha == 1f)
+		{
+			Console.WriteLine("The continue notice shows; the player presses continue.");
+			Book.Continue.onClick.Invoke();
 		}
 		// The player opens the sound screen from the menu button, moves the music slider and closes the menu.
 		Menu.OpenSound.onClick.Invoke();

@@ -133,6 +133,17 @@ namespace UnityEngine
 		/// <summary>Presses and releases over a world point, seen through Camera.main.</summary>
 		public static void ClickWorld(Vector3 world) { Click(Camera.main.WorldToScreenPoint(world)); }
 		public static void SetAxis(string name, float value) { Input.axes[name] = value; }
+		// Input: keys (Escape is Android's back key), named buttons such as "Fire1" or "Jump", the touches on the
+		// screen and the device's tilt. Each stands as set until the host changes it.
+		public static void SetKey(KeyCode key, bool down) { if (down) Input.keys.Add(key); else Input.keys.Remove(key); }
+		public static void SetButton(string name, bool down) { if (down) Input.namedButtons.Add(name); else Input.namedButtons.Remove(name); }
+		public static void SetTouches(params Touch[] touches) { Input.touchList = touches; }
+		public static void SetAcceleration(Vector3 a) { Input.accel = a; }
+		/// <summary>The app gains or loses the focus: OnApplicationFocus goes to every live script, as Unity sends it.</summary>
+		public static void SetFocus(bool focus) { foreach (MonoBehaviour mb in Live()) Messages.Call(mb, "OnApplicationFocus", focus); }
+		/// <summary>Keeps the persistent data folder (PlayerPrefs, the bundle cache) at this path, as a device keeps it
+		/// from one launch to the next. Reset gives a fresh temporary folder again.</summary>
+		public static void SetPersistentDataPath(string path) { Application.persistentPath = path; }
 
 		/// <summary>Registers an asset under a path, as Resources would find it. A GameObject becomes a prefab:
 		/// it leaves the scene, gets no messages, and its root counts as active so that copies are.</summary>
