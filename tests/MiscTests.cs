@@ -648,6 +648,44 @@ public class MiscTests : EngineTest
 		Assert.True(sway > 0.05f);
 	}
 
+	// ---- Sprite swap button ----
+
+	/// <summary>The object a button calls, as a scene sets it: it keeps the messages it gets.</summary>
+	class Called : MonoBehaviour
+	{
+		public readonly List<string> heard = new List<string>();
+		void Pressed(int param) { heard.Add("Pressed " + param); }
+		void Released(int param) { heard.Add("Released " + param); }
+	}
+
+	[Fact]
+	public void SpriteSwapBtn_ATouchBeganOnTheButtonPressesItAndOnlyThatFingerEndingReleasesIt()
+	{
+		MainCamera();
+		Called target = new GameObject("target").AddComponent<Called>();
+		SpriteSwapBtn button = new GameObject("button").AddComponent<SpriteSwapBtn>();
+		button.transform.position = new Vector3(2, 1, 0);
+		button.placeToCall = target.gameObject;
+		button.funcTocall = "Pressed";
+		button.param = 4;
+		button.sendMouseUpEvent = true;
+		button.funcOnUp = "Released";
+		button.Down = Art("down");
+		EngineHost.Step();
+		Vector2 on = Screen(button.transform.position), off = Screen(new Vector3(-3, -3, 0));
+
+		EngineHost.SetTouches(new Touch { fingerId = 1, position = off, phase = TouchPhase.Began }, new Touch { fingerId = 2, position = on, phase = TouchPhase.Began });
+		EngineHost.Step();
+		Assert.Equal(new[] { "Pressed 4" }, target.heard);
+		Assert.Same(button.Down, button.GetComponent<SpriteRenderer>().sprite);
+		EngineHost.SetTouches(new Touch { fingerId = 1, position = off, phase = TouchPhase.Ended });
+		EngineHost.Step();
+		Assert.Equal(new[] { "Pressed 4" }, target.heard);
+		EngineHost.SetTouches(new Touch { fingerId = 2, position = on, phase = TouchPhase.Ended });
+		EngineHost.Step();
+		Assert.Equal(new[] { "Pressed 4", "Released 4" }, target.heard);
+	}
+
 	class ToleranceComparer : IEqualityComparer<Vector3>
 	{
 		readonly float tolerance;

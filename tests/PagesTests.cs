@@ -153,7 +153,7 @@ public class PagesTests : EngineTest
 	}
 
 	[Fact]
-	public void ForwardTurnsThroughRotatePageSkippingIgnoredPagesAndBackReturns()
+	public void ForwardTurnsThroughRotatePageSkippingIgnoredPagesAndTheBackKeyClosesTheMenuThenReturns()
 	{
 		PlayerPrefs.SetInt("HasShownTrans", 1);
 		Book b = BuildBook(false, "Title", "Page1", "Bonus:i", "Page2");
@@ -178,12 +178,28 @@ public class PagesTests : EngineTest
 		Assert.True(Shown("Page2"));
 		Assert.False(Shown("Bonus"));
 
-		b.Select.ExecuteBack();
+		// The back key (Escape) first closes an open menu, then goes back a page.
+		PageControlExtraFeatures extras = new GameObject("PageControls").AddComponent<PageControlExtraFeatures>();
+		extras.source = extras.gameObject.AddComponent<AudioSource>();
+		MenuEvents.instance.showMenu.OnNext("MainButtons");
+		Assert.True(b.Pages.UIRoot.MenuOpen);
+		PressBack();
+		Assert.False(b.Pages.UIRoot.MenuOpen);
+		Assert.Equal("Page2", b.Pages.ViewingPage);
+		PressBack();
 		EngineHost.RunFor(3f);
 		Assert.Equal(2, b.Turns);
 		Assert.True(Shown("Page1"));
 		Assert.Equal(new[] { "Title", "Page1", "Page2", "Page1" }, b.Started);
 		Assert.Equal("Page1", PlayerPrefs.GetString("SceneSelect-LastSeen"));
+	}
+
+	static void PressBack()
+	{
+		EngineHost.SetKey(KeyCode.Escape, true);
+		EngineHost.Step();
+		EngineHost.SetKey(KeyCode.Escape, false);
+		EngineHost.Step();
 	}
 
 	[Fact]

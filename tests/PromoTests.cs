@@ -11,6 +11,7 @@ using boots;
 using GameAnalyticsSDK;
 using king;
 using TMPro;
+using UniRx;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -149,7 +150,7 @@ public class PromoTests : EngineTest
 	}
 
 	[Fact]
-	public void PageTurnAndGameWinReachAnalyticsWithPageNameLanguageAndType()
+	public void PageTurnGameWinAndFocusLossReachAnalyticsWithPageNameLanguageAndType()
 	{
 		purchaseHandlerUsed = true;
 		LanguageEvents.instance.usingLang.OnNext(Lang.Russian);
@@ -180,6 +181,15 @@ public class PromoTests : EngineTest
 			GoogleAnalytics.Sent.FindAll(h => h.type == GoogleAnalyticsHitType.APPVIEW).ConvertAll(h => h["screen name"]));
 		// AppsFlyer was started with the app's key.
 		Assert.Equal("YOUR_APPSFLYER_DEV_KEY", AppsFlyer.DevKey);
+
+		// Leaving the app reports a page exit with the time spent on the page.
+		IDictionary<string, object> exit = null;
+		IDisposable watch = AnalyticsEvents.instance.pageExit.Subscribe(d => exit = d);
+		EngineHost.RunFor(2f);
+		EngineHost.SetFocus(false);
+		watch.Dispose();
+		Assert.Equal("credits", exit["page name"]);
+		Assert.Equal(2f, (float)exit["time on page"], 1);
 	}
 
 	[Fact]

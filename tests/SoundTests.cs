@@ -150,4 +150,24 @@ public class SoundTests : EngineTest
 		Assert.Equal(0f, sound.audioSource.volume);
 		Assert.True(sound.audioSource.isPlaying);
 	}
+
+	[Fact]
+	public void WhenTheFocusComesBackALoopingSoundStartsAgainAndAOneShotGoesOn()
+	{
+		SoundElement loop = Sound(SoundType.Music, 1f);
+		SoundElement once = Sound(SoundType.Sfx, 1f);
+		once.audioSource.loop = false;
+		EngineHost.Step();
+		loop.Play();
+		once.Play();
+		EngineHost.RunFor(2f);
+
+		EngineHost.SetFocus(false);
+		EngineHost.SetFocus(true);
+		EngineHost.Step();
+		Assert.True(loop.audioSource.isPlaying);
+		Assert.InRange(loop.audioSource.time, 0f, 0.1f);
+		Assert.True(once.audioSource.isPlaying);
+		Assert.InRange(once.audioSource.time, 1.9f, 2.1f);
+	}
 }

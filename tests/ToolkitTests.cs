@@ -461,6 +461,36 @@ public class ToolkitTests : EngineTest
 	}
 
 	[Fact]
+	public void K9_PlatformerHeroJumpsOnAPressOfJumpAndNotAgainInMidAir()
+	{
+		Box("ground", new Vector3(0, -1, 0)).GetComponent<BoxCollider2D>().size = new Vector2(20, 1);
+		GameObject hero = Box("hero", Vector3.zero);
+		hero.AddComponent<Rigidbody2D>();
+		hero.AddComponent<UnityStandardAssets.Copy._2D.PlatformerCharacter2D>();
+		hero.AddComponent<UnityStandardAssets.Copy._2D.Platformer2DUserControl>();
+		EngineHost.RunFor(1f);
+		float ground = hero.transform.position.y;
+
+		float peak = Jump(hero, false);
+		Assert.True(peak > ground + 1f);
+		// Pressed again in mid-air, the hero does not jump again.
+		Assert.Equal(peak, Jump(hero, true), 1);
+	}
+
+	/// <summary>Presses Jump for a frame (and again a quarter second later, if asked) and returns the highest point of the next two seconds.</summary>
+	static float Jump(GameObject hero, bool pressAgain)
+	{
+		float peak = hero.transform.position.y;
+		for (int f = 0; f < 120; f++)
+		{
+			EngineHost.SetButton("Jump", f == 0 || pressAgain && f == 15);
+			EngineHost.Step();
+			peak = Mathf.Max(peak, hero.transform.position.y);
+		}
+		return peak;
+	}
+
+	[Fact]
 	public void K9_ProgressiveRevealShowsItsPartsOneASecondFromEachPageStart()
 	{
 		prize.ProgressiveEnable reveal = new GameObject("reveal").AddComponent<prize.ProgressiveEnable>();

@@ -68,4 +68,37 @@ public class ToysTests : EngineTest
 		EngineHost.RunFor(0.5f);
 		Assert.Equal(5f, rb.velocity.x, 0);
 	}
+
+	[Fact]
+	public void RotateDialTurnsTowardAMusicPointerOnlyWhileFire1IsHeld()
+	{
+		MainCamera();
+		RotateDial dial = new GameObject("dial").AddComponent<RotateDial>();
+		GameObject knob = new GameObject("knob");
+		knob.tag = "Music";
+		knob.transform.position = new Vector3(Mathf.Cos(30f * Mathf.Deg2Rad), Mathf.Sin(30f * Mathf.Deg2Rad), 0) * 3f;
+		knob.AddComponent<BoxCollider2D>();
+		EngineHost.SetMousePosition(Screen(knob.transform.position));
+		EngineHost.Frames(3);
+		Assert.Equal(0f, dial.transform.eulerAngles.z, 1);
+
+		EngineHost.SetButton("Fire1", true);
+		EngineHost.Step();
+		Assert.Equal(345f, dial.transform.eulerAngles.z, 1);
+	}
+
+	[Fact]
+	public void TiltSetsTheGravityAndSwitchingTiltGravityOffRestoresIt()
+	{
+		TiltGravity tilt = new GameObject("tilt").AddComponent<TiltGravity>();
+		EngineHost.Step();
+
+		EngineHost.SetAcceleration(new Vector3(-0.7f, -0.7f, 0));
+		EngineHost.Step();
+		Assert.Equal(-7f, Physics2D.gravity.x, 3);
+		Assert.Equal(-7f, Physics2D.gravity.y, 3);
+
+		tilt.enabled = false;
+		Assert.Equal(new Vector2(0, -9.81f), Physics2D.gravity);
+	}
 }
