@@ -45,7 +45,6 @@ public class BasicObjectGeneration
             GameObject g = GenerateObject(
                                         parent,
                                         initSprite.name
-                                        , typeof(Sprite)
                                         , typeof(Selectable)
                                         , typeof(Jiggle)
                                         , typeof(SnapToSpot)

@@ -350,8 +350,8 @@ public class Games3Tests : EngineTest
 		List<string> wins = Wins(root);
 		EngineHost.Step();
 		Transform[] items = tools.Select(t => root.transform.Find("dragItems/" + t)).ToArray();
-		// The maker asks for a Sprite component: the engine logs it and builds each tool on without it.
-		Assert.Equal(6, EngineHost.Log.Count(l => l == "Error: AddComponent asking for invalid type"));
+		// The maker asks the engine for no component that is not one.
+		Assert.DoesNotContain("Error: AddComponent asking for invalid type", EngineHost.Log);
 		Sequence[] onA = manager.cowA.Select(p => p.sequenceToPlay).ToArray(), onB = manager.cowA.Select(p => p.sequenceToPlayForB).ToArray();
 
 		Drag(At(items[0]), At(cowA));
