@@ -113,6 +113,7 @@ public class Bubble : MonoBehaviour
     private void OnFinishedCheckEvent()
     {
         this.mChecked = false;
+        BubbleManager.instance.FinishedCheckEvent -= OnFinishedCheckEvent;
     }
 
     /// <summary>
@@ -134,6 +135,7 @@ public class Bubble : MonoBehaviour
     private void OnDisable()
     {
         BubbleManager.instance.PopBubblesEvent -= OnPopBubbles;
+        BubbleManager.instance.FinishedCheckEvent -= OnFinishedCheckEvent;
     }
 
     /// <summary>
@@ -187,7 +189,9 @@ public class Bubble : MonoBehaviour
     /// </summary>
     public void Check()
     {
+        BubbleManager.instance.PopBubblesEvent -= OnPopBubbles;
         BubbleManager.instance.PopBubblesEvent += OnPopBubbles;
+        BubbleManager.instance.FinishedCheckEvent -= OnFinishedCheckEvent;
         BubbleManager.instance.FinishedCheckEvent += OnFinishedCheckEvent;
 
 
