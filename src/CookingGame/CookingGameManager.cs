@@ -474,9 +474,9 @@ namespace CookingGame
         {
             thoughtBubble.gameObject.SetActive(true);
             ingredientsContainer.gameObject.SetActive(true);
-            // The first Cooking entry starts the scroll bar at velocity 40. It needs scrollBar to
-            // have a ScrollBar component even when useScrollBar is off.
-            if (!showVelOnce)
+            // The first Cooking entry starts the scroll bar at velocity 40. An assigned scrollBar
+            // needs a ScrollBar component even when useScrollBar is off.
+            if (!showVelOnce && scrollBar)
             {
                 //after the first time users see the dish, then we'll start scrolling.
                 scrollBar.GetComponent<ScrollBar>().targetVelocity = 40;
