@@ -72,12 +72,19 @@ public class CrossConnect : ObservableMonoBehaviour
 
     void RefreshStatus(string x)
     {
-        // A body that is not a JSON array gives null here, and the loop below then throws.
+        // A body that is not a JSON array gives null here, and no promos are built from it.
         var datalist = Json.Deserialize(x) as List<object>;
 		
-		// The raw text is cached and dataStored is raised before parsing succeeds.
-		PlayerPrefs.SetString(_rawJson, x);
+		// Only a JSON array is cached; dataStored is raised before parsing succeeds.
+		if (datalist != null)
+			PlayerPrefs.SetString(_rawJson, x);
         dataStored.OnNext(true);
+		
+		if (datalist == null)
+		{
+			Debug.LogError("Promo list is not a JSON array");
+			return;
+		}
 		
         foreach (Dictionary<string, object> entry in datalist)
         {
