@@ -47,7 +47,7 @@ namespace CustomJoystick
 				}
 			}
 			
-			var dir = _mainCameraTransform.InverseTransformDirection(dirVector);
+			var dir = _mainCameraTransform.TransformDirection(dirVector);
 			// Flattened and normalized so speed is one unit per second.
 			dir.y = 0;
 			dir.Normalize();
