@@ -17,9 +17,8 @@ public class ExecuteWhenResolved
     public ExecuteWhenResolved( Action anAct )
     {
         act = anAct;
-        // This subscription is never disposed, so it keeps polling every frame even after act has
-        // run.
-        Observable.EveryUpdate().Subscribe( _ => { Update(); }  );
+        // This subscription is held in garbage, so it stops polling once act has run.
+        garbage.Add( Observable.EveryUpdate().Subscribe( _ => { Update(); }  ) );
     }
 
     public LenseToken GetToken()
