@@ -13,8 +13,8 @@ public class FaceVector : MonoBehaviour
 	void FixedUpdate () 
 	{
 		var v = rb.velocity;
-		// The sprite faces its velocity; Vector3.back makes angles count clockwise.
+		// The sprite faces its velocity; Vector3.forward makes angles count counterclockwise.
 		float angle = Mathf.Atan2(v.y, v.x) * Mathf.Rad2Deg;
-		t.rotation = Quaternion.AngleAxis(angle, Vector3.back);
+		t.rotation = Quaternion.AngleAxis(angle, Vector3.forward);
 	}
 }
