@@ -97,6 +97,8 @@ public class FadeInSpriteElement : Element
     public override void Play()
     {
         isPlaying = true;
+        if (spriteRenderers.Length == 0)
+            return;
         if (fadeOut)
         {
             // Example: alpha 0.6 at rate 2 fading out gives 0.3 seconds. Timing assumes a full
