@@ -130,10 +130,13 @@ namespace FeedAnimalsGame
                     matchSeq = matchPair.matchSequence;
 
                     // get the duration for delaying the next experience
-                    float seqTime = matchSeq.durationInFrames / matchSeq.frameRate;
-                    if (seqTime > currentTimeToWait)
+                    if (matchSeq)
                     {
-                        currentTimeToWait = seqTime;
+                        float seqTime = matchSeq.durationInFrames / matchSeq.frameRate;
+                        if (seqTime > currentTimeToWait)
+                        {
+                            currentTimeToWait = seqTime;
+                        }
                     }
 
                     break;
