@@ -256,8 +256,8 @@ namespace FeedAnimalsGameMulti
 				dragItemsParent.parent = transform;
 				dragItemsParent.localPosition = new Vector3(0,0,0);
 				dragItemsParent.localScale = new Vector3(1,1,1);
-				// Scroll components are added only when the parent is created here; an existing
-				// parent must already have a ScrollBar.
+				// Scroll components are added when the parent is created here; an existing
+				// parent without a ScrollBar gets them below.
 				if(useScrollBar) {
 					var dragItemsCollider = dragItemsParent.gameObject.AddComponent<BoxCollider2D>();
 					dragItemsCollider.size = new Vector2(24,3);
@@ -271,6 +271,17 @@ namespace FeedAnimalsGameMulti
 			}
 			else if(useScrollBar) {
 				scrollBar = dragItemsParent.GetComponent<ScrollBar>();
+				if(scrollBar == null) {
+					scrollBar = dragItemsParent.gameObject.AddComponent<ScrollBar>();
+					var scrollArea = dragItemsParent.GetComponent<ScrollBarArea>();
+					if(scrollArea == null) {
+						var dragItemsCollider = dragItemsParent.gameObject.AddComponent<BoxCollider2D>();
+						dragItemsCollider.size = new Vector2(24,3);
+						scrollArea = dragItemsParent.gameObject.AddComponent<ScrollBarArea>();
+						dragItemsParent.gameObject.AddComponent<Selectable>();
+					}
+					scrollArea.scrollBar = scrollBar;
+				}
 			}
 			
 			var spotParent = transform.FindChild("spots");
@@ -287,11 +298,16 @@ namespace FeedAnimalsGameMulti
 			foreach(MatchPair matchPair in matchPairs)
 			{
 				if(useScrollBar) {
-					// Runs on every rebuild, so existing items get another ScrollItem or
-					// DragWithMouse each time.
-					var scrollItem = matchPair.itemToSnap.gameObject.AddComponent<ScrollItem>();
-					scrollBar.scrollItems.Add(scrollItem);
-				} else {
+					// Runs on every rebuild; existing items keep their ScrollItem or
+					// DragWithMouse instead of getting another one.
+					var scrollItem = matchPair.itemToSnap.GetComponent<ScrollItem>();
+					if(scrollItem == null) {
+						scrollItem = matchPair.itemToSnap.gameObject.AddComponent<ScrollItem>();
+					}
+					if(!scrollBar.scrollItems.Contains(scrollItem)) {
+						scrollBar.scrollItems.Add(scrollItem);
+					}
+				} else if(matchPair.itemToSnap.GetComponent<DragWithMouse>() == null) {
 					matchPair.itemToSnap.gameObject.AddComponent<DragWithMouse>();
 				}
 			}
