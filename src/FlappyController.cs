@@ -262,6 +262,7 @@ public class FlappyController : MonoBehaviour
 
         public void DoDie()
         {
+            owner.character.DisableControll();
             owner.dieStopMoving.OnNext(new Unit());
         }
 
