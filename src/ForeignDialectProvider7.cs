@@ -44,7 +44,7 @@ public class LensedValue<T> {
 
 	public T GetValue() {
 		T returnvalue;
-		if (value.GetType()==typeof(ICloneable)) {
+		if (value is ICloneable) {
 			returnvalue = (T)(value as ICloneable).Clone();
 		} else {
 			returnvalue = value;
