@@ -34,7 +34,7 @@ namespace GameBasics
 		{
 			return new Rect( 
 		                rect.x * transform.lossyScale.x + transform.position.x,
-		                rect.y * transform.localScale.y + transform.position.y,
+		                rect.y * transform.lossyScale.y + transform.position.y,
 		                rect.width * transform.lossyScale.x,
 		                rect.height * transform.lossyScale.y
 		                );
@@ -49,7 +49,7 @@ namespace GameBasics
 		{
 			return new Rect( 
 		                rect.x * cachedTransform.lossyScale.x + cachedTransform.position.x,
-		                rect.y * cachedTransform.localScale.y + cachedTransform.position.y,
+		                rect.y * cachedTransform.lossyScale.y + cachedTransform.position.y,
 		                rect.width * cachedTransform.lossyScale.x,
 		                rect.height * cachedTransform.lossyScale.y
 		                );
