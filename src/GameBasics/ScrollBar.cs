@@ -187,8 +187,9 @@ namespace GameBasics
         void RecalculateBarLength()
         {
             // Example: 4 items at spacing 2 give 8, below 22, so the bar is 22 and spacing becomes
-            // 5.5. Spacing is not reset when the bar grows above the minimum again.
+            // 5.5. Spacing returns to the minimum when the bar grows above the minimum again.
             barLength = minItemSpacing * scrollItems.Count;
+            itemSpacing = minItemSpacing;
 
             if (minBarLength > barLength)
             {
