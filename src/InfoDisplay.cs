@@ -138,6 +138,7 @@ public class InfoDisplay : MonoBehaviour
                 chiKof.gameObject.SetActive(false);
                 chiValue.gameObject.SetActive(false);
                 chiTitleBox.gameObject.SetActive(false);
+                titleBox.gameObject.SetActive(true);
 
                 kingdomTitle.gameObject.SetActive(!fromValues);
                 kingOf.gameObject.SetActive(!fromValues);
