@@ -87,9 +87,9 @@ public class ItteratorElement : Element
             // The played entry goes back to the end, so the list length never changes.
             sequenceList.Add(seq);
 
-            // Shuffles when the list count divides evenly by the number of plays so far; loopCount
-            // zero is skipped to avoid dividing by zero.
-            if (loopCount != 0 && sequenceList.Count % loopCount == 0 && shuffleEveryLoop)
+            // Shuffles after each full pass, when the plays so far including this one fill the list;
+            // loopCount zero is skipped so the first Play never shuffles.
+            if (loopCount != 0 && (loopCount + 1) % sequenceList.Count == 0 && shuffleEveryLoop)
             {
                 sequenceList.Shuffle();
             }
@@ -110,7 +110,7 @@ public class ItteratorElement : Element
 
 
             elementList.Add(ele);
-            if (loopCount != 0 && elementList.Count % loopCount == 0 && shuffleEveryLoop)
+            if (loopCount != 0 && (loopCount + 1) % elementList.Count == 0 && shuffleEveryLoop)
             {
                 elementList.Shuffle();
             }
