@@ -21,12 +21,13 @@ public class MechanimElement : Element
     {
         if (stopOnStart)
         {
-            animToRun.StopPlayback();
+            animToRun.enabled = false;
         }
     }
 
     public override void Play()
     {
+        animToRun.enabled = true;
 
         if (useTrigger)
         {
