@@ -15,12 +15,12 @@ public class MenuBlocker : MonoBehaviour {
 		MenuEvents.instance.showMenu.Subscribe((val) =>
 			{
 				Activate();
-			});
+			}).DisposeWith(gameObject);
 
 		MenuEvents.instance.showMenuWithMessage.Subscribe((val) =>
 			{
 				Activate();
-			});
+			}).DisposeWith(gameObject);
 
 		MenuEvents.instance.hideMenu.Subscribe((val) =>
 		{
