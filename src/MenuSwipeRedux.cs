@@ -30,7 +30,7 @@ public class MenuSwipeRedux : MonoBehaviour {
             // Only x follows the mouse; y and z stay fixed.
             trans.localPosition = new Vector3(startingTransPos.x + deltaMouse.x, startingTransPos.y,
                 startingTransPos.z);
-        });
+        }).AddTo(gameObject);
 
 
     }
