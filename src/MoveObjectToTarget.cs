@@ -45,6 +45,7 @@ public class MoveObjectToTarget : MonoBehaviour
     void OnDisable()
     {
         if(stopEvt!=null){stopEvt.Dispose();}
+        if(clearEvt!=null){clearEvt.Dispose();}
         // An early return here skips tc.Clear when no tween has been made.
         if(token == null){return;}
         LeanTween.cancel(token.id);
