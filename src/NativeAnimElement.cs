@@ -114,6 +114,11 @@ public class NativeAnimElement : Element
 
             nativeAnim.Stop();
         }
+        if (paused)
+        {
+            nativeAnim[clipname].speed = timeScale;
+            paused = false;
+        }
         isPlaying = false;
     }
 
