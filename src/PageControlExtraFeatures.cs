@@ -16,7 +16,7 @@ public class PageControlExtraFeatures : MonoBehaviour {
 
 		PageEvents.instance.pageTurn.Subscribe (ix => {
 			
-		});
+		}).AddTo (gameObject);
 
 		PageEvents.instance.currentPage.Subscribe (s => {
 			// Skips the sound for the first page shown; later page changes play it.
@@ -28,7 +28,7 @@ public class PageControlExtraFeatures : MonoBehaviour {
 			{
 				source.Play();
 			}
-		});
+		}).AddTo (gameObject);
 
 
 	}
