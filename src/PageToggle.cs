@@ -35,5 +35,6 @@ public class PageToggle : MonoBehaviour {
 	{
 		// Select gives the toggle focus; it does not set isOn.
 		toggle.Select();
+		toggle.isOn = true;
 	}
 }
