@@ -23,6 +23,9 @@ public class ParticlePlayerElement : Element
 
     public override void Stop()
     {
-        player.Stop();
+        if (player != null)
+        {
+            player.Stop();
+        }
     }
 }
