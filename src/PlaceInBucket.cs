@@ -83,6 +83,12 @@ public class PlaceInBucket : MonoBehaviour {
         inBucket = false;
     }
 
+    void OnEnable() {
+        if (selectable != null) {
+            selectable.mouseReleasedEvent += OnMouseReleased;
+        }
+    }
+
     void OnDisable() {
         selectable.mouseReleasedEvent -= OnMouseReleased;
     }
