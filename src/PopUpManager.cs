@@ -143,7 +143,7 @@ public class PopUpManager : MonoBehaviour
 		blockerState.lenseChanged.Subscribe((b) =>
 		{
 			popUpMenuBlocker.SetActive(b);
-		});
+		}).DisposeWith(gameObject);
 	}
 
 	/// <summary>
