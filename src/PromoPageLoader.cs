@@ -13,8 +13,8 @@ using UnityEngine;
 public class PromoPageLoader : MonoBehaviour
 {
 	/// <summary>
-	/// Static, so the count carries over between loader instances and keeps offsetting positions;
-	/// the x offset is loadedCount * 3.4, so the third tile sits at 6.8.
+	/// Static, so the count carries over between loader instances; tile positions use a count
+	/// kept per SpawnAvail call, with x offset count * 3.4, so the third tile sits at 6.8.
 	/// </summary>
 	private static int loadedCount;
 	public Subject<PromoData> firstDone = new Subject<PromoData>();
@@ -101,6 +101,7 @@ public class PromoPageLoader : MonoBehaviour
 	private void SpawnAvail()
 	{
 		var mult = 3.4f;
+		var placed = 0;
 		templ.gameObject.SetActive(false);
 		foreach (var promoData in avail)
 		{
@@ -115,7 +116,7 @@ public class PromoPageLoader : MonoBehaviour
 				cloneSpawned.localScale = Vector3.one;
 				sRend.sprite = spr;
 
-				var loc = new Vector3(loadedCount * mult, 0);
+				var loc = new Vector3(placed * mult, 0);
 
 				var center = cloneSpawned.GetComponent<CenterItem>();
 				center.CurrentData(nPo, this);
@@ -127,6 +128,7 @@ public class PromoPageLoader : MonoBehaviour
 				// reaches currentData through firstDone.
 				firstDone.OnCompleted();
 				loadedCount++;
+				placed++;
 			});
 			promoData.Prefs();
 		}
