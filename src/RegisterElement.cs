@@ -62,7 +62,7 @@ public class RegisterElement : ObservableMonoBehaviour
         RunSub();
 
         // get the unregiseter operations
-        unReg = () => { _regs.Remove(name); unReg = null; };
+        unReg = () => { Element cur; if (_regs.TryGetValue(name, out cur) && cur == localElement) _regs.Remove(name); unReg = null; };
     }
 
     void UnRegister()
