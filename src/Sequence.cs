@@ -196,6 +196,7 @@ public class Sequence : MonoBehaviour
 				// pending play is missed for this pass.
 				if(currentFrame == frameToPlayOtherOnOnClick)
 				{
+					waitingForFrameToPlayOtherOnClick = false;
 					PlayOther();
 				}
 			}
