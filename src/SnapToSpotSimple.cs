@@ -41,7 +41,8 @@ public class SnapToSpotSimple : MonoBehaviour {
             // The hidden spot object becomes the placed piece and the dragged copy is hidden.
             spot.gameObject.SetActive(true);
             gameObject.SetActive(false);
-            spot.GetComponent<GameBasics.Jiggle>().StartJiggle();
+            GameBasics.Jiggle jiggle = jiggleOnSnap ? spot.GetComponent<GameBasics.Jiggle>() : null;
+            if(jiggle) jiggle.StartJiggle();
             if(snapAudio) {
                 Debug.Log("Playing snap audio " + snapAudio.gameObject.name);
                 // Random pitch between 0.8 and 1.2 keeps repeated snaps from sounding identical.
