@@ -402,7 +402,7 @@ public class SoundElement : Element
 
         if (fadeOnStop)
         {
-            audioSource.volume = menuVolume;
+            audioSource.volume = originalVolumeAdjustedByNarration * menuVolume;
         }
     }
 
