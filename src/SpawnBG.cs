@@ -50,6 +50,8 @@ public class SpawnBG : ObservableMonoBehaviour {
 
     private Subject<Unit> onDispose = new Subject<Unit>();
 
+    private CompositeDisposable sweeps = new CompositeDisposable();
+
     public override void Start() {
         // Shuffling before pooling gives each run a different order through CircularNext.
         onRoadStationary.Shuffle();
@@ -77,7 +79,7 @@ public class SpawnBG : ObservableMonoBehaviour {
             };
 
             CheckBounds(backBounds, p);
-        });
+        }).AddTo(sweeps);
 
         interval.Subscribe(_ => {
             Func<Transform, bool> p = t => {
@@ -90,7 +92,7 @@ public class SpawnBG : ObservableMonoBehaviour {
             };
 
             CheckBounds(frontBounds, p);
-        });
+        }).AddTo(sweeps);
 
         base.Start();
     }
@@ -154,6 +156,7 @@ public class SpawnBG : ObservableMonoBehaviour {
 
     public override void OnDestroy() {
         StopSpawner();
+        sweeps.Dispose();
         base.OnDestroy();
     }
 
