@@ -73,6 +73,8 @@ public class SpriteSwapBtn : MonoBehaviour {
 
     int touchPhase = -1;
 
+    System.IDisposable updateIdSubscription;
+
     #endregion
 
     void Start()
@@ -84,7 +86,7 @@ public class SpriteSwapBtn : MonoBehaviour {
 
         if (useToggleGroup)
         {
-            updateId.Subscribe(u =>
+            updateIdSubscription = updateId.Subscribe(u =>
             {
                 Indicator(idInUse == gameObject.GetInstanceID());
             });
@@ -132,7 +134,8 @@ public class SpriteSwapBtn : MonoBehaviour {
     void OnDestroy()
     {
         //So the updateId doesnt throw an error
-        updateId.OnCompleted();
+        if (updateIdSubscription != null)
+            updateIdSubscription.Dispose();
     }
 
     void Update()
@@ -153,7 +156,7 @@ public class SpriteSwapBtn : MonoBehaviour {
         if (updateThrottle)
             throttle.Update();
 
-        if(Input.touchCount > 0)
+        if(Input.touchCount > 0 && !Input.simulateMouseWithTouches)
         {
             for (int i = 0; i < Input.touchCount; i++)
             {

@@ -52,5 +52,7 @@ namespace UnityEngine
 		public static int touchCount { get { return touchList.Length; } }
 		public static Touch GetTouch(int i) { return touchList[i]; }
 		public static Vector3 acceleration { get { return accel; } }
+		// The stand-in makes no mouse events from touches.
+		public static bool simulateMouseWithTouches { get { return false; } }
 	}
 }
