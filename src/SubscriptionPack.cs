@@ -6,6 +6,7 @@ using System.Collections.Generic;
 public class SubscriptionPack 
 {
 	List<Subscription> subscriptions = new List<Subscription>();
+	static readonly List<Subscription> pendingRemovals = new List<Subscription>();
 
 	private class Subscription
 	{
@@ -19,16 +20,30 @@ public class SubscriptionPack
 		}
 	}
 	
+	private static void RemovePending()
+	{
+		lock ( pendingRemovals )
+		{
+			foreach ( var pending in pendingRemovals )
+			{
+				StringEvents.instance.RemoveListener( pending.str, pending.del );
+			}
+			pendingRemovals.Clear();
+		}
+	}
+	
 	public void Add( string str, StringEventDelegate del )
 	{
+		RemovePending();
 		subscriptions.Add( new Subscription ( str, del ) ); 
 		StringEvents.instance.AddListener( str, del ); 
 	}
 	
 	public void Clear() 
 	{
-		// The finalizer also calls this, from the garbage collector's thread, which may differ
-		// from the main thread.
+		// The finalizer runs on the garbage collector's thread, so it queues its subscriptions
+		// for the next Add or Clear on the main thread instead of calling this.
+		RemovePending();
 		foreach ( var subscription in subscriptions )
 		{
 			StringEvents.instance.RemoveListener(subscription.str, subscription.del );
@@ -38,6 +53,9 @@ public class SubscriptionPack
 	
 	~SubscriptionPack()
 	{
-		Clear(); 
+		lock ( pendingRemovals )
+		{
+			pendingRemovals.AddRange( subscriptions );
+		}
 	}
 }
