@@ -47,6 +47,7 @@ public class UploadingBuilder : MonoBehaviour {
   }
 
   void OnDestroy() {
+    garbage.Dispose();
   }
 
   void ShowUploading() {
