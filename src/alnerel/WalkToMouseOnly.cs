@@ -46,6 +46,15 @@ namespace alnerel {
                 AddPos();
             });
         }
+        private void OnEnable()
+        {
+            clicked = false;
+            tc.Clear();
+            tc = new TimeCounter();
+            tc.AddActionReletive(.1f, () => {
+                AddPos();
+            });
+        }
         private void OnDisable()
         {
             CancelToken();
@@ -81,8 +90,9 @@ namespace alnerel {
         public void Reset()
         {
             CancelToken();
-            // Throws if stopMove has no subscriber, because it is invoked without a null check.
-            stopMove();
+            // stopMove is invoked only when it has a subscriber.
+            if (stopMove != null)
+                stopMove();
             t.position = startPoint;
             
         }
@@ -115,7 +125,8 @@ namespace alnerel {
         void OnCollisionEnter2D(Collision2D coll)
         {
             CancelToken();
-            stopMove();
+            if (stopMove != null)
+                stopMove();
             StopMe();
             // Any object hit can react through a PlayAnim method; objects without one are ignored.
             coll.gameObject.SendMessage("PlayAnim", SendMessageOptions.DontRequireReceiver);
