@@ -92,7 +92,7 @@ namespace assetControl
                     Debug.Log ( pageName + "XXX of " + listToGet.Count );
                     AssetBundleLoadAssetOperation request = abm.LoadAssetAsync ( "page/" + pageName, pageName, typeof ( GameObject ),
                         () => { RunQueue ( cb, pageName ); },
-                        () => { Debug.Log ( "Err?" ); } );
+                        () => { Debug.Log ( "Err?" ); PostLoadPage.navButtonState.OnNext ( true ); } );
                     // Download into the cache without keeping the asset loaded.
                     request.dontLoatIntoMemory = true;
                     MainThreadDispatcher.StartCoroutine ( request );
