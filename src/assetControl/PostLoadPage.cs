@@ -30,9 +30,7 @@ namespace assetControl
 
         private void Start ()
         {
-            // Clears the whole bundle cache on Start, so anything validated in OnEnable before
-            // this may need to be downloaded again.
-            Caching.CleanCache();
+
         }
 
         float timesinceUpdate;
@@ -85,7 +83,8 @@ namespace assetControl
                 progress.value = f;
                 timesinceUpdate = 0;
             } ).AddTo( gameObject );
-            // Navigation buttons stay disabled until Finish turns them back on.
+            // Navigation buttons stay disabled until Finish, a lack of space or a failed download turns
+            // them back on.
             navButtonState.OnNext( false );
 
             Text ( sValid );
@@ -121,11 +120,13 @@ namespace assetControl
             Action<bool> a = b => 
             {
                 // Already cached pages go straight to Finish; otherwise download only if there is
-                // enough space, and if there is not, nothing further happens.
+                // enough space, and if there is not, the navigation buttons are turned back on.
                 if ( b ) {	Finish(); }
                 else		
                     if ( AssetController.instance.EnoughSpace() )
                         Invoke ( "Download", 0.1f );
+                    else
+                        navButtonState.OnNext( true );
 
             };
             StartCoroutine ( AssetController.instance.ValidateDownloads( a   )  );
