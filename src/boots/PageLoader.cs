@@ -602,8 +602,9 @@ namespace boots {
                 return;
             }
             this.TransitionTiles.TransitionName = this.engThumb.name;
-            // Here only an empty NonVisiblePage is skipped, so "NULL" becomes the TransitionName.
-            if ((this.TransitionTiles.NonVisiblePage != string.Empty)) {
+            // An empty or "NULL" NonVisiblePage is skipped, so the thumbnail name stays the TransitionName.
+            if (((this.TransitionTiles.NonVisiblePage != string.Empty) 
+                        && (this.TransitionTiles.NonVisiblePage != "NULL"))) {
                 this.TransitionTiles.TransitionName = this.TransitionTiles.NonVisiblePage;
             }
             this.TransitionTiles.IsEnabled = this.gameObject.activeSelf;
