@@ -183,6 +183,10 @@ namespace dressup
             else if (useScrollBar)
             {
                 sb = dragItems.GetComponent<ScrollBar>();
+                if (sb == null)
+                {
+                    sb = dragItems.gameObject.AddComponent<ScrollBar>();
+                }
             }
 
             /////////////////////////////////////////////////////////////
