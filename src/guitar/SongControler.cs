@@ -75,10 +75,13 @@ namespace guitar
             {
 
                 tc.Clear();
-                // preTc is only cleared together with tc, and after Play both are non-null.
-                preTc.Clear();
-
                 tc = null;
+            }
+
+            // preTc exists from Play onward, before tc is created.
+            if (preTc != null)
+            {
+                preTc.Clear();
                 preTc = null;
             }
 
