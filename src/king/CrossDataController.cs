@@ -109,8 +109,8 @@ namespace king
 		public void PullUpdatedData()
 		{
             JsonPersistance.BeginJsonDownload(lst => {
-                // Union returns a new sequence, so taleList itself is left unchanged here.
-                taleList.Union (lst);
+                // Downloaded tales replace cached ones with the same sys_name; the result is stored back in taleList.
+                taleList = taleList.Where (t => !lst.Any (n => n.sys_name == t.sys_name)).Union (lst).ToList ();
                 StartCoroutine("AwakeState");
 			});
 		}
