@@ -141,7 +141,7 @@ namespace king
 				foreach (var pi in persistedImages) {
 					// This runs inside the tale loop, so each image is requested once per tale;
 					// with three tales, every image is fetched three times.
-					ImagePersitance.GetImg(pi.sys_name,ImagePersitance.SavedVer(pi.sys_name), spr =>{
+					ImagePersitance.GetImg(pi.sys_name,Mathf.Max(ImagePersitance.SavedVer(pi.sys_name) - 1, -1), spr =>{
 						UpdateImage(pi.sys_name,spr);
 					});
 				}
@@ -489,7 +489,7 @@ namespace king
 			foreach (var pi in persistedImages) {
 				
 				// The callback is empty, so these loads never fill persistedImages.
-				ImagePersitance.GetImg (pi.sys_name, ImagePersitance.SavedVer (pi.sys_name), spr =>{
+				ImagePersitance.GetImg (pi.sys_name, Mathf.Max (ImagePersitance.SavedVer (pi.sys_name) - 1, -1), spr =>{
 				});
 				yield return null;
 			}

@@ -15,10 +15,10 @@ namespace king
 
         public static void GetImg(string sys_name, long version, Action<Sprite> cb)
         {
-            // -1 means no version was ever saved; both a saved version and the file itself are
-            // required to skip the download.
+            // -1 means no version was ever saved; both a matching saved version and the file itself
+            // are required to skip the download.
             int alreadySaved = PlayerPrefs.GetInt(imgPref + sys_name, -1);
-            if (alreadySaved != -1 && ImageExists(sys_name))
+            if (alreadySaved != -1 && alreadySaved == (int)version + 1 && ImageExists(sys_name))
             {
                 cb.Invoke(LoadImg(sys_name));
             }
