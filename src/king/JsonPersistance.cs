@@ -27,15 +27,17 @@ namespace king
         static void RecivedJson(string rawJson, Action<List<TaleData>> cb)
         {
             var decoded = MiniJSON.Json.Deserialize(rawJson) as List<object>;
-            // The raw text is saved before parsing, so a malformed response replaces the cache.
-            PlayerPrefs.SetString(_rawJson, rawJson);
+            // The raw text is saved only after parsing, so a malformed response keeps the cache.
+            if (decoded == null)
+                return;
             List<TaleData> tales = new List<TaleData>();
             // Assumes a top-level JSON array of objects; a non-array response makes decoded null
-            // and this loop throws.
+            // and is ignored above.
             foreach (Dictionary<string, object> aData in decoded)
             {
                 tales.Add(JsonToTaleData.Convert(aData));
             }
+            PlayerPrefs.SetString(_rawJson, rawJson);
             cb(tales);
         }
 
