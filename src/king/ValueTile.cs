@@ -69,11 +69,11 @@ namespace king
             // Chinese uses chiCol, and every other language uses mainCol.
             if (language == boots.Lang.Chinese)
             {
-                textBox.styleCollection = chiCol;
+                textBox.styleCollection = Instantiate(chiCol);
             }
             else
             {
-                textBox.styleCollection = mainCol;
+                textBox.styleCollection = Instantiate(mainCol);
             }
             
 
