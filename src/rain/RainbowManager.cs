@@ -228,7 +228,7 @@ namespace rain
 			{
 				owner.collider.enabled = false;
 				// Compares by name, so two colours sharing a name count as a match.
-				if (owner.selected.name == owner.current.name) {
+				if (owner.selected != null && owner.selected.name == owner.current.name) {
 					AddDelay (2, () => {
 						// rainbowIdx is reset to 0 and never raised, so this check only passes for
 						// a single-colour rainbow; otherwise PickRound reaches Victory when the
