@@ -643,6 +643,10 @@ namespace CookingGame
             else if (useScrollBar)
             {
                 sb = dragItems.GetComponent<ScrollBar>();
+                if (sb == null)
+                {
+                    sb = dragItems.gameObject.AddComponent<ScrollBar>();
+                }
             }
 
             targetSpot = transform.FindChild("targetSpot");

@@ -254,9 +254,11 @@ namespace FeedAnimalsGame
             {
                 if (useScrollBar)
                 {
-                    // When the existing parent has no ScrollBar, scrollBar stays null and making a
-                    // new item with useScrollBar on fails.
                     scrollBar = itemsParent.GetComponent<ScrollBar>();
+                    if (scrollBar == null)
+                    {
+                        scrollBar = itemsParent.gameObject.AddComponent<ScrollBar>();
+                    }
                 }
             }
 

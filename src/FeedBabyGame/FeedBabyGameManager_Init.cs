@@ -173,6 +173,9 @@ namespace FeedBabyGame
 			}
 			else if(useScrollBar) {
 				scrollBar = dragItemsParent.GetComponent<ScrollBar>();
+				if(scrollBar == null) {
+					scrollBar = dragItemsParent.gameObject.AddComponent<ScrollBar>();
+				}
 			}
 			
 			babySpot = transform.FindChild("babySpot");

@@ -122,8 +122,8 @@ namespace PuzzleGame
 				dragItems.localPosition = new Vector3 (0, 0, 0);
 				dragItems.localScale = new Vector3 (1, 1, 1);
 
-				// The scroll bar pieces are only added when dragItems is newly created; an
-				// existing dragItems keeps whatever it already has.
+				// The scroll bar pieces are added when dragItems is newly created; an existing
+				// dragItems without a ScrollBar gets one below.
 				if (useScrollBar) {
 					BoxCollider2D col = dragItems.gameObject.AddComponent<BoxCollider2D> ();
 					col.size = new Vector2 (24, 3);
@@ -136,6 +136,9 @@ namespace PuzzleGame
 				}
 			} else if (useScrollBar) {
 				scollBar = dragItems.GetComponent<ScrollBar> ();
+				if (scollBar == null) {
+					scollBar = dragItems.gameObject.AddComponent<ScrollBar> ();
+				}
 			}
 
 			var spots = transform.FindChild ("spots");

@@ -167,9 +167,11 @@ namespace SilhouetteGame
             {
                 if (useScrollBar)
                 {
-                    // A reused dragItems parent may have no ScrollBar. Adding new scroll items
-                    // would then fail.
                     scrollBar = scrollItemParent.GetComponent<ScrollBar>();
+                    if (scrollBar == null)
+                    {
+                        scrollBar = scrollItemParent.gameObject.AddComponent<ScrollBar>();
+                    }
                 }
             }
 
