@@ -183,6 +183,10 @@ public class FeedRobinGame : MonoBehaviour {
         print("IQIN");
     }
 
+    void OnDestroy() {
+        gameEnd.Dispose();
+    }
+
     IEnumerator DoSpawnItem() {
         while (true) {
             yield return new WaitForSeconds(spawnInterval);

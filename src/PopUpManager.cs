@@ -134,7 +134,7 @@ public class PopUpManager : MonoBehaviour
 			
 			PlayerPrefs.SetInt("HasShownTrans", 1);
 			PlayerPrefs.Save();
-		})).AddTo(garbage);
+		})).AddTo(garbage).DisposeWith(gameObject);
 
 
 

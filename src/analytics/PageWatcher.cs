@@ -37,12 +37,12 @@ namespace analytics {
 				time = 0;
 				pageViewing = pageName;
 				pageType = pageT;
-			});
+			}).AddTo(gameObject);
 
 			LanguageEvents.instance.usingLang.Subscribe(lang => {
 				usedLang = lang;
 				pageChanged.OnNext(new Unit());
-			});
+			}).AddTo(gameObject);
 		}
 
 

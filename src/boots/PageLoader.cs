@@ -114,7 +114,7 @@ namespace boots {
                     }).DisposeWith(this.gameObject);
             PageEvents.instance.transToTitle.Subscribe((_) => {
                         this.ExecuteGoToPage("Title");
-                    });
+                    }).DisposeWith(this.gameObject);
             LanguageEvents.instance.narrationLength.Subscribe((float val) => {
                         this.SetTimerForAutoPlay(val);
                     }).DisposeWith(this.gameObject);
@@ -122,7 +122,7 @@ namespace boots {
                         foreach (UnityEngine.GameObject button in this.buttonBar) {
                             button.SetActive(b);
                         }
-                    });
+                    }).DisposeWith(this.gameObject);
             disablePage.Subscribe((_) => {
                         // Hides the current page when a tile is tapped, but only while no page
                         // turn is allowed, which is the case while a load is in progress.
@@ -135,7 +135,7 @@ namespace boots {
                         if ((b != true)) {
                             this.unHoldPage();
                         }
-                    });
+                    }).DisposeWith(this.gameObject);
         }
         public override void OnPageLoadExecuted(OnPageLoadCommand command) {
             // Stops auto-advance from firing while the new page loads.
