@@ -83,6 +83,10 @@ public class ElementsTests : EngineTest
 		EngineHost.RunFor(0.9f);
 		Assert.True(ended);
 		Assert.False(sequence.IsPlaying);
+
+		// A transition-effect element with no player of its own stops without throwing.
+		sequence.AddElement(new GameObject("fx").AddComponent<ParticlePlayerElement>(), 2);
+		sequence.StopAll();
 	}
 
 	[Fact]

@@ -412,6 +412,10 @@ public class Games4Tests : EngineTest
 		Assert.True(c.roundStart.IsPlaying);
 		EngineHost.RunFor(0.6f);
 		Assert.Equal("0  M", c.scoreText.text);
+
+		// Left alone, it falls to the ground: that ends the round too, and a tap no longer flies it.
+		RunUntil(() => c.state.State is FlappyController.RoundReset, 2);
+		Assert.False(c.character.inContronl);
 	}
 
 	// ---- Maze and lamp ----
@@ -506,6 +510,9 @@ public class Games4Tests : EngineTest
 		Assert.True(s.shift.upE.gameObject.activeSelf);
 		RunUntil(() => s.ghost.animSeq.IsPlaying, 2);
 		Assert.Equal(new Vector3(-4, 0, 0), player.position);
+		// The page hidden and shown again: the player still walks on a click.
+		player.gameObject.SetActive(false);
+		player.gameObject.SetActive(true);
 
 		// Towards the lamp: the closed door stops the walk.
 		WalkTo(s, s.lamp.transform.position);

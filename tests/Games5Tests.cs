@@ -391,6 +391,10 @@ public class Games5Tests : EngineTest
 		start.messageTarget = sky;
 		start.Play();
 		EngineHost.Step();
+		// A tap before any colour has shone is a wrong tap: the bad pull plays and the game starts over.
+		EngineHost.ClickWorld(manager.transform.position);
+		Assert.True(manager.badSeq.IsPlaying);
+		EngineHost.RunFor(2.1f);
 		rain.ColorType wanted = TapWhenShining(manager, true);
 		EngineHost.RunFor(1.1f);
 		Assert.True(wanted.bowColor.activeSelf);

@@ -684,6 +684,16 @@ public class MiscTests : EngineTest
 		EngineHost.SetTouches(new Touch { fingerId = 2, position = on, phase = TouchPhase.Ended });
 		EngineHost.Step();
 		Assert.Equal(new[] { "Pressed 4", "Released 4" }, target.heard);
+
+		// A button gone from the scene leaves the toggle group working for the others.
+		SpriteSwapBtn toggle = new GameObject("toggle").AddComponent<SpriteSwapBtn>();
+		toggle.useToggleGroup = true;
+		toggle.indicator = new GameObject("indicator");
+		EngineHost.Step();
+		UnityEngine.Object.Destroy(button.gameObject);
+		EngineHost.Step();
+		SpriteSwapBtn.SetID(toggle.gameObject.GetInstanceID());
+		Assert.True(toggle.indicator.activeSelf);
 	}
 
 	class ToleranceComparer : IEqualityComparer<Vector3>

@@ -251,6 +251,8 @@ public class PagesTests : EngineTest
 	{
 		PlayerPrefs.SetInt("HasShownTrans", 1);
 		Book b = BuildBook(false, "Title", "Page1", "Page2", "Page3");
+		// A tile with no hidden page, marked "NULL", still opens its own page.
+		b.Tiles["Page3"].GetComponent<TransitionTilesView>()._NonVisiblePage = "NULL";
 		EngineHost.RunFor(3f);
 
 		b.Tiles["Page3"].onClick.Invoke();

@@ -198,8 +198,11 @@ public class PromoTests : EngineTest
 		StartServer();
 		List<TaleData> tales = null;
 		JsonPersistance.BeginJsonDownload(l => tales = l);
+		// A cover cached from an older catalogue (imgVer 0, saved as 1) is fetched again.
+		ImagePersitance.SaveImg(new Texture2D(4, 4), "tale_a", 1);
 		CrossDataControll.CheckImages();
 		StepUntil(() => tales != null && ImagePersitance.ImageExists("tale_a") && ImagePersitance.ImageExists("tale_c"));
+		StepUntil(() => ImagePersitance.SavedVer("tale_a") == 3);
 
 		Assert.Equal(new[] { "tale_a", "tale_b", "tale_c", "robin" }, tales.ConvertAll(t => t.sys_name));
 		TaleData taleA = tales[0];
@@ -209,6 +212,13 @@ public class PromoTests : EngineTest
 		Assert.Equal(2L, taleA.imgVer);
 		Assert.Equal(PromoJson, PlayerPrefs.GetString(JsonPersistance._rawJson));
 		Assert.Equal(3, ImagePersitance.SavedVer("tale_a"));
+
+		// A refresh that is not a JSON array keeps the cached catalogue.
+		server.Put("get_promo_list/", "<html>busy</html>");
+		JsonPersistance.BeginJsonDownload(l => { });
+		StepUntil(() => server.Hits("get_promo_list/") == 3);
+		for (int i = 0; i < 30; i++) { EngineHost.Step(); Thread.Sleep(2); }
+		Assert.Equal(PromoJson, PlayerPrefs.GetString(JsonPersistance._rawJson));
 
 		// The server goes down: a failed refresh keeps the cache, and the catalogue comes from it.
 		server.Dispose();
