@@ -1,7 +1,7 @@
-// Stand-in for Nordarex SKYMASTER (outside library, water rendering): the base classes src/ derives from and requires.
+// Stand-in for Artngame SKYMASTER (outside library, water rendering): the base classes src/ derives from and requires.
 using UnityEngine;
 
-namespace Nordarex.SKYMASTER
+namespace Artngame.SKYMASTER
 {
 	/// <summary>Water surface; draws nothing here.</summary>
 	public class WaterBaseSM : MonoBehaviour

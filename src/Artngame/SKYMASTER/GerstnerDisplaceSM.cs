@@ -1,6 +1,6 @@
 using UnityEngine;
 
-namespace Nordarex.SKYMASTER {
+namespace Artngame.SKYMASTER {
 
 
 	[ExecuteInEditMode]
