@@ -1,17 +1,17 @@
-using gs=UnityEngine;
+using UnityEngine;
 namespace CleanRouteGame
 {
 	/// <summary>
 	/// The pursuer behind the goat (to its left): it closes in while catchingUp, drops back while
 	/// fallingBehind, and tells the goat once, when the gap shrinks to catchDistance.
 	/// </summary>
-	public class BadGuyBehaviour : gs.MonoBehaviour
+	public class BadGuyBehaviour : MonoBehaviour
 	{
 		public bool catchingUp;
 		public bool fallingBehind;
 		public float speed = 2f;
 		public float catchDistance = 1f;
-		private gs.Vector3 startPosition;
+		private Vector3 startPosition;
 		private bool caughtUp;
 
 		void Awake()
@@ -23,11 +23,11 @@ namespace CleanRouteGame
 		{
 			if (catchingUp)
 			{
-				transform.position += gs.Vector3.right * speed * gs.Time.deltaTime;
+				transform.position += Vector3.right * speed * Time.deltaTime;
 			}
 			else if (fallingBehind)
 			{
-				transform.position -= gs.Vector3.right * speed * gs.Time.deltaTime;
+				transform.position -= Vector3.right * speed * Time.deltaTime;
 			}
 			GoatBehaviour goat = CleanRouteGameManager.instance.goatBehaviour;
 			if (!caughtUp && goat.transform.position.x - transform.position.x <= catchDistance)

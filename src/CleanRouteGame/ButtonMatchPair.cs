@@ -1,5 +1,5 @@
 using System;
-using gs=UnityEngine;
+using UnityEngine;
 namespace CleanRouteGame
 {
 	/// <summary>
@@ -9,9 +9,9 @@ namespace CleanRouteGame
 	public class ButtonMatchPair
 	{
 		public ShapeButton button;
-		public gs.GameObject hole;
+		public GameObject hole;
 
-		public ButtonMatchPair(ShapeButton button, gs.GameObject hole)
+		public ButtonMatchPair(ShapeButton button, GameObject hole)
 		{
 			this.button = button;
 			this.hole = hole;

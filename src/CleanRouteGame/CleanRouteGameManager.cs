@@ -1,7 +1,7 @@
 using GameBasics;
 using System;
 using System.Collections.Generic;
-using gs=UnityEngine;
+using UnityEngine;
 
 namespace CleanRouteGame
 {
@@ -9,14 +9,14 @@ namespace CleanRouteGame
 	/// Runs in the editor too, so Update can build the scene hierarchy when the init flag is ticked
 	/// in the inspector.
 	/// </summary>
-	[gs.ExecuteInEditMode]
-	public class CleanRouteGameManager : gs.MonoBehaviour 
+	[ExecuteInEditMode]
+	public class CleanRouteGameManager : MonoBehaviour 
 	{
 		public List<SpritePairToInit> spritePairsToInit = new List<SpritePairToInit>();
-		public List<gs.Sprite> hillSpritesToInit = new List<gs.Sprite>();
-		public gs.Sprite jumpButtonSpriteToInit;
-		public gs.Transform transformToUseForJumpingToInit;
-		public gs.Transform transformToUseForBadGuyToInit;
+		public List<Sprite> hillSpritesToInit = new List<Sprite>();
+		public Sprite jumpButtonSpriteToInit;
+		public Transform transformToUseForJumpingToInit;
+		public Transform transformToUseForBadGuyToInit;
 		public bool init;
 
 		public float timeToWaitForJumpOutro = 1.9f;
@@ -26,9 +26,9 @@ namespace CleanRouteGame
 
 		public List<NativeAnimElement> backgroundAnims = new List<NativeAnimElement>();
 		public List<ButtonMatchPair> matchPairs = new List<ButtonMatchPair>(); 
-		public List<gs.GameObject> hillObjects = new List<gs.GameObject>();
+		public List<GameObject> hillObjects = new List<GameObject>();
 
-		public gs.GameObject ResetButton;
+		public GameObject ResetButton;
 		/// <summary>
 		/// Set in Awake; the goat, its states, the buttons and the obstacles all reach the manager
 		/// through this, so only one manager should exist per scene.
@@ -57,9 +57,9 @@ namespace CleanRouteGame
 		public Sequence holeShineSequence;
 		public GameBasics.MatchMoveConstantElement holeShineMatchMoveConstant;
 		public Sequence buttonShineSequence;
-		public gs.Transform buttonShineTransform;
-		public gs.Vector3 buttonShineOffset;
-		private gs.Transform currentButton;
+		public Transform buttonShineTransform;
+		public Vector3 buttonShineOffset;
+		private Transform currentButton;
 		#endregion
 
 		#region holes
@@ -67,7 +67,7 @@ namespace CleanRouteGame
 		public float minTimeBetweenHoles = 3f;
 		public float maxTimeBetweenHoles = 6f;
 		public float delayToDisableHole = 0.5f;
-		public gs.GameObject jumpButton;
+		public GameObject jumpButton;
 		#endregion
 
 		#region play stuff
@@ -82,8 +82,8 @@ namespace CleanRouteGame
 
 		#region private variables
 		private float spawnHoleTimer;
-		private gs.GameObject nextObject;
-		private Queue<gs.GameObject> nextObjectQueue = new Queue<gs.GameObject>();
+		private GameObject nextObject;
+		private Queue<GameObject> nextObjectQueue = new Queue<GameObject>();
 		#endregion
 
 		void Awake()
@@ -103,7 +103,7 @@ namespace CleanRouteGame
 		/// </summary>
 		void Update () 
 		{
-			if (gs.Application.isPlaying)
+			if (Application.isPlaying)
 			{
 				if(goatBehaviour.state != null)
 				{
@@ -178,7 +178,7 @@ namespace CleanRouteGame
 		/// Only the object at the head of the line advances it; passing any other object leaves the
 		/// line unchanged.
 		/// </summary>
-		public void CharacterPassedObject(gs.GameObject obj)
+		public void CharacterPassedObject(GameObject obj)
 		{
 			if (obj == nextObject)
 			{
@@ -205,7 +205,7 @@ namespace CleanRouteGame
 		/// nextObject is the head of the line of spawned obstacles and the queue holds the rest in
 		/// spawn order, so they must be met in the order they spawned.
 		/// </summary>
-		void ObjectGetInLine(gs.GameObject obj)
+		void ObjectGetInLine(GameObject obj)
 		{
 			if(nextObject == null)
 			{
@@ -221,7 +221,7 @@ namespace CleanRouteGame
 
 		void SpawnHoles()
 		{
-			spawnHoleTimer -= gs.Time.deltaTime;
+			spawnHoleTimer -= Time.deltaTime;
 
 			if (spawnHoleTimer <= 0)
 			{
@@ -235,7 +235,7 @@ namespace CleanRouteGame
 		{
 			// Null when every pooled object is active; that spawn is skipped and the timer still
 			// restarts.
-			gs.GameObject obj = holesObjectPool.GetRandomDisabled();
+			GameObject obj = holesObjectPool.GetRandomDisabled();
 			if(obj != null)
 			{
 				obj.SetActive(true);
@@ -393,27 +393,27 @@ namespace CleanRouteGame
 		{
 			bool result;
 
-			gs.Transform shapeButtonParent;
+			Transform shapeButtonParent;
 			result = transform.MakeChildIfDoesntExist("ShapeButtons", out shapeButtonParent);
 
-			gs.Transform holesParent;
+			Transform holesParent;
 			result = transform.MakeChildIfDoesntExist("Holes", out holesParent);
 
 
-			gs.Transform boundary;
+			Transform boundary;
 			result = transform.MakeChildIfDoesntExist("Boundary", out boundary);
 			if(result)
 			{
 				boundary.gameObject.AddComponent<Boundary>();
 			}
 
-			gs.Transform goatTransform;
-			gs.BoxCollider2D b;
+			Transform goatTransform;
+			BoxCollider2D b;
 			result = transform.MakeChildIfDoesntExist("GoatBehaviour", out goatTransform);
 			if (result)
 			{
-				b = goatTransform.gameObject.AddComponent<gs.BoxCollider2D>();
-				b.size = new gs.Vector2(8, 15);
+				b = goatTransform.gameObject.AddComponent<BoxCollider2D>();
+				b.size = new Vector2(8, 15);
 			}
 			// The goat needs its trigger collider for OnTriggerEnter2D to detect holes and hills.
 			goatBehaviour = goatTransform.gameObject.EnsureComponentB<GoatBehaviour>(); // need to detect the goat
@@ -437,22 +437,22 @@ namespace CleanRouteGame
 			InitHillObjects(holesParent, boundary.GetComponent<Boundary>());
 
 
-			gs.Transform jumbButtonParent;
+			Transform jumbButtonParent;
 			// The jump button is built only when a sprite is given and the child is new; otherwise
 			// the existing jumpButton reference is kept.
 			if (jumpButtonSpriteToInit && transform.MakeChildIfDoesntExist("JumpButton", out jumbButtonParent))
 			{
 				jumpButton = jumbButtonParent.gameObject;
-				jumbButtonParent.position = new gs.Vector3(0, 0, -3);
+				jumbButtonParent.position = new Vector3(0, 0, -3);
 				jumpButton.AddComponent<JumpButton>();
 				jumpButton.AddComponent<ButtonExpand>();
-				jumpButton.AddComponent<gs.SpriteRenderer>().sprite = jumpButtonSpriteToInit;
-				jumpButton.AddComponent<gs.BoxCollider2D>();
-				jumbButtonParent.localScale = new gs.Vector3(amountPerInit, amountPerInit, amountPerInit);
+				jumpButton.AddComponent<SpriteRenderer>().sprite = jumpButtonSpriteToInit;
+				jumpButton.AddComponent<BoxCollider2D>();
+				jumbButtonParent.localScale = new Vector3(amountPerInit, amountPerInit, amountPerInit);
 			}
 		}
 
-		void InitMatchPairs(gs.Transform shapeButtonParent, gs.Transform holesParent, Boundary boundary)
+		void InitMatchPairs(Transform shapeButtonParent, Transform holesParent, Boundary boundary)
 		{
 			matchPairs.Clear();
 
@@ -466,17 +466,17 @@ namespace CleanRouteGame
 				{
 					sprits.name = sprits.buttonSprite.name;
 				}
-				gs.Transform t;
+				Transform t;
 				bool isMade = shapeButtonParent.MakeChildIfDoesntExist(sprits.name + "Button", out t);
-				gs.GameObject newButton;
+				GameObject newButton;
 				if (isMade)
 				{
 					newButton = t.gameObject;
-					newButton.AddComponent<gs.SpriteRenderer>().sprite = sprits.buttonSprite;
-					newButton.AddComponent<gs.BoxCollider2D>();
+					newButton.AddComponent<SpriteRenderer>().sprite = sprits.buttonSprite;
+					newButton.AddComponent<BoxCollider2D>();
 					newButton.AddComponent<ButtonExpand>();
-					t.position = transform.position + new gs.Vector3(i * amountPerInit, (float)hillObjects.Count / amountPerInit + 4, - (float)i / amountPerInit - 2);
-					t.localScale = new gs.Vector3(amountPerInit, amountPerInit, amountPerInit);
+					t.position = transform.position + new Vector3(i * amountPerInit, (float)hillObjects.Count / amountPerInit + 4, - (float)i / amountPerInit - 2);
+					t.localScale = new Vector3(amountPerInit, amountPerInit, amountPerInit);
 				}
 				ShapeButton sButton = t.gameObject.EnsureComponentB<ShapeButton>();
 				#endregion
@@ -485,22 +485,22 @@ namespace CleanRouteGame
 				isMade = holesParent.MakeChildIfDoesntExist(sprits.name + "Hole", out t);
 				if (isMade)
 				{
-					gs.GameObject newHole;
+					GameObject newHole;
 					newHole = t.gameObject;
-					newHole.AddComponent<gs.SpriteRenderer>().sprite = sprits.holeSprite;
-					newHole.AddComponent<gs.BoxCollider2D>();
-					newHole.AddComponent<gs.Rigidbody2D>().isKinematic = true;
+					newHole.AddComponent<SpriteRenderer>().sprite = sprits.holeSprite;
+					newHole.AddComponent<BoxCollider2D>();
+					newHole.AddComponent<Rigidbody2D>().isKinematic = true;
 					// Speed depends on the hill count; for example, with 3 hills the hole moves at
 					// −(3+5)/2 = −4 units per second along x.
-					newHole.AddComponent<MoveConstant>().moveVector = new gs.Vector3(- (float)(hillObjects.Count + 5) / amountPerInit, 0, 0);
+					newHole.AddComponent<MoveConstant>().moveVector = new Vector3(- (float)(hillObjects.Count + 5) / amountPerInit, 0, 0);
 					newHole.AddComponent<WhenOutside>().useBoundary = boundary;
 					newHole.AddComponent<DisableWhenOutside>();
 					newHole.AddComponent<ResetPositionOnDisable>();
 					newHole.AddComponent<DisableAfterATime>();
 					// -i / amountPerInit divides an int by a float, so the y offset is fractional,
 					// for example −0.5 when i = 1.
-					t.position = transform.position + new gs.Vector3(i * amountPerInit, -i / amountPerInit, - (float)amountPerInit);
-					t.localScale = new gs.Vector3(amountPerInit, amountPerInit, amountPerInit);
+					t.position = transform.position + new Vector3(i * amountPerInit, -i / amountPerInit, - (float)amountPerInit);
+					t.localScale = new Vector3(amountPerInit, amountPerInit, amountPerInit);
 				}
 				holesObjectPool.objects.Add(t.gameObject);
 				#endregion
@@ -517,7 +517,7 @@ namespace CleanRouteGame
 		/// Hills share the hole pool but are also listed in hillObjects, which drives the jump
 		/// button. Unlike holes, hills have no DisableAfterATime, so they cannot be filled.
 		/// </summary>
-		void InitHillObjects(gs.Transform holesParent, Boundary boundary)
+		void InitHillObjects(Transform holesParent, Boundary boundary)
 		{
 			hillObjects.Clear();
 
@@ -525,24 +525,24 @@ namespace CleanRouteGame
 			foreach(var hillSprite in hillSpritesToInit)
 			{
 				#region init holes
-				gs.Transform t;
+				Transform t;
 				bool isMade = holesParent.MakeChildIfDoesntExist(hillSprite.name + "Hill", out t);
 				if (isMade)
 				{
-					gs.GameObject newHole;
+					GameObject newHole;
 					newHole = t.gameObject;
-					newHole.AddComponent<gs.SpriteRenderer>().sprite = hillSprite;
-					newHole.AddComponent<gs.BoxCollider2D>();
-					newHole.AddComponent<gs.Rigidbody2D>().isKinematic = true;
+					newHole.AddComponent<SpriteRenderer>().sprite = hillSprite;
+					newHole.AddComponent<BoxCollider2D>();
+					newHole.AddComponent<Rigidbody2D>().isKinematic = true;
 					// hillObjects.Count grows as the loop runs, so each successive hill moves
 					// slightly faster.
-					newHole.AddComponent<MoveConstant>().moveVector = new gs.Vector3(- (float)(hillObjects.Count + 5) / amountPerInit, 0, 0);
+					newHole.AddComponent<MoveConstant>().moveVector = new Vector3(- (float)(hillObjects.Count + 5) / amountPerInit, 0, 0);
 					newHole.AddComponent<WhenOutside>().useBoundary = boundary;
 					newHole.AddComponent<DisableWhenOutside>();
 					newHole.AddComponent<JumpObstacle>();
 					newHole.AddComponent<ResetPositionOnDisable>();
-					t.position = transform.position + new gs.Vector3(i * amountPerInit, -4, - (float)amountPerInit);
-					t.localScale = new gs.Vector3(amountPerInit, amountPerInit, amountPerInit);
+					t.position = transform.position + new Vector3(i * amountPerInit, -4, - (float)amountPerInit);
+					t.localScale = new Vector3(amountPerInit, amountPerInit, amountPerInit);
 				}
 				holesObjectPool.objects.Add(t.gameObject);
 				hillObjects.Add(t.gameObject);

@@ -1,11 +1,11 @@
-using gs=UnityEngine;
+using UnityEngine;
 namespace CleanRouteGame
 {
 	/// <summary>
 	/// Stays inert until armed with a time; it then counts down once, hides its object and goes
 	/// inert again. Goat collisions treat an inert object as an obstacle.
 	/// </summary>
-	public class DisableAfterATime : gs.MonoBehaviour 
+	public class DisableAfterATime : MonoBehaviour 
 	{
 		public float time;
 		public bool inert = true;
@@ -15,7 +15,7 @@ namespace CleanRouteGame
 			{
 				return;
 			}
-			time -= gs.Time.deltaTime;
+			time -= Time.deltaTime;
 			if (time <= 0)
 			{
 				inert = true;

@@ -1,9 +1,9 @@
 using System;
-using gs=UnityEngine;
+using UnityEngine;
 using GameBasics;
 namespace CleanRouteGame
 {
-	public class GoatBehaviour : gs.MonoBehaviour
+	public class GoatBehaviour : MonoBehaviour
 	{
 		/// <summary>
 		/// Created in Start, so OnResetEvent or a trigger arriving before Start would find it null.
@@ -49,7 +49,7 @@ namespace CleanRouteGame
 		/// Hits count only while running or jumping, so the goat cannot be hit again while falling
 		/// or after winning or losing. Passing is reported in every state so the line keeps moving.
 		/// </summary>
-		void OnTriggerEnter2D(gs.Collider2D coll)
+		void OnTriggerEnter2D(Collider2D coll)
 		{
 			System.Type t = state.State.GetType();
 			if ( t == typeof(RunningState) || t == typeof(JumpingState) )

@@ -1,4 +1,4 @@
-using gs=UnityEngine;
+using UnityEngine;
 namespace CleanRouteGame
 {
 	public class RunningState : FSMState<GoatBehaviour>
@@ -26,7 +26,7 @@ namespace CleanRouteGame
 		{
 			if (owner.waitingForVictory)
 			{
-				owner.distanceRunSinceVictory += gs.Time.deltaTime;
+				owner.distanceRunSinceVictory += Time.deltaTime;
 				if (owner.distanceRunSinceVictory > CleanRouteGameManager.instance.extraTimeForVictory)
 				{
 					owner.state.ChangeState(new VictoryState());
@@ -65,7 +65,7 @@ namespace CleanRouteGame
 		{
 			if (waitingForOutro)
 			{
-				outroTimer -= gs.Time.deltaTime;
+				outroTimer -= Time.deltaTime;
 				if (outroTimer <= 0)
 				{
 					CleanRouteGameManager.instance.GoatJumpOutroSequence.Play();
@@ -84,7 +84,7 @@ namespace CleanRouteGame
 			// victory waits until landing.
 			if (owner.waitingForVictory)
 			{
-				owner.distanceRunSinceVictory += gs.Time.deltaTime;
+				owner.distanceRunSinceVictory += Time.deltaTime;
 			}
 		}
 	}
@@ -100,7 +100,7 @@ namespace CleanRouteGame
 
 		public override void Update()
 		{
-			fallTimer -= gs.Time.deltaTime;
+			fallTimer -= Time.deltaTime;
 			if (fallTimer <= 0)
 			{
 				owner.state.ChangeState(new GettingUpState());
@@ -127,7 +127,7 @@ namespace CleanRouteGame
 
 		public override void Update()
 		{
-			getUpTimer -= gs.Time.deltaTime;
+			getUpTimer -= Time.deltaTime;
 			if (getUpTimer <= 0)
 			{
 				owner.state.ChangeState(new RunningState());

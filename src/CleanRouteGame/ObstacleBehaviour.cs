@@ -1,14 +1,14 @@
-using gs=UnityEngine;
+using UnityEngine;
 using GameBasics;
 
 namespace CleanRouteGame
 {
-	public class ObstacleBehaviour : gs.MonoBehaviour 
+	public class ObstacleBehaviour : MonoBehaviour 
 	{
 		public bool hasBeenHit;
 		private bool hasRaisedScore;
-		private gs.Collider2D cachedCollider;
-		public gs.Collider2D characterColliderToPassForScore;
+		private Collider2D cachedCollider;
+		public Collider2D characterColliderToPassForScore;
 
 		void OnEnable()
 		{
@@ -18,7 +18,7 @@ namespace CleanRouteGame
 
 		void Awake()
 		{
-			cachedCollider = GetComponent<gs.Collider2D>();
+			cachedCollider = GetComponent<Collider2D>();
 		}
 
 		void Update()
@@ -38,8 +38,8 @@ namespace CleanRouteGame
 
 		bool HasGonePastCharacter()
 		{
-			gs.Bounds b = cachedCollider.bounds;
-			gs.Vector3 controllerMax = b.max;
+			Bounds b = cachedCollider.bounds;
+			Vector3 controllerMax = b.max;
 
 			// Passed means this collider's right edge is fully left of the character's left edge.
 			if (controllerMax.x < characterColliderToPassForScore.bounds.min.x)

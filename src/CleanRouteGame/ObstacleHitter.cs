@@ -1,12 +1,12 @@
-using gs=UnityEngine;
+using UnityEngine;
 namespace CleanRouteGame
 {
-	public class ObstacleHitter : gs.MonoBehaviour 
+	public class ObstacleHitter : MonoBehaviour 
 	{
 		public GoatBehaviour goatBehaviour;
-		void OnTriggerEnter2D(gs.Collider2D coll)
+		void OnTriggerEnter2D(Collider2D coll)
 		{
-			gs.Debug.Log("Hit something");
+			Debug.Log("Hit something");
 			// Marks the obstacle hit so it will not score afterwards.
 			if (coll.GetComponent<ObstacleBehaviour>())
 			{

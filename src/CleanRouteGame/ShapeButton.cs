@@ -1,8 +1,8 @@
-using gs=UnityEngine;
+using UnityEngine;
 using GameBasics;
 namespace CleanRouteGame
 {
-	public class ShapeButton : gs.MonoBehaviour
+	public class ShapeButton : MonoBehaviour
 	{
 		public string id;
 

@@ -1,5 +1,5 @@
 using System;
-using gs=UnityEngine;
+using UnityEngine;
 namespace CleanRouteGame
 {
 	/// <summary>
@@ -10,7 +10,7 @@ namespace CleanRouteGame
 	public class SpritePairToInit
 	{
 		public string name;
-		public gs.Sprite buttonSprite;
-		public gs.Sprite holeSprite;
+		public Sprite buttonSprite;
+		public Sprite holeSprite;
 	}
 }

@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using gs=UnityEngine;
+using UnityEngine;
 
 namespace ColorMatchGame
 {
@@ -10,7 +10,7 @@ namespace ColorMatchGame
 		public ColorPicker color;
 		public List<ColorSpot> spotsUsing = new List<ColorSpot>();
 	}
-	public class ColorMatchGameManager: gs.MonoBehaviour 
+	public class ColorMatchGameManager: MonoBehaviour 
 	{
 		public static ColorMatchGameManager instance;
 		[NonSerialized]
@@ -50,7 +50,7 @@ namespace ColorMatchGame
 
 		void Update () 
 		{
-			coolDownTimer -= gs.Time.deltaTime;
+			coolDownTimer -= Time.deltaTime;
 		}
 
 		void OnMismatch(MismatchEvent e)
@@ -87,7 +87,7 @@ namespace ColorMatchGame
 
 		void OnVictory()
 		{
-			gs.Debug.Log("Victory!");
+			Debug.Log("Victory!");
 
 			if (victorySequence != null)
 			{

@@ -1,12 +1,12 @@
-using gs=UnityEngine;
+using UnityEngine;
 using GameBasics;
 
 namespace ColorMatchGame
 {
-	public class ColorPicker : gs.MonoBehaviour 
+	public class ColorPicker : MonoBehaviour 
 	{
-		public gs.Sprite selectedSprite;
-		private gs.SpriteRenderer selectedRenderer;
+		public Sprite selectedSprite;
+		private SpriteRenderer selectedRenderer;
 
 		/// <summary>
 		/// Builds a hidden child with the selection sprite at the picker's position and scale; it
@@ -14,11 +14,11 @@ namespace ColorMatchGame
 		/// </summary>
 		void Start () 
 		{
-			gs.GameObject selected = new gs.GameObject("select");
+			GameObject selected = new GameObject("select");
 			selected.transform.parent = transform;
-			selected.transform.localScale = new gs.Vector3(1, 1, 1);
-			selected.transform.localPosition = new gs.Vector3(0, 0, 0);
-			selectedRenderer = selected.AddComponent<gs.SpriteRenderer>();
+			selected.transform.localScale = new Vector3(1, 1, 1);
+			selected.transform.localPosition = new Vector3(0, 0, 0);
+			selectedRenderer = selected.AddComponent<SpriteRenderer>();
 			selectedRenderer.sprite = selectedSprite;
 			selectedRenderer.enabled = false;
 		}

@@ -1,14 +1,14 @@
 using System;
-using gs=UnityEngine;
+using UnityEngine;
 
 namespace ColorMatchGame
 {
-	public class ColorSpot : gs.MonoBehaviour 
+	public class ColorSpot : MonoBehaviour 
 	{
 		[NonSerialized]
 		public ColorPicker correctColor;
 
-		private gs.SpriteRenderer rend;
+		private SpriteRenderer rend;
 
 		private bool alreadyDone;
 
@@ -17,7 +17,7 @@ namespace ColorMatchGame
 		/// </summary>
 		void Awake()
 		{
-			rend = GetComponent<gs.SpriteRenderer>();
+			rend = GetComponent<SpriteRenderer>();
 			rend.enabled = false;
 		}
 

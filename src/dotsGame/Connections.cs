@@ -1,5 +1,4 @@
 using System;
-using gs=UnityEngine;
 
 namespace dotsGame
 {

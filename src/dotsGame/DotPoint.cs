@@ -1,5 +1,5 @@
 using System;
-using gs=UnityEngine;
+using UnityEngine;
 using GameBasics;
 namespace dotsGame
 {
@@ -10,7 +10,7 @@ namespace dotsGame
 	public class DotPoint
 	{
 		public int pointNum;
-		public gs.GameObject geo;
+		public GameObject geo;
 		public ParticlePlayer player;
 	}
 }
