@@ -50,14 +50,14 @@ public class GAnalyticsController : MonoBehaviour {
    private void TriggersHit(System.Collections.Generic.IDictionary<string, object> dict) {
       // Unboxing needs the exact stored type, so this entry must be a boxed int before it is
       // widened to float.
-      float num1 = (float)(int)dict["triggers in scene"];
+      float triggersInScene = (float)(int)dict["triggers in scene"];
       // The known keys are removed so the loop below sees only the extra entries.
       this.PopItem("triggers in scene", dict);
-      float num2 = (float)dict["hit Percent"];
+      float hitPercent = (float)dict["hit Percent"];
       this.PopItem("hit Percent", dict);
-      string num3 = dict["in scene"].ToString();
+      string inScene = dict["in scene"].ToString();
       this.PopItem("in scene", dict);
-      foreach (System.Collections.Generic.KeyValuePair<string, object> keyValuePair in (System.Collections.Generic.IEnumerable<System.Collections.Generic.KeyValuePair<string, object>>)dict) {
+      foreach (System.Collections.Generic.KeyValuePair<string, object> keyValuePair in dict) {
       }
    }
 
@@ -73,29 +73,29 @@ public class GAnalyticsController : MonoBehaviour {
    /// gives "041-050". Values of 1.01 or more match no zone, and negatives fall into "000-010".
    /// </summary>
    private static string NumberZoneToString(float val) {
-      string empty = string.Empty;
+      string zone = string.Empty;
       float num = val * 100f;
-      if ((double)num < 101.0)
-         empty = "091-100";
-      if ((double)num < 91.0)
-         empty = "081-090";
-      if ((double)num < 81.0)
-         empty = "071-080";
-      if ((double)num < 71.0)
-         empty = "061-070";
-      if ((double)num < 61.0)
-         empty = "051-060";
-      if ((double)num < 51.0)
-         empty = "041-050";
-      if ((double)num < 41.0)
-         empty = "031-040";
-      if ((double)num < 31.0)
-         empty = "021-030";
-      if ((double)num < 21.0)
-         empty = "011-020";
-      if ((double)num < 11.0)
-         empty = "000-010";
-      return empty;
+      if (num < 101f)
+         zone = "091-100";
+      if (num < 91f)
+         zone = "081-090";
+      if (num < 81f)
+         zone = "071-080";
+      if (num < 71f)
+         zone = "061-070";
+      if (num < 61f)
+         zone = "051-060";
+      if (num < 51f)
+         zone = "041-050";
+      if (num < 41f)
+         zone = "031-040";
+      if (num < 31f)
+         zone = "021-030";
+      if (num < 21f)
+         zone = "011-020";
+      if (num < 11f)
+         zone = "000-010";
+      return zone;
    }
 
    private void PageExit(System.Collections.Generic.IDictionary<string, object> dict) {
@@ -107,9 +107,9 @@ public class GAnalyticsController : MonoBehaviour {
 
    private void SendStory(float time) {
       string str = "not finished";
-      if ((double)this.narrationLenght > (double)time)
+      if (this.narrationLenght > time)
          str = "finished";
-      Debug.Log((object)("pageType:story:" + str + ":" + this._pageName));
+      Debug.Log("pageType:story:" + str + ":" + this._pageName);
    }
 
    private void SendGame() {
@@ -118,15 +118,15 @@ public class GAnalyticsController : MonoBehaviour {
          str = "finished";
       // Cleared after each game page so an earlier win never carries over to the next one.
       this.gameWin = false;
-      Debug.Log((object)("pageType:game:" + str + ":" + this._pageName));
+      Debug.Log("pageType:game:" + str + ":" + this._pageName);
    }
 
    private void Narration(System.Collections.Generic.IDictionary<string, object> dict) {
       // "pre" and "post" must be boxed ints for these casts.
-      int num1 = (int)dict["pre"];
-      int num2 = (int)dict["post"];
-      Debug.Log((object)("narration:interraction:before::" + dict["page name"] + " -" + (object)num1));
-      Debug.Log((object)("narration:interraction:after::" + dict["page name"] + " -" + (object)num2));
+      int pre = (int)dict["pre"];
+      int post = (int)dict["post"];
+      Debug.Log("narration:interraction:before::" + dict["page name"] + " -" + pre);
+      Debug.Log("narration:interraction:after::" + dict["page name"] + " -" + post);
    }
 
    private void FbShare(System.Collections.Generic.IDictionary<string, object> dict) {
