@@ -78,18 +78,18 @@ public class PopUpManager : MonoBehaviour
 			rect.offsetMin = rect.offsetMax = Vector2.zero;
 		}
 		
-		var trans1 = purchasePopUp.GetComponent<RectTransform>();
-		trans1.offsetMin = trans1.offsetMax = Vector2.zero;
+		var purchaseRect = purchasePopUp.GetComponent<RectTransform>();
+		purchaseRect.offsetMin = purchaseRect.offsetMax = Vector2.zero;
 		
 		
-		var trans2 = successfulPurchasePopUp.GetComponent<RectTransform>();
-		trans2.offsetMin = trans2.offsetMax = Vector2.zero;
+		var successfulPurchaseRect = successfulPurchasePopUp.GetComponent<RectTransform>();
+		successfulPurchaseRect.offsetMin = successfulPurchaseRect.offsetMax = Vector2.zero;
 		
-		var trans3 = transparencyPopUp.GetComponent<RectTransform>();
-		trans3.offsetMin = trans3.offsetMax = Vector2.zero;
+		var transparencyRect = transparencyPopUp.GetComponent<RectTransform>();
+		transparencyRect.offsetMin = transparencyRect.offsetMax = Vector2.zero;
 		
-		var trans4 = continueScreen.GetComponent<RectTransform>();
-		trans4.offsetMin = trans4.offsetMax = Vector2.zero;
+		var continueRect = continueScreen.GetComponent<RectTransform>();
+		continueRect.offsetMin = continueRect.offsetMax = Vector2.zero;
 		
 		
 		

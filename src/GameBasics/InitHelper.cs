@@ -22,9 +22,9 @@ namespace GameBasics {
             var but = t.gameObject.EnsureComponentB<Button>();
             var spri = but.gameObject.EnsureComponentB<SpriteRenderer>();
             spri.sprite = sprite;
-            var be = but.gameObject.EnsureComponentB<ButtonExpand>();
-            var rsobm = but.gameObject.EnsureComponentB<RaiseStringOnButtonMiss>();
-            var bc = but.gameObject.EnsureComponentB<BoxCollider2D>();
+            but.gameObject.EnsureComponentB<ButtonExpand>();
+            but.gameObject.EnsureComponentB<RaiseStringOnButtonMiss>();
+            but.gameObject.EnsureComponentB<BoxCollider2D>();
 
             return but;
         }
@@ -32,7 +32,7 @@ namespace GameBasics {
         public static GameObjectPool InitObjectPool(string name, Transform tparent)
         {
             var pool = tparent.tMakeChildIfDoesntExist(name).gameObject.EnsureComponentB<GameObjectPool>();
-            var spawner = pool.gameObject.EnsureComponentB<SpawnObjectOnString>();
+            pool.gameObject.EnsureComponentB<SpawnObjectOnString>();
             // Clears any existing objects on every call, so the caller fills the pool afterwards.
             pool.objects.Clear();
             return pool;
@@ -50,7 +50,7 @@ namespace GameBasics {
         public static ButtonReactor InitButtonReactor(string name, Transform tparent)
         {
             var buttonReactor = tparent.tMakeChildIfDoesntExist(name).gameObject.EnsureComponentB<ButtonReactor>();
-            var buttonMissReactor = buttonReactor.gameObject.EnsureComponentB<RaiseStringOnButtonReact>();
+            buttonReactor.gameObject.EnsureComponentB<RaiseStringOnButtonReact>();
             return buttonReactor;
         }
     }

@@ -138,10 +138,10 @@ namespace king
                 var geo = Instantiate(prefabToSapwn);
                 geo.transform.SetParent(spawnTrans);
 
-                var vt = geo.GetComponent<PromoTile>();
+                var promoTile = geo.GetComponent<PromoTile>();
                 // The index follows list order from 0.
-                vt.index = count;
-                vt.data = completeTale;
+                promoTile.index = count;
+                promoTile.data = completeTale;
 
                 count++;
 

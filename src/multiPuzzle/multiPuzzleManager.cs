@@ -95,7 +95,7 @@ namespace multiPuzzle
         /// <summary>
         /// Repeats the victory handler from Start.
         /// </summary>
-        void ari(int id)
+        void OnPuzzleVictory(int id)
         {
             remo = id;
             Invoke("Hide", delayHide);
