@@ -49,7 +49,7 @@ public class PromoPageLoader : MonoBehaviour
 		}
 		firstDone.Subscribe(x => currentData = x);
 		currentActive.Subscribe(x => currentData = x);
-		var json = PlayerPrefs.GetString("rawJsonFromServer");
+		var json = PlayerPrefs.GetString(CrossConnect._rawJson);
 		if (json == string.Empty)
 			Debug.LogWarning("Is there no internet?");
 		// If images are not ready yet, the JSON is read again from PlayerPrefs when they are, not
@@ -59,7 +59,7 @@ public class PromoPageLoader : MonoBehaviour
 		else
 			cc.obsImgAvail.Subscribe(_ =>
 			{
-				json = PlayerPrefs.GetString("rawJsonFromServer");
+				json = PlayerPrefs.GetString(CrossConnect._rawJson);
 				FromJson(json);
 			});
 	}

@@ -37,7 +37,7 @@ public class WebLinkButton : MonoBehaviour {
 			}
 			print ("InitialTESTSTSTSSTSTSTSTS");
 			
-			string json = PlayerPrefs.GetString("rawJsonFromServer");
+			string json = PlayerPrefs.GetString(CrossConnect._rawJson);
 			if(json == string.Empty)
 			{
 				Debug.LogWarning("No cached Json - Is there no internet?");
@@ -53,13 +53,13 @@ public class WebLinkButton : MonoBehaviour {
 			else
 			{
 				cc.obsImgAvail.Subscribe( _ => {
-					string tempJson = PlayerPrefs.GetString("rawJsonFromServer");
+					string tempJson = PlayerPrefs.GetString(CrossConnect._rawJson);
 					FromJson(tempJson);	
 				});
 			}
 			cc.dataStored.Where(b=> { bool check = true; return b==check;}).Subscribe(b =>
 			{
-				string tempJson = PlayerPrefs.GetString("rawJsonFromServer");
+				string tempJson = PlayerPrefs.GetString(CrossConnect._rawJson);
 				FromJson(tempJson);	
 				print ("ITRUESSSSSSSSSSSSSSSSSSSSSSSSSS");		
 			});

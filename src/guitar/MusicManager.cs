@@ -255,7 +255,7 @@ namespace guitar
            });
 
             states.SetTrigger("SwipeIn");
-            finalScoreDisp.text = "Score : <color=green>" + score;
+            finalScoreDisp.text = "Score : " + ColorTagStart + score;
         }
 
         void SpawnIcon(NoteDataPoint note)
