@@ -11,7 +11,7 @@ public class MoveAlongPath : MonoBehaviour {
 	/// Colour index wraps: with 3 colours, idxCol 4 gives 1. An empty list gives a zero length and
 	/// breaks indexing.
 	/// </summary>
-	int cp{get{return (int)Mathf.Repeat((float)idxCol,(float)colorList.Count);}}
+	int cp{get{return (int)Mathf.Repeat(idxCol,colorList.Count);}}
 	public float time	= 0f;
 	public float offset	= 0f;
 	int idxCol = 0;
@@ -27,7 +27,7 @@ public class MoveAlongPath : MonoBehaviour {
 	void Animate()
 	{
 		// Waypoint index wraps so the path loops forever; an empty list fails.
-		int i = (int)Mathf.Repeat((float)idx,(float)waypoints.Count);
+		int i = (int)Mathf.Repeat(idx,waypoints.Count);
 
 		// Moves the parent, not this object; on completion AnimateDone advances and starts the
 		// next leg.

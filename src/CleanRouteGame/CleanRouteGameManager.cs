@@ -475,7 +475,7 @@ namespace CleanRouteGame
 					newButton.AddComponent<SpriteRenderer>().sprite = sprits.buttonSprite;
 					newButton.AddComponent<BoxCollider2D>();
 					newButton.AddComponent<ButtonExpand>();
-					t.position = transform.position + new Vector3(i * amountPerInit, (float)hillObjects.Count / amountPerInit + 4, - (float)i / amountPerInit - 2);
+					t.position = transform.position + new Vector3(i * amountPerInit, hillObjects.Count / amountPerInit + 4, - i / amountPerInit - 2);
 					t.localScale = new Vector3(amountPerInit, amountPerInit, amountPerInit);
 				}
 				ShapeButton sButton = t.gameObject.EnsureComponentB<ShapeButton>();
@@ -492,14 +492,14 @@ namespace CleanRouteGame
 					newHole.AddComponent<Rigidbody2D>().isKinematic = true;
 					// Speed depends on the hill count; for example, with 3 hills the hole moves at
 					// −(3+5)/2 = −4 units per second along x.
-					newHole.AddComponent<MoveConstant>().moveVector = new Vector3(- (float)(hillObjects.Count + 5) / amountPerInit, 0, 0);
+					newHole.AddComponent<MoveConstant>().moveVector = new Vector3(- (hillObjects.Count + 5) / amountPerInit, 0, 0);
 					newHole.AddComponent<WhenOutside>().useBoundary = boundary;
 					newHole.AddComponent<DisableWhenOutside>();
 					newHole.AddComponent<ResetPositionOnDisable>();
 					newHole.AddComponent<DisableAfterATime>();
 					// -i / amountPerInit divides an int by a float, so the y offset is fractional,
 					// for example −0.5 when i = 1.
-					t.position = transform.position + new Vector3(i * amountPerInit, -i / amountPerInit, - (float)amountPerInit);
+					t.position = transform.position + new Vector3(i * amountPerInit, -i / amountPerInit, - amountPerInit);
 					t.localScale = new Vector3(amountPerInit, amountPerInit, amountPerInit);
 				}
 				holesObjectPool.objects.Add(t.gameObject);
@@ -536,12 +536,12 @@ namespace CleanRouteGame
 					newHole.AddComponent<Rigidbody2D>().isKinematic = true;
 					// hillObjects.Count grows as the loop runs, so each successive hill moves
 					// slightly faster.
-					newHole.AddComponent<MoveConstant>().moveVector = new Vector3(- (float)(hillObjects.Count + 5) / amountPerInit, 0, 0);
+					newHole.AddComponent<MoveConstant>().moveVector = new Vector3(- (hillObjects.Count + 5) / amountPerInit, 0, 0);
 					newHole.AddComponent<WhenOutside>().useBoundary = boundary;
 					newHole.AddComponent<DisableWhenOutside>();
 					newHole.AddComponent<JumpObstacle>();
 					newHole.AddComponent<ResetPositionOnDisable>();
-					t.position = transform.position + new Vector3(i * amountPerInit, -4, - (float)amountPerInit);
+					t.position = transform.position + new Vector3(i * amountPerInit, -4, - amountPerInit);
 					t.localScale = new Vector3(amountPerInit, amountPerInit, amountPerInit);
 				}
 				holesObjectPool.objects.Add(t.gameObject);

@@ -221,9 +221,7 @@ namespace PuzzleGame
 				snap.wrongSpots.Clear ();
 
 				foreach (var otherPair in matchPairs) {
-					// Compared as object references so two pairs holding the same transforms still
-					// count as different pairs.
-					if ((object)otherPair != (object)pair) {
+					if (otherPair != pair) {
 						snap.wrongSpots.Add (otherPair.spotToSnapTo);
 					}
 				}
