@@ -31,7 +31,7 @@ public class ToolkitTests : EngineTest
 	}
 
 	[Fact]
-	public void K1_ClickOnArmedButtonReactsAndOnDisarmedOneMisses()
+	public void ClickOnArmedButtonReactsAndOnDisarmedOneMisses()
 	{
 		MainCamera();
 		GameObject reactorObject = new GameObject("reactor");
@@ -57,7 +57,7 @@ public class ToolkitTests : EngineTest
 	}
 
 	[Fact]
-	public void K2_StateMachineEntersTheStateAGoToNamesAndEndsItWithItsSequence()
+	public void StateMachineEntersTheStateAGoToNamesAndEndsItWithItsSequence()
 	{
 		Sequence wave = Sequence.CreateNew("wave");
 		wave.durationInFrames = 6;
@@ -87,7 +87,7 @@ public class ToolkitTests : EngineTest
 	}
 
 	[Fact]
-	public void K3_ScoreKeeperFinishesOnceAtScoreToWinAndShowsTheScore()
+	public void ScoreKeeperFinishesOnceAtScoreToWinAndShowsTheScore()
 	{
 		GameObject label = new GameObject("score label");
 		label.AddComponent<CatlikeCoding.TextBox.TextBox>();
@@ -108,7 +108,7 @@ public class ToolkitTests : EngineTest
 	}
 
 	[Fact]
-	public void K3_DifficultyLevelerRaisesLevelAchievedAtItsThresholdAndSpeedsTheSpawner()
+	public void DifficultyLevelerRaisesLevelAchievedAtItsThresholdAndSpeedsTheSpawner()
 	{
 		GameObject game = new GameObject("game");
 		game.SetActive(false);
@@ -140,7 +140,7 @@ public class ToolkitTests : EngineTest
 	}
 
 	[Fact]
-	public void K4_SpawnTimerTakesPooledObjectsAtIntervalsAndResetGameDisablesThem()
+	public void SpawnTimerTakesPooledObjectsAtIntervalsAndResetGameDisablesThem()
 	{
 		GameObject poolObject = new GameObject("pool");
 		poolObject.SetActive(false);
@@ -176,7 +176,7 @@ public class ToolkitTests : EngineTest
 	}
 
 	[Fact]
-	public void K5_BodyLeavingItsBoundaryRunsItsWhenOutsideReactions()
+	public void BodyLeavingItsBoundaryRunsItsWhenOutsideReactions()
 	{
 		Boundary boundary = new GameObject("play area").AddComponent<Boundary>();
 		boundary.rect = new Rect(-5, -5, 10, 10);
@@ -218,7 +218,7 @@ public class ToolkitTests : EngineTest
 	}
 
 	[Fact]
-	public void K6_DraggedOntoSpotSnapsAndDroppedElsewhereReturnsToStart()
+	public void DraggedOntoSpotSnapsAndDroppedElsewhereReturnsToStart()
 	{
 		MainCamera();
 		GameObject spot = new GameObject("spot");
@@ -269,7 +269,7 @@ public class ToolkitTests : EngineTest
 	}
 
 	[Fact]
-	public void K6_FlungScrollStripWrapsItsItemsAroundItsEnds()
+	public void FlungScrollStripWrapsItsItemsAroundItsEnds()
 	{
 		MainCamera();
 		GameObject strip = new GameObject("strip");
@@ -322,7 +322,7 @@ public class ToolkitTests : EngineTest
 	}
 
 	[Fact]
-	public void K8_WalkingIntoATransitionTakesTheCameraAlongItsPathAndCracksTheGlass()
+	public void WalkingIntoATransitionTakesTheCameraAlongItsPathAndCracksTheGlass()
 	{
 		new GameObject("clock").AddComponent<TimePulse>();
 		GameObject cam = MainCamera().gameObject;
@@ -381,7 +381,7 @@ public class ToolkitTests : EngineTest
 	}
 
 	[Fact]
-	public void K7_EnemySeesThePlayerOnItsLineOfSightAndTriggerReportsTheRunner()
+	public void EnemySeesThePlayerOnItsLineOfSightAndTriggerReportsTheRunner()
 	{
 		new GameObject("clock").AddComponent<TimePulse>();
 		GameObject player = Box("player", new Vector3(3, 0, 0));
@@ -440,7 +440,7 @@ public class ToolkitTests : EngineTest
 	}
 
 	[Fact]
-	public void K9_FourWayControllerMovesWithTheJoystickAxes()
+	public void FourWayControllerMovesWithTheJoystickAxes()
 	{
 		MainCamera();
 		GameObject walker = new GameObject("walker");
@@ -461,7 +461,7 @@ public class ToolkitTests : EngineTest
 	}
 
 	[Fact]
-	public void K9_PlatformerHeroJumpsOnAPressOfJumpAndNotAgainInMidAir()
+	public void PlatformerHeroJumpsOnAPressOfJumpAndNotAgainInMidAir()
 	{
 		Box("ground", new Vector3(0, -1, 0)).GetComponent<BoxCollider2D>().size = new Vector2(20, 1);
 		GameObject hero = Box("hero", Vector3.zero);
@@ -491,7 +491,7 @@ public class ToolkitTests : EngineTest
 	}
 
 	[Fact]
-	public void K9_ProgressiveRevealShowsItsPartsOneASecondFromEachPageStart()
+	public void ProgressiveRevealShowsItsPartsOneASecondFromEachPageStart()
 	{
 		prize.ProgressiveEnable reveal = new GameObject("reveal").AddComponent<prize.ProgressiveEnable>();
 		Sprite on = Art("on"), off = Art("off");
@@ -512,7 +512,7 @@ public class ToolkitTests : EngineTest
 	}
 
 	[Fact]
-	public void K7_WanderingBatTurnsWhenStuckAndWandersShuffledDirectionsInRandomMode()
+	public void WanderingBatTurnsWhenStuckAndWandersShuffledDirectionsInRandomMode()
 	{
 		new GameObject("clock").AddComponent<TimePulse>();
 		Box("crate", new Vector3(0, 1.5f, 0));
