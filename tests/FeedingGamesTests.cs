@@ -5,7 +5,7 @@ using UniRx;
 using UnityEngine;
 using Xunit;
 
-public class Games2Tests : EngineTest
+public class FeedingGamesTests : EngineTest
 {
 
 	/// <summary>Builds as EngineTest.Build does, then runs the first frame of play.</summary>

@@ -6,7 +6,7 @@ using UniRx;
 using UnityEngine;
 using Xunit;
 
-public class Games3Tests : EngineTest
+public class DragAndSnapGamesTests : EngineTest
 {
 
 

@@ -4,9 +4,9 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-public class Games5Tests : EngineTest
+public class TapAndDrawGamesTests : EngineTest
 {
-	public Games5Tests() { EngineHost.ThrowExceptions = true; }
+	public TapAndDrawGamesTests() { EngineHost.ThrowExceptions = true; }
 
 	// ---- Colouring ----
 

@@ -10,7 +10,7 @@ using UniRx;
 using UnityEngine;
 using Xunit;
 
-public class Games4Tests : EngineTest
+public class RunnerAndMazeGamesTests : EngineTest
 {
 
 

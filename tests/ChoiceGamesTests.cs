@@ -9,7 +9,7 @@ using UniRx;
 using UnityEngine;
 using Xunit;
 
-public class Games1Tests : EngineTest
+public class ChoiceGamesTests : EngineTest
 {
 
 	readonly List<KeyValuePair<string, StringEventDelegate>> listeners = new List<KeyValuePair<string, StringEventDelegate>>();
