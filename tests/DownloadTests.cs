@@ -42,7 +42,7 @@ public class DownloadTests : EngineTest
 
 	/// <summary>The bundle server holds the manifest (named for the platform) and the two page bundles; the host
 	/// registered each bundle's page under the bundle's name.</summary>
-	void Serve(bool online)
+	void Serve(bool online, bool withP2 = true)
 	{
 		string url = "http://127.0.0.1:" + LoopbackServer.FreePort() + "/";
 		if (online)
@@ -50,7 +50,7 @@ public class DownloadTests : EngineTest
 			server = new LoopbackServer();
 			server.Put("pages/Linux", "page/p1 0123456789abcdef0123456789abcdef\npage/p2 fedcba9876543210fedcba9876543210\n");
 			server.Put("pages/page/p1", "bundle P1");
-			server.Put("pages/page/p2", "bundle P2");
+			if (withP2) server.Put("pages/page/p2", "bundle P2");
 			server.Put("online", "ok");
 			url = server.Url;
 		}
@@ -183,6 +183,21 @@ public class DownloadTests : EngineTest
 		Assert.True(info.transform.Find("Download").gameObject.activeSelf);
 		Assert.Equal(0, PlayerPrefs.GetInt("isDLed"));
 		Assert.False(Shown("P1"));
+	}
+
+	[Fact]
+	public void AFailedBundleDownloadIsNotDoneAndGivesTheNavigationBack()
+	{
+		Serve(true, false);
+		BuildBook();
+		bool navigation = false;
+		PostLoadPage.navButtonState.Subscribe(b => navigation = b);
+		EngineHost.RunFor(6f);
+
+		Assert.Equal(1, server.Hits("pages/page/p2"));
+		Assert.True(navigation);
+		Assert.Equal(0, PlayerPrefs.GetInt("isDLed"));
+		Assert.True(Shown("LoadingInfoPage"));
 	}
 
 	[Fact]
