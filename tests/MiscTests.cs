@@ -473,6 +473,14 @@ public class MiscTests : EngineTest
 		EngineHost.MouseUp();
 		EngineHost.RunFor(3f);
 		Assert.True(outside(toys[0]));
+
+		// Switched off and on again (the page shown anew), a toy still drops into the bucket.
+		toys[1].gameObject.SetActive(false);
+		toys[1].gameObject.SetActive(true);
+		Hold(toys[1].transform.position, new Vector3(3, 1.5f, 0), 1f);
+		EngineHost.MouseUp();
+		EngineHost.RunFor(3f);
+		Assert.True(inBucket(toys[1]));
 	}
 
 	// ---- Walk to mouse ----

@@ -113,6 +113,10 @@ public class SoundTests : EngineTest
 		SoundEvents.instance.volSfx.OnNext(0.5f);
 		EngineHost.RunFor(1.1f);
 		Assert.Equal(0.4f, sfx.audioSource.volume, 3);
+		// Played again with a fading stop, it keeps its base volume times the slider.
+		sfx.fadeOnStop = true;
+		sfx.Play();
+		Assert.Equal(0.4f, sfx.audioSource.volume, 3);
 
 		Events.instance.Raise(new PageStartEvent());
 		EngineHost.Step();

@@ -215,6 +215,12 @@ public class ToolkitTests : EngineTest
 		Assert.InRange(runner.transform.position.x, -2f, 0f);
 		Assert.False(faller.activeSelf);
 		Assert.Equal(1, parkedOut);
+
+		// Under a parent scaled 2 the area spans -10..10 on both axes: y = -8 is inside.
+		GameObject zoom = new GameObject("zoom");
+		zoom.transform.localScale = new Vector3(2, 2, 1);
+		boundary.transform.SetParent(zoom.transform, false);
+		Assert.True(boundary.Contains(new Vector3(0, -8, 0)));
 	}
 
 	[Fact]
@@ -457,6 +463,13 @@ public class ToolkitTests : EngineTest
 		EngineHost.SetAxis("Vertical", -1f);
 		EngineHost.RunFor(0.5f);
 		Assert.Equal(1f, walker.transform.position.x, 1);
+		Assert.Equal(-0.5f, walker.transform.position.z, 1);
+
+		// With the camera turned a quarter to the right, up on the stick walks the way the camera looks.
+		Camera.main.transform.rotation = Quaternion.Euler(0, 90, 0);
+		EngineHost.SetAxis("Vertical", 1f);
+		EngineHost.RunFor(0.5f);
+		Assert.Equal(1.5f, walker.transform.position.x, 1);
 		Assert.Equal(-0.5f, walker.transform.position.z, 1);
 	}
 
