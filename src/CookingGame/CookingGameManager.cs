@@ -642,11 +642,7 @@ namespace CookingGame
             }
             else if (useScrollBar)
             {
-                sb = dragItems.GetComponent<ScrollBar>();
-                if (sb == null)
-                {
-                    sb = dragItems.gameObject.AddComponent<ScrollBar>();
-                }
+                sb = dragItems.gameObject.EnsureComponentB<ScrollBar>();
             }
 
             targetSpot = transform.FindChild("targetSpot");

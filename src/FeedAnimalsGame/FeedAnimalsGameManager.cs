@@ -254,11 +254,7 @@ namespace FeedAnimalsGame
             {
                 if (useScrollBar)
                 {
-                    scrollBar = itemsParent.GetComponent<ScrollBar>();
-                    if (scrollBar == null)
-                    {
-                        scrollBar = itemsParent.gameObject.AddComponent<ScrollBar>();
-                    }
+                    scrollBar = itemsParent.gameObject.EnsureComponentB<ScrollBar>();
                 }
             }
 

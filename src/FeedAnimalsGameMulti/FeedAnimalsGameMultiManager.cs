@@ -300,10 +300,7 @@ namespace FeedAnimalsGameMulti
 				if(useScrollBar) {
 					// Runs on every rebuild; existing items keep their ScrollItem or
 					// DragWithMouse instead of getting another one.
-					var scrollItem = matchPair.itemToSnap.GetComponent<ScrollItem>();
-					if(scrollItem == null) {
-						scrollItem = matchPair.itemToSnap.gameObject.AddComponent<ScrollItem>();
-					}
+					var scrollItem = matchPair.itemToSnap.gameObject.EnsureComponentB<ScrollItem>();
 					if(!scrollBar.scrollItems.Contains(scrollItem)) {
 						scrollBar.scrollItems.Add(scrollItem);
 					}

@@ -172,10 +172,7 @@ namespace FeedBabyGame
 				}
 			}
 			else if(useScrollBar) {
-				scrollBar = dragItemsParent.GetComponent<ScrollBar>();
-				if(scrollBar == null) {
-					scrollBar = dragItemsParent.gameObject.AddComponent<ScrollBar>();
-				}
+				scrollBar = dragItemsParent.gameObject.EnsureComponentB<ScrollBar>();
 			}
 			
 			babySpot = transform.FindChild("babySpot");

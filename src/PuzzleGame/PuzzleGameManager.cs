@@ -135,10 +135,7 @@ namespace PuzzleGame
 					area.scrollBar = scollBar;
 				}
 			} else if (useScrollBar) {
-				scollBar = dragItems.GetComponent<ScrollBar> ();
-				if (scollBar == null) {
-					scollBar = dragItems.gameObject.AddComponent<ScrollBar> ();
-				}
+				scollBar = dragItems.gameObject.EnsureComponentB<ScrollBar> ();
 			}
 
 			var spots = transform.FindChild ("spots");

@@ -167,11 +167,7 @@ namespace SilhouetteGame
             {
                 if (useScrollBar)
                 {
-                    scrollBar = scrollItemParent.GetComponent<ScrollBar>();
-                    if (scrollBar == null)
-                    {
-                        scrollBar = scrollItemParent.gameObject.AddComponent<ScrollBar>();
-                    }
+                    scrollBar = scrollItemParent.gameObject.EnsureComponentB<ScrollBar>();
                 }
             }
 

@@ -182,11 +182,7 @@ namespace dressup
             }
             else if (useScrollBar)
             {
-                sb = dragItems.GetComponent<ScrollBar>();
-                if (sb == null)
-                {
-                    sb = dragItems.gameObject.AddComponent<ScrollBar>();
-                }
+                sb = dragItems.gameObject.EnsureComponentB<ScrollBar>();
             }
 
             /////////////////////////////////////////////////////////////
