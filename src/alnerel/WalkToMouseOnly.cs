@@ -38,18 +38,14 @@ namespace alnerel {
             lastPosition = t.position;
             lastDeltaTime = Time.deltaTime;
             startPoint = t.position;
-            tc = new TimeCounter();
             historyPos.Push(startPoint);
-            // Every 0.1 seconds the position is sampled into the history, and AddPos reschedules
-            // itself, so sampling repeats until the counter is cleared.
-            tc.AddActionReletive(.1f, () => {
-                AddPos();
-            });
         }
         private void OnEnable()
         {
             clicked = false;
-            tc.Clear();
+            // OnDisable clears the counter and a cleared one can't restart, so each enable makes a
+            // new one. Every 0.1 seconds the position is sampled into the history, and AddPos
+            // reschedules itself, so sampling repeats until the counter is cleared.
             tc = new TimeCounter();
             tc.AddActionReletive(.1f, () => {
                 AddPos();
