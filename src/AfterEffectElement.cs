@@ -66,9 +66,13 @@ public class AfterEffectElement : Element
             afterAffectAnim = GetComponent<AfterEffectAnimation>();
 
         // The animation itself always loops and never autoplays; this element decides when to stop
-        // or wrap it.
-        afterAffectAnim.Loop = true;
-        afterAffectAnim.PlayOnStart = false;
+        // or wrap it. An element made by CreateNew wakes before its animation is handed to it, so
+        // CreateNew sets these two then.
+        if (afterAffectAnim)
+        {
+            afterAffectAnim.Loop = true;
+            afterAffectAnim.PlayOnStart = false;
+        }
         ITakeAnim += Stop;
     }
 
@@ -300,6 +304,8 @@ public class AfterEffectElement : Element
 
         var element = CreateNew(name);
         element.afterAffectAnim = anim;
+        anim.Loop = true;
+        anim.PlayOnStart = false;
         element.sectionStartFrame = startFrame;
         element.sectionEndFrame = endFrame;
 

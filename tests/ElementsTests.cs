@@ -31,6 +31,20 @@ public class ElementsTests : EngineTest
 	}
 
 	[Fact]
+	public void AfterEffectElementMadeDuringPlayDrivesTheAnimationItIsGiven()
+	{
+		GameObject lid = new GameObject("lid");
+		AfterEffectAnimation anim = lid.AddComponent<AfterEffectAnimation>();
+		anim.totalFrames = 10;
+		EngineHost.Step();
+		AfterEffectElement element = AfterEffectElement.CreateNew("open", anim, 0, 9);
+		element.Play();
+		EngineHost.RunFor(1f);
+		Assert.False(element.isPlaying);
+		Assert.Equal(9, anim.currentFrame);
+	}
+
+	[Fact]
 	public void ElementChainedToAnotherStartsItWhenItStops()
 	{
 		AfterEffectElement first = Section("first", 0, 5);
