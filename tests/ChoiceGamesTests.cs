@@ -47,7 +47,7 @@ public class ChoiceGamesTests : EngineTest
 
 	/// <summary>Four barrels at different heights, built by BarrelsGameMaker; the fourth appears on level 1.
 	/// The reset button plays its spin Sequence on click, which raises the GenericGameEvent at frame 0.</summary>
-	static BarrelsScene Barrels()
+	static BarrelsScene Barrels(Sequence intro = null)
 	{
 		MainCamera();
 		var scene = new BarrelsScene();
@@ -70,6 +70,7 @@ public class ChoiceGamesTests : EngineTest
 		{
 			scene.manager = maker.GetComponent<BarrelsGameManager>();
 			scene.manager.barrelSets[3].levelAppearsOn = 1;
+			scene.manager.useThisIntro = intro;
 			scene.resetButton = new GameObject("ResetButton");
 			scene.resetButton.transform.position = new Vector3(0, 3.5f, 0);
 			scene.resetButton.AddComponent<BoxCollider2D>();
@@ -139,6 +140,16 @@ public class ChoiceGamesTests : EngineTest
 		RunUntil(() => scene.manager.state.State is WaitingForNextRoundState, 20);
 		Assert.False(scene.barrels[3].gameObject.activeSelf);
 		Assert.Empty(scene.wins);
+	}
+
+	[Fact]
+	public void BarrelsOpeningWaitsForItsIntro()
+	{
+		BarrelsScene scene = Barrels(Seq("intro", 12));
+		EngineHost.RunFor(1f);
+		Assert.True(scene.manager.useThisIntro.IsPlaying);
+		Assert.IsType<InitialRevealState>(scene.manager.state.State);
+		RunUntil(() => scene.manager.state.State is WaitingForNextRoundState, 5);
 	}
 
 	// ---- Face fears ----

@@ -3,8 +3,7 @@ using UnityEngine;
 namespace BarrelsGame{
 
 	/// <summary>
-	/// Plays the intro (or the target's show) and moves on once the target's hide sequence is no
-	/// longer playing.
+	/// Plays the intro (or the target's show) and moves on once it is no longer playing.
 	/// </summary>
 	public class InitialRevealState : FSMState<BarrelsGameManager>
 	{
@@ -23,7 +22,8 @@ namespace BarrelsGame{
 
 		public override void Update()
 		{
-			if(!owner.targetSet.hideSequence.IsPlaying)
+			Sequence reveal = owner.useThisIntro != null ? owner.useThisIntro : owner.targetSet.showSequence;
+			if(!reveal.IsPlaying)
 			{
 				owner.state.ChangeState(new WaitingForNextRoundState());
 			}
