@@ -17,21 +17,29 @@ public class EnableObjectOnString : MonoBehaviour
         pack = new SubscriptionPack();
         if(!objectToEnable)
         {
-            // With no target set, the component toggles its own object; disabling itself also
-            // drops its subscriptions through OnDisable.
+            // With no target set, the component toggles its own object, and keeps listening while
+            // it is off so the enable string can bring it back.
             objectToEnable = gameObject;
         }
     }
 
     void OnEnable()
     {
+        pack.Clear();
         pack.Add(enableString, EnableOther);
         pack.Add(disableString, DisableOther);
     }
 
     void OnDisable()
     {
-        // Clearing on disable stops events from reaching a disabled component.
+        // Clearing on disable stops events from reaching a disabled component, unless it has
+        // switched its own object off and waits for the enable string.
+        if (objectToEnable != gameObject || gameObject.activeSelf)
+            pack.Clear();
+    }
+
+    void OnDestroy()
+    {
         pack.Clear();
     }
 

@@ -40,6 +40,25 @@ public class EventsTests : EngineTest
 	}
 
 	[Fact]
+	public void EnableObjectOnStringWithoutTargetSwitchesItsOwnObjectOffAndOnAgain()
+	{
+		GameObject banner = new GameObject("banner");
+		banner.SetActive(false);
+		EnableObjectOnString toggle = banner.AddComponent<EnableObjectOnString>();
+		toggle.enableString = "Show banner";
+		toggle.disableString = "Hide banner";
+		banner.SetActive(true);
+
+		StringEvents.instance.Raise("Hide banner");
+		Assert.False(banner.activeSelf);
+		StringEvents.instance.Raise("Show banner");
+		Assert.True(banner.activeSelf);
+
+		Object.Destroy(banner);
+		EngineHost.Step();
+	}
+
+	[Fact]
 	public void TimeCounterActionFiresAfterItsDelayAsFramesPass()
 	{
 		new GameObject("pulse").AddComponent<TimePulse>();
