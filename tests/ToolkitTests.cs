@@ -536,6 +536,17 @@ public class ToolkitTests : EngineTest
 		wander.motionForce = 500f;
 		EngineHost.RunFor(3f);
 		Assert.Equal(VectorDirections.east, wander.moveDirect);
+		// Switched off and on, it heads south; a hidden wall there turns it once, to the west.
+		bat.tag = "Enemy";
+		bat.SetActive(false);
+		bat.SetActive(true);
+		Assert.Equal(VectorDirections.south, wander.moveDirect);
+		GameObject wall = Box("wall", bat.transform.position + new Vector3(0, -2, 0));
+		wall.GetComponent<BoxCollider2D>().size = new Vector2(20, 0.5f);
+		wall.GetComponent<BoxCollider2D>().isTrigger = true;
+		wall.AddComponent<StaticWall>();
+		RunUntil(() => wander.moveDirect != VectorDirections.south, 1.5f);
+		Assert.Equal(VectorDirections.west, wander.moveDirect);
 
 		Random.InitState(7);
 		HashSet<Vector2> headings = new HashSet<Vector2>();

@@ -62,6 +62,7 @@ namespace GameBasics
         public Vector2 moveDirect;
         FiniteStateMachine<LocamotionWander> state;
         TimeCounter tc;
+        CompositeDisposable hits = new CompositeDisposable();
 
         Vector3 lastPos;
 
@@ -162,7 +163,7 @@ namespace GameBasics
                   if (c.gameObject.GetInstanceID() == gameObject.GetInstanceID())
                       OnCollision();
               })
-              .DisposeWith(gameObject);
+              .AddTo(hits);
 
             StaticWall.invisHit
                 .Where(c => c.tag == "Enemy")
@@ -171,7 +172,7 @@ namespace GameBasics
                     if (c.gameObject.GetInstanceID() == gameObject.GetInstanceID())
                         OnCollision();
                 })
-                .DisposeWith(gameObject);
+                .AddTo(hits);
 
 
 
@@ -202,6 +203,7 @@ namespace GameBasics
 
         void OnDisable()
         {
+            hits.Clear();
             state.ChangeState(new Stopped());
         }
 
