@@ -559,6 +559,30 @@ public class RunnerAndMazeGamesTests : EngineTest
 		PlayTeleportMaze();
 	}
 
+	[Fact]
+	public void TeleportMazeASecondSlowInsideTheSlowdownStillEndsAtFullSpeed()
+	{
+		PickupInventory inventory = new GameObject("Inventory").AddComponent<PickupInventory>();
+		GameObject wiz = new GameObject("Wiz");
+		wiz.SetActive(false);
+		wiz.AddComponent<Rigidbody2D>().gravityScale = 0;
+		LocamotionWander walk = wiz.AddComponent<LocamotionWander>();
+		walk.motionRoot = wiz.transform;
+		walk.motionForce = 20;
+		SpeedEffector slow = wiz.AddComponent<SpeedEffector>();
+		slow.inventory = inventory;
+		slow.locamotion = walk;
+		slow.particle = new GameObject("slowed").AddComponent<ParticleSystem>();
+		wiz.SetActive(true);
+
+		inventory.slowPicked = true;
+		EngineHost.RunFor(5);
+		inventory.slowPicked = true;
+		Assert.Equal(5f, walk.motionForce);
+		EngineHost.RunFor(16);
+		Assert.Equal(20f, walk.motionForce);
+	}
+
 	static void PlayTeleportMaze()
 	{
 		Transform wiz = null;
@@ -616,6 +640,9 @@ public class RunnerAndMazeGamesTests : EngineTest
 			fireball.AddComponent<CircleCollider2D>().isTrigger = true;
 			spawner.fireBall = EngineHost.MakePrefab(fireball);
 		});
+		// The page hidden and shown again: still one fireball a spawn.
+		spawner.gameObject.SetActive(false);
+		spawner.gameObject.SetActive(true);
 
 		EngineHost.SetAxis("Horizontal", 1);
 		RunUntil(() => !scroll.GetComponent<BoxCollider2D>().enabled, 2);
@@ -623,6 +650,14 @@ public class RunnerAndMazeGamesTests : EngineTest
 		Assert.True(door.inState);
 		RunUntil(() => spawner.transform.childCount > 0, 1);
 		Assert.True(wiz.position.x < 0);
+		EngineHost.Step();
+		Assert.Equal(1, spawner.transform.childCount);
+		// A second scroll's spawn takes the place of the live fireball.
+		EngineHost.SetAxis("Horizontal", 0);
+		spawner.inventory.spawnerPicked = true;
+		EngineHost.RunFor(1.5f);
+		Assert.Equal(1, spawner.transform.childCount);
+		EngineHost.SetAxis("Horizontal", 1);
 
 		// The player walks on into the fireball.
 		RunUntil(() => wiz.position.x < -4.9f, 2);

@@ -25,9 +25,9 @@ namespace alnerel{
         {
             inventory.reduceSpeedAmmount.Subscribe((float am) =>
             {
-                // Stores the current force each time; a second slow inside 15 seconds stores the
-                // already reduced value, so Resume returns to that value.
-                prevSpeed = locamotion.motionForce;
+                // Stores the force from before the first slow only; a second slow inside 15 seconds
+                // keeps it, so Resume returns to the full speed.
+                if (prevSpeed == 0) prevSpeed = locamotion.motionForce;
                 locamotion.motionForce *= am;
                 // The slowdown lasts 15 seconds.
                 Invoke("Resume", 15);
@@ -46,9 +46,10 @@ namespace alnerel{
 
         void Resume()//resume the player speed to its original  value
         {
-            // Zero means no slowdown has been recorded yet, so there is nothing to restore.
+            // Zero means no slowdown is recorded, so there is nothing to restore.
             if (prevSpeed == 0) return;
             locamotion.motionForce = prevSpeed;
+            prevSpeed = 0;
             particle.Stop();
             Invoke("DisParticle", 1f);
         }

@@ -29,11 +29,14 @@ namespace zalraria
         {
             partcle.gameObject.SetActive(false);
             // When the appear animation ends, the fireball is created at the spawner and removed
-            // after spawnedIsLiveFor seconds.
-            anim.AnimationCompleted += (arg1, arg2) =>
+            // after spawnedIsLiveFor seconds; one still live from an earlier spawn goes first. The
+            // handler is set, not added, so enabling again does not add a second one.
+            anim.AnimationCompleted = (arg1, arg2) =>
             {
 
                 anim.gameObject.SetActive(false);
+                CancelInvoke("KillFire");
+                KillFire();
                 dieFire=Instantiate(fireBall);
                 dieFire.transform.parent = transform;
                 dieFire.transform.position = transform.position;
