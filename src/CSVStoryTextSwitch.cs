@@ -197,7 +197,10 @@ public class CSVStoryTextSwitch : MonoBehaviour
             transform.localScale = russianOverrideScale;
         }
         else
+        {
             transform.position = defaultPosition;
+            transform.localScale = defaultLocalScale;
+        }
         mainTextObj.textBox.RenderText();
         mainTextOutlineObj.textBox.RenderText();
 

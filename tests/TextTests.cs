@@ -74,7 +74,10 @@ public class TextTests : EngineTest
 		storySwitch.mainTextObj = TextObject("main");
 		storySwitch.mainTextOutlineObj = TextObject("outline");
 		storySwitch.firstCharTextObj.textBox.styleCollection.styles[0].font.defaultAdvance = 2f;
+		storySwitch.englishTransformOverride = new GameObject("english place").transform;
+		storySwitch.englishTransformOverride.localScale = new Vector3(2, 2, 1);
 		EngineHost.Step();
+		Assert.Equal(new Vector3(2, 2, 1), story.transform.localScale);
 
 		Assert.Equal("H", storySwitch.firstCharTextObj.textBox.text);
 		Assert.Equal("ello", storySwitch.mainTextObj.textBox.text);
@@ -89,6 +92,8 @@ public class TextTests : EngineTest
 		Assert.Equal("р", storySwitch.firstCharTextObj.textBox.text);
 		Assert.Equal("Пивет", storySwitch.mainTextObj.textBox.text);
 		Assert.Equal(30f, storySwitch.mainTextObj.textBox.leftContour[0].x);
+		// Russian has no place of its own: the text is back at its own scale.
+		Assert.Equal(Vector3.one, story.transform.localScale);
 	}
 
 	[Fact]
