@@ -327,6 +327,12 @@ public class TapAndDrawGamesTests : EngineTest
 		Assert.True(music.idle.IsPlaying);
 		Assert.Equal(2, PlayerPrefs.GetInt("Song:tune"));
 		Assert.Equal(2, song.GetHighscore());
+
+		// Played again with icons that travel half a second, the song goes on past the switch's second.
+		music.iconTravelTime = 0.5f;
+		Press(songButton.transform.position);
+		EngineHost.RunFor(1.5f, Beat);
+		Assert.True(music.mainTrack.isPlaying);
 	}
 
 	static SpriteSwapBtn Button(string name, Vector3 position, GameObject target, string message, int param)

@@ -122,12 +122,16 @@ namespace guitar
             Play(sid);
 
             inBetweenSongs.TransitionTo(1);
-            // One second after the switch, both tracks stop and the mixer moves back to the normal
-            // snapshot.
+            // One second after the switch, the old song's tracks stop and the mixer moves back to
+            // the normal snapshot. A new song whose travel time is a second or less has already
+            // started on them, so it is left playing.
             tc.AddActionReletive(1, () =>
             {
-                mainTrack.Stop();
-                soloTrack.Stop();
+                if (mainTrack.clip != nowUsingSong.mainTrack)
+                {
+                    mainTrack.Stop();
+                    soloTrack.Stop();
+                }
 
                 normalSnap.TransitionTo(1f);
                 print("Shift norm");
