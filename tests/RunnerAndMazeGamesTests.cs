@@ -574,6 +574,9 @@ public class RunnerAndMazeGamesTests : EngineTest
 		slow.locamotion = walk;
 		slow.particle = new GameObject("slowed").AddComponent<ParticleSystem>();
 		wiz.SetActive(true);
+		// Hidden and shown again, a slow still halves the speed once.
+		wiz.SetActive(false);
+		wiz.SetActive(true);
 
 		inventory.slowPicked = true;
 		EngineHost.RunFor(5);

@@ -15,6 +15,7 @@ namespace alnerel{
         public PickupInventory inventory; //the inventory object that acts as a singleton in the scene
         public AILocamotion locamotion; //the locamotion class of the player
         float prevSpeed; 
+        CompositeDisposable slows = new CompositeDisposable();
         #endregion
         #region Methods
         /// <summary>
@@ -32,7 +33,7 @@ namespace alnerel{
                 // The slowdown lasts 15 seconds.
                 Invoke("Resume", 15);
                 particle.gameObject.SetActive(true);//play a particle effect
-            });//subscribe to the reactive player,us speed variable to speed the speed event received
+            }).AddTo(slows);//subscribe to the reactive player,us speed variable to speed the speed event received
 
             particle.gameObject.SetActive(false);//hide the particle
 
@@ -42,6 +43,12 @@ namespace alnerel{
                 Resume();
                 CancelInvoke("Resume");
             }).DisposeWith(gameObject);
+        }
+
+        void OnDisable()
+        {
+            // Enabling again subscribes anew, so one pickup still slows once.
+            slows.Clear();
         }
 
         void Resume()//resume the player speed to its original  value
